@@ -1,0 +1,53 @@
+using Microsoft.Win32;
+
+namespace csv_parser_lib
+{
+    public class RegUtil
+    {
+        public static object getHKLMvalue(string nodeName, string valueNAme)
+        {
+            var rvalue = getValue(Registry.LocalMachine, nodeName, valueNAme);
+            return rvalue;
+        }
+        
+        public static object getHKCUvalue(string nodeName, string valueNAme)
+        {
+            var rvalue = getValue(Registry.CurrentUser, nodeName, valueNAme);
+            return rvalue;
+
+        }
+        
+        /// <summary>
+        /// Returns null when the key is missing, and callers rely on that to tell it apart from an
+        /// empty list.
+        /// </summary>
+        public static string[] getSubkeysList(RegistryKey src, string nodeName)
+        {
+            using (var key = src.OpenSubKey(nodeName))
+            {
+                if (key == null)
+                    return null;
+                return key.GetSubKeyNames();
+            }
+        }
+        
+        /// <summary>
+        /// просто метод для уменьшения дублирования, см. <see cref="getHKLMvalue"/> и <see cref="getHKCUvalue"/>
+        /// </summary>
+        private static object getValue(RegistryKey source, string nodeName, string valueNAme)
+        {
+            object d;
+            // A missing key gives null, the same as a missing value.
+            var kkk = source.OpenSubKey(nodeName);
+            if (kkk == null)
+                return null;
+
+            d = kkk.GetValue(valueNAme);
+
+            // The key is closed before returning. An exception in GetValue would skip the Close.
+            kkk.Close();
+
+            return d;
+        }
+    }
+}

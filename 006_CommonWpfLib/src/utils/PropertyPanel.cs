@@ -1,0 +1,9 @@
+namespace CommonWpfLib.utils
+{
+    /// <summary>
+    /// Empty class.
+    /// </summary>
+    class PropertyPanel
+    {
+    }
+}

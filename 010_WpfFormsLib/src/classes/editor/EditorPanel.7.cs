@@ -1,0 +1,71 @@
+#define RUN8_ONLY
+
+
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Threading;
+
+
+using WpfFormsLib;
+using WpfLib;
+
+using CommonLib;
+using CommonLib.export;
+using CommonLib.imp;
+using CommonLib.imp.forms;
+using CommonLib.imp.forms.sign;
+using CommonLib.win;
+using CommonLib.win.trq;
+using CommonLib.win.trq.help;
+
+using WpfFormsLib.classes.editor;
+
+using Jint;
+using Jint.Native;
+using Jint.Native.Interop;
+using Jint.Fiddler;
+using Jint.Expressions;
+
+using MelveLin;
+using Microsoft.WindowsAPICodePack.Dialogs;
+
+namespace WpfFormsLib.classes.editor {
+  /// <summary>
+  /// Interaktionslogik für EditorPanel.xaml
+  /// </summary>
+  public partial class EditorPanel : System.Windows.Controls.UserControl, IEditorPanel {
+
+    /// <summary>
+    /// Plain record of one custom form; nothing here checks or fills its values.
+    /// </summary>
+    public class CustomFormInfo {
+      public string okud { get; set; }
+      public string kod { get; set; }
+
+      public string version { get; set; }
+      public string p1 { get; set; }
+      public string p2 { get; set; }
+      public int CountAdded { get; set; }
+      public string ResultInfo { get; set; }
+      public string title { get; set; }
+      public string filename { get; set; }
+    }
+
+    private class TabHolder {
+      public TabItem tab { get; set; }
+      public override string ToString() {
+        // The as cast yields null when the header is not a string, such as a content element, so
+        // the tab then shows no text; a null tab throws here.
+        return tab.Header as string;
+      }
+    }
+
+    /// <summary>
+    /// Static, so every EditorPanel instance shares this one command object, and its bindings are
+    /// found by routing from the element that raises it.
+    /// </summary>
+    public static RoutedCommand MyCommand = new RoutedCommand();
+
+  }
+}

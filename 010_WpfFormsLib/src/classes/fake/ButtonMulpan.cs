@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+using WpfFormsLib.connectors;
+
+namespace WpfFormsLib.classes.fake
+{
+    /// <summary>
+    /// Marker type so the button can be recognised as IMulpanelButton.
+    /// </summary>
+    public class ButtonMulpan : Button, IMulpanelButton
+    {
+    }
+}

@@ -1,0 +1,44 @@
+using System.Windows;
+using System.Windows.Controls;
+using WpfFormsLib.classes.fake;
+using WpfFormsEditor.classes;
+using System.Windows.Media;
+using WpfFormsLib.forms;
+using WpfFormsLib.classes.evaluator;
+using WpfFormsLib.classes.function;
+using CommonLib;
+using WpfFormsLib.classes.message;
+using WpfFormsLib.classes.nabivalka;
+using WpfFormsLib.classes.mulheaders;
+using CommonWpfLib.converter;
+using CommonLib.util;
+using WpfFormsLib.classes.validator;
+using CommonWpfLib.stuff;
+using CommonWpfLib.utils;
+using CommonLib.log;
+using CUFormGenerator.classes;
+using WpfFormsLib.classes.templ;
+
+namespace WpfFormsLib.classes.fake.boxes {
+    /// <summary>
+    /// Placeholder for RefButton shown as "..."; only Descr is copied, so the invoke and simple
+    /// prefixes work on the live button.
+    /// </summary>
+    public class RefButtonFake : AttribFakeGeneric {
+
+        protected override FrameworkElement getElem(FormProcGeneric proc) {
+            RefButton hh = new RefButton();
+            hh.Descr = Descr;
+            return hh;
+        }
+
+        protected override string getTextovkaForFakeAtrib() {
+            return "...";
+        }
+
+        protected override Brush getInactiveBrush() {
+            return Brushes.Orange;
+        }
+
+    }
+}

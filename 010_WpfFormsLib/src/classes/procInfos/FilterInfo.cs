@@ -1,0 +1,7 @@
+namespace WpfFormsLib.classes.procInfos
+{
+    public class FilterInfo
+    {
+        public FilterInfo() { }
+    }
+}

@@ -1,0 +1,54 @@
+using CommonWpfLib.components;
+using jint;
+using System.Windows;
+using System.Windows.Media;
+using WpfFormsLib.classes;
+using jint.Native;
+using CommonLib;
+using CommonLib.forms;
+using WpfFormsLib.classes.other;
+using WpfFormsLib.classes.nabivalka;
+using WpfFormsLib.forms;
+using jint.Runtime;
+using System.IO.Compression;
+using Microsoft.WindowsAPICodePack.Dialogs;
+using rennefenWpfLib.classes;
+using CommonWpfLib.util;
+using System.Data.SqlClient;
+using CommonLib.utils;
+using System.Windows.Controls;
+using generalma.db;
+using CommonWpfLib.Filters;
+using CommonLib.forms.data;
+using MelveLin;
+using rennefen.up;
+
+namespace WpfFormsLib.forms
+{
+    public class DrawingCanvas2018hierar : DrawingCanvas2018
+    {
+
+        /// <summary>
+        /// Draws a fixed 50x50 green square with a red 1-pixel border at the origin.
+        /// </summary>
+        public void addRect()
+        {
+            DrawingVisual dv = new DrawingVisual();
+            using (DrawingContext dc = dv.RenderOpen())
+            {
+                Rect r1 = new Rect(new System.Windows.Point(0, 0), new System.Windows.Point(50, 50));
+                dc.DrawRectangle(Brushes.Green, new System.Windows.Media.Pen(Brushes.Red, 1), r1);
+            }
+            AddVisual(dv);
+        }
+
+
+
+
+
+
+
+
+    }
+
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Courier.NET.VisualComponents
+{
+    /// <summary>
+    /// Raised with the index of the dynamic tab to activate.
+    /// </summary>
+    public delegate void ActivateDynamicTabEventHandler(Object sender, Int32 TabIndex);
+}

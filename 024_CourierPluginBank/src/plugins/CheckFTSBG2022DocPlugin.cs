@@ -1,0 +1,33 @@
+using Courier.NET.engine;
+using Courier.NET.DB;
+using Courier.NET.forms;
+using Courier.NET.VisualComponents;
+using Courier.NET.util;
+using Courier.NET.engine;
+using System.Windows.Forms;
+using MelveLin.util;
+using Courier.NET.VisualComponents;
+using MelveLin.engine;
+using CourierNETLib.util;
+using CourierPluginBank.forms;
+using CourierPluginBank.util;
+
+namespace CourierPluginBank.plugins
+{
+    [CourierDocPluginAttribute]
+    public class CheckFTSBG2022DocPlugin : CheckFTSBGDocPlugin
+    {
+        protected override void init()
+        {
+            base.init();
+            // Set after base.init() so that call cannot overwrite the version.
+            version = "2022";
+        }
+
+        protected override BankGarantFileParser createParser()
+        {
+            // Incoming files are checked against the 2022 schema through this parser.
+            return new BankGarant2022FileParser();
+        }
+    }
+}
