@@ -1,8 +1,6 @@
 using System.Windows;
 using WpfFormsLib;
 using System.Windows.Controls;
-using CommonWpfLib.mouse;
-using CommonWpfLib.tasks;
 
 namespace ValmeVex.compo
 {

@@ -7,7 +7,7 @@ using System.ServiceProcess;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using System.Diagnostics;
-using Rennefen.Util;
+using MelveLin.util;
 using System.Reflection;
 using System.Threading;
 
@@ -220,7 +220,7 @@ namespace MelveLin.util
 			appendHTMLLine(result, "Версия .Net", Environment.Version.ToString(4)+
 			               " ("+(Environment.Is64BitProcess ? "64" : "32")+"bit), версия по MSCoreLib: "+infoLibVersion);
 			// WorkingSet is in bytes, so the value passed here is in kilobytes.
-			appendHTMLLine(result, "Потребление ОЗУ", Rennefen.Util.TextUtils.verboseFileSize(Environment.WorkingSet / 1024));
+			appendHTMLLine(result, "Потребление ОЗУ", MelveLin.util.TextUtils.verboseFileSize(Environment.WorkingSet / 1024));
 			
 			ManagementScope scope = new ManagementScope(@"\\localhost\root\cimv2");
 			ManagementObjectSearcher searcher = null;
