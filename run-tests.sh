@@ -1,0 +1,25 @@
+#!/usr/bin/env bash
+# Builds the whole suite and runs every test project under mono inside xvfb-run.
+# Prints "Tests: N passed, N failed" as its last line; exits non-zero on a build error or a failed test.
+set -u
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+dotnet build CourierSuite.slnx -nologo -v:q -clp:ErrorsOnly || exit 1
+runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+passed=0; failed=0; status=0
+for dll in build/tests/*/*.Tests.dll; do
+  name=$(basename "$dll" .dll)
+  xml="build/tests/$name.results.xml"
+  rm -f "$xml"
+  xvfb-run -a mono "$runner" "$dll" -noshadow -parallel none -xml "$xml" || status=1
+  if [ -f "$xml" ]; then
+    p=$(grep -o 'passed="[0-9]*"' "$xml" | head -1 | tr -dc 0-9)
+    f=$(grep -o 'failed="[0-9]*"' "$xml" | head -1 | tr -dc 0-9)
+    passed=$((passed + ${p:-0})); failed=$((failed + ${f:-0}))
+  else
+    status=1
+  fi
+done
+echo "Tests: $passed passed, $failed failed"
+[ "$failed" -eq 0 ] || status=1
+exit $status
