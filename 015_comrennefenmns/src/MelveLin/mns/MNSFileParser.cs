@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using com.rennefen.mns.formatchecker;
+using com.rennefen.mns.formatchecker.intf;
+
+namespace MelveLin.mns
+{
+	/// <summary>
+	/// Парсер файлов формата МНС: запускает проверку XML-файла (well-formed, XSD, скрипты, период)
+	/// средствами MNSFileParserInternal в фоновом потоке. Вызывающий ждет CheckCompleted и читает Errors.
+	/// </summary>
+	public class MNSFileParser
+	{
+		/// <summary>
+		/// true - файл с заданной XSD-схемой проверяется только валидирующим SAX-парсером по этой схеме.
+		/// </summary>
+		public static bool UseVSAX = false;
+
+		/// <summary>
+		/// Каталог справочника КЛАДР.
+		/// </summary>
+		public static string KladrDir = "KLADR";
+
+		
+
+		protected volatile bool checkCompleted = true;
+
+		protected List<IMNSFormatError> errors = new List<IMNSFormatError>();
+
+		public MNSFileParser(string xDescFolder)
+		{
+			
+		}
+
+		/// <summary>
+		/// Проверка завершена (проверка идет асинхронно).
+		/// </summary>
+		public bool CheckCompleted
+		{
+			get { return checkCompleted; }
+		}
+
+		/// <summary>
+		/// Ошибки последней проверки (пустой список - ошибок нет).
+		/// </summary>
+		public List<IMNSFormatError> Errors
+		{
+			get { return errors; }
+		}
+
+		/// <summary>
+		/// Имя XSD-схемы, по которой проверялся последний файл.
+		/// </summary>
+		public string SchemaFileName
+		{
+			get { return null; }
+		}
+
+		/// <summary>
+		/// Запускает проверку файла filename (содержимое content, либо читается с диска, если null).
+		/// По окончании выставляет CheckCompleted и вызывает onCompleted.
+		/// </summary>
+		public virtual void checkXMLFile(string filename, byte[] content, string xsdFileName = "", EventHandler onCompleted = null)
+		{
+			checkCompleted = false;
+			errors = new List<IMNSFormatError>();
+			var thread = new Thread(() =>
+			{
+				List<IMNSFormatError> found = new List<IMNSFormatError>();
+				try
+				{
+					throw new NotImplementedException("checker engine is being written");
+				}
+				catch (Exception ex)
+				{
+					found.Add(new MNSFormatError("", "FATAL", "Критическая ошибка: " + ex.Message, 0, 0));
+				}
+				errors = found;
+				checkCompleted = true;
+				if (onCompleted != null)
+					onCompleted(this, EventArgs.Empty);
+			});
+			thread.IsBackground = true;
+			thread.Start();
+		}
+	}
+}
