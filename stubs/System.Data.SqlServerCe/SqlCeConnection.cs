@@ -1,0 +1,130 @@
+// Stand-in for System.Data.SqlServerCe (SQL Server Compact 4.0), which can't be had here: a connection to an .sdf
+// database file, kept as an SQLite database (Mono.Data.Sqlite) under the same file name.
+using System.Data.Common;
+using System.IO;
+using Mono.Data.Sqlite;
+
+namespace System.Data.SqlServerCe
+{
+    public sealed class SqlCeConnection : DbConnection
+    {
+        private string connectionString = "";
+        internal SqliteConnection inner;
+
+        public SqlCeConnection() { }
+
+        public SqlCeConnection(string connectionString)
+        {
+            ConnectionString = connectionString;
+        }
+
+        public override string ConnectionString
+        {
+            get { return connectionString; }
+            set { connectionString = value ?? ""; }
+        }
+
+        /// <summary>The database file named by "Data Source" (|DataDirectory| resolved).</summary>
+        public override string DataSource { get { return FilePath(connectionString); } }
+        public override string Database { get { return DataSource; } }
+        public override string ServerVersion { get { return "4.0.8876.1"; } }
+
+        public override ConnectionState State
+        {
+            get { return inner == null ? ConnectionState.Closed : inner.State; }
+        }
+
+        internal static string FilePath(string connectionString)
+        {
+            DbConnectionStringBuilder b = new DbConnectionStringBuilder();
+            b.ConnectionString = connectionString ?? "";
+            object path;
+            if (!b.TryGetValue("Data Source", out path) && !b.TryGetValue("DataSource", out path))
+                return "";
+            string dataDir = AppDomain.CurrentDomain.GetData("DataDirectory") as string ?? AppDomain.CurrentDomain.BaseDirectory;
+            return ((string)path).Trim().Replace("|DataDirectory|", dataDir.TrimEnd('/', '\\') + Path.DirectorySeparatorChar);
+        }
+
+        internal static SqliteConnection OpenFile(string path, bool readOnly)
+        {
+            // SQL CE opens only an existing database file; CreateDatabase makes new ones.
+            if (!File.Exists(path))
+                throw new SqlCeException("The database file cannot be found. Check the path to the database. [ Data Source = " + path + " ]");
+            SqliteConnection conn = new SqliteConnection("Data Source=" + path + (readOnly ? ";Read Only=True" : ""));
+            try
+            {
+                conn.Open();
+                using (SqliteCommand cmd = new SqliteCommand("PRAGMA foreign_keys = ON", conn))
+                    cmd.ExecuteNonQuery();
+            }
+            catch (SqliteException ex)
+            {
+                conn.Dispose();
+                throw new SqlCeException(ex.Message, ex);
+            }
+            return conn;
+        }
+
+        public override void Open()
+        {
+            if (inner != null)
+                throw new InvalidOperationException("The connection is already open.");
+            DbConnectionStringBuilder b = new DbConnectionStringBuilder();
+            b.ConnectionString = connectionString;
+            object mode;
+            bool readOnly = (b.TryGetValue("Mode", out mode) || b.TryGetValue("File Mode", out mode))
+                && ((string)mode).Trim().Equals("Read Only", StringComparison.OrdinalIgnoreCase);
+            inner = OpenFile(DataSource, readOnly);
+            OnStateChange(new StateChangeEventArgs(ConnectionState.Closed, ConnectionState.Open));
+        }
+
+        public override void Close()
+        {
+            if (inner == null) return;
+            inner.Dispose();
+            inner = null;
+            OnStateChange(new StateChangeEventArgs(ConnectionState.Open, ConnectionState.Closed));
+        }
+
+        public override void ChangeDatabase(string databaseName)
+        {
+            bool wasOpen = inner != null;
+            Close();
+            connectionString = "Data Source=" + databaseName;
+            if (wasOpen) Open();
+        }
+
+        public new SqlCeTransaction BeginTransaction()
+        {
+            return BeginTransaction(IsolationLevel.Unspecified);
+        }
+
+        public new SqlCeTransaction BeginTransaction(IsolationLevel isolationLevel)
+        {
+            if (inner == null)
+                throw new InvalidOperationException("The connection is not open.");
+            return new SqlCeTransaction(this, inner.BeginTransaction());
+        }
+
+        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
+        {
+            return BeginTransaction(isolationLevel);
+        }
+
+        public new SqlCeCommand CreateCommand()
+        {
+            return new SqlCeCommand(null, this);
+        }
+
+        protected override DbCommand CreateDbCommand()
+        {
+            return CreateCommand();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) Close();
+            base.Dispose(disposing);
+        }
+    }
+}
