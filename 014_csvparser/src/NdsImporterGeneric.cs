@@ -7,13 +7,24 @@ using System.Windows.Forms;
 
 using System.Xml;
 using System.Diagnostics;
+#if CSV_PARSER_LIB
+using csv_parser_lib.classes;
+#else
 using csv_parser.classes;
+using RennefenLogger1 = csv_parser.classes.ComitaLogger1;
+#endif
 using System.Runtime.InteropServices;
 using System.Linq;
 using System.Net;
 
+#if CSV_PARSER_LIB
+namespace csv_parser_lib
+#else
 namespace csv_parser
+#endif
 {
+    public delegate void showInfoDelegate(string s);
+
     public abstract class NdsImporterGeneric
     {
         protected const char SEP_STICK = '|';
@@ -65,7 +76,7 @@ namespace csv_parser
         private string inn;
         private string kpp;
         protected bool actual1;
-        private string idFile;
+        protected string idFile;
 
         protected List<string> listHeaders;
         protected List<string[]> listWrongCountLines;
@@ -74,14 +85,31 @@ namespace csv_parser
 
         protected CultureInfo culture;
         private List<string> floatErrorsList;
-        char separatorCommon = ';';
+        internal char separatorCommon = ';';
         char[] currencySplit = new char[] { ' ', ';', '|' };
 
         protected string[] sarrFirst = null;
         protected string[] sarrLast = null;
         protected int firstLineIndex = -1;
         protected int lastLineIndex = -1;
-        Encoding enc1251 = Encoding.GetEncoding(1251);
+        public static Encoding enc1251 = Encoding.GetEncoding(1251);
+
+        public const string VER_504 = "5.04";
+        /// <summary>
+        /// ВерсФорм of the written file; the importer of a newer format version gets it from the form.
+        /// </summary>
+        public string versForm = VER_504;
+        public const string TEMPL_TABL = "{0} [из таблицы]\r\n{1} [расчетное]";
+        /// <summary>
+        /// Whether a totals mismatch is shown in red; the journals have no totals.
+        /// </summary>
+        public bool needsRedWarning = true;
+        protected char[] spliter = { SEP_STICK };
+
+        public static string VERS_PROG
+        {
+            get { return Application.ProductName + " " + Application.ProductVersion; }
+        }
 
         string filenameCSV = null;
 
@@ -143,25 +171,107 @@ namespace csv_parser
             if (profiler != null) separatorCommon = profiler.separatorCommon;
 
 
-            this.createListKodVidOper();
-
         }
 
         /// <summary>
         /// Allowed operation codes are "01" to "28" without "14" and "15", plus "99"; the two-digit
-        /// padding matters because cells are matched as text.
+        /// padding matters because cells are matched as text. A format version gives its own list.
         /// </summary>
-        private void createListKodVidOper()
+        protected virtual List<string> getKodListOperList()
         {
-            listKodVidOper = new List<string>();
+            List<string> list = new List<string>();
             for (int c = 1; c < 29; c++)
             {
                 if (c == 14 || c == 15) continue;
 
                 string a = c.ToString().PadLeft(2, '0');
-                this.listKodVidOper.Add(a);
+                list.Add(a);
             }
-            this.listKodVidOper.Add("99");
+            list.Add("99");
+            return list;
+        }
+
+        /// <summary>
+        /// Columns of required values left blank in the row, or null when all are filled.
+        /// </summary>
+        protected virtual string getRequiredErrors(string[] sarr)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Called for every row of the file while runCsv looks for the first and last rows.
+        /// </summary>
+        protected virtual void earlyCheck(string[] sarr)
+        {
+        }
+
+        protected virtual void writeNomTdAtrib(XmlTextWriter w, string nomTd)
+        {
+            writeAttribIfValueLegitime(w, "НомТД", nomTd);
+        }
+
+        /// <summary>
+        /// Adds the row to the list when it is a totals row: the cell count of a data row and a cell
+        /// starting with "Итого".
+        /// </summary>
+        protected void findItogoString(List<string[]> list, string[] sarr)
+        {
+            if (sarr.Length != ColCount) return;
+            foreach (string s in sarr)
+            {
+                if (s.Trim().StartsWith("Итого", StringComparison.OrdinalIgnoreCase))
+                {
+                    list.Add(sarr);
+                    return;
+                }
+            }
+        }
+
+        protected void log(string s)
+        {
+            RennefenLogger1.info(s);
+        }
+
+        protected bool isArrayEmpty(string[] sarr)
+        {
+            foreach (string s in sarr) if (isLegitimString(s)) return false;
+            return true;
+        }
+
+        /// <summary>
+        /// "Иванов Иван Иванович" in one cell gives surname, name and patronymic; missing parts are empty.
+        /// </summary>
+        protected void getFioFromOneCell(string s, out string fam, out string ima, out string otch)
+        {
+            string[] arr = (s ?? "").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            fam = arr.Length > 0 ? arr[0] : "";
+            ima = arr.Length > 1 ? arr[1] : "";
+            otch = arr.Length > 2 ? string.Join(" ", arr, 2, arr.Length - 2) : "";
+        }
+
+        /// <summary>
+        /// Blank values write nothing; with skipZero a zero sum is left out as well.
+        /// </summary>
+        protected void writeDoubleNotRequiredAttrib(XmlTextWriter w, string name, string val, bool skipZero)
+        {
+            if (!isLegitimString(val)) return;
+            double d = roundOne(getDoubleOrZero(val));
+            if (skipZero && d == 0) return;
+            w.WriteAttributeString(name, d.ToString(providerFinal));
+        }
+
+        /// <summary>
+        /// Writer of a tax-office XML file: code page 1251, tab indents, the declaration written.
+        /// </summary>
+        public static XmlTextWriter getXmlTextWriter(string path)
+        {
+            XmlTextWriter w = new XmlTextWriter(path, enc1251);
+            w.Indentation = 1;
+            w.IndentChar = '\t';
+            w.Formatting = System.Xml.Formatting.Indented;
+            w.WriteStartDocument();
+            return w;
         }
 
         public classes.SpecProfile specProfile { get; set; }
@@ -294,7 +404,7 @@ namespace csv_parser
             string s = val.ToString(providerFinal);
             writeAttribIfValueLegitime(w, name, s);
         }
-        protected void writeAttribIfValueLegitime(XmlTextWriter w, string name, string val)
+        public static void writeAttribIfValueLegitime(XmlTextWriter w, string name, string val)
         {
             if (isLegitimString(val)) w.WriteAttributeString(name, val);
         }
@@ -458,7 +568,11 @@ namespace csv_parser
         {
             string s0 = getPref();
             string s1 = getTaxAndInn();
+#if CSV_PARSER_LIB
+            string s2 = Guid.NewGuid().ToString();
+#else
             string s2 = engine.isMyMachine ? "2048" : Guid.NewGuid().ToString();
+#endif
             string s3 = string.Format("{0}_{1}_{2}_{3}", s0, s1, DateTime.Now.ToString("yyyyMMdd"), s2);
             this.idFile = s3;
         }
@@ -489,8 +603,8 @@ namespace csv_parser
 
         protected void writeFileAttribs(XmlTextWriter w)
         {
-            w.WriteAttributeString("ВерсФорм", "5.04");
-            w.WriteAttributeString("ВерсПрог", Application.ProductName + " " + Application.ProductVersion);
+            w.WriteAttributeString("ВерсФорм", versForm);
+            w.WriteAttributeString("ВерсПрог", VERS_PROG);
 
             w.WriteAttributeString("ИдФайл", this.idFile);
         }
@@ -577,12 +691,8 @@ namespace csv_parser
             try
             {
                 this.listWrongDates = new List<string>();
-                using (XmlTextWriter w = new XmlTextWriter(fn, Encoding.GetEncoding(1251)))
+                using (XmlTextWriter w = getXmlTextWriter(fn))
                 {
-                    w.Indentation = 1;
-                    w.IndentChar = '\t';
-                    w.Formatting = System.Xml.Formatting.Indented;
-                    w.WriteStartDocument();  //запись заголовка XML
                     w.WriteStartElement("Файл");
                     this.writeFileAttribs(w);
 
@@ -1117,7 +1227,7 @@ border: 1px solid black;
         /// Saves the workbook as comma separated text beside the source with ".dat" added. Alerts
         /// are turned off before saving so an overwrite prompt does not block the hidden Excel.
         /// </summary>
-        public string convertExcel2CsvViaSaveAs(string srcExcel)
+        public static string convertExcel2CsvViaSaveAs(string srcExcel)
         {
             Microsoft.Office.Interop.Excel.Application xlApp = null;
             try
@@ -1125,8 +1235,7 @@ border: 1px solid black;
                 string s1 = Path.GetFileName(srcExcel);
                 string dstCsv = Path.Combine(Path.GetDirectoryName(srcExcel), s1 + CSV_EXT);
 
-                xlApp = (Microsoft.Office.Interop.Excel.Application)
-    Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
+                xlApp = new Microsoft.Office.Interop.Excel.Application();
                 xlApp.Visible = false;
                 xlApp.Workbooks.Open(srcExcel);
                 xlApp.DisplayAlerts = false;
@@ -1276,7 +1385,7 @@ border: 1px solid black;
                     if (!s1.ToLower().EndsWith(".csv"))
                     {
                         RennefenLogger1.info("преобразуем excel в csv...");
-                        filenameCSV = this.convertExcel2CsvViaSaveAs(s1);
+                        filenameCSV = convertExcel2CsvViaSaveAs(s1);
                         RennefenLogger1.info("завершили преобразование. файл: " + filenameCSV);
                         // Excel saves in the comma format, so the separator is switched after the
                         // conversion whatever extraCsvMode asked for.
@@ -1303,6 +1412,7 @@ border: 1px solid black;
             sarrLast = null;
             this.firstLineIndex = -1;
             this.lastLineIndex = -1;
+            this.listKodVidOper = getKodListOperList();
             int cnt = 0;
             // The number providers depend on SEP_CHAR, so this must run after the separator is
             // settled and before any parsing.
@@ -1316,6 +1426,7 @@ border: 1px solid black;
             this.linesProcessor((c, s) =>
             {
                 string[] sarr = this.cutString(s);
+                this.earlyCheck(sarr);
                 cnt = sarr.Length;
                 // Segment counts of every line are stored for analize; the list is never cleared
                 // here, so a second run on the same object adds to the old counts.
@@ -1375,6 +1486,41 @@ border: 1px solid black;
         /// </summary>
         protected string[] cutString(string s)
         {
+            string[] sarr = cutStringShortWay(s);
+            // The special profile runs before the profiler split, so the profiler sees the already
+            // rearranged cells.
+            if (specProfile != null) //сначала специальный перевод, если он есть для данного формата
+            {
+                sarr = specProfile.getProcessedArray(sarr);
+            }
+            // The profiler split runs only when the row reaches its highest index, which keeps
+            // short rows from being indexed out of range.
+            if (profiler != null && sarr.Length - 1 >= profiler.MaxIndice)
+            {
+
+                //сначала для этого местного параметра надо поделить элементы
+                sarr = profiler.cutElements(sarr, SEP_CHAR, SEP_STICK);
+            }
+            //теперь запятые через запятые
+            if (separatorCommon != SEP_CHAR)
+            {
+                int[] arrCommInd = this.getMultyColIndices();
+                for (int c2 = 0; c2 < arrCommInd.Length; c2++)
+                {
+                    int i = arrCommInd[c2];
+                    // Rows shorter than a multi-value index are skipped here and not rejected.
+                    if (i > sarr.Length - 1) continue;
+                    if (sarr[i].Contains(separatorCommon)) sarr[i] = sarr[i].Replace(separatorCommon, SEP_STICK);
+                }
+            }
+            return sarr;
+        }
+
+        /// <summary>
+        /// The quote handling and the split on SEP_CHAR alone, without the profiles.
+        /// </summary>
+        public string[] cutStringShortWay(string s)
+        {
             
             //этим методом ломаем ячейки с | дальше - работа ведется в постоянных текущих переменных sarr и s
 
@@ -1414,34 +1560,7 @@ border: 1px solid black;
             // appear in the output.
             sb.Replace("\"", "");
             sb.Replace(stub, "\"");
-            string[] sarr = sb.ToString().Split(SEP_CHAR);
-            // The special profile runs before the profiler split, so the profiler sees the already
-            // rearranged cells.
-            if (specProfile != null) //сначала специальный перевод, если он есть для данного формата
-            {
-                sarr = specProfile.getProcessedArray(sarr);
-            }
-            // The profiler split runs only when the row reaches its highest index, which keeps
-            // short rows from being indexed out of range.
-            if (profiler != null && sarr.Length - 1 >= profiler.MaxIndice)
-            {
-
-                //сначала для этого местного параметра надо поделить элементы
-                sarr = profiler.cutElements(sarr, SEP_CHAR, SEP_STICK);
-            }
-            //теперь запятые через запятые
-            if (separatorCommon != SEP_CHAR)
-            {
-                int[] arrCommInd = this.getMultyColIndices();
-                for (int c2 = 0; c2 < arrCommInd.Length; c2++)
-                {
-                    int i = arrCommInd[c2];
-                    // Rows shorter than a multi-value index are skipped here and not rejected.
-                    if (i > sarr.Length - 1) continue;
-                    if (sarr[i].Contains(separatorCommon)) sarr[i] = sarr[i].Replace(separatorCommon, SEP_STICK);
-                }
-            }
-            return sarr;
+            return sb.ToString().Split(SEP_CHAR);
         }
 
         public static bool IsDigitString(string bc)
@@ -1555,6 +1674,8 @@ border: 1px solid black;
 
             List<string> slist = new List<string>();
             if (!b) slist.Add("некорретктное значение в первой ячейке");
+            string required = getRequiredErrors(sarr);
+            if (required != null) slist.Add("не заполнены обязательные поля в столбцах " + required);
             if (!b2) slist.Add("отсутствует или несоответствует формату значения поля 'Код вида операции'");
             if (!currencyOk)
             {

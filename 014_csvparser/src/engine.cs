@@ -4,9 +4,7 @@ using csv_parser.classes;
 using System.Windows.Forms;
 using System.IO;
 using csv_parser.forms;
-using MNSXMLChecker;
 using System.Xml;
-using COURIERLib;
 
 namespace csv_parser
 {

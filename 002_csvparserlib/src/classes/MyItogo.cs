@@ -3,6 +3,8 @@ using System.Linq;
 
 namespace csv_parser_lib.classes
 {
+    public delegate double DelDouble(string s);
+
     /// <summary>
     /// Итоговые в строке по разделам 3,4 и 5. Там просто обертка.. которая пытается преобразовать это в десятичные.
     /// </summary>

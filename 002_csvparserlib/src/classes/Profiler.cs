@@ -6,8 +6,6 @@ using System.Xml.Linq;
 using System.IO;
 using System.Security.Cryptography;
 using System.Windows.Forms;
-using MyDll;
-using FNS_Rennefen;
 
 namespace csv_parser_lib.classes
 {

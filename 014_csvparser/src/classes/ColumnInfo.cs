@@ -1,4 +1,8 @@
+#if CSV_PARSER_LIB
+namespace csv_parser_lib.classes
+#else
 namespace csv_parser.classes
+#endif
 {
     /// <summary>
     /// Pairs a column position with its caption; ToString returns the caption so a list control

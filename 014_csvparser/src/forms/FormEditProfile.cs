@@ -2,12 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.ComponentModel;
-using Courier.NET.VisualComponents;
-using MNS.XMLVerification.CourierFrameXMLChecker;
+#if CSV_PARSER_LIB
+using csv_parser_lib.classes;
+using ComitaLogger1 = csv_parser_lib.classes.RennefenLogger1;
+
+namespace csv_parser_lib.forms
+#else
 using csv_parser.classes;
-using MelveLin;
 
 namespace csv_parser.forms
+#endif
 {
     public class FormEditProfile : FormGenericDialog
     {
@@ -19,7 +23,7 @@ namespace csv_parser.forms
         private ComboBox comboBox1;
         private Panel panel5_label_combo;
         private Panel panel6;
-        private CourierCheckBox cbCheckAll;
+        private CheckBox cbCheckAll;
         private Panel panel3;
 
         string getCols(NdsImporterGeneric nds)
@@ -41,7 +45,11 @@ namespace csv_parser.forms
 
 
             // The check-all box is shown only when engine.isMyMachine is true.
+#if CSV_PARSER_LIB
+            cbCheckAll.Visible = false;
+#else
             cbCheckAll.Visible = engine.isMyMachine;
+#endif
             label1.Text = "";
 
    
@@ -251,7 +259,7 @@ namespace csv_parser.forms
             this.panel4_up = new System.Windows.Forms.Panel();
             this.label1 = new System.Windows.Forms.Label();
             this.panel3 = new System.Windows.Forms.Panel();
-            this.cbCheckAll = new Courier.NET.VisualComponents.CourierCheckBox();
+            this.cbCheckAll = new System.Windows.Forms.CheckBox();
             this.panel5_label_combo = new System.Windows.Forms.Panel();
             this.label2 = new System.Windows.Forms.Label();
             this.panel6 = new System.Windows.Forms.Panel();
@@ -336,22 +344,12 @@ namespace csv_parser.forms
             // 
             this.cbCheckAll.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.cbCheckAll.AutoSize = true;
-            this.cbCheckAll.CheckPattern = null;
-            this.cbCheckAll.Description = null;
-            this.cbCheckAll.DontCheckEmpty = false;
-            this.cbCheckAll.ExternalXMLField = null;
-            this.cbCheckAll.ExternalXMLWriteEmpty = false;
-            this.cbCheckAll.IsDocHeader = false;
-            this.cbCheckAll.IsExternalXMLAttr = false;
             this.cbCheckAll.Location = new System.Drawing.Point(640, 5);
             this.cbCheckAll.Name = "cbCheckAll";
-            this.cbCheckAll.Required = false;
             this.cbCheckAll.Size = new System.Drawing.Size(113, 17);
             this.cbCheckAll.TabIndex = 1;
             this.cbCheckAll.Text = "courierCheckBox1";
-            this.cbCheckAll.ToolTipText = null;
             this.cbCheckAll.UseVisualStyleBackColor = true;
-            this.cbCheckAll.XmlTagName = "courierCheckBox1_";
             this.cbCheckAll.CheckedChanged += new System.EventHandler(this.cbCheckAll_CheckedChanged);
             // 
             // panel5_label_combo

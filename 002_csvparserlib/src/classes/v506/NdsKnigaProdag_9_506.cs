@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml;
 using csv_parser_lib.classes.itogo;
 using csv_parser_lib.classes.y2018;
-using NdsImporterGeneric;
 
 
 namespace csv_parser_lib.classes.v506
@@ -77,8 +76,8 @@ namespace csv_parser_lib.classes.v506
         var sNomDateKSF = new NomDate(sarr, 8);
         var sNomDateIspKSF = new NomDate( sarr, 10);
 
-      NdsImporterGeneric.NdsImporterGeneric.writeAttribIfValueLegitime(w, "НомерПор", sarr[0]);
-      NdsImporterGeneric.NdsImporterGeneric.writeAttribIfValueLegitime(w, "ОКВ", sarr[20]);
+      NdsImporterGeneric.writeAttribIfValueLegitime(w, "НомерПор", sarr[0]);
+      NdsImporterGeneric.writeAttribIfValueLegitime(w, "ОКВ", sarr[20]);
       // Blank cells write no attribute at all, so an empty amount is omitted rather than written
       // as zero.
       writeIfExists(w, "СтоимПродСФВ", sarr[21]);
@@ -289,8 +288,8 @@ namespace csv_parser_lib.classes.v506
     var sNomDateKSF = new NomDate(sarr, 7);
     var sNomDateIspKSF = new NomDate(sarr, 9);
 
-      NdsImporterGeneric.NdsImporterGeneric.writeAttribIfValueLegitime(w, "НомерПор", sarr[0]);
-      NdsImporterGeneric.NdsImporterGeneric.writeAttribIfValueLegitime(w, "ОКВ", sarr[19]);
+      NdsImporterGeneric.writeAttribIfValueLegitime(w, "НомерПор", sarr[0]);
+      NdsImporterGeneric.writeAttribIfValueLegitime(w, "ОКВ", sarr[19]);
     writeIfExists(w, "СтоимПродСФВ", sarr[20]);
     writeIfExists(w, "СтоимПродСФ", sarr[21]);
     writeIfExists(w, "СтоимПродСФ20", sarr[i20]);

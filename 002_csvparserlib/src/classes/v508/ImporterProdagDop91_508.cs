@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Xml;
-using static csv_parser_lib.classes.NdsImporterGeneric;
+using static csv_parser_lib.NdsImporterGeneric;
 
 namespace csv_parser_lib.classes.v508
 {

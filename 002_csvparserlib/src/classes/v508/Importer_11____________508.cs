@@ -1,5 +1,5 @@
 using System.Xml;
-using static csv_parser_lib.classes.NdsImporterGeneric;
+using static csv_parser_lib.NdsImporterGeneric;
 
 namespace csv_parser_lib.classes.v508
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Xml;
 using csv_parser_lib.classes.v505;
 using csv_parser_lib.classes.v508;
-using NdsImporterGeneric;
 
 namespace csv_parser_lib.classes.v512
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using csv_parser_lib.classes.itogo;
 using csv_parser_lib.classes.v508;
 using csv_parser_lib.classes.v511;
-using NdsImporterGeneric;
 using System.Xml;
 
 namespace csv_parser_lib.classes.v512
@@ -76,8 +75,8 @@ namespace csv_parser_lib.classes.v512
             NomDate d2 = new NomDate(sarr, 5);
             NomDate d3 = new NomDate(sarr, 7);
             NomDate d4 = new NomDate(sarr, 9);
-            NdsImporterGeneric.NdsImporterGeneric.writeAttribIfValueLegitime(w, "НомерПор", sarr[0]);
-            NdsImporterGeneric.NdsImporterGeneric.writeAttribIfValueLegitime(w, "ОКВ", sarr[21]);
+            NdsImporterGeneric.writeAttribIfValueLegitime(w, "НомерПор", sarr[0]);
+            NdsImporterGeneric.writeAttribIfValueLegitime(w, "ОКВ", sarr[21]);
             writeIfExists(w, "СтоимПродСФВ", sarr[22]);
             writeIfExists(w, "СтоимПродСФ", sarr[23]);
             writeIfExists(w, "СтоимПродСФ22", sarr[i20]);
@@ -241,8 +240,8 @@ namespace csv_parser_lib.classes.v512
             NomDate d2 = new NomDate(sarr, 5);
             NomDate d3 = new NomDate(sarr, 7);
             NomDate d4 = new NomDate(sarr, 9);
-            NdsImporterGeneric.NdsImporterGeneric.writeAttribIfValueLegitime(w, "НомерПор", sarr[0]);
-            NdsImporterGeneric.NdsImporterGeneric.writeAttribIfValueLegitime(w, "ОКВ", sarr[iOkv]);
+            NdsImporterGeneric.writeAttribIfValueLegitime(w, "НомерПор", sarr[0]);
+            NdsImporterGeneric.writeAttribIfValueLegitime(w, "ОКВ", sarr[iOkv]);
             writeIfExists(w, "СтоимПродСФВ", sarr[iStoimProdSF_V]);
             writeIfExists(w, "СтоимПродСФ", sarr[iStoimProdSF]);
             writeIfExists(w, "СтоимПродСФ22", sarr[i20]);
