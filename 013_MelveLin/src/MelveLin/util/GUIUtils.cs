@@ -161,7 +161,7 @@ namespace MelveLin.util {
         public static string ProductName;
         public static string ProductVersion;
 
-        internal static void hideProgressForm() {
+        public static void hideProgressForm() {
             try {
                 // Every progress call swallows exceptions, so it is harmless when the label and
                 // bar were never assigned.

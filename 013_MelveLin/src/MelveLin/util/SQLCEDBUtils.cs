@@ -9,7 +9,6 @@ using System.Security;
 using System.Security.Cryptography;
 using System.IO.Compression;
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
 
 namespace MelveLin.util {
 	/// <summary>
@@ -201,6 +200,37 @@ namespace MelveLin.util {
 			GUIUtils.hideProgressForm();
 
 			return backupWasSuccessful;
+		}
+
+		/// <summary>
+		/// On a failed check: the damaged database is backed up under its own prefix, the
+		/// fixed-name backup is kept as recentCorrect_, and then repair runs without asking again.
+		/// </summary>
+		public static bool checkDBSQLCE()
+		{
+			bool result = verifyDB(false);
+			if (!result)
+			{
+				GUIUtils.showWarningMessage("ПОЖАЛУЙСТА, ПРОЧИТАЙТЕ ВНИМАТЕЛЬНО список типичных причин, которые могут приводить к нарушению целостности БД, и постарайтесь не допускать их впредь:"
+					+ "\r\n- внезапное отключение питания (используйте источники бесперебойного питания)"
+					+ "\r\n- зависание операционной системы (\"синий экран\" и т.д.) - старайтесь поддерживать ОС в стабильном состоянии, устанавливайте сервис-паки и патчи"
+					+ "\r\n- аппаратные проблемы с жестким диском (время от времени сканируйте его на наличие ошибок, отслеживайте статус SMART)"
+					+ "\r\n- снятие АРМ через Диспечтер Задач в момент активного обмена данными с БД (постарайтесь никогда этого не делать без крайней необходимости)"
+					+ "\r\n- сетевая работа с базой SQLCE, особенно при неполадках в сети (для сетевой многопользовательской работы, используйте БД MSSQL Server, версия Express которой бесплатна).");
+				backupDB(true, true, "corruptedBeforeRepair_");
+				try
+				{
+					// Fails silently when no fixed-name backup has been made yet.
+					File.Copy("backup/" + DbName + ".zip", "backup/recentCorrect_" + DbName + ".zip", true);
+				}
+				catch (Exception)
+				{
+				}
+				GUIUtils.showWarningMessage(
+					"Сейчас будет произведена попытка восстановления БД.\r\nЕе текущая копия будет сохранена в каталоег backup с именем corruptedBeforeRepair_*.zip, а последняя корректная копия - с именем recentCorrect_" + DbName + ".zip");
+				return repairDB(false, false);
+			}
+			return true;
 		}
 	}
 }
