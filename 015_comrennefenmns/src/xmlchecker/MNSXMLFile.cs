@@ -4,7 +4,6 @@ namespace com.rennefen.mns.xmlchecker
 	using Exception = java.lang.Exception;
 	using org.xml.sax;
 	using org.xml.sax.helpers;
-	using org.w3c.dom;
 	using javax.xml.validation;
 	using IKVM.Attributes;
 	using java.util;

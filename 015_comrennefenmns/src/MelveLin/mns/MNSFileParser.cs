@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using com.rennefen.mns.formatchecker;
 using com.rennefen.mns.formatchecker.intf;
+using MelveLin.mns.checker;
 
 namespace MelveLin.mns
 {
@@ -22,7 +23,7 @@ namespace MelveLin.mns
 		/// </summary>
 		public static string KladrDir = "KLADR";
 
-		
+		protected MNSFileParserInternal parser;
 
 		protected volatile bool checkCompleted = true;
 
@@ -30,7 +31,7 @@ namespace MelveLin.mns
 
 		public MNSFileParser(string xDescFolder)
 		{
-			
+			parser = new MNSFileParserInternal(xDescFolder);
 		}
 
 		/// <summary>
@@ -54,7 +55,7 @@ namespace MelveLin.mns
 		/// </summary>
 		public string SchemaFileName
 		{
-			get { return null; }
+			get { return parser.getLastSchemaFileName(); }
 		}
 
 		/// <summary>
@@ -70,7 +71,15 @@ namespace MelveLin.mns
 				List<IMNSFormatError> found = new List<IMNSFormatError>();
 				try
 				{
-					throw new NotImplementedException("checker engine is being written");
+					MNSFormatError[] result;
+					if (UseVSAX && !string.IsNullOrEmpty(xsdFileName))
+						result = parser.checkXMLFile(filename, content ?? System.IO.File.ReadAllBytes(filename), xsdFileName);
+					else if (content == null)
+						result = parser.checkXMLFile(filename);
+					else
+						result = parser.checkXMLFile(filename, content);
+					if (result != null)
+						found.AddRange(result);
 				}
 				catch (Exception ex)
 				{

@@ -1,9 +1,7 @@
 using System;
 
-using com.rennefen.mns.formatchecker.exc;
 using com.rennefen.mns.formatchecker.intf;
 using com.rennefen.mns.formatchecker.util;
-using com.rennefen.mns.misc;
 
 
 using Boolean = System.Boolean;

@@ -2,11 +2,8 @@ using System;
 
 using com.rennefen.mns.formatchecker;
 using com.rennefen.mns.formatchecker.doc;
-using com.rennefen.mns.formatchecker.exc;
 using com.rennefen.mns.formatchecker.intf;
 using com.rennefen.mns.formatchecker.util;
-using com.rennefen.mns.misc;
-using com.rennefen.mns.xmltools;
 
 
 using Boolean = System.Boolean;

@@ -5,18 +5,18 @@ namespace java.lang
 	{
 		public virtual string toString()
 		{
-			return ToString();
+			return GetType().FullName;
 		}
 
 		public override string ToString()
 		{
-			return GetType().FullName;
+			return toString();
 		}
 
 		public static string instancehelper_toString(object obj)
 		{
 			var jo = obj as Object;
-			return jo != null ? jo.toString() : obj.ToString();
+			return jo != null ? jo.toString() : global::System.Convert.ToString(obj, global::System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 }
