@@ -109,6 +109,22 @@ namespace MelveLin.util
         }
 
         /// <summary>
+        /// Сверка по контрольному списку, который должен относиться к версии программы appVersion:
+        /// список другой версии дает ошибку (сверять файлы с ним бессмысленно)
+        /// </summary>
+        public bool checkFileVersions(string appVersion)
+        {
+            bool ok = checkFileVersions();
+            if (CheckListVersion != appVersion)
+            {
+                addErrorToList(new FileInfo() { fileName = "checklist.xml" },
+                    "Контрольный список относится к версии " + CheckListVersion + ", установлена версия " + appVersion);
+                return false;
+            }
+            return ok;
+        }
+
+        /// <summary>
         /// Добавляет ошибку с описанием в список ошибок errors
         /// </summary>
         protected virtual void addErrorToList(FileInfo fileInfo, string desc)

@@ -158,6 +158,30 @@ namespace MelveLin.util {
         }
 
         /// <summary>
+        /// Обрезает строку до maxLength символов (null остается null)
+        /// </summary>
+        public static string truncate(string s, int maxLength) {
+            if (s == null || s.Length <= maxLength)
+                return s;
+            return s.Substring(0, maxLength);
+        }
+
+        /// <summary>
+        /// "Иванов Иван Иванович" -> "Иванов И.И."; строка не из нескольких слов возвращается как есть
+        /// </summary>
+        public static string abbreviateFIO(string fio) {
+            if (string.IsNullOrEmpty(fio))
+                return fio;
+            string[] parts = fio.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length < 2)
+                return fio.Trim();
+            string res = parts[0] + " ";
+            for (int i = 1; i < parts.Length; i++)
+                res += parts[i].Substring(0, 1) + ".";
+            return res;
+        }
+
+        /// <summary>
         /// Если длина имени файла больше maxStrLength, то средняя часть име-файла заменяется на многоточие на усеченная
         /// строка возвращается. В противном случае - строка возвращается как есть.
         /// </summary>

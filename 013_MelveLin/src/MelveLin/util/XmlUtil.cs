@@ -9,7 +9,7 @@ using System.Xml.Serialization;
 using MelveLin.util;
 namespace MelveLin.util
 {
-    public class XmlUtil
+    public static class XmlUtil
     {
         public static string getAttrValue(XmlNode node, string attrName)
         {
@@ -124,7 +124,7 @@ namespace MelveLin.util
             return getXmlString(xml, encoding, false);
         }
 
-        public static byte[] getXmlByteArray(XmlDocument xml, Encoding encoding = null, bool makeIndents = false)
+        public static byte[] getXmlByteArray(XmlDocument xml, Encoding encoding = null, bool makeIndents = false, string indentChars = " ")
         {
             // With no encoding given, the bytes come out in code page 1251.
             if (encoding == null)
@@ -136,7 +136,7 @@ namespace MelveLin.util
             if (makeIndents)
             {
                 xmlws.Indent = true;
-                xmlws.IndentChars = " ";
+                xmlws.IndentChars = indentChars;
             }
 
             XmlWriter xw = XmlWriter.Create(stm, xmlws);
@@ -168,7 +168,7 @@ namespace MelveLin.util
             return sr.ReadToEnd();
         }
 
-        public static XmlElement AppendNode(XmlNode node, string nodeName, string value = null)
+        public static XmlElement AppendNode(this XmlNode node, string nodeName, string value = null)
         {
             XmlElement xelem = null;
             // A document has no OwnerDocument, so it creates the element itself, and that element
@@ -352,6 +352,102 @@ namespace MelveLin.util
             if ((nodeList == null) || (nodeList.Count == 0) || (nodeList[0].InnerText == null))
                 return "";
             return nodeList[0].InnerText;
+        }
+
+        /// <summary>
+        /// Текст первого во всем документе элемента с локальным именем nodeName в пространстве имен namespaceURI
+        /// ("*" - в любом), либо defaultValue, если такого элемента нет
+        /// </summary>
+        public static string getNodeInnerText(XmlDocument xml, string nodeName, string namespaceURI, string defaultValue = "")
+        {
+            XmlNodeList nodeList = xml.GetElementsByTagName(nodeName, namespaceURI);
+            if (nodeList.Count == 0)
+                return defaultValue;
+            return nodeList[0].InnerText;
+        }
+
+        /// <summary>
+        /// Первый вложенный элемент с локальным именем localName (без учета префикса и пространства имен):
+        /// сначала среди дочерних, затем глубже (поиск в ширину); null - если такого нет
+        /// </summary>
+        public static XmlNode getFirstSubnodeByTagLocalName(XmlNode node, string localName)
+        {
+            if (node == null) return null;
+            Queue<XmlNode> queue = new Queue<XmlNode>();
+            queue.Enqueue(node);
+            while (queue.Count > 0)
+            {
+                foreach (XmlNode child in queue.Dequeue().ChildNodes)
+                {
+                    if (child.NodeType != XmlNodeType.Element) continue;
+                    if (child.LocalName == localName) return child;
+                    queue.Enqueue(child);
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Дочерние элементы с локальным именем localName
+        /// </summary>
+        public static List<XmlNode> getSubnodesByLocalName(XmlNode node, string localName)
+        {
+            List<XmlNode> list = new List<XmlNode>();
+            foreach (XmlNode xn in node.ChildNodes)
+            {
+                if (xn.NodeType == XmlNodeType.Element && xn.LocalName == localName)
+                    list.Add(xn);
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// Текст вложенного элемента с локальным именем localName, либо defaultValue, если его нет
+        /// </summary>
+        public static string getSubNodeText(XmlNode node, string localName, string defaultValue)
+        {
+            XmlNode sub = getFirstSubnodeByTagLocalName(node, localName);
+            return sub == null ? defaultValue : sub.InnerText;
+        }
+
+        /// <summary>
+        /// Номер строки, на которой стоит XmlReader (0, если читатель не знает строк)
+        /// </summary>
+        public static int getCurrentLineNum(XmlReader reader)
+        {
+            IXmlLineInfo info = reader as IXmlLineInfo;
+            return info != null && info.HasLineInfo() ? info.LineNumber : 0;
+        }
+
+        public static List<string> xsdCheck(byte[] xml, string xsdFileName)
+        {
+            return xsdCheck(new MemoryStream(xml), xsdFileName);
+        }
+
+        /// <summary>
+        /// Проверка XML по схеме xsdFileName; возвращает список ошибок ("строка N, позиция M: текст"), пустой - если ошибок нет
+        /// </summary>
+        public static List<string> xsdCheck(Stream xml, string xsdFileName)
+        {
+            List<string> errors = new List<string>();
+            XmlReaderSettings settings = new XmlReaderSettings();
+            settings.ValidationType = ValidationType.Schema;
+            settings.DtdProcessing = DtdProcessing.Ignore;
+            settings.Schemas.Add(null, xsdFileName);
+            settings.ValidationEventHandler += (sender, e) =>
+                errors.Add("строка " + e.Exception.LineNumber + ", позиция " + e.Exception.LinePosition + ": " + e.Message);
+            try
+            {
+                using (XmlReader reader = XmlReader.Create(xml, settings))
+                {
+                    while (reader.Read()) { }
+                }
+            }
+            catch (XmlException e)
+            {
+                errors.Add("строка " + e.LineNumber + ", позиция " + e.LinePosition + ": " + e.Message);
+            }
+            return errors;
         }
 
         public static int getNodeInnerInt(XmlDocument xml, string nodeName, int defaultValue = 0)
