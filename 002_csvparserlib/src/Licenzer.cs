@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography.Pkcs;
 using System.IO;
-using System.Windows;
+using System.Windows.Forms;
 
 namespace csv_parser_lib {
 	public static class Licenzer {
