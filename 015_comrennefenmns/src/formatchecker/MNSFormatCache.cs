@@ -21,11 +21,6 @@ namespace com.rennefen.mns.formatchecker
 			this.xDescFolder = xDescFolder;
 		}
 
-		public virtual string getXDescFolder()
-		{
-			return xDescFolder;
-		}
-
 		public virtual void loadLifespan()
 		{
 			schemas = new ArrayList();

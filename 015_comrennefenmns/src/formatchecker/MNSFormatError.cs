@@ -27,16 +27,6 @@ namespace com.rennefen.mns.formatchecker
 			this.col = col;
 		}
 
-		public virtual string getErrorField()
-		{
-			return field;
-		}
-
-		public virtual string getErrorCode()
-		{
-			return code;
-		}
-
 		public virtual int getErrorLine()
 		{
 			return line;
@@ -50,11 +40,6 @@ namespace com.rennefen.mns.formatchecker
 		public virtual string getErrorDesc()
 		{
 			return desc;
-		}
-
-		public override string toString()
-		{
-			return "[" + line + ":" + col + "] " + code + " " + field + ": " + desc;
 		}
 	}
 }

@@ -47,16 +47,6 @@ namespace com.rennefen.mns.xmlchecker
 		{
 			return errors;
 		}
-
-		public virtual List getWarnings()
-		{
-			return warnings;
-		}
-
-		public virtual List getDiagMsgs()
-		{
-			return diagMsgs;
-		}
 	}
 
 	/// <summary>

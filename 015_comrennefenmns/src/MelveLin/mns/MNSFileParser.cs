@@ -51,14 +51,6 @@ namespace MelveLin.mns
 		}
 
 		/// <summary>
-		/// Имя XSD-схемы, по которой проверялся последний файл.
-		/// </summary>
-		public string SchemaFileName
-		{
-			get { return parser.getLastSchemaFileName(); }
-		}
-
-		/// <summary>
 		/// Запускает проверку файла filename (содержимое content, либо читается с диска, если null).
 		/// По окончании выставляет CheckCompleted и вызывает onCompleted.
 		/// </summary>

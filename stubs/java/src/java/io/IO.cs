@@ -18,7 +18,6 @@ namespace java.io
 		private readonly string path;
 
 		public File(string path) { this.path = path; }
-		public File(File parent, string child) { path = Path.Combine(parent.path, child); }
 
 		public virtual string getName() { return Path.GetFileName(path); }
 		public virtual string getPath() { return path; }
@@ -30,7 +29,6 @@ namespace java.io
 		}
 
 		public virtual bool exists() { return System.IO.File.Exists(path) || Directory.Exists(path); }
-		public virtual bool isDirectory() { return Directory.Exists(path); }
 		public virtual long length() { return System.IO.File.Exists(path) ? new FileInfo(path).Length : 0L; }
 		public virtual bool mkdirs() { Directory.CreateDirectory(path); return true; }
 		public virtual string getCanonicalPath() { return Path.GetFullPath(path); }
@@ -165,7 +163,6 @@ namespace java.io
 
 		public virtual void println(string s) { writer.WriteLine(s); }
 		public virtual void println(object o) { writer.WriteLine(java.lang.Object.instancehelper_toString(o)); }
-		public virtual void print(string s) { writer.Write(s); }
 		public virtual void close() { writer.Dispose(); }
 	}
 

@@ -20,8 +20,6 @@ namespace java.net
 			this.port = port;
 		}
 
-		public virtual string getHostName() { return host; }
-		public virtual int getPort() { return port; }
 	}
 
 	public class InetAddress : java.lang.Object
@@ -75,14 +73,6 @@ namespace java.security
 
 		public static void setProperty(string key, string datum) { lock (properties) properties[key] = datum; }
 
-		public static string getProperty(string key)
-		{
-			lock (properties)
-			{
-				string v;
-				return properties.TryGetValue(key, out v) ? v : null;
-			}
-		}
 	}
 
 	public abstract class Provider : java.util.HashMap

@@ -70,7 +70,6 @@ namespace java.math
 	public sealed class RoundingMode : java.lang.Object
 	{
 		public static readonly RoundingMode HALF_EVEN = new RoundingMode(MidpointRounding.ToEven);
-		public static readonly RoundingMode HALF_UP = new RoundingMode(MidpointRounding.AwayFromZero);
 
 		internal readonly MidpointRounding mode;
 

@@ -177,8 +177,6 @@ namespace java.util
 
 		public virtual long getTime() { return time; }
 		public virtual bool before(Date d) { return time < d.time; }
-		public virtual bool after(Date d) { return time > d.time; }
-		public virtual int compareTo(Date d) { return time.CompareTo(d.time); }
 		public override bool Equals(object obj) { var d = obj as Date; return d != null && d.time == time; }
 		public override int GetHashCode() { return time.GetHashCode(); }
 		public override string toString() { return toLocal().ToString("ddd MMM dd HH:mm:ss yyyy", System.Globalization.CultureInfo.InvariantCulture); }
@@ -215,21 +213,10 @@ namespace java.util
 			throw new ArgumentException("field " + field);
 		}
 
-		public virtual void set(int field, int v)
-		{
-			switch (field)
-			{
-				case YEAR: value = value.AddYears(v - value.Year); return;
-				case MONTH: value = value.AddMonths(v - (value.Month - 1)); return;
-				case DAY_OF_MONTH: value = value.AddDays(v - value.Day); return;
-			}
-			throw new ArgumentException("field " + field);
-		}
 
 		public virtual Date getTime() { return new Date(value); }
 		public virtual void setTime(Date d) { value = d.toLocal(); }
 		public virtual bool before(object when) { var c = when as Calendar; return c != null && value < c.value; }
-		public virtual bool after(object when) { var c = when as Calendar; return c != null && value > c.value; }
 	}
 
 	public class GregorianCalendar : Calendar

@@ -53,8 +53,6 @@ namespace org.mozilla.javascript
 				current = null;
 		}
 
-		public static Context getCurrentContext() { return current; }
-
 		/// <summary>A new global scope with the standard objects: a fresh Jint engine.</summary>
 		public virtual ScriptableObject initStandardObjects() { return new NativeScope(); }
 
@@ -122,8 +120,6 @@ namespace org.mozilla.javascript
 		public virtual void put(string name, Scriptable start, object value) { properties[name] = value; }
 
 		public static void putProperty(Scriptable obj, string name, object value) { obj.put(name, obj, value); }
-
-		public static object getProperty(Scriptable obj, string name) { return obj.get(name, obj); }
 	}
 
 	internal sealed class NativeScope : ScriptableObject

@@ -9,10 +9,6 @@ namespace org.xml.sax
 {
 	public interface Attributes
 	{
-		int getLength();
-		string getQName(int index);
-		string getLocalName(int index);
-		string getValue(int index);
 		string getValue(string qName);
 	}
 
@@ -219,7 +215,7 @@ namespace org.xml.sax
 						handler.startPrefixMapping(prefix, reader.Value);
 					}
 					else
-						attrs.add(reader.Name, namespaceAware ? reader.LocalName : "", reader.Value);
+						attrs.add(reader.Name, reader.Value);
 				}
 				while (reader.MoveToNextAttribute());
 				reader.MoveToElement();
@@ -238,18 +234,13 @@ namespace org.xml.sax
 	{
 		private readonly List<string[]> items = new List<string[]>();
 
-		internal void add(string qName, string localName, string value) { items.Add(new[] { qName, localName, value }); }
-
-		public int getLength() { return items.Count; }
-		public string getQName(int index) { return items[index][0]; }
-		public string getLocalName(int index) { return items[index][1]; }
-		public string getValue(int index) { return items[index][2]; }
+		internal void add(string qName, string value) { items.Add(new[] { qName, value }); }
 
 		public string getValue(string qName)
 		{
 			foreach (var a in items)
 				if (a[0] == qName)
-					return a[2];
+					return a[1];
 			return null;
 		}
 	}
