@@ -111,6 +111,8 @@ namespace System.Data.SqlServerCe
                 using (SqliteConnection conn = new SqliteConnection("Data Source=" + tmp))
                 {
                     conn.Open();
+                    // The new file is a scratch copy until it is complete: no syncing to disk per row.
+                    execute(conn, "PRAGMA synchronous = OFF");
                     execute(conn, "ATTACH DATABASE @p0 AS src", Path.GetFullPath(path));
                     List<string[]> objects = new List<string[]>();
                     using (SqliteCommand cmd = new SqliteCommand("SELECT type, name, sql FROM src.sqlite_master WHERE sql IS NOT NULL AND name NOT LIKE 'sqlite_%' ORDER BY type = 'table' DESC", conn))
@@ -120,7 +122,6 @@ namespace System.Data.SqlServerCe
 
                     foreach (string[] o in objects)
                         if (o[0] == "table") execute(conn, o[2]);
-                    execute(conn, "PRAGMA foreign_keys = OFF");
                     foreach (string[] o in objects)
                         if (o[0] == "table") copyRows(conn, o[1], dropUnreadable);
                     foreach (string[] o in objects)
