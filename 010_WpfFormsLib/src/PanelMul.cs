@@ -3,11 +3,6 @@ using CommonWpfLib;
 using CommonWpfLib.components;
 using CommonWpfLib.utils;
 using MelveLin;
-using MelveLin.classes.pfr;
-using BellaBex.Misc;
-using BellaBex.Misc.pfr_export;
-using CustomDRSreplLib;
-using cyber;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,7 +23,6 @@ using WpfFormsLib.classes.nabivalka.panelext;
 using WpfFormsLib.classes.nabivalka.shematron;
 using WpfFormsLib.forms;
 using WpfFormsLib.forms.calc;
-using XmlShemaLib.Misc;
 
 namespace WpfFormsLib
 {

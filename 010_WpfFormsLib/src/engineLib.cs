@@ -20,12 +20,8 @@ using CommonLib;
 using CommonLib.DBF;
 using System.Reflection;
 using System.Data.OleDb;
-using WpfFormsLib.uc.generic2;
 using WpfFormsLib.uc;
-using WpfFormsLib.uc.generic;
 using CommonLib.util;
-using WpfFormsLib.classes.xml;
-using WpfFormsLib.classes.errors;
 using CommonLib.SQL;
 using System.Text;
 using System.Xml.XPath;
@@ -39,19 +35,11 @@ using WpfFormsLib.classes.abn;
 using CommonLib.SQL.sample;
 using CommonLib.crypto;
 using System.IO.Packaging;
-using WpfFormsLib.forms.common_rosstat;
-using WpfFormsLib.forms.common_rosstat.NDS2;
 using System.Windows.Controls.Primitives;
-using WpfFormsLib.forms.addition;
-using WpfFormsLib.forms.addition._604;
-using WpfFormsLib.forms.addition.pers;
-using WpfFormsLib.siemba;
 using WpfFormsLib.classes.fake;
 using WpfFormsLib.classes.nabivalka.abn;
-using WpfFormsLib.classes.nabivalka.refman;
 using WpfFormsLib.classes.nabivalka;
 using WpfFormsLib.classes.nabivalka.dirs;
-using WpfFormsLib.classes.nabivalka.servs;
 using Path = System.IO.Path;
 
 
@@ -330,7 +318,7 @@ namespace WpfFormsLib
         /// <returns></returns>
         public static object getResource(string s)
         {
-            ResourceDictionary dict = (ResourceDictionary)Application.LoadComponent(new Uri("/BellaBex;component/Dictionary1.xaml", UriKind.Relative));
+            ResourceDictionary dict = (ResourceDictionary)Application.LoadComponent(new Uri("/LorveTecLib;component/Dictionary1.xaml", UriKind.Relative));
             object o = dict[s];
             return o;
         }

@@ -9,7 +9,6 @@ using System.Security.Cryptography.X509Certificates;
 using CommonLib;
 using CommonLib.headED;
 using CommonLib.serverBase;
-using MelveLin.require;
 using CommonWpfLib.forms;
 using System.Windows.Controls;
 using System.Windows;

@@ -1,5 +1,3 @@
-using MelveLin.classes;
-using CUFormGeneratorUtil;
 using System;
 using System.Windows.Controls;
 

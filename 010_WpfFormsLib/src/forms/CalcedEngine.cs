@@ -9,22 +9,17 @@ using Newtonsoft.Json.Linq;
 
 using CommonLib.utils;
 using WpfFormsLib.classes;
-using CUFormGenLib;
 using CommonWpfLib.utils;
 
 using CommonWpfLib.components.imodule;
 using Jint;
 using CommonWpfLib;
-using VSAX3.test;
 
-using VSAX3.msgTypes;
 using CommonLib;
 using Jint.Native;
 using Jint.Native.Object;
 using WpfFormsLib.classes.nabivalka.panelext;
 using WpfFormsLib.classes.fake;
-using CUFormGenLib.calc;
-using CUFormGenLib.fake;
 
 namespace WpfFormsLib.forms {
     public class CalcedEngine {

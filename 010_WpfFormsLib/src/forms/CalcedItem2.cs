@@ -19,9 +19,7 @@ namespace WpfFormsLib.forms
     using Newtonsoft.Json.Linq;
     using System.Xml.XPath;
     using CommonLib.attributes;
-    using WpfFormsLib.classes.xml;
     using System.Windows.Documents;
-    using WpfFormsLib.classes.adapters;
     using System.Xml.Schema;
     using System.Windows.Ink;
 

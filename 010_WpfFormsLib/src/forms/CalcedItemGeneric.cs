@@ -1,7 +1,5 @@
 using CommonLib;
 using CommonLib.forms;
-using jint;
-using jint.Delegates;
 using WpfFormsLib.classes.nabivalka;
 using System.Windows;
 using System.Windows.Controls;

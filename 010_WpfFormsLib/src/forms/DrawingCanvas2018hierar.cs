@@ -1,27 +1,20 @@
 using CommonWpfLib.components;
-using jint;
 using System.Windows;
 using System.Windows.Media;
 using WpfFormsLib.classes;
-using jint.Native;
 using CommonLib;
 using CommonLib.forms;
-using WpfFormsLib.classes.other;
 using WpfFormsLib.classes.nabivalka;
 using WpfFormsLib.forms;
-using jint.Runtime;
 using System.IO.Compression;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using rennefenWpfLib.classes;
 using CommonWpfLib.util;
 using System.Data.SqlClient;
 using CommonLib.utils;
 using System.Windows.Controls;
-using generalma.db;
 using CommonWpfLib.Filters;
 using CommonLib.forms.data;
 using MelveLin;
-using rennefen.up;
 
 namespace WpfFormsLib.forms
 {

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using CommonLib;
 using WpfFormsLib.forms;
 using WpfFormsLib.classes.nabivalka.panelext;
-using CUFormGeneratorUtil.Forms;
 
 namespace WpfFormsLib.forms
 {

@@ -12,7 +12,6 @@ using System.Xml;
 using WpfFormsLib.classes.nabivalka.panelext;
 using CommonWpfLib.components;
 using CommonWpfLib.util;
-using jint;
 
 namespace WpfFormsLib.forms
 {

@@ -21,10 +21,8 @@ using System.Windows.Media;
 using WpfFormsLib.classes.fake.boxes;
 using WpfFormsLib.classes.nabivalka;
 using WpfFormsLib.classes.nabivalka.panelext;
-using WpfFormsLib.classes.AttachList;
 using WpfFormsLib.classes.nabivalka.dirs;
 using WpfFormsLib.classes.nabivalka.abn;
-using WpfFormsLib.classes.brief;
 using WpfFormsEditor.classes;
 using WpfFormsLib.uc;
 namespace WpfFormsLib.forms

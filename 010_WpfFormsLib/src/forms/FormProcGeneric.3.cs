@@ -8,7 +8,6 @@ using System.Xml;
 using System.Windows;
 using CommonLib.util;
 using WpfFormsLib.classes.fake;
-using WpfFormsLib.classes.proc_18_2;
 using WpfFormsLib.classes.nabivalka;
 
 namespace WpfFormsLib.forms
@@ -545,24 +544,6 @@ namespace WpfFormsLib.forms
             FrameworkElement fe = getMainElementOfTabItemByIndex(0);
             string priznPodp = findAtribValueById(fe, ID_PR_PODP);
             return priznPodp;
-        }
-
-        public struct PODPISANT
-        {
-            public void setFio(string f, string i, string o)
-            {
-                this.fam = (f ?? "").Trim() ;
-                this.im = (i ?? "").Trim();
-                this.ot = (o ?? "").Trim();
-
-            }
-            public string fam;
-            public string im;
-            public string ot;
-
-            public string doc;
-            public string dolgnost;
-            public string org;
         }
 
         protected virtual PODPISANT getPodpisantData()

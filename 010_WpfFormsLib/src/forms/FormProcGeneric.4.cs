@@ -13,20 +13,13 @@ namespace WpfFormsLib.forms {
     using WpfFormsLib.classes;
     using CommonLib.utils;
     using WpfFormsLib.forms.calc;
-	using WpfFormsLib.forms.nalpod;
 	using Microsoft.Win32;
 	using System.Windows.Controls.Primitives;
 	using System.Collections;
-	using IzdsLib.classes;
 	using CommonWpfLib;
 	using CommonLib.dirs;
-	using IzdsLib.forms;
 	using WpfFormsLib.classes.nabivalka;
     using WpfFormsLib.forms.rosstat2;
-    using WpfFormsLib.classes.pu1eusn;
-	using ReportProductLib;
-	using damgo;
-    using WpfFormsLib.classes.buh1eusn;
 
 
 	public abstract partial class FormProcGeneric {

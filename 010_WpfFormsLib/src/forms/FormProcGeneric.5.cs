@@ -1,7 +1,6 @@
 using CommonLib;
 using CommonLib.utils;
 using CommonWpfLib.utils;
-using BellaBex;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,7 +17,6 @@ using WpfFormsLib;
 using WpfFormsLib.classes;
 using WpfFormsLib.classes.fake;
 using WpfFormsLib.classes.nabivalka;
-using WpfFormsLib.controls;
 using WpfFormsLib.forms;
 using Label = System.Windows.Controls.Label;
 

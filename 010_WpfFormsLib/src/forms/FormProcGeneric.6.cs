@@ -1,9 +1,4 @@
-using rennefen_uchet.nabiv;
 using CommonLib.util;
-using CUFormGeneratorUtil.FormGenerator.tags;
-using CUFormGeneratorUtil.parsing.tags;
-using CUFormGenLib.forms;
-using CUFormGenLib.util.serialization;
 using CommonWpfLib;
 using System;
 using System.Collections.Generic;
@@ -18,10 +13,6 @@ using WpfFormsLib.classes;
 using WpfFormsLib.classes.fake;
 using WpfFormsLib.classes.fake.boxes;
 using WpfFormsLib.classes.nabivalka;
-using WpfFormsLib.code_cs;
-using WpfFormsLib.controls;
-using WpfFormsLib.tags;
-using WpfFormsLib.util;
 
 namespace WpfFormsLib.forms
 {

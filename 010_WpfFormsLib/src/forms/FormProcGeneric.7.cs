@@ -10,11 +10,7 @@ using WpfFormsLib.classes.fake;
 using WpfFormsLib.uc;
 using WpfFormsEditor.classes;
 using System.Xml;
-using engine;
 using WpfFormsLib.classes.nabivalka;
-using engine.nabivalka.followChecks;
-using engine.funcs;
-using MelveLin.props;
 using CommonWpfLib.uc;
 
 namespace WpfFormsLib.forms {
@@ -168,7 +164,7 @@ namespace WpfFormsLib.forms {
         }
         public virtual void afterRefSelected(string[] sarr, Button btn) {
         }
-        protected void checkMustBeOnlyOne(List<ErrorItem> list, WpfFormsLib.classes.PanelMul par, string id1, string id2) {
+        protected void checkMustBeOnlyOne(List<ErrorItem> list, WpfFormsLib.PanelMul par, string id1, string id2) {
             TextBox1 t1 = par.findTextBoxById(id1);
             TextBox1 t2 = par.findTextBoxById(id2);
             // Both fields must be filled for an error. Unlike the Free variants, this does not

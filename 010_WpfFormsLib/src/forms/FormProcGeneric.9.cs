@@ -4,25 +4,17 @@ using CommonWpfLib.utils;
 using WpfFormsEditor.classes;
 using CommonWpfLib.uc;
 using CommonLib.utils;
-using MelveLin.utils;
-using CUFormGeneratorUtil;
-using FormatLib.visualPack;
 using WpfFormsLib.classes;
 using WpfFormsLib.classes.editor;
 using WpfFormsLib.classes.editor.shematron;
-using WpfFormsLib.classes.exceptions;
-using WpfFormsLib.classes.extra;
 using WpfFormsLib.classes.fake;
 using WpfFormsLib.classes.fake.boxes;
-using WpfFormsLib.classes.helper;
 using WpfFormsLib.classes.interfaces.loaders;
 using WpfFormsLib.classes.nabivalka;
 using WpfFormsLib.classes.nabivalka.dirs;
-using WpfFormsLib.classes.nabivalka.fake;
 using WpfFormsLib.classes.nabivalka.panelext;
 using WpfFormsLib.classes.nabivalka.shematron;
 using WpfFormsLib.classes.procInfos;
-using WpfFormsLib.controls.editShow;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,8 +26,6 @@ using System.Windows.Documents;
 using CommonLib;
 using WpfFormsLib.classes.interfaces;
 using CommonLib.Blocks;
-using WpfFormsLib.classes.visualPrepare;
-using WpfFormsLib.classes.nabivalka.fake.custom;
 
 namespace WpfFormsLib.forms
 {

@@ -9,7 +9,6 @@ using CommonLib;
 using CommonLib.forms;
 using CommonLib.forms.data;
 using CommonLib.db;
-using jint.Native;
 using System.Windows.Input;
 
 namespace WpfFormsLib.forms

@@ -18,27 +18,18 @@ using CommonWpfLib.components.gridsort;
 using CommonWpfLib.components.highlight;
 using CommonWpfLib.forms;
 using CommonWpfLib.utils;
-using MelveLin.GUI;
-using MelveLin.lib;
 using WpfFormsLib.classes;
 using WpfFormsLib.classes.editor;
 using WpfFormsLib.classes.fake;
 using WpfFormsLib.classes.nabivalka;
-using WpfFormsLib.classes.nabivalka.inner;
 using WpfFormsLib.classes.nabivalka.panelext;
-using WpfFormsLib.classes.utils;
 using WpfFormsLib.forms.rosstat2;
-using WpfFormsLib.forms.rosstat2.classes;
-using WpfFormsLib.forms.rosstat2.classes.register;
 using System.Windows.Threading;
 using System.Timers;
 using WpfFormsLib.classes.nabivalka.dirs;
 using Microsoft.Win32;
 using System.Xml.Serialization;
-using WpfFormsLib.classes.SettingsManage;
-using WpfFormsLib.classes.nabivalka.iface;
 using CommonLib;
-using Interface;
 
 namespace WpfFormsLib.forms
 {

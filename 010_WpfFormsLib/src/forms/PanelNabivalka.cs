@@ -15,38 +15,21 @@ using System.Security.Cryptography;
 using System.Windows.Media;
 using MelveLin.util;
 using MelveLin;
-using FormsCommonLib;
 using CommonWpfLib.forms;
 using WpfFormsLib.classes;
-using CUFormGenLib.gen;
-using JDB_2014;
 using System.Threading;
 using WpfFormsLib.classes.nabivalka;
 using WpfFormsLib.uc;
-using CUFormGenLib.util;
 using CommonWpfLib.components;
 using System.Windows.Threading;
-using WpfFormsLib.classes.nabivalka.spravochnik;
 using System.Windows.Media.Imaging;
 using CommonWpfLib.utils;
 using WpfFormsLib.classes.nabivalka.panelext;
 using System.Windows.Documents;
-using MelveLin.classes;
-using WpfFormsLib.classes.nabivalka.cmd;
-using RENNEFEN.LibRennefenWpf;
 using Jint;
-using CUFormGenUtil;
 using WpfFormsLib.classes.fake;
-using CUFormGenUtil.com;
-using WpfFormsLib.forms.nabivalka;
-using CUFormGenUtil.genCheck;
 using System.Windows.Media.Effects;
-using RENNEFEN.LibRennefen.Exchange.ForOffer;
-using WpfFormsLib.calcxml;
 using CommonWpfLib.components.highlight;
-using CUFormGenUtil.genCheck.checkers;
-using WpfFormsLib.classes.nabivalka.lib;
-using WpfFormsLib.classes.nabivalka.hierar;
 using System.Windows.Documents.Serialization;
 
 namespace WpfFormsLib.forms {
@@ -163,6 +146,7 @@ namespace WpfFormsLib.forms {
             // Upload and print are enabled only when the licence covers the form's directory; with
             // no ProcInfo the buttons keep their default state.
             if (proc.FormInfo.ProcInfo != null) {
+                Licenzer.updateSilent();
                 bool hasLic = Licenzer.isHasLicenceForDir(proc.FormInfo.ProcInfo.Dir);
                 setEnableToButtons(hasLic,
                     btnUpload,

@@ -22,7 +22,6 @@ namespace WpfFormsLib.forms
     using CommonWpfLib.main;
     using CommonWpfLib.utils;
     using CommonWpfLib.utils.serial;
-    using Microsoft.WindowsAPICodePack;
     using Microsoft.WindowsAPICodePack.Dialogs;
     using Newtonsoft.Json;
     using WpfFormsLib;

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using WpfFormsLib.classes.nabivalka.panelext;
 using CommonLib;
-using CUFormGenLib.Cast;
 
 namespace WpfFormsLib.forms
 {

@@ -1,7 +1,6 @@
 using CommonLib;
 using CommonWpfLib.rapid2;
 using CommonWpfLib.utils;
-using SQLite_using;
 using Jint;
 using WpfFormsLib.classes;
 using WpfFormsLib.classes.fake;
@@ -19,11 +18,8 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Xml;
 using CommonLib.util;
-using RennefenTemplLib;
 using CommonWpfLib;
 using Microsoft.Win32;
-using TemplCommon;
-using BellaBex.forms;
 
 namespace WpfFormsLib.forms
 {
@@ -603,7 +599,7 @@ namespace WpfFormsLib.forms
             return lbl;
         }
 
-        protected PanelHierar createHierarhFromElemNode(XmlNode nElem, List<PanelLight> list1, List<PanelLight> listInd)
+        protected PanelHierar createHierarhFromElemNode(XmlNode nElem, List<PanelLight> list1 = null, List<PanelLight> listInd = null)
         {
             var pl = new PanelLight(this);
             if (list1 != null)

@@ -10,7 +10,6 @@ using CommonLib.util;
 using CommonLib.xml;
 using CommonWpfLib;
 using WpfFormsLib.classes.nabivalka;
-using WpfFormsLib.forms.controls.edittable;
 using System.Windows.Threading;
 using System.Xml;
 using WpfFormsLib.classes;

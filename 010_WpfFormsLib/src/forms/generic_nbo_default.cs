@@ -5,9 +5,7 @@ using System.Xml.Schema;
 using CommonLib;
 using WpfFormsLib.classes;
 using WpfFormsLib.classes.nabivalka;
-using Util;
 using CommonWpfLib;
-using RennefenUchetWPF;
 using Microsoft.Win32;
 using System.Xml.Serialization;
 

@@ -1,6 +1,5 @@
 using CommonLib;
 using CommonWpfLib.utils;
-using MelveLin.classes;
 using System;
 using System.Collections.Generic;
 using System.Linq;

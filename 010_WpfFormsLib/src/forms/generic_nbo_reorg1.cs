@@ -1,4 +1,3 @@
-using MelveLin.classes;
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -1,7 +1,4 @@
 using CommonLib;
-using MelveLin.classes;
-using MelveLin.classes.nabivalka;
-using Microsoft.WindowsAPICodePack.Shell.PropertySystem;
 using System;
 using System.Collections.Generic;
 using System.Linq;

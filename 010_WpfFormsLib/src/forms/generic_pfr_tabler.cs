@@ -1,4 +1,3 @@
-using MelveLin.classes;
 using System.Windows;
 using System.Windows.Controls;
 using WpfFormsLib.classes;

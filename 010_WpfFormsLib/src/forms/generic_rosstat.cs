@@ -7,7 +7,6 @@ using System.Windows.Shapes;
 using System.Windows.Media;
 using System.Windows;
 using System.Windows.Controls;
-using WpfFormGenerator;
 using System.Windows.Documents;
 using System.IO;
 

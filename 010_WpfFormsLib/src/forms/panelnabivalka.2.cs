@@ -8,9 +8,6 @@ using CommonWpfLib;
 using CommonWpfLib.forms;
 
 using MelveLin;
-using BellaBex;
-using BellaBex.extra.calc;
-using BellaBex.log.forms;
 
 using System;
 using System.Xml;
@@ -22,7 +19,6 @@ using System.Windows.Controls;
 using System.Collections.Generic;
 
 using WpfFormsLib.classes;
-using WpfFormsLib.classes.controls;
 using WpfFormsLib.classes.editor;
 using WpfFormsLib.classes.nabivalka;
 using WpfFormsLib.classes.nabivalka.panelext;
@@ -30,16 +26,11 @@ using WpfFormsLib.forms;
 
 using System.Windows.Documents;
 using System.Linq.Expressions;
-using WpfFormsLib.classes.converters;
-using BellaBex.extract;
 using System.Windows.Threading;
 using System.Windows.Markup;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using BellaBex.flow;
 using System.Xml.Xsl;
-using WpfFormsLib.classes.nabivalka.panelext.checkers;
 using System.Xml.Schema;
-using WpfFormsLib.classes.menu;
 
 namespace WpfFormsLib.forms
 {

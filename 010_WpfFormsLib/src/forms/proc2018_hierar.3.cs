@@ -11,7 +11,6 @@ using CommonLib;
 using CommonLib.Validators;
 using Jint;
 using Jint.Native;
-using JintForCU;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using WpfFormsLib.classes;

@@ -209,7 +209,7 @@ namespace WpfFormsLib.forms {
                 }
             }
             catch (Exception e) {
-                this.engineLib.tell(string.Format("Не удалось перейти к разделу {0}, ошибка: {1}", pathHierar, e.ToString()));
+                engineLib.tell(string.Format("Не удалось перейти к разделу {0}, ошибка: {1}", pathHierar, e.ToString()));
             }
         }
 
@@ -405,7 +405,7 @@ namespace WpfFormsLib.forms {
             if (s.StartsWith("exclude")) {
                 this.runEventExclude(s, valNew);
             } else {
-                this.engineLib.tell("Неизвестный обработчик нажатия справочника: " + s);
+                engineLib.tell("Неизвестный обработчик нажатия справочника: " + s);
             }
 
         }
@@ -473,7 +473,7 @@ namespace WpfFormsLib.forms {
 
                 if (!(rb.Descr == null) && rb.Descr.Trim().StartsWith("invoke:")) {
                     if (!(rb.RefText != null && rb.RefText.Trim().Length != 0) || !rb.RefText.StartsWith("invoke:")) {
-                        this.engineLib.tell("Для кнопки задан метод invoke в Descr, но не задан в RefText для очистки полей");
+                        engineLib.tell("Для кнопки задан метод invoke в Descr, но не задан в RefText для очистки полей");
                         return;
                     }
                     string methodName2 = rb.RefText.Substring("invoke:".Length);
@@ -481,14 +481,14 @@ namespace WpfFormsLib.forms {
                     if (method != null) {
                         method.Invoke(this, null);
                     } else {
-                        this.engineLib.tell("Не найден метод " + methodName2);
+                        engineLib.tell("Не найден метод " + methodName2);
                     }
                     return;
 
                 }
                 if (!(rb.Descr == null) && rb.Descr.Trim().StartsWith("invoke2:")) {
                     if (!(rb.RefText != null && rb.RefText.Trim().Length != 0) || !rb.RefText.StartsWith("invoke2:")) {
-                        this.engineLib.tell("Для кнопки задан метод invoke2 в Descr, но не задан в RefText для очистки полей");
+                        engineLib.tell("Для кнопки задан метод invoke2 в Descr, но не задан в RefText для очистки полей");
                         return;
                     }
                     string methodName2 = rb.RefText.Substring("invoke2:".Length);
@@ -496,7 +496,7 @@ namespace WpfFormsLib.forms {
                     if (method != null) {
                         method.Invoke(this, new object[] { rb });
                     } else {
-                        this.engineLib.tell("Не найден метод " + methodName2);
+                        engineLib.tell("Не найден метод " + methodName2);
                     }
                     return;
                 }
@@ -547,7 +547,7 @@ namespace WpfFormsLib.forms {
                 if (qt != null) qt = qt.Trim();
             }
             if(qt != null && qt.Contains("custom:")) {
-                RefPluginGeneric pl1 = this.engineLib.getCustomRefPlugin(qt, this);
+                RefPluginGeneric pl1 = engineLib.getCustomRefPlugin(qt, this);
                 if(pl1 != null) pl1.clearMultiFields(this, butt);
             }
         }
@@ -639,7 +639,7 @@ namespace WpfFormsLib.forms {
                     XmlNode fake = docTemplate.DocumentElement.SelectSingleNode(string.Format("tabs/tab[@guid='{0}']/GridSplittered2", guid0));
                     PanelLight r = new PanelLight(this);
                     r.loadStructureCuTemplate(fake);
-                    ITagableAttrib attr = r.getAtribByTagname("Период");
+                    PanelAtrib attr = r.getAtribByTagname("Период");
                     if (attr != null) {
                         string refText = attr.RefText;
                         string refName = refText;

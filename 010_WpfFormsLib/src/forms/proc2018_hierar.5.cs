@@ -1,14 +1,11 @@
 using CommonWpfLib.components;
 using CommonWpfLib.utils;
-using MelveLin.cfg;
 using Jint;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using WpfFormsLib.classes;
 using WpfFormsLib.classes.editor;
 using WpfFormsLib.classes.editor.help;
 using WpfFormsLib.classes.nabivalka.panelext;
-using WpfFormsLib.components;
-using WpfFormsLib.forms.wins;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -5,19 +5,16 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using WpfFormsLib.controls;
 using WpfFormsLib.classes.nabivalka.panelext;
 using System.Xml;
 using CommonLib;
 using WpfFormsLib.classes;
 using WpfFormsLib.classes.nabivalka;
-using WpfFormsLib.classes.xmlUtils;
 using WpfFormsLib.classes.editor;
 using WpfFormsLib.classes.editor.html;
 using WpfFormsLib.classes.nabivalka.dirs;
 using WpfFormsLib.classes.evaluator;
 using System.Reflection;
-using WpfFormsLib.classes.api;
 
 namespace WpfFormsLib.forms
 {

@@ -4,14 +4,12 @@ using System.Linq;
 using WpfFormsLib.classes.nabivalka;
 using WpfFormsLib.classes.nabivalka.panelext;
 using WpfFormsLib.forms;
-using EngineWork.rennefen.nabivalka;
 using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Documents;
 using WpfFormsLib.classes;
 using System.Xml;
 using CommonWpfLib.utils;
-using WpfFormsLib.viewLinear.writers;
 
 namespace WpfFormsLib.forms
 {

@@ -1,6 +1,4 @@
 using CommonWpfLib.utils;
-using EngineWork.rennefen;
-using EngineWork.rennefen.nabivalka;
 using System;
 using System.Collections.Generic;
 using System.Linq;

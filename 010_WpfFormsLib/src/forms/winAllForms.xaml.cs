@@ -9,7 +9,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using CommonWpfLib.components.gridsort;
 using CommonWpfLib.styles;
-using WpfFormsLib.classes.fps;
 using WpfFormsLib.classes.nabivalka.dirs;
 using CommonLib;
 using WpfFormsLib.classes.procInfos;
@@ -19,8 +18,6 @@ using WpfFormsLib.classes;
 
 namespace WpfFormsLib.forms
 {
-    public delegate void LoadListViewDelegate(ListVewWpfExt lv, List<ProcInfo> list,
-ref int col, Func<ProcInfo, bool> p);
 
     /// <summary>
     /// Логика взаимодействия для winAllForms.xaml

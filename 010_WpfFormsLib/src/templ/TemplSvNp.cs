@@ -2,7 +2,6 @@ using System.Windows.Markup;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using MelveLin.Sys.Reflection;
 using System.Xml.Schema;
 using System.Windows.Threading;
 using System.Windows.Media.Effects;

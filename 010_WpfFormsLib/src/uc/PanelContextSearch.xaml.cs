@@ -20,7 +20,6 @@ using System.Windows.Data;
 using WpfFormsLib.classes.nabivalka.dirs;
 using CommonLib.Linq2Xlsx;
 using CommonWpfLib.sapfor;
-using WpfFormsLib.classes.mngf;
 using System.Media;
 
 namespace WpfFormsLib.uc

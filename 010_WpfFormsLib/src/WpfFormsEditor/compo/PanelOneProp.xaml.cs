@@ -1,8 +1,5 @@
 using CommonLib.util;
 using CommonWpfLib.util;
-using FormGeneratorUtil;
-using FormGeneratorUtil.isuo;
-using FormGeneratorUtil.resource;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
 using CommonLib.util;
-using FormGeneratorUtil.resource;
 using System;
 using System.Reflection;
 using System.Windows;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using CommonLib.util;
 using WpfFormsLib.classes.nabivalka;
 using WpfFormsLib.forms;
-using WpfFormsLib.forms.winparts;
 using WpfFormsLib.classes.nabivalka.panelext;
 using CommonWpfLib.utils;
 using CommonWpfLib.converter;

@@ -4,7 +4,6 @@ using CommonWpfLib.components;
 using CommonWpfLib.forms;
 using CommonWpfLib.utils;
 using CommonWpfLib.utils.recent;
-using ComponentsLib;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
@@ -16,10 +15,7 @@ using System.Windows.Markup;
 using System.Windows.Media;
 using System.Xml;
 using WpfFormsLib.classes.fake;
-using WpfFormsLib.classes.forms;
 using WpfFormsEditor.classes;
-using engine.search;
-using engine.forms;
 using CommonLib.util;
 
 namespace WpfFormsLib.classes.editor

@@ -19,7 +19,6 @@ using System.Windows.Controls.Primitives;
 using System.Security.Principal;
 using WpfFormsLib.forms;
 using WpfFormsLib.classes.nabivalka;
-using WpfFormsLib.classes.nabivalka.button;
 using WpfFormsLib.classes.nabivalka.dirs;
 using CommonWpfLib.XSD.forms;
 using CommonWpfLib.XSD.forms;
@@ -30,18 +29,13 @@ using WpfFormsLib.classes.editor;
 using System.IO;
 using System.Windows.Automation.Peers;
 using CommonLib.xml;
-using MelveLin.classes.editor;
 using Abonent = WpfFormsLib.classes.Abonent;
 using System.Reflection;
-using tools.local;
 using CommonLib.util;
 using CommonWpfLib.xsl;
 using System.Xml;
-using Microsoft.WindowsAPICodePack.Shell;
 using CommonLib;
-using tagger1;
 using WpfFormsLib.classes.fake.boxes;
-using MelveLin.classes.nabivalka.tools.math;
 using MelveLin;
 
 namespace WpfFormsLib.classes.editor

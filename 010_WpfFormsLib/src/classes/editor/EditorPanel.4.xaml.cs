@@ -16,10 +16,8 @@ using WpfFormsEditor.form;
 using System.IO;
 using CommonLib.XSD;
 using CommonLib.XSD.nodes;
-using BellaBex;
 using CommonLib.XSD.forms;
 using WpfFormsLib.classes.fake.boxes;
-using MelveLin.fkv;
 using Microsoft.Win32;
 namespace WpfFormsLib.classes.editor
 {

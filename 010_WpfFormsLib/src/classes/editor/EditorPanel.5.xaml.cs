@@ -7,8 +7,6 @@ using CommonWpfLib.compo;
 using CommonWpfLib.forms;
 using CommonWpfLib.utils;
 using CommonWpfLib.xsl;
-using CUFormGeneratorUtil.fopfilter;
-using CUFormGenLib.classes;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Printing;
@@ -19,16 +17,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Xml;
 using System.Xml.Linq;
-using TaskExecutor;
-using WpfFormsCommon.compo;
 using WpfFormsLib.classes.fake;
 using WpfFormsLib.classes.fake.boxes;
-using WpfFormsLib.classes.file;
 using WpfFormsLib.forms;
 using WpfFormsEditor.classes;
 using WpfFormsEditor.compo;
-using WpfFormsLib.utils;
-using WpfFormsLib.xsl;
 
 namespace WpfFormsLib.classes.editor
 {

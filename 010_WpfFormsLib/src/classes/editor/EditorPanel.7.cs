@@ -8,7 +8,6 @@ using System.Windows.Threading;
 
 
 using WpfFormsLib;
-using WpfLib;
 
 using CommonLib;
 using CommonLib.export;
@@ -23,9 +22,6 @@ using WpfFormsLib.classes.editor;
 
 using Jint;
 using Jint.Native;
-using Jint.Native.Interop;
-using Jint.Fiddler;
-using Jint.Expressions;
 
 using MelveLin;
 using Microsoft.WindowsAPICodePack.Dialogs;
@@ -34,7 +30,7 @@ namespace WpfFormsLib.classes.editor {
   /// <summary>
   /// Interaktionslogik für EditorPanel.xaml
   /// </summary>
-  public partial class EditorPanel : System.Windows.Controls.UserControl, IEditorPanel {
+  public partial class EditorPanel : System.Windows.Controls.UserControl {
 
     /// <summary>
     /// Plain record of one custom form; nothing here checks or fills its values.

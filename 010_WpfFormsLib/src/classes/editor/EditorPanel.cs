@@ -21,7 +21,6 @@ using System.Xml.Schema;
 using System.Diagnostics;
 using System.Xml;
 using System.Collections.ObjectModel;
-using WpfFormsLib.classes.editor.tableStyles;
 using System.Reflection;
 using CommonWpfLib.localization;
 using CommonLib.interfaces;

@@ -8,15 +8,12 @@ namespace WpfFormsLib.classes.editor {
 	using System.Windows;
 	using System.Windows.Controls;
 	using CommonWpfLib.forms;
-	using engine;
 
 	using engineLib;
 
-	using FProv;
 
 	using Microsoft.Win32;
 
-	using tdapi;
 	using System.Xml;
 
 	public partial class EditorPanel2 : UserControl {

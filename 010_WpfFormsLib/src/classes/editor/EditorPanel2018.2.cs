@@ -14,7 +14,6 @@ using System.Windows.Media;
 using System.Xml;
 using System.Reflection;
 using WpfFormsEditor.classes;
-using WpfFormsLib.classes.editor.res;
 using WpfFormsLib.classes.fake;
 using WpfFormsLib.classes.nabivalka.panelext;
 using WpfFormsLib.classes.editor.commands;

@@ -3,10 +3,6 @@
 namespace WpfFormsLib.classes.editor
 {
     using System;
-    using Ude;
-    using Wf;
-    using Microsoft.WindowsAPICodePack.Shell;
-    using Microsoft.WindowsAPICodePack.Shell.PropertySystem;
     using System.CodeDom.Compiler;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -35,16 +31,13 @@ namespace WpfFormsLib.classes.editor
     using CommonLib.XSD;
     using CommonLib.XSD.forms;
     using Microsoft.Win32;
-    using MelveLin.classes.post.statements;
-    using MelveLin.execution;
     using CommonLib.util.winforms;
     using CommonWpfLib;
-    using rennefen.queryrequest.window;
     using System.Linq;
     using WpfFormsLib.forms;
     using Path = System.IO.Path;
 
-    public partial class EditorPanel2018 : System.Windows.Controls.UserControl, IEditorPanel, System.Windows.Markup.IComponentConnector
+    public partial class EditorPanel2018 : System.Windows.Controls.UserControl, IEditorPanel
     {
         
         private void Button_Click_6(object sender, RoutedEventArgs e)
@@ -867,7 +860,7 @@ namespace WpfFormsLib.classes.editor
         /// </summary>
         private void btnCreateStyle_Click(object sender, RoutedEventArgs e)
         {
-            WpfFormsEditor.form.WinCreateStyle ws1 = new WpfFormsEditor.form.WinCreateStyle(listBoxStyles);
+            WinCreateStyle ws1 = new WpfFormsEditor.form.WinCreateStyle(listBoxStyles);
             if (ws1.ShowDialog() == true)
             {
                 addStyleToList(ws1);
@@ -903,7 +896,7 @@ namespace WpfFormsLib.classes.editor
 
             var si1 = listBoxStyles.SelectedItems[0] as WpfFormsEditor.classes.StyleInfo;
 
-            WpfFormsEditor.form.WinCreateStyle ws1 = new WpfFormsEditor.form.WinCreateStyle(listBoxStyles, si1, change);
+            WinCreateStyle ws1 = new WpfFormsEditor.form.WinCreateStyle(listBoxStyles, si1, change);
             if (ws1.ShowDialog() == true)
             {
                 if (change)

@@ -16,16 +16,11 @@ using WpfFormsEditor;
 using Jint.Parser.Ast;
 using WpfFormsEditor.classes;
 using System.IO;
-using WpfFormsLib.classes.editor.dialog;
 using WpfFormsLib.classes.editor;
-using ConstructorSchematron.classes;
 using CommonWpfLib;
 using System.Xml.XPath;
-using CUFormGenLib.classes;
 using Jint;
 using Newtonsoft.Json;
-using CUFormGeneratorUtil;
-using WpfFormsLib.classes.editor.dialog.ActionComboEditor;
 using System.Collections.ObjectModel;
 
 namespace WpfFormsLib.classes.editor {

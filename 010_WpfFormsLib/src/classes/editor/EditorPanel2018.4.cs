@@ -13,10 +13,8 @@ namespace WpfFormsLib.classes.editor {
     using System.Windows.Media.Animation;
     using System.Windows.Threading;
     using System.Xml;
-    using LabelFake = WpfFormsEditor.classes.LabelFake;
     using TextBoxFake = WpfFormsEditor.classes.TextBoxFake;
     using TextBlockFake = WpfFormsEditor.classes.TextBlockFake;
-    using ComaLanguage.view;
     using CommonLib.Containers;
     using CommonLib.type;
     using CommonLib.util;
@@ -24,16 +22,13 @@ namespace WpfFormsLib.classes.editor {
     using CommonWpfLib.components;
     using CommonWpfLib.utils;
     using CommonWpfLib.xsl;
-    using CUFormGenerator.utils;
     using Microsoft.Win32;
     using WpfFormsEditor.classes;
     using WpfFormsEditor.form;
     using WpfFormsLib.classes.fake;
     using WpfFormsLib.classes.fake.boxes;
-    using WpfFormsLib.classes.fake.common;
     using WpfFormsLib.forms;
     using WpfFormsLib.uc;
-    using WpfFormsLib.classes.forms;
     using Microsoft.WindowsAPICodePack.Dialogs;
     using CommonLib;
     using CommonLib.XSD.forms;

@@ -15,25 +15,13 @@ using System.Xml.Xsl;
 using System.Windows.Controls.Primitives;
 using System.CodeDom.Compiler;
 using Jint;
-using Ude;
 using System.Security;
 using System.Data.SqlClient;
 using System.Collections.Concurrent;
 using System.Windows.Threading;
-using CUFormGeneratorUtil.gen;
 using WpfFormsLib.classes.fake;
-using WPF_NDPI_Demonstr.menu;
 using WpfFormsEditor.classes;
 using WpfFormsLib.classes.editor.commands;
-using libWpf.classes;
-using CUFormGeneratorUtil.gen.py;
-using uchet.rs.menu.panels;
-using uchet.rs.menu;
-using libFormsGen1;
-using libPyLoader;
-using libWpf;
-using libXmlRefsNs;
-using uchet.classes.menu.sharp;
 
 namespace WpfFormsLib.classes.editor {
     /// <summary>

@@ -11,13 +11,8 @@ using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 
-using Forms.Designer;
 
-using MatreshkaClasses;
 
-using nsBranchRules.classes;
-using nsBranchRules.dialogs;
-using nsBranchRules.Panes.PaneList;
 
 using CommonLib;
 using CommonLib.XML;
@@ -30,13 +25,10 @@ using CommonWpfLib.utils;
 
 using Microsoft.WindowsAPICodePack.Dialogs;
 
-using ThemeVS2013;
 
-using WPFFolderBrowser;
 using WpfFormsEditor.classes;
 using WpfFormsEditor.form;
 
-using WpfFormsEditor.templates;
 
 using WpfFormsLib.classes;
 using WpfFormsLib.classes.fake;

@@ -11,8 +11,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
 using WpfFormsEditor.classes;
 using CommonLib.classes.soup;
-using FormGeneratorUtil;
-using WpfFormsEditor.wins;
 using System.Data.SqlClient;
 using System.Data;
 using Microsoft.Win32;
@@ -28,28 +26,20 @@ using CommonLib.utils;
 using System.Xml;
 using CommonLib.enums;
 using WpfFormsLib.classes.editor.shematron;
-using WpfFormsLib.classes.editor.bste;
 using CommonLib.macros;
-using WpfFormsLib.classes.fake.funcs;
-using WpfFormsLib.compo;
 using WpfFormsLib.forms;
 using CommonWpfLib.compo.except;
-using WpfFormsEditor.classes.pref;
 using System.Windows.Threading;
 using CommonLib.store;
 using Newtonsoft.Json;
 using WpfFormsLib.classes;
 using CommonWpfLib.canvas;
 using CommonLib.web;
-using WpfFormsEditor.classes.rt;
 using CommonWpfLib.utils.di;
 using CommonWpfLib.utils.proper;
 using VSAX3;
 using WpfFormsLib.classes.editor;
 using System.Windows.Markup;
-using CUFormGeneratorUtil.editor.wraps;
-using CUFormGeneratorUtil.editor.proper.bbe;
-using CUFormGeneratorUtil.com.report;
 
 namespace WpfFormsLib.classes.editor
 {

@@ -3,7 +3,6 @@ using CommonLib.XSD.forms;
 using CommonWpfLib.components;
 using CommonWpfLib.utils;
 using CommonWpfLib.XSD;
-using CUFormGeneratorUtil;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
@@ -18,16 +17,11 @@ using System.Windows.Media;
 using System.Xml;
 using System.Xml.Linq;
 using WpfFormsEditor.classes;
-using WpfFormsEditor.components;
-using WpfFormsEditor.uc;
 using WpfFormsLib.classes.fake;
 using WpfFormsLib.classes.fake.boxes;
-using WpfFormsLib.classes.fake.write;
 using WpfFormsLib.forms;
 using WpfFormsLib.uc;
-using Style = WpfFormsEditor.classes.Style;
 using TextBox = System.Windows.Controls.TextBox;
-using WinCopyTo = WpfFormsEditor.uc.WinCopyTo;
 
 namespace WpfFormsLib.classes.editor {
     public partial class EditorPanel2018 : UserControl, IEditorPanel {

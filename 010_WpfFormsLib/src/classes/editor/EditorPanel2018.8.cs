@@ -8,14 +8,10 @@ using CommonLib;
 using CommonLib.Extentions;
 using CommonWpfLib;
 using MelveLin;
-using CUFormGenLib;
-using CUFormGeneratorUtil;
 using WpfFormsEditor.classes;
 using WpfFormsLib.classes.fake;
-using WpfFormsLib.utils;
 using Microsoft.Win32;
 using Jint;
-using WpfFormsLib.classes.fake2;
 
 namespace WpfFormsLib.classes.editor
 {
@@ -36,18 +32,6 @@ namespace WpfFormsLib.classes.editor
             public override string ToString()
             {
                 return base.ToString() + " " + Name;
-            }
-        }
-
-        private class TabHolderOld
-        {
-            public TabItem tab { get; set; }
-
-            public override string ToString()
-            {
-                // Returns null when the header is not a string, so a tab with a non-text header
-                // shows blank in lists.
-                return tab.Header as string;
             }
         }
 

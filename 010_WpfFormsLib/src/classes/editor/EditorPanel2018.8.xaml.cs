@@ -1,7 +1,6 @@
 using CommonLib.util.undo;
 using CommonWpfLib;
 using CommonWpfLib.util;
-using IrbisVedAPI;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
@@ -16,20 +15,12 @@ using System.Windows.Input;
 using System.Xml;
 using WpfFormsEditor.classes;
 using WpfFormsLib.classes.editor;
-using WpfFormsLib.classes.editor.prop2012;
 using WpfFormsLib.classes.fake;
-using WpfFormsLib.classes.ui;
-using FormGeneratorUtil;
 using WpfFormsLib.classes.editor.win;
 using CommonWpfLib.XSD;
 using WpfFormsLib.classes.editor.shema;
 using CommonWpfLib.dialog2;
 using WpfFormsLib.uc;
-using WpfFormsLib.classes.proc;
-using CUFormGeneratorUtil;
-using MelveLin.proc;
-using Rennefen.exval;
-using Rennefen.zam;
 
 namespace WpfFormsLib.classes.editor
 {

@@ -3,8 +3,6 @@ using CommonLib.wizard;
 using CommonWpfLib.components;
 using CommonWpfLib.program;
 using CommonWpfLib.XSD;
-using MelveLin2;
-using BellaBex;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Microsoft.Win32;
 using Newtonsoft.Json;
@@ -25,12 +23,10 @@ using System.Windows.Controls;
 using CommonLib.utils;
 using CommonLib.XSD;
 using CommonWpfLib.utils;
-using WpfFormsLib.contracts;
 using System.Data.SqlClient;
 using WpfFormsLib.classes.fake.boxes;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json.Linq;
-using WpfFormsEditor.forms.command;
 using MelveLin;
 using System.Security;
 using CommonLib.model;
@@ -38,9 +34,6 @@ using System.Runtime.InteropServices;
 using WpfFormsLib.classes.editor.shema;
 using WpfFormsEditor;
 using CommonLib.obsh;
-using WpfFormsLib.editor.forms;
-using WpfFormsLib.contracts.commands;
-using WpfFormsEditor.classes2;
 using WpfFormsLib.classes.fake;
 
 namespace WpfFormsLib.classes.editor {
@@ -253,7 +246,7 @@ namespace WpfFormsLib.classes.editor {
 				return new HtmlRazdelInfo() { guid = ho.guid, templ = s.ToString() };
 
 			} catch (Exception exx) {
-				BellaBex.engineLib.runEx(exx);
+				engineLib.runEx(exx);
                 return null;
             }
 		}

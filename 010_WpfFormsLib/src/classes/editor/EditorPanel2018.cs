@@ -2,8 +2,6 @@ using CommonLib.forms;
 using CommonLib.util.recent;
 using CommonLib.util.undo;
 using CommonLib.utils;
-using CUFormGeneratorUtil.classes.entrance;
-using CUFormGeneratorUtil.java;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
@@ -19,30 +17,16 @@ using CommonWpfLib.forms;
 using CommonWpfLib.utils;
 using CommonWpfLib.utils.recent;
 using CommonWpfLib.components;
-using WpfFormsLib.classes.combobox;
-using RuParserFX;
-using CUFormGenLib.classes.serialize;
-using CUFormGenLib.classes.entrance;
-using WpfFormsLib.classes.editor.array;
-using WpfFormsLib.classes.editor.boom;
 using WpfFormsLib.classes.editor.win;
 using WpfFormsLib.classes.editor.commands;
-using WpfFormsLib.classes.editor.size;
-using WpfFormsLib.classes.editor.handers;
-using WpfFormsLib.classes.editor.saveload;
 using WpfFormsLib.classes.editor.component;
 using CommonWpfLib.utils.andviewscript;
-using XsdEditLib;
 using System.Xml;
 using WpfFormsLib.classes.fake.boxes;
 using WpfFormsLib.classes.fake;
 using WpfFormsEditor.classes;
-using CUFormGeneratorUtil.classes.listitems;
 using CommonLib.commands.itemsource;
-using XSD.forms;
-using CUWebLib.classes;
 using CommonLib;
-using WpfFormsLib.classes.converter;
 using System.IO;
 
 namespace WpfFormsLib.classes.editor
@@ -965,18 +949,6 @@ namespace WpfFormsLib.classes.editor
             // Files ending in "info.xml" are opened but never added to the recent list.
             if (!fn.EndsWith("info.xml"))
                 recent.addAndSave(fn);
-        }
-
-        public string currFilename
-        {
-            get
-            {
-                return currFilename1;
-            }
-            set
-            {
-                currFilename1 = value;
-            }
         }
 
         private void writeNamespaces(XmlTextWriter w)

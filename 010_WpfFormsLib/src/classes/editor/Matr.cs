@@ -1,5 +1,4 @@
 using System;
-using meta;
 using WpfFormsLib.forms;
 using System.Xml;
 using System.Collections.Generic;
@@ -9,8 +8,6 @@ using CommonLib.util;
 using Microsoft.Win32;
 using System.Windows.Controls;
 using System.Windows;
-using Microsoft.WindowsAPICodePack.Shell;
-using CUFormGenLib.xml;
 
 namespace WpfFormsLib.classes.editor
 {

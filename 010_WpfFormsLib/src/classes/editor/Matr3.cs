@@ -303,7 +303,7 @@ namespace WpfFormsLib.classes.editor
 			return false;
 		}
 		
-		public override Matr.Dimensions getDimension() 
+		public override Dimensions getDimension() 
 		{ 
 			return base.getDimension(); 
 		}

@@ -1,8 +1,5 @@
 using CommonWpfLib;
 using CommonWpfLib.util;
-using BellaBex.classes;
-using BellaBex.classes.core;
-using CUFormGenLib.generator;
 using System.Windows.Controls;
 
 namespace WpfFormsLib.classes.editor {

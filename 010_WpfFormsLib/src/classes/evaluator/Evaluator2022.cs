@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using WpfFormsLib.classes.function;
 using WpfFormsLib.forms;
 using Microsoft.CSharp;
 using System.CodeDom.Compiler;
@@ -33,7 +32,7 @@ namespace WpfFormsLib.classes.evaluator {
             ICodeCompiler ic = new CSharpCodeProvider().CreateCompiler();
             CompilerParameters compilerparams = new System.CodeDom.Compiler.CompilerParameters();
             compilerparams.ReferencedAssemblies.Add("system.dll");
-            compilerparams.ReferencedAssemblies.Add(@"d:\git\comitauchet\ValmeVex\bin\Debug\BellaBex.dll");
+            compilerparams.ReferencedAssemblies.Add(typeof(Evaluator2022).Assembly.Location);
             compilerparams.GenerateExecutable = false;
             compilerparams.GenerateInMemory = true;
             sb.AppendLine("using System;");

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using WpfFormsLib.classes.editor;
-using WpfFormsLib.connectors;
 using WpfFormsLib.forms;
 
 namespace WpfFormsLib.classes.fake

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using WpfFormsLib.connectors;
 
 namespace WpfFormsLib.classes.fake
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using WpfFormsLib.classes.common;
 using System.Windows.Media;
 using WpfFormsLib.forms;
 using WpfFormsLib.classes.editor;

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using CommonLib;
 using CommonWpfLib.forms;
 using CommonLib.util;
-using WpfFormsEditor.util;
 using WpfFormsLib.classes.editor;
 using WpfFormsLib.forms;
 using CommonWpfLib.utils;

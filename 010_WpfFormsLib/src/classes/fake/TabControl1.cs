@@ -14,7 +14,6 @@ using WpfFormsLib.classes.editor;
 using CommonLib.util;
 using System.Xml.Schema;
 using CommonLib;
-using WpfFormsEditor.util;
 
 namespace WpfFormsLib.classes.fake
 {

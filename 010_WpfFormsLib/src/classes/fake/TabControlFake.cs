@@ -9,7 +9,6 @@ using System.Windows.Media;
 using System.Xml;
 using WpfFormsLib.forms;
 using CommonWpfLib.utils;
-using WpfFormsEditor.util;
 
 namespace WpfFormsLib.classes.fake
 {

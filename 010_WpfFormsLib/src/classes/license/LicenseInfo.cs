@@ -1,9 +1,7 @@
-using SecComLib;
 using System;
 using System.IO;
 using System.Xml;
 using MelveLin;
-using MelveLin.classes.parser;
 using System.Xml.Serialization;
 using System.Globalization;
 using MelveLin.util;

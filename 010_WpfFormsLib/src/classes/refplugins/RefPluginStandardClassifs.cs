@@ -3,7 +3,6 @@ using WpfFormsLib.forms;
 using System;
 using CommonLib;
 using CommonLib.utils;
-using WpfFormsLib.classes.config;
 using WpfFormsLib.uc;
 using System.Windows.Controls;
 using System.Windows;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CommonLib;
 using CommonLib.utils;
-using WpfFormsLib.classes.config;
 using WpfFormsLib.uc;
 using System.Windows.Controls;
 using System.Windows;

@@ -8,7 +8,6 @@ using System.Xml;
 using System.IO;
 using CommonLib;
 using CommonLib.utils;
-using WpfFormsLib.classes.config;
 using WpfFormsLib.uc;
 using System.Windows.Controls;
 using System.Windows;

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using WpfFormsLib.classes.nabivalka;
 using WpfFormsLib.classes.fake;
 using WpfFormsLib.forms.rosstat2;
-using WpfFormsLib.engine;
 
 namespace WpfFormsLib.forms.calc
 {

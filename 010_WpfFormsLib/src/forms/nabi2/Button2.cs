@@ -1,6 +1,4 @@
 using CommonWpfLib.dialogs;
-using ReadRosstatLibCS.bellaBex;
-using ReadRosstatLibCS.helpers.xmlHelpers;
 using System.Windows;
 using System.Windows.Controls;
 using System.Xml;

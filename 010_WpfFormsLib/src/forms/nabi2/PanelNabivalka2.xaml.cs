@@ -6,17 +6,11 @@ using System.Windows.Shapes;
 using WpfFormsLib.uc;
 using System.Xml;
 using CommonWpfLib;
-using CuSchemaUtilLib.act;
-using CUFormGenLib;
 using CommonLib;
 using WpfFormsLib.classes;
 using System.IO;
 using System.Xml.Serialization;
-using CUFormGeneratorUtil.node;
-using CUFormGenLib.Cast;
-using WpfFormsLib.classes.nabivalka.inner2;
 using WpfFormsLib.forms.nabi2;
-using WpfFormsLib.forms.win;
 
 namespace WpfFormsLib.forms.nabi2
 {

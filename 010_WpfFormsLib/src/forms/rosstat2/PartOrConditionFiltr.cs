@@ -1,18 +1,13 @@
 using CommonLib.Blocks;
 using CommonLib.utils;
-using MelveLin.utils;
-using FormatLib.utils;
 using WpfFormsLib.classes;
 using WpfFormsLib.classes.editor;
-using WpfFormsLib.classes.helper;
 using WpfFormsLib.classes.nabivalka;
 using WpfFormsLib.classes.nabivalka.dirs;
 using WpfFormsLib.classes.nabivalka.panelext;
-using WpfFormsLib.classes.visualPrepare;
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
-using WpfFormsLib.controls.tableCtr;
 
 namespace WpfFormsLib.forms.rosstat2
 {
@@ -79,10 +74,5 @@ namespace WpfFormsLib.forms.rosstat2
             });
             return resFull;
         }
-    }
-    public interface IParticularControl
-    {
-        bool isMatch(RsControlHelper3 c);
-        bool getResult(RsControlHelper3 c);
     }
 }

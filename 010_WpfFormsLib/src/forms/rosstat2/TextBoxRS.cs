@@ -1,12 +1,9 @@
 using CommonWpfLib.dialogs;
-using ReadRosstatLibCS.bellaBex;
-using ReadRosstatLibCS.helpers.xmlHelpers;
 using System;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows;
 using System.Xml;
-using WpfFormsLib.engine;
 using CommonWpfLib.utils;
 
 namespace WpfFormsLib.forms.rosstat2

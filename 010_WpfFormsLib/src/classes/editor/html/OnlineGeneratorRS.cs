@@ -4,9 +4,7 @@ using System.IO;
 using System.Text;
 using System.Windows;
 using WpfFormsLib;
-using WpfFormsLib.common;
 using WpfFormsLib.forms;
-using WpfLib.common;
 
 namespace WpfFormsLib.classes.editor.html
 {

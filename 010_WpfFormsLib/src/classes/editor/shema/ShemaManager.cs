@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.IO;
-using CharMatching;
-using helper;
 
 namespace WpfFormsLib.classes.editor.shema
 {

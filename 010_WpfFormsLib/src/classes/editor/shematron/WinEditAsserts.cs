@@ -7,9 +7,7 @@ using System.Xml;
 using System.Text;
 using CommonLib;
 using MelveLin;
-using SmevSchema;
 using WpfFormsLib.classes.editor.shema;
-using XsdSpace;
 
 namespace WpfFormsLib.classes.editor.shematron
 {

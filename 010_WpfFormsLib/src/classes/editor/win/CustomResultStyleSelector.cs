@@ -1,7 +1,6 @@
 using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Media;
-using EditorPanel;
 
 namespace WpfFormsLib.classes.editor.win
 {

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows;
 using CommonWpfLib;
 using WpfFormsLib.classes.fake;
-using WpfFormsLib.classes.reports;
 using System.Xml;
 using CommonLib;
 

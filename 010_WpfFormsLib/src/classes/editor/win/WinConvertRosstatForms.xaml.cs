@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Data;
 using System.Windows;
-using WpfFormsLib.classes.tasks;
 
 namespace WpfFormsLib.classes.editor.win {
 	/// <summary>

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Windows;
-using rennefen_library;
-using EditorPanel;
 
 namespace WpfFormsLib.classes.editor.win {
 	/// <summary>

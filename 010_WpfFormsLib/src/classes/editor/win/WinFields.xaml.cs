@@ -11,8 +11,6 @@ using System.Windows.Data;
 using System.Windows.Media.Effects;
 using System.Windows.Documents;
 using Microsoft.Win32;
-using com.rennefen.binders;
-using RennefenWordLib;
 using WpfFormsLib.classes.fake;
 
 namespace WpfFormsLib.classes.editor.win

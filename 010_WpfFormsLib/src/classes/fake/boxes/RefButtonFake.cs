@@ -5,19 +5,13 @@ using WpfFormsEditor.classes;
 using System.Windows.Media;
 using WpfFormsLib.forms;
 using WpfFormsLib.classes.evaluator;
-using WpfFormsLib.classes.function;
 using CommonLib;
-using WpfFormsLib.classes.message;
 using WpfFormsLib.classes.nabivalka;
-using WpfFormsLib.classes.mulheaders;
 using CommonWpfLib.converter;
 using CommonLib.util;
-using WpfFormsLib.classes.validator;
 using CommonWpfLib.stuff;
 using CommonWpfLib.utils;
 using CommonLib.log;
-using CUFormGenerator.classes;
-using WpfFormsLib.classes.templ;
 
 namespace WpfFormsLib.classes.fake.boxes {
     /// <summary>

@@ -1,4 +1,3 @@
-using MelveLin.classes.parser;
 using System;
 using System.Linq;
 using System.Text;

@@ -1,8 +1,6 @@
 using CommonWpfLib.controls.daDataHelper;
 using CommonWpfLib.utils;
 using CommonWpfLib.utils.widgets;
-using daData;
-using daData.simpleAddr2;
 using System;
 using System.Reflection;
 using System.Windows;

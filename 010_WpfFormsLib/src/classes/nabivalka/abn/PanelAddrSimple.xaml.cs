@@ -2,8 +2,6 @@ using CommonLib;
 using CommonWpfLib.controls.daDataHelper;
 using System.Windows;
 using System.Windows.Controls;
-using daData.simpleAddr2;
-using daData.simpleAddr;
 using CommonWpfLib.utils;
 using CommonLib.util;
 using Microsoft.WindowsAPICodePack.Dialogs;

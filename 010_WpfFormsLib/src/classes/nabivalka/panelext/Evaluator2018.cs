@@ -6,8 +6,6 @@ using CommonWpfLib.compiler;
 using System.Reflection;
 using WpfFormsLib.classes;
 using WpfFormsLib.forms;
-using WpfFormsLib.controls.taxctrl;
-using WpfFormsLib.enums;
 using WpfFormsLib.classes.editor;
 
 namespace WpfFormsLib.classes.nabivalka.panelext

@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using System.Text;
 using System.Xml;
-using Rennefen.classes.validators;
-using Rennefen.classes;
 using System.Collections.Generic;
 using System.Linq;
 using CommonLib;

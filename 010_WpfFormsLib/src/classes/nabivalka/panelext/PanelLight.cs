@@ -8,7 +8,6 @@ using System.Xml;
 using System.Windows.Controls;
 using WpfFormsLib.classes.nabivalka.panelext;
 using WpfFormsLib;
-using PanelsShapka;
 using WpfFormsLib.forms;
 using WpfFormsEditor.classes;
 using WpfFormsLib.classes.fake;
