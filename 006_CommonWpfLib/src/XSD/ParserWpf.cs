@@ -1,5 +1,4 @@
 using CommonLib.XSD;
-using CommonWpfLib.Error;
 
 namespace CommonWpfLib.XSD
 {

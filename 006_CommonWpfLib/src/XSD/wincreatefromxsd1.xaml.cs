@@ -10,7 +10,6 @@ using System.Xml.Schema;
 using System.Xml;
 using System.Reflection;
 using System.IO;
-using CommonLib.IO;
 using CommonLib.XSD;
 using CommonLib;
 using CommonWpfLib.forms;

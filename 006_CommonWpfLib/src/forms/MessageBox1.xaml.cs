@@ -1,4 +1,3 @@
-using CommonLib.Utils;
 using CommonWpfLib.utils;
 using System;
 using System.Collections.Generic;

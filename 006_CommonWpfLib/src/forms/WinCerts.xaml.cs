@@ -3,7 +3,6 @@ using System.Windows.Data;
 using System.Windows.Controls;
 
 using CommonWpfLib.utils;
-using CommonWpfLib.customControls;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography;
 using CommonLib;
@@ -23,7 +22,7 @@ namespace CommonWpfLib.forms
 
         private void reload()
         {
-            var lst = CommonHelper.getCerts(true, StoreName.My, curLoca);
+            var lst = CommonHelper.getCerts(StoreName.My, curLoca);
             listView1.ItemsSource = null;
             listView1.ItemsSource = lst;            
             var view1 = (System.Windows.Data.ListCollectionView)(System.Windows.Data.CollectionViewSource.GetDefaultView(listView1.ItemsSource));
@@ -61,7 +60,7 @@ namespace CommonWpfLib.forms
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            var b = CommonHelper.runCert2(this, curLoca);
+            var b = !string.IsNullOrEmpty(CommonHelper.runCert());
             if (b)
             {
                 reload();

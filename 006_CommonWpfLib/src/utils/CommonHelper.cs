@@ -72,7 +72,7 @@ namespace CommonWpfLib.utils
             return (FontWeight)o1;
         }
 
-        public static string getInlinesTextsOneString(TextBlock tb, string sep) {
+        public static string getInlinesTextsOneString(this TextBlock tb, string sep) {
             List<string> ss = getInlinesTexts(tb);
             return string.Join(sep, ss.ToArray());
         }
@@ -313,7 +313,7 @@ namespace CommonWpfLib.utils
             return b1;
         }
 
-        private static List<CertInfo> getCerts(StoreName storeNAme1, StoreLocation loc1) {
+        internal static List<CertInfo> getCerts(StoreName storeNAme1, StoreLocation loc1) {
             List<X509Certificate2> ss = CommonLib.util.CommonUtils.getCertificates(storeNAme1, loc1);
             List<ListBoxItem> ss1 = new List<ListBoxItem>();
             List<CertInfo> res = new List<CertInfo>();
@@ -545,12 +545,12 @@ namespace CommonWpfLib.utils
         /// koef scales both sizes. For example, 0.9 on a 1920-pixel width and a 1040-pixel work
         /// area gives 1728 × 936.
         /// </summary>
-        public static void SetAlmostFullscreenWindowSize(Window w, double koef)
+        public static void SetAlmostFullscreenWindowSize(this Window w, double koef)
         {
             w.Width = System.Windows.SystemParameters.PrimaryScreenWidth*koef;
             w.Height = System.Windows.SystemParameters.WorkArea.Height*koef;
         }
-        public static void SetAlmostFullscreenWindowSize(Window w)
+        public static void SetAlmostFullscreenWindowSize(this Window w)
         {
             SetAlmostFullscreenWindowSize(w, 0.9);
         }
@@ -572,7 +572,7 @@ namespace CommonWpfLib.utils
         /// The window is the top of the logical chain. An element that isn't yet under a Window
         /// falls back to the application's main window.
         /// </summary>
-        public static Window getParentalWindow(object ui)
+        public static Window getParentalWindow(this object ui)
         {
             var list = getParentalsChain(ui, true);
             if (list.Count == 0) return Application.Current.MainWindow;
@@ -586,7 +586,7 @@ namespace CommonWpfLib.utils
         /// object along the way must be a FrameworkElement or a FrameworkContentElement, because
         /// other types are dereferenced as FrameworkElement.
         /// </summary>
-        public static List<object> getParentalsChain(object ui, bool includeThis)
+        public static List<object> getParentalsChain(this object ui, bool includeThis = false)
         {
             FrameworkElement fe = ui as FrameworkElement;
             FrameworkContentElement fce = ui as FrameworkContentElement;
@@ -645,7 +645,7 @@ namespace CommonWpfLib.utils
         /// contribute only their descendants, not themselves. A ContentControl's content is
         /// included after its own descendants. When includeParent is set, paa is added last.
         /// </summary>
-        public static List<UIElement> getAllChild(UIElement paa, bool includeParent = false)
+        public static List<UIElement> getAllChild(this UIElement paa, bool includeParent = false)
         {
             List<UIElement> list = new List<UIElement>();
             if (paa == null) return list;
@@ -680,7 +680,7 @@ namespace CommonWpfLib.utils
             return list;
         }
 
-        public static string getXamlFromElement(object ui)
+        public static string getXamlFromElement(this object ui)
         {
             XmlWriterSettings settings = new XmlWriterSettings();
             settings.Indent = true;
@@ -867,14 +867,14 @@ namespace CommonWpfLib.utils
 
         //учитывая наследственность типов
         //вернет null, если не будет найдено.
-        public static FrameworkElement getFirstParentByType(UIElement ui, Type t)
+        public static FrameworkElement getFirstParentByType(this UIElement ui, Type t)
         {
             // The chain excludes ui itself. A match on a subclass of t counts.
             List<object> target = getParentalsChain(ui, false);
             return getFirstParentByType(ui, t, target);
         }
 
-        public static FrameworkElement getFirstParentByType(UIElement ui, Type t, List<Object> list1)
+        public static FrameworkElement getFirstParentByType(this UIElement ui, Type t, List<Object> list1)
         {
             List<object> target = list1.ToList();
             // ищем тип t и наследников типа t
@@ -1138,7 +1138,7 @@ namespace CommonWpfLib.utils
             return null;
         }
 
-        public static List<DependencyObject> getChildren3(DependencyObject obj) {
+        public static List<DependencyObject> getChildren3(this DependencyObject obj) {
             List<DependencyObject> dd = new List<DependencyObject>();
             goThruChildren(dd, obj);
             return dd;
@@ -1205,8 +1205,8 @@ namespace CommonWpfLib.utils
             TextUtils.openInNotepad(s);
         }
          
-        private class CertInfo {
-            X509Certificate2 cert1;
+        internal class CertInfo {
+            internal X509Certificate2 cert1;
             public string Fio { get; set; }
             public string Thumbprint { get; set; }
             public DateTime NotBefore { get; set; }
