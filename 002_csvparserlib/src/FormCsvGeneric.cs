@@ -514,8 +514,8 @@ namespace csv_parser_lib
             for (int i = 0; i < ABN_FIELDS.Length; i++)
             {
                 int x = 8 + (i % 4) * 270, y = 18 + (i / 4) * 26;
-                groupBox1.Controls.Add(new Label() { Text = ABN_FIELDS[i], Location = new Point(x, y + 3), Size = new Size(120, 20) });
-                tbAbn[i] = new TextBox() { Location = new Point(x + 122, y), Size = new Size(140, 20) };
+                groupBox1.Controls.Add(new Label() { Text = ABN_FIELDS[i], Location = new Point(x, y + 3), Size = new Size(130, 20) });
+                tbAbn[i] = new TextBox() { Location = new Point(x + 132, y), Size = new Size(130, 20) };
                 groupBox1.Controls.Add(tbAbn[i]);
             }
             cbUseInn2 = new CheckBox() { Text = "В реестр - ИНН 2/КПП 2", Location = new Point(8, 122), Size = new Size(250, 20) };

@@ -668,7 +668,7 @@ namespace csv_parser
 			List<LogicItem> logicalProgression = form.getLogicalProgression(out var logicRule);
 			List<CutItem> realIndicesToBreak = nds.getRealIndicesToBreak(breakColInfo, logicalProgression);
 			ComitaLogger.info("создаем профиль из данных пользовательской формы для " + currProfName);
-			ComitaLogger.info(string.Join(" | ", realIndicesToBreak.ToArray()));
+			ComitaLogger.info(string.Join(" | ", (object[])realIndicesToBreak.ToArray()));
 			Profiler profiler = new Profiler(realIndicesToBreak, logicRule);
 			profiler.save(currProfName, logicalProgression);
 			runCommon(currCsvWay, silentReload);
