@@ -47,7 +47,7 @@ namespace System.Data.SqlServerCe
         public override DateTime GetDateTime(int ordinal) { return inner.GetDateTime(ordinal); }
         public override decimal GetDecimal(int ordinal) { return inner.GetDecimal(ordinal); }
         public override double GetDouble(int ordinal) { return inner.GetDouble(ordinal); }
-        public override Type GetFieldType(int ordinal) { return inner.GetFieldType(ordinal); }
+        public override Type GetFieldType(int ordinal) { return isInt(ordinal) ? typeof(int) : inner.GetFieldType(ordinal); }
         public override float GetFloat(int ordinal) { return inner.GetFloat(ordinal); }
         public override Guid GetGuid(int ordinal) { return inner.GetGuid(ordinal); }
         public override short GetInt16(int ordinal) { return inner.GetInt16(ordinal); }
@@ -56,8 +56,25 @@ namespace System.Data.SqlServerCe
         public override string GetName(int ordinal) { return inner.GetName(ordinal); }
         public override int GetOrdinal(string name) { return inner.GetOrdinal(name); }
         public override string GetString(int ordinal) { return inner.GetString(ordinal); }
-        public override object GetValue(int ordinal) { return inner.GetValue(ordinal); }
-        public override int GetValues(object[] values) { return inner.GetValues(values); }
+        public override object GetValue(int ordinal)
+        {
+            object value = inner.GetValue(ordinal);
+            return value is long && (long)value >= int.MinValue && (long)value <= int.MaxValue && isInt(ordinal) ? (object)(int)(long)value : value;
+        }
+
+        public override int GetValues(object[] values)
+        {
+            int n = Math.Min(values.Length, FieldCount);
+            for (int i = 0; i < n; i++) values[i] = GetValue(i);
+            return n;
+        }
+
+        /// <summary>SQL CE's int columns (IDENTITY ones are INTEGER here) and its int expressions (count(*)) come as Int32.</summary>
+        private bool isInt(int ordinal)
+        {
+            string type = inner.GetDataTypeName(ordinal);
+            return string.IsNullOrEmpty(type) ? inner.GetFieldType(ordinal) == typeof(long) : type.Equals("INTEGER", StringComparison.OrdinalIgnoreCase);
+        }
         public override bool IsDBNull(int ordinal) { return inner.IsDBNull(ordinal); }
         public override DataTable GetSchemaTable() { return inner.GetSchemaTable(); }
         public override IEnumerator GetEnumerator() { return new DbEnumerator(this, false); }
