@@ -1,0 +1,299 @@
+// Stand-in for the operator's HTTP mail portal (SOED), which can't be had here. It serves, on 127.0.0.1, the requests
+// MelveLin.network.SOEDHttpPortalClient makes: one mailbox per account (HTTP Basic e-mail/password), messages kept
+// in <root>/<mailbox>/<id>/ (the file and meta.xml), uploads in parts, registration data in <root>/reginfo/.
+// Start: mono SOEDHttpPortal.exe <root folder> <port> <email>=<password> ...
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using System.Xml;
+
+namespace SOEDHttpPortal
+{
+    public class SOEDHttpPortalServer : IDisposable
+    {
+        private readonly string root;
+        private readonly Dictionary<string, string> users;
+        private readonly HttpListener listener = new HttpListener();
+
+        public string Url { get; private set; }
+
+        public SOEDHttpPortalServer(string rootFolder, int port, Dictionary<string, string> users)
+        {
+            root = Path.GetFullPath(rootFolder);
+            this.users = users;
+            Url = "http://127.0.0.1:" + port + "/SOEDHttpPortal";
+            listener.Prefixes.Add(Url + "/");
+            listener.Start();
+            new Thread(acceptLoop) { IsBackground = true }.Start();
+        }
+
+        public void Dispose()
+        {
+            listener.Close();
+        }
+
+        public static void Main(string[] args)
+        {
+            var users = args.Skip(2).Select(a => a.Split(new[] { '=' }, 2)).ToDictionary(a => a[0], a => a.Length > 1 ? a[1] : "");
+            using (var server = new SOEDHttpPortalServer(args[0], int.Parse(args[1]), users))
+            {
+                Console.WriteLine("Портал: " + server.Url + " (Enter - остановить)");
+                Console.ReadLine();
+            }
+        }
+
+        private void acceptLoop()
+        {
+            try
+            {
+                while (listener.IsListening)
+                {
+                    HttpListenerContext ctx = listener.GetContext();
+                    ThreadPool.QueueUserWorkItem(_ => serve(ctx));
+                }
+            }
+            catch (HttpListenerException) { }
+            catch (ObjectDisposedException) { }
+            catch (InvalidOperationException) { }
+        }
+
+        private void serve(HttpListenerContext ctx)
+        {
+            try
+            {
+                string account = authenticate(ctx.Request);
+                if (account == null)
+                {
+                    reply(ctx, 401, error("AUTH", "Неверный email или пароль"));
+                    return;
+                }
+                string path = ctx.Request.Url.AbsolutePath.Substring(new Uri(Url).AbsolutePath.Length).Trim('/');
+                string[] parts = path.Split('/');
+                var q = ctx.Request.QueryString;
+                byte[] body = readBody(ctx.Request);
+                lock (this)
+                {
+                    if (parts[0] == "messages")
+                        messages(ctx, account, parts, q, body);
+                    else if (parts[0] == "reginfo" && ctx.Request.HttpMethod == "POST")
+                        reply(ctx, 200, postRegInfo(account, body));
+                    else if (parts[0] == "reginfo")
+                        reply(ctx, 200, findRegInfo(r => r.GetAttribute("Идентификатор") == q["id"]));
+                    else if (parts[0] == "contragent")
+                        reply(ctx, 200, findRegInfo(r => r.GetAttribute("ИНН") == q["inn"] && (string.IsNullOrEmpty(q["kpp"]) || r.GetAttribute("КПП") == q["kpp"])));
+                    else if (parts[0] == "contragentNames")
+                        reply(ctx, 200, contragentNames(q["inns"]));
+                    else
+                        reply(ctx, 404, error("NOT_FOUND", "Неизвестный запрос " + path));
+                }
+            }
+            catch (Exception e)
+            {
+                try { reply(ctx, 500, error("INTERNAL", e.Message)); } catch (Exception) { }
+            }
+        }
+
+        private string authenticate(HttpListenerRequest req)
+        {
+            string auth = req.Headers["Authorization"];
+            if (auth == null || !auth.StartsWith("Basic ")) return null;
+            string[] cred = Encoding.UTF8.GetString(Convert.FromBase64String(auth.Substring(6))).Split(new[] { ':' }, 2);
+            string pwd;
+            return users.TryGetValue(cred[0], out pwd) && pwd == (cred.Length > 1 ? cred[1] : "") ? cred[0].ToLowerInvariant() : null;
+        }
+
+        private static byte[] readBody(HttpListenerRequest req)
+        {
+            var ms = new MemoryStream();
+            req.InputStream.CopyTo(ms);
+            return ms.ToArray();
+        }
+
+        private string mailbox(string email)
+        {
+            return Path.Combine(root, email.ToLowerInvariant());
+        }
+
+        private void messages(HttpListenerContext ctx, string account, string[] parts, System.Collections.Specialized.NameValueCollection q, byte[] body)
+        {
+            string box = mailbox(account);
+            bool post = ctx.Request.HttpMethod == "POST";
+            if (parts.Length == 1 && post)
+            {
+                reply(ctx, 200, upload(account, q, body));
+            }
+            else if (parts.Length == 1)
+            {
+                XmlDocument list = xml("Messages");
+                foreach (string dir in messageDirs(box))
+                {
+                    XmlElement m = (XmlElement)list.DocumentElement.AppendChild(list.ImportNode(loadMeta(dir).DocumentElement, true));
+                    m.SetAttribute("Id", Path.GetFileName(dir));
+                }
+                reply(ctx, 200, list);
+            }
+            else if (parts[1] == "stat")
+            {
+                XmlDocument stat = xml("Stat");
+                var dirs = messageDirs(box).ToList();
+                stat.DocumentElement.SetAttribute("Count", dirs.Count.ToString());
+                stat.DocumentElement.SetAttribute("Size", dirs.Sum(d => new FileInfo(messageFile(d)).Length).ToString());
+                reply(ctx, 200, stat);
+            }
+            else
+            {
+                string dir = Path.Combine(box, Path.GetFileName(parts[1]));
+                if (!Directory.Exists(dir))
+                {
+                    reply(ctx, 404, error("NOT_FOUND", "Сообщение " + parts[1] + " не найдено"));
+                }
+                else if (parts.Length > 2 && parts[2] == "read" && post)
+                {
+                    Directory.Delete(dir, true);
+                    reply(ctx, 200, xml("OK"));
+                }
+                else
+                {
+                    byte[] content = File.ReadAllBytes(messageFile(dir));
+                    int start = Math.Min(content.Length, int.Parse(q["start"] ?? "0"));
+                    ctx.Response.StatusCode = 200;
+                    ctx.Response.ContentType = "application/octet-stream";
+                    ctx.Response.ContentLength64 = content.Length - start;
+                    ctx.Response.OutputStream.Write(content, start, content.Length - start);
+                    ctx.Response.Close();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Часть сообщения: дописывается во временный файл; последняя часть кладет сообщение в ящик получателя
+        /// </summary>
+        private XmlDocument upload(string account, System.Collections.Specialized.NameValueCollection q, byte[] body)
+        {
+            string to = q["to"] ?? "";
+            string filename = Path.GetFileName(q["filename"] ?? "");
+            if (to == "" || filename == "") return error("BAD_REQUEST", "Не указан получатель или имя файла");
+            if (!users.Keys.Any(u => u.Equals(to, StringComparison.OrdinalIgnoreCase)))
+                return error("NO_RECIPIENT", "Получатель " + to + " не зарегистрирован на портале");
+            string partial = Path.Combine(mailbox(account), ".partial");
+            Directory.CreateDirectory(partial);
+            string tmp = Path.Combine(partial, filename);
+            long offset = long.Parse(q["offset"] ?? "0");
+            using (var fs = new FileStream(tmp, offset == 0 ? FileMode.Create : FileMode.OpenOrCreate))
+            {
+                if (fs.Length != offset) return error("BAD_OFFSET", "Ожидалась часть с байта " + fs.Length);
+                fs.Position = offset;
+                fs.Write(body, 0, body.Length);
+            }
+            if (offset + body.Length < long.Parse(q["total"] ?? "0")) return xml("OK");
+
+            string dir = Path.Combine(mailbox(to), DateTime.Now.Ticks.ToString("x") + Guid.NewGuid().ToString("N").Substring(0, 6));
+            Directory.CreateDirectory(dir);
+            File.Move(tmp, Path.Combine(dir, filename));
+            XmlDocument meta = xml("Message");
+            meta.DocumentElement.SetAttribute("Filename", filename);
+            meta.DocumentElement.SetAttribute("From", account);
+            meta.DocumentElement.SetAttribute("ExchangeId", q["exchangeId"] ?? "");
+            meta.DocumentElement.SetAttribute("Subject", q["subject"] ?? "");
+            meta.DocumentElement.SetAttribute("Size", new FileInfo(Path.Combine(dir, filename)).Length.ToString());
+            meta.Save(Path.Combine(dir, "meta.xml"));
+            XmlDocument ok = xml("OK");
+            ok.DocumentElement.SetAttribute("warning", "");
+            return ok;
+        }
+
+        private static IEnumerable<string> messageDirs(string box)
+        {
+            if (!Directory.Exists(box)) return new string[0];
+            return Directory.GetDirectories(box).Where(d => File.Exists(Path.Combine(d, "meta.xml"))).OrderBy(d => d);
+        }
+
+        private static XmlDocument loadMeta(string dir)
+        {
+            XmlDocument meta = new XmlDocument();
+            meta.Load(Path.Combine(dir, "meta.xml"));
+            return meta;
+        }
+
+        private static string messageFile(string dir)
+        {
+            return Path.Combine(dir, loadMeta(dir).DocumentElement.GetAttribute("Filename"));
+        }
+
+        private XmlDocument postRegInfo(string account, byte[] body)
+        {
+            XmlDocument reg = new XmlDocument();
+            reg.LoadXml(Encoding.UTF8.GetString(body).TrimStart('\uFEFF'));
+            Directory.CreateDirectory(Path.Combine(root, "reginfo"));
+            reg.Save(Path.Combine(root, "reginfo", account + ".xml"));
+            XmlDocument ok = xml("OK");
+            ok.DocumentElement.SetAttribute("success", "true");
+            return ok;
+        }
+
+        private IEnumerable<XmlElement> regInfos()
+        {
+            string dir = Path.Combine(root, "reginfo");
+            if (!Directory.Exists(dir)) yield break;
+            foreach (string f in Directory.GetFiles(dir, "*.xml"))
+            {
+                XmlDocument d = new XmlDocument();
+                d.Load(f);
+                yield return d.DocumentElement;
+            }
+        }
+
+        private XmlDocument findRegInfo(Func<XmlElement, bool> match)
+        {
+            XmlElement found = regInfos().FirstOrDefault(match);
+            if (found == null) return error("NOT_FOUND", "Регистрационные данные не найдены");
+            XmlDocument res = new XmlDocument();
+            res.AppendChild(res.ImportNode(found, true));
+            return res;
+        }
+
+        private XmlDocument contragentNames(string inns)
+        {
+            var wanted = new HashSet<string>((inns ?? "").Split(new[] { ',', ';', ' ' }, StringSplitOptions.RemoveEmptyEntries));
+            XmlDocument res = xml("Абоненты");
+            foreach (XmlElement r in regInfos().Where(r => wanted.Contains(r.GetAttribute("ИНН"))))
+            {
+                XmlElement a = res.CreateElement("Абонент");
+                a.SetAttribute("ИНН", r.GetAttribute("ИНН"));
+                a.SetAttribute("КПП", r.GetAttribute("КПП"));
+                a.SetAttribute("Наим", r.GetAttribute("Наим"));
+                res.DocumentElement.AppendChild(a);
+            }
+            return res;
+        }
+
+        private static XmlDocument xml(string rootName)
+        {
+            XmlDocument d = new XmlDocument();
+            d.AppendChild(d.CreateElement(rootName));
+            return d;
+        }
+
+        private static XmlDocument error(string type, string text)
+        {
+            XmlDocument d = xml("ERROR");
+            d.DocumentElement.SetAttribute("ErrorType", type);
+            d.DocumentElement.InnerText = text;
+            return d;
+        }
+
+        private static void reply(HttpListenerContext ctx, int status, XmlDocument doc)
+        {
+            byte[] data = new UTF8Encoding(false).GetBytes(doc.OuterXml);
+            ctx.Response.StatusCode = status;
+            ctx.Response.ContentType = "text/xml; charset=utf-8";
+            ctx.Response.ContentLength64 = data.Length;
+            ctx.Response.OutputStream.Write(data, 0, data.Length);
+            ctx.Response.Close();
+        }
+    }
+}
