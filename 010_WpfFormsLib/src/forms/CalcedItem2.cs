@@ -588,11 +588,11 @@ function nomore(p1,p2)
             if (tb.Formula.StartsWith("custom:"))
             {
                 ErrorItem err;
-                string res = proc.calcCustomFormula(tb, out err);
+                string resCustom = proc.calcCustomFormula(tb, out err);
 
                 if (err != null) return err;
 
-                tb.setText(res);
+                tb.setText(resCustom);
 
                 finishCalced();
                 return null;

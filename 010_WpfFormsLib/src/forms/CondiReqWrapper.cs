@@ -7,8 +7,8 @@ namespace WpfFormsLib.forms {
         public CondiReqType codeType;
         public CondiReqWrapper(ICondiReq condiReq1, bool js) {
             condiReq = condiReq1;
-            // Any value other than js counts as a simple condition.
-            codeType = js ? CondiReqType.js : CondiReqType.simple;
+            // Any value other than js counts as a C# (sharp) condition.
+            codeType = js ? CondiReqType.js : CondiReqType.sharp;
         }
     }
 }

@@ -36,7 +36,7 @@ namespace WpfFormsLib.forms
         public string Val { get; set; }
     }
 
-    public struct DIR_KEEPER
+    public class DIR_KEEPER
     {
         public DirGeneric Dir { get; set; }
         public List<ProcInfo> ProcInfoList { get; set; }

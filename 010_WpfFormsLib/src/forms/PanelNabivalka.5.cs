@@ -75,18 +75,26 @@ namespace WpfFormsLib.forms
             return Path.Combine(dir, proc.getFilename());
         }
 
-        private void runCalc()
+        /// <summary>
+        /// The calculation of the older forms; its errors are shown and returned (empty when none).
+        /// </summary>
+        internal List<ErrorItem> runCalc()
         {
             proc.calc();
             var errs = proc.getListCalcErrors();
             if (errs.Count > 0) showErrorsInBottomTable(errs, "Ошибки расчета", "Ошибок нет");
+            return errs;
         }
 
-        private void calcAndShow2018(IProc2018 p)
+        /// <summary>
+        /// The calculation of the 2018 forms; null or an empty list when it went well.
+        /// </summary>
+        internal List<PanelError> calcAndShow2018(IProc2018 p)
         {
             var res = p.calc();
             if (res != null && res.Count > 0) showErrors2018(res);
             else showNoErrorsPanel(true, "Ошибок нет");
+            return res;
         }
 
         private void lighOff()

@@ -23,6 +23,7 @@ using WpfFormsLib.classes.fake;
 using WpfFormsLib.classes.editor;
 using CommonLib.XSD;
 using WpfFormsEditor.classes;
+using WpfFormsLib.forms.rosstat2;
 
 namespace WpfFormsLib.forms {
     public class generic_rosstat : FormProcGeneric {

@@ -36,13 +36,13 @@ namespace WpfFormsLib.classes.editor {
                 if (l1.Count == 1) {
                     object o1, o2;
                     string s1;
-                    resolve(l1[0], out o1, out o2, out s1);
+                    resolve(l1[0], out o1, out o2, out s1, this);
                     ci = new CompareItem(o1, o2, s1,f);
                 } else {
                     object o1, o2, o3, o4;
                     string sgn1,sgn2;
-                    resolve(l1[0], out o1, out o2, out sgn1);
-                    resolve(l1[1], out o3, out o4, out sgn2);
+                    resolve(l1[0], out o1, out o2, out sgn1, this);
+                    resolve(l1[1], out o3, out o4, out sgn2, this);
                     ci = new CompareItem(o1, o2, sgn1, o3, o4, sgn2,f);
                 }
                 listCompare.Add(ci);

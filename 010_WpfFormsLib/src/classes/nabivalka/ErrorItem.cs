@@ -58,7 +58,7 @@ namespace WpfFormsLib.classes.nabivalka {
 
 
 		//факторка
-		public static ErrorItem create(UIElement ui, object[] arr) {
+		public static ErrorItem create(UIElement ui, params object[] arr) {
 			// The UI element itself is chained first, so its ToString starts the text and
 			// getList()[0] is that element.
 			ErrorItem ei = new ErrorItem(ui);
@@ -69,7 +69,7 @@ namespace WpfFormsLib.classes.nabivalka {
 
 
 
-		public static ErrorItem createWarn(UIElement ui, object[] arr) {
+		public static ErrorItem createWarn(UIElement ui, params object[] arr) {
 			ErrorItem ei = create(ui, arr);
 			ei.setLevel(LVL_WARN);
 			return ei;
@@ -85,7 +85,7 @@ namespace WpfFormsLib.classes.nabivalka {
 
 
 		}
-		public void addChain(object[] arr) {
+		public void addChain(params object[] arr) {
 			foreach (object c in arr) addItem(c);
 		}
 		public void addItem(object o) {

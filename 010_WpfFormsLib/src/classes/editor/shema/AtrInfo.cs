@@ -12,7 +12,7 @@ namespace WpfFormsLib.classes.editor.shema
 		/// <summary>
 		/// nodeElement, nsm and the file name are stored as given.
 		/// </summary>
-		public AtrInfo(XmlNode n1, string p, XmlNode nodeElement1, string fn1, XmlNamespaceManager nsm1)
+		public AtrInfo(XmlNode n1, string p, XmlNode nodeElement1 = null, string fn1 = null, XmlNamespaceManager nsm1 = null)
 		{
 			nsm = nsm1;
 			FnShema = fn1;

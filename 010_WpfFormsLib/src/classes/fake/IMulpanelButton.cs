@@ -1,0 +1,9 @@
+namespace WpfFormsLib.classes.fake
+{
+    /// <summary>
+    /// Marks the buttons of a multi-panel (ButtonMulpan).
+    /// </summary>
+    public interface IMulpanelButton
+    {
+    }
+}
