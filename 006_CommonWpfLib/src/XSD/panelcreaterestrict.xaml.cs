@@ -189,7 +189,7 @@ namespace CommonWpfLib.XSD
             // fraction digits. Codes not listed here are reported as unknown by parse.
             mapSetters.Add("1", s => { cbLen.IsChecked = true; tbLen.IsEnabled = true; tbLen.Text = s.Trim(); });
             mapSetters.Add("3", s => { cbMaxLen.IsChecked = true; tbMaxLen.IsEnabled = true; tbMaxLen.Text = s.Trim(); });
-            mapSetters.Add("4", s => { addTExtBoxWithPattern(s); });
+            mapSetters.Add("4", s => { addTextBoxWithPattern(s); });
             // The trailing "." is kept so that "11" can append the fraction digits. For example
             // "10☻5☺11☻2" ends as "5.2". This only works when code 10 comes before 11, which is
             // the order refreshRes writes them.
@@ -442,10 +442,10 @@ namespace CommonWpfLib.XSD
 
         private void Button_Click_1(object sender, RoutedEventArgs e)
         {
-            addTExtBoxWithPattern(null);
+            addTextBoxWithPattern(null);
         }
 
-        public void addTExtBoxWithPattern(string s)
+        public void addTextBoxWithPattern(string s)
         {
             var tb = new TextBox();
             tb.TextChanged += new TextChangedEventHandler(fe_TextChanged);

@@ -20,14 +20,13 @@ namespace CommonWpfLib.components
     /// </summary>
     public class ListVewWpf : ListView
     {
-        public GridView GridView { get; private set; }
+        public GridView GridView { get { return View as GridView; } }
         protected GridViewColumnHeader listViewSortCol = null;
         ListSortDirection sortDir = ListSortDirection.Ascending;
 
         public ListVewWpf()
         {
-            GridView = new GridView();
-            View = GridView;
+            View = new GridView();
         }
 
         /// <summary>
@@ -71,6 +70,14 @@ namespace CommonWpfLib.components
         {
             var h = GridView.Columns[i].Header as GridViewColumnHeader;
             if (h != null) h.Click += getColClickHandler();
+        }
+
+        /// <summary>
+        /// Сортировка щелчком по заголовку для всех колонок (заданных, например, в XAML).
+        /// </summary>
+        public void setColsClickers()
+        {
+            for (int i = 0; i < GridView.Columns.Count; i++) setOneClicker(i);
         }
 
         public RoutedEventHandler getColClickHandler()
