@@ -46,7 +46,7 @@ namespace CommonWpfLib.components.gridsort
 
         public event Action<int> OnRowClick;
         public event Action<GridSort, int> OnRowClickWithSender;
-        public new event Action<int> MouseDoubleClick;
+        public event Action<int> MouseDoubleClick;
         public event Action<Exception> OnException;
         public event Func<Brush> getSelectedBrushDel;
 
