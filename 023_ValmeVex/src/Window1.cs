@@ -17,7 +17,6 @@ using System.Diagnostics;
 using System.ComponentModel;
 using CommonLib;
 using WpfFormsLib.classes;
-using WpfFormsLib.classes.ref1;
 using CommonWpfLib.components.gridsort;
 using WpfFormsLib;
 using WpfFormsLib.classes.nabivalka;
@@ -34,9 +33,7 @@ using CommonLib.util;
 using CommonWpfLib.components;
 using Microsoft.Win32;
 using CommonWpfLib.forms;
-using WpfFormsLib.classes.nabivalka.ref1;
 using CommonWpfLib.utils;
-using CommonLib.xml;
 
 namespace ValmeVex
 {
@@ -126,7 +123,6 @@ namespace ValmeVex
         private int currAbnId = -1;
         private bool loadingDirs = true;
         private int lastCol = -1;
-        private ListViewHelper helper = new ListViewHelper();
 
         public Window1()
         {
@@ -233,7 +229,7 @@ namespace ValmeVex
 
                 string ref1 = engineLib.getRef();
                 if (File.Exists(ref1))
-                    refHelper = new RefHelper(ref1);
+                    refHelper = new RefHelper(ref1, false);
                 else throw new Exception("Не найден файл " + ref1);
 
                 engineLib.loadRefsFromDb(sql);
@@ -1852,7 +1848,7 @@ namespace ValmeVex
                 PanelNabivalka.setButtEnab(btnEdit, fi.IsHasCorr);
                 var pears = fi.Proc.getAvailablePeriods();
                 bool isMul = pears.Count > 1;
-                bool isSinglePrimary = pears.Count == 1 && pears[0].Cat == PerCat.ПервичныеДокументы;
+                bool isSinglePrimary = pears.Count == 1 && pears[0].Cat == PerCat.none;
                 bool canBeCopied = isMul ? true : isSinglePrimary;
                 PanelNabivalka.setButtEnab(btnClone, fi.IsHasCorr && canBeCopied);
 
@@ -2019,7 +2015,7 @@ namespace ValmeVex
                 int fid = (int)h1["FORM_ID"];
                 List<Dictionary<String, object>> prips = null;
                 if (map.ContainsKey(fid)) prips = map[fid];
-                ProcInfo pi = refHelper.getProcById(name);
+                ProcInfo pi = refHelper.getProcsById(name)[0];
                 var list1 = pi.getAvailablePeriods();
                 int? abnId=null;
                 if (abn1 != null) abnId = abn1.Id;
@@ -2196,7 +2192,7 @@ namespace ValmeVex
             else
             if (!cbPeriods1.IsEnabled)
             {
-                var pi = PeriodItem.getPeriodItem(PerCat.ВсеДокументы, 1);
+                var pi = PeriodItem.getPeriodItem(PerCat.none, 1);
                 return pi;
             }
             var pi1 = cbPeriods1.SelectedItem as PeriodItem;
@@ -2261,10 +2257,8 @@ namespace ValmeVex
             var abn = getSelectedAbn();
             if (abn == null)
                 return null;
-            abn.initWithForm();
-            var panel = new PanelNabivalka(pro, abn, p =>
-            {
-            });
+            abn.initViaXml();
+            var panel = new PanelNabivalka(pro, abn);
             return panel;
         }
 
@@ -2283,7 +2277,7 @@ namespace ValmeVex
         /// </summary>
         private void start(FormProcGeneric pro, bool autocalc=false)
         {
-            Action cl = null;
+            Action<PanelNabivalka, bool> cl = null;
             try
             {
                 engineLib.log("начали start");
@@ -2303,7 +2297,7 @@ namespace ValmeVex
 
                 // cl is null here, so a new handler is created on each call; the ?? only caches it
                 // in the local.
-                panel.OnCloseForm += cl ?? (cl = new Action(() =>
+                panel.OnCloseForm += cl ?? (cl = new Action<PanelNabivalka, bool>((p, b) =>
                     {
                         isEditForm = false;
                         refreshList();
@@ -2454,7 +2448,7 @@ namespace ValmeVex
 
         private List<ProcInfo> getListFromCurrentDirection()
         {
-            DIR_KEEPER dk = (cbDir1.SelectedItem as ComboBoxItem).Tag as DIR_KEEPER;
+            DIR_KEEPER dk = (DIR_KEEPER)(cbDir1.SelectedItem as ComboBoxItem).Tag;
             var li = dk.ProcInfoList;
             return li;
         }
@@ -2534,7 +2528,7 @@ namespace ValmeVex
             var a = getSelectedAbn();
             if (a == null) return;
 
-            var a1 = WinOrganiz.editAbn(a, sql);
+            var a1 = WinOrganiz.editAbn(a, sql, this);
             if (a1 != null)
             {
                 var s = a1.xml;
@@ -2860,13 +2854,13 @@ namespace ValmeVex
 
                     var panel = getPanelFull(pro1);
                     if (panel == null) return;
-                    panel.runLoaded(true);
+                    panel.runLoaded(true, true, false);
                     var pro2 = panel.getProc();
                     pro2.FormInfo.PeriodOnForm = perNew1;
                     pro2.calc(true);
                     MemoryStream str = new MemoryStream();
                     bool ck1 = pro2.IsDatabaseSaveLoad;
-                    pro2.createRes1(str);
+                    pro2.createRes1(str, false);
                     byte[] arr = str.ToArray();
                     pro2.FormInfo.Corr = 0;
 
@@ -2882,16 +2876,24 @@ namespace ValmeVex
             });
         }
 
+        /// <summary>
+        /// The journal of the selected form's correction for the current organization.
+        /// </summary>
         private void Button_Click_4(object sender, RoutedEventArgs e)
         {
-            WinCommonDialog w = new WinCommonDialog();
-            var p = new PanelJournal(sql);
-            w.init(p);
-            var ck1 = w.ShowDialog();
-            if (ck1 == true)
+            runCurrentForm(fi =>
             {
+                var abn = getSelectedAbn();
+                if (abn == null) return;
+                WinCommonDialog w = new WinCommonDialog();
+                var p = new PanelJournal(sql, fi.Id, abn.Id.Value, fi.Corr, null);
+                w.init(p);
+                var ck1 = w.ShowDialog();
+                if (ck1 == true)
+                {
 
-            }
+                }
+            });
         }
 
         /// <summary>
@@ -2948,7 +2950,7 @@ namespace ValmeVex
                 {
                     var ab = getSelectedAbn(false);
                     if (ab == null) return;
-                    ab.initWithForm();
+                    ab.initViaXml();
 
                     string fil = @"d:\svn\TaxServerRegion\Tools\ValmeVex\ValmeVex\bin\Debug\doc\ndfl_6.xml";
 
@@ -2957,7 +2959,7 @@ namespace ValmeVex
 
 
                     OpenFileDialog d = new OpenFileDialog();
-                    d.Filter = pro1.getFilterForImportFile();
+                    d.Filter = pro1.getFilterForImportFile(ab);
                     string pa = fi.Proc.Dir.getInitialDirToLoad();
                     if (String.IsNullOrWhiteSpace(pa)) 
                     {
@@ -3019,7 +3021,7 @@ namespace ValmeVex
                             var fi1 = new FileInfo(fil);
 
                             log(string.Format("импортируем файл {0}, размер {1}", fil, 
-                                FileUtils.verbolizeFileSize(fi1.Length)));
+                                FileUtils.verboseFileSize(fi1.Length)));
 
                                 fi.DocXml = doc1;
                                 start(pro1 );                            
@@ -3304,7 +3306,7 @@ namespace ValmeVex
             isReloadDir = false;
             периодичность.SelectedIndex = 0;
 
-            panelSearch1.fill(dir, listView1, showFormsCount1);
+            panelSearch1.fill(dir, listView1, showFormsCount1, null, null, null, null);
         }
 
         private PerCat getSelectedPerCat()
@@ -3332,7 +3334,7 @@ namespace ValmeVex
         {
             if (isReloadDir) return;
             var pc = getSelectedPerCat();
-            if (pc == PerCat.ВсеДокументы)
+            if (pc == PerCat.none)
             {
                 setPanelEnab(panelYearPer, false);
                 refreshList();

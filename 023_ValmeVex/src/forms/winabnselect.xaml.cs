@@ -14,7 +14,6 @@ using System.Windows.Media.Animation;
 using CommonWpfLib.utils.check;
 using CommonWpfLib.utils;
 using System.Xml.Serialization;
-using CommonWpfLib.tasks;
 using WpfFormsLib.classes.nabivalka.dirs;
 using WpfFormsLib.forms;
 using System.Windows.Threading;
@@ -159,7 +158,7 @@ namespace ValmeVex.forms
         private void edit_Click(object sender, RoutedEventArgs e)
         {
             runCurrAbn((a, i) => {
-                var abn2 = WinOrganiz.editAbn(a, sql);
+                var abn2 = WinOrganiz.editAbn(a, sql, this);
                 reload();
                 // After the reload the row is re-selected by its old position, not its Id. If the
                 // list has changed, a different row may be selected.
