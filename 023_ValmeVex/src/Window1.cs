@@ -232,7 +232,7 @@ namespace ValmeVex
                     refHelper = new RefHelper(ref1, false);
                 else throw new Exception("Не найден файл " + ref1);
 
-                engineLib.loadRefsFromDb(sql);
+                engineLib.loadRefsFromDb(null);
                 string typeInKoBase = null;
                 loadOrCreateAbonent(ref typeInKoBase);
 
