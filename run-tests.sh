@@ -5,13 +5,15 @@ set -u
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 dotnet build CourierSuite.slnx -nologo -v:q -clp:ErrorsOnly || exit 1
-runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+runner_dir=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48)
 passed=0; failed=0; status=0
 for dll in build/tests/*/*.Tests.dll; do
   name=$(basename "$dll" .dll)
   xml="build/tests/$name.results.xml"
   rm -f "$xml"
-  xvfb-run -a mono "$runner" "$dll" -noshadow -parallel none -xml "$xml" || status=1
+  # the runner runs from the test's own folder, so what the code writes beside its exe stays there
+  cp -u "$runner_dir"/xunit.* "$(dirname "$dll")/"
+  xvfb-run -a mono "$(dirname "$dll")/xunit.console.exe" "$dll" -noshadow -parallel none -xml "$xml" || status=1
   if [ -f "$xml" ]; then
     p=$(grep -o 'passed="[0-9]*"' "$xml" | head -1 | tr -dc 0-9)
     f=$(grep -o 'failed="[0-9]*"' "$xml" | head -1 | tr -dc 0-9)

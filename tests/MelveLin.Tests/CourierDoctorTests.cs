@@ -173,7 +173,7 @@ namespace MelveLin.Tests
             }
         }
 
-        [Fact(Skip = "DiagInfo.GetSystemInfo makes its WMI searchers before the try blocks meant for their failure; under Mono they throw there and the whole report fails")]
+        [Fact]
         public void SystemTabWritesSysInfoAndCopiesIt()
         {
             install("html/CourierDoctorSysInfo.htm");

@@ -227,10 +227,10 @@ namespace MelveLin.util
 			ManagementObjectCollection collection = null;
 			
 			GUIUtils.showProgressForm("Получение информации об аппаратной части...", 20);
+			try {
 			searcher = new ManagementObjectSearcher(scope,
 			                                        new ObjectQuery("Select * from Win32_ComputerSystem"));
 			collection = searcher.Get();
-			try {
 				// A failure on any property ends this whole block. Lines already appended stay in
 				// the report.
 				foreach (ManagementObject system in collection)
@@ -252,10 +252,10 @@ namespace MelveLin.util
 			}
 
 			GUIUtils.showProgressForm("Получение информации об ОС...", 30);
+			try {
 			searcher = new ManagementObjectSearcher(scope,
 			                                        new ObjectQuery("Select * from Win32_OperatingSystem"));
 			collection = searcher.Get();
-			try {
 				foreach (ManagementObject os in collection)
 				{
 					appendHTMLLine(result, "Версия ОС", os["Caption"]+" (версия "+os["Version"]+", доп. сведения: ["+os["CSDVersion"]+"])");
