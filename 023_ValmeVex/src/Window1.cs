@@ -176,12 +176,13 @@ namespace ValmeVex
                 {
                     ck = isMandatory();
                 }
-                // Close is asynchronous, so execution goes on after it. A failed check or
-                // connection still proceeds to the queries below.
+                // Close is asynchronous, so a failed check or connection returns at once rather
+                // than going on to the queries below.
                 if (!ck)
                 {
                     engineLib.tell(String.Format("Запуск программы {0} невозможен", engineLib.getProgName()));
                     this.Close();
+                    return;
                 }
                 engineLib.log("версия " + version1, false);
 
@@ -196,6 +197,7 @@ namespace ValmeVex
                 {
                     engineLib.runEx(new Exception("Ошибка при работе с БД. Программа будет закрыта.", ex));
                     this.Close();
+                    return;
                 }
 
                 List<Dictionary<String, object>> data1 = sql.ExecuteQuery("select ver_value from [ver]");
