@@ -6,7 +6,6 @@ using System.Text;
 using Courier.NET.DB;
 using Courier.NET.engine;
 using MelveLin.engine;
-using MelveLin.exceptions;
 using MelveLin.util;
 using MelveLin.GUI;
 using Courier.NET.GUI;

@@ -4,7 +4,6 @@ using MelveLin.util;
 using Courier.NET.engine;
 using Courier;
 using System.Windows.Forms;
-using MelveLin.SignatureIntegration;
 
 namespace CourierPluginNalogPFR.standard_actions
 {

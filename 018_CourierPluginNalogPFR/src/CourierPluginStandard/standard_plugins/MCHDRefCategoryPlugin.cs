@@ -1,5 +1,4 @@
 using MelveLin.GUI;
-using CourierNETLib.engine;
 using CourierNETLib.Utils;
 using Courier.NET.engine;
 using Courier.NET;

@@ -1,5 +1,5 @@
 using MelveLin.engine;
-using Courier.NET.engine.CourierDocListColumn;
+using static Courier.NET.engine.CourierDocListColumn;
 using System.Security.Principal;
 using MelveLin.util;
 

@@ -1,6 +1,5 @@
 using MelveLin.engine;
 using Courier.NET.engine;
-using MelveLin.Utils;
 
 namespace Courier.NET.engine
 {

@@ -1,6 +1,5 @@
 using MelveLin.engine;
 using Courier.NET.engine;
-using MelveLin.Utils;
 using CourierPluginStandard.standard_actions;
 
 namespace Courier.NET.standard_actions

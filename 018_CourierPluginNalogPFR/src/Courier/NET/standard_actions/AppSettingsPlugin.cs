@@ -1,5 +1,4 @@
 using MelveLin.engine;
-using MelveLin.Utils;
 using Courier.NET.engine;
 
 namespace Courier.NET.standard_actions

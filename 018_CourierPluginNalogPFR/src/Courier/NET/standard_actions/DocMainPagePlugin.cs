@@ -1,5 +1,4 @@
 using MelveLin.engine;
-using MelveLin.Utils;
 using Courier.NET.engine;
 using CourierPluginStandard.standard_actions;
 

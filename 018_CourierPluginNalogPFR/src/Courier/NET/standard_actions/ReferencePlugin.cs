@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using MelveLin.Utils;
 using MelveLin.engine;
 using Courier.NET.engine;
 

@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using System.Text;
 
 using MelveLin.GUI;
-using MelveLin.CommonResources;
-using MelveLin.GUI.Customized_Dialogs;
 using MelveLin.engine;
 using Courier.NET.engine;
 using Courier.NET.DB;

@@ -11,7 +11,6 @@ using System.Xml;
 using MelveLin.DB;
 using MelveLin.engine;
 using MelveLin.GUI;
-using MelveLin.GUI.CustomDialogBox;
 using MelveLin.transport;
 using MelveLin.util;
 using Courier.NET.DB;

@@ -3,12 +3,10 @@ using System.IO;
 using System.Windows.Forms;
 using System.Drawing;
 
-using MelveLin.Utils;
 using MelveLin.GUI;
 using MelveLin.engine;
 using Courier.NET.GUI;
 using Courier.NET.engine;
-using MelveLin.GUI.CustomDialogBox;
 using System.Diagnostics;
 
 namespace Courier.NET.standard_plugins
