@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using CommonLib.utils;
 using WpfFormsLib;
 
 using System.Security.Cryptography.X509Certificates;
 using CommonLib;
-using CommonLib.headED;
-using CommonLib.serverBase;
 using CommonWpfLib.forms;
 using System.Windows.Controls;
 using System.Windows;

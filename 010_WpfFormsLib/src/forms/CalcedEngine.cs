@@ -7,11 +7,9 @@ using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-using CommonLib.utils;
 using WpfFormsLib.classes;
 using CommonWpfLib.utils;
 
-using CommonWpfLib.components.imodule;
 using Jint;
 using CommonWpfLib;
 

@@ -1,5 +1,4 @@
 using CommonLib;
-using CommonWpfLib.classes.cu.cu_63;
 using Jint.Parser.Ast;
 using System;
 using System.Collections.Generic;

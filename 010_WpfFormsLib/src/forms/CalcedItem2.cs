@@ -1,7 +1,6 @@
 namespace WpfFormsLib.forms
 {
     using CommonLib.util;
-    using CommonWpfLib.util;
     using Jint;
     using System;
     using System.Collections.Generic;
@@ -18,7 +17,6 @@ namespace WpfFormsLib.forms
     using CommonLib.forms;
     using Newtonsoft.Json.Linq;
     using System.Xml.XPath;
-    using CommonLib.attributes;
     using System.Windows.Documents;
     using System.Xml.Schema;
     using System.Windows.Ink;

@@ -8,12 +8,8 @@ using WpfFormsLib.classes.nabivalka;
 using WpfFormsLib.forms;
 using System.IO.Compression;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using CommonWpfLib.util;
 using System.Data.SqlClient;
-using CommonLib.utils;
 using System.Windows.Controls;
-using CommonWpfLib.Filters;
-using CommonLib.forms.data;
 using MelveLin;
 
 namespace WpfFormsLib.forms

@@ -11,7 +11,6 @@ using System.IO;
 using System.Xml;
 using WpfFormsLib.classes.nabivalka.panelext;
 using CommonWpfLib.components;
-using CommonWpfLib.util;
 
 namespace WpfFormsLib.forms
 {

@@ -7,8 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Markup;
 using System.Windows.Media.Imaging;
-using CommonLib.components;
-using CommonWpfLib.uc;
 using CommonWpfLib.utils;
 using System.Xml;
 using System.Windows.Input;

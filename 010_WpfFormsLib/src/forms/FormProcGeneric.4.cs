@@ -11,13 +11,11 @@ namespace WpfFormsLib.forms {
     using CommonWpfLib.utils;
     using CommonLib;
     using WpfFormsLib.classes;
-    using CommonLib.utils;
     using WpfFormsLib.forms.calc;
 	using Microsoft.Win32;
 	using System.Windows.Controls.Primitives;
 	using System.Collections;
 	using CommonWpfLib;
-	using CommonLib.dirs;
 	using WpfFormsLib.classes.nabivalka;
     using WpfFormsLib.forms.rosstat2;
 

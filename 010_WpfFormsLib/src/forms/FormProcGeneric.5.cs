@@ -1,5 +1,4 @@
 using CommonLib;
-using CommonLib.utils;
 using CommonWpfLib.utils;
 using System;
 using System.Collections;

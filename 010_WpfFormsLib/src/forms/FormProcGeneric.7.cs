@@ -11,7 +11,6 @@ using WpfFormsLib.uc;
 using WpfFormsEditor.classes;
 using System.Xml;
 using WpfFormsLib.classes.nabivalka;
-using CommonWpfLib.uc;
 
 namespace WpfFormsLib.forms {
     public abstract partial class FormProcGeneric {

@@ -8,7 +8,6 @@ using System.Xml;
 using WpfFormsLib.classes;
 using WpfFormsLib.classes.refplugins;
 using WpfFormsLib.classes.fake.boxes;
-using CommonLib.classes;
 using WpfFormsLib.classes.fake;
 using System.Reflection;
 using System.Linq;

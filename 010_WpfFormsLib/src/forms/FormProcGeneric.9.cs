@@ -1,9 +1,5 @@
-using CommonLib.exceptions;
-using CommonLib.interfaces;
 using CommonWpfLib.utils;
 using WpfFormsEditor.classes;
-using CommonWpfLib.uc;
-using CommonLib.utils;
 using WpfFormsLib.classes;
 using WpfFormsLib.classes.editor;
 using WpfFormsLib.classes.editor.shematron;
@@ -25,7 +21,6 @@ using System.Xml.XPath;
 using System.Windows.Documents;
 using CommonLib;
 using WpfFormsLib.classes.interfaces;
-using CommonLib.Blocks;
 
 namespace WpfFormsLib.forms
 {
@@ -262,12 +257,12 @@ namespace WpfFormsLib.forms
                 }
                 else
                 {
-                    CommonLib.log.engineLib.tell("Не найден метод " + s);
+                    engineLib.tell("Не найден метод " + s);
                 }
             }
             catch (Exception ex)
             {
-                CommonLib.log.engineLib.runEx(ex);
+                engineLib.runEx(ex);
             }
         }
 
@@ -286,12 +281,12 @@ namespace WpfFormsLib.forms
                 }
                 else
                 {
-                    CommonLib.log.engineLib.tell("Не найден метод " + s);
+                    engineLib.tell("Не найден метод " + s);
                 }
             }
             catch (Exception ex)
             {
-                CommonLib.log.engineLib.runEx(ex);
+                engineLib.runEx(ex);
             }
         }
     }

@@ -7,8 +7,6 @@ using System.Text;
 using System.Windows.Controls;
 using CommonLib;
 using CommonLib.forms;
-using CommonLib.forms.data;
-using CommonLib.db;
 using System.Windows.Input;
 
 namespace WpfFormsLib.forms

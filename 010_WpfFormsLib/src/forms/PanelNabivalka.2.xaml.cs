@@ -11,7 +11,6 @@ using System.Windows.Media;
 using System.Xml;
 using MelveLin.util;
 using CommonLib.forms;
-using CommonLib.io;
 using CommonLib.util;
 using CommonWpfLib;
 using CommonWpfLib.components.gridsort;

@@ -1,6 +1,3 @@
-using CommonLib.SQL.threading;
-using CommonLib.threading;
-using CommonLib.utils;
 using CommonWpfLib.utils;
 using System;
 using System.Collections.Generic;
@@ -32,7 +29,6 @@ using WpfFormsLib.forms;
 using static WpfFormsLib.engineLib;
 using Button = System.Windows.Controls.Button;
 using TreeView = System.Windows.Controls.TreeView;
-using static CommonLib.util.RennefenMailer;
 using System.Windows.Media;
 using System.Timers;
 using fake = WpfFormsLib.classes.fake;

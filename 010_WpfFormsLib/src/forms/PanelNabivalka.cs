@@ -30,7 +30,9 @@ using Jint;
 using WpfFormsLib.classes.fake;
 using System.Windows.Media.Effects;
 using CommonWpfLib.components.highlight;
+using CommonLib.SQL;
 using System.Windows.Documents.Serialization;
+using CommonLib;
 
 namespace WpfFormsLib.forms {
     public partial class PanelNabivalka :UserControl,IPanelNabivalka 

@@ -19,7 +19,6 @@ namespace WpfFormsLib.forms
     using CommonLib.SQL;
     using CommonWpfLib;
     using CommonWpfLib.components.highlight;
-    using CommonWpfLib.main;
     using CommonWpfLib.utils;
     using CommonWpfLib.utils.serial;
     using Microsoft.WindowsAPICodePack.Dialogs;

@@ -7,7 +7,6 @@ using System.Threading;
 using System.Windows;
 using CommonLib.SQL;
 using CommonLib.util;
-using CommonLib.xml;
 using CommonWpfLib;
 using WpfFormsLib.classes.nabivalka;
 using System.Windows.Threading;

@@ -5,8 +5,6 @@ using System.Windows.Controls;
 using CommonLib;
 using CommonLib.util;
 using CommonWpfLib;
-using BellaBex;
-using WpfFormsLib.forms.controls.edittable;
 
 namespace WpfFormsLib.forms {
 	/// <summary>
@@ -51,6 +49,20 @@ namespace WpfFormsLib.forms {
 		public void updateToDb() {
 			// Shows the result of the panel's save to the database as text.
 			engineLib.tell(panelRefView1.updateToDb(sql).ToString());
+		}
+
+		/// <summary>
+		/// The references kept in the [ref] table, one "key-value" line per row (the form
+		/// updateToDb writes them back from).
+		/// </summary>
+		private void refreshFromDB() {
+			var map = new System.Collections.Generic.Dictionary<string, string>();
+			foreach (var row in sql.ExecuteQuery("select ref_type, ref_key, ref_val from [ref] order by ref_type, ref_key")) {
+				string type = row["REF_TYPE"] as string;
+				string line = row["REF_KEY"] + "-" + row["REF_VAL"];
+				map[type] = map.ContainsKey(type) ? map[type] + "\r\n" + line : line;
+			}
+			panelRefView1.setRefsToXmlDocument(map);
 		}
 
 		private void PanelOkCancel_OnOkClick(object obj) {

@@ -10,7 +10,6 @@ using System.Xml;
 using CommonLib;
 using CommonLib.util;
 using CommonWpfLib;
-using WpfFormsLib.forms.controls.edittable;
 
 namespace WpfFormsLib.forms {
 	/// <summary>

@@ -5,18 +5,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using CommonLib.utils;
-using CommonLib.enums;
 using WpfFormsLib.classes;
-using CommonLib.types;
-using Rennefen_UchetLib.funcs;
-using CUFormGeneratorUtil.services;
 using System.Windows.Controls.Primitives;
 using CommonWpfLib.utils;
 using WpfFormsLib.classes.refplugins;
 using CommonWpfLib.components;
-using CommonLib.processes;
-using CUFormGenLib.formprocs;
 
 namespace WpfFormsLib.forms
 {
@@ -92,7 +85,7 @@ namespace WpfFormsLib.forms
         /// Title and width come from the plugin only when given; a blank title or a width of zero
         /// or less keeps the XAML defaults.
         /// </summary>
-        public WinRefSelectExt(RefPluginGeneric plu1, FormProcGeneric proc1, string debugInfo)
+        public WinRefSelectExt(RefPluginGeneric plu1, FormProcGeneric proc1, string debugInfo = null)
         {
             InitializeComponent();
             

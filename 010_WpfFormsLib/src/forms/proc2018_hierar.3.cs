@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Xml;
 using CommonLib;
-using CommonLib.Validators;
 using Jint;
 using Jint.Native;
 using Newtonsoft.Json;

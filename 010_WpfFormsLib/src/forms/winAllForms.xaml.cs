@@ -8,11 +8,9 @@ using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Input;
 using CommonWpfLib.components.gridsort;
-using CommonWpfLib.styles;
 using WpfFormsLib.classes.nabivalka.dirs;
 using CommonLib;
 using WpfFormsLib.classes.procInfos;
-using CommonLib.utils;
 using System.IO;
 using WpfFormsLib.classes;
 

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using CommonLib.utils;
 using CommonWpfLib.components;
 using CommonWpfLib.utils;
 using WpfFormsEditor.compo.borders;

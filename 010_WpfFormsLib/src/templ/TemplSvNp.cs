@@ -10,7 +10,6 @@ using Microsoft.Win32;
 using System.Windows.Forms;
 using System.Windows.Interop;
 using System.Xml.XPath;
-using CommonLib.Reflection;
 using WpfFormsLib.classes;
 using WpfFormsLib.templ;
 

@@ -1,5 +1,4 @@
 using CommonLib;
-using CommonLib.speller;
 using CommonWpfLib.utils;
 using System;
 using System.Collections.Generic;
@@ -18,8 +17,6 @@ using WpfFormsLib.classes.procInfos;
 using WpfFormsLib.forms;
 using System.Windows.Data;
 using WpfFormsLib.classes.nabivalka.dirs;
-using CommonLib.Linq2Xlsx;
-using CommonWpfLib.sapfor;
 using System.Media;
 
 namespace WpfFormsLib.uc

@@ -1,4 +1,3 @@
-using CommonWpfLib.sapfor;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,5 +1,4 @@
 using CommonLib.util;
-using CommonWpfLib.util;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using CommonWpfLib.XSD;
-using WpfFormsLib.classes.restrictions;
 
 namespace WpfFormsEditor.form
 {

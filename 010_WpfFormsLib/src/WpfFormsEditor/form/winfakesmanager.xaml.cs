@@ -8,7 +8,6 @@ using CommonWpfLib.components.gridsort;
 using WpfFormsEditor.classes;
 using WpfFormsLib.classes;
 using WpfFormsLib.classes.fake;
-using WpfFormsLib.compo;
 
 namespace WpfFormsEditor.form
 {

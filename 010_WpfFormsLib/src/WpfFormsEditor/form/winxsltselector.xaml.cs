@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using CommonLib.xsl;
 using CommonWpfLib.xsl;
 
 namespace WpfFormsEditor.form

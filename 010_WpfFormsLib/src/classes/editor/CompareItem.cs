@@ -5,7 +5,6 @@ using CommonLib.util;
 using System.Windows;
 using System.Reflection.Emit;
 using WpfFormsLib.classes.fake.boxes;
-using CommonLib.log;
 
 namespace WpfFormsLib.classes.editor {
     /// <summary>

@@ -4,7 +4,6 @@ using WpfFormsLib.classes.nabivalka;
 using WpfFormsLib.forms;
 using WpfFormsLib.classes.nabivalka.panelext;
 using CommonWpfLib.utils;
-using CommonWpfLib.converter;
 
 namespace WpfFormsLib.classes.editor {
     /// <summary>

@@ -12,11 +12,8 @@ using Path = System.IO.Path;
 using System.Xml.Xsl;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using CommonLib;
-using ValueType = CUFormGeneratorUtil.ValueType;
-using CommonWpfLib.xml;
 using System.Windows.Threading;
 using CommonWpfLib;
-using CommonWpfLib.uc;
 using Jint;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -24,7 +21,6 @@ using WpfFormsLib;
 using WpfFormsLib.classes;
 using WpfFormsLib.classes.editor;
 using WpfFormsLib.uc;
-using LibType = CUFormGeneratorUtil.LibType;
 
 namespace WpfFormsLib.classes.editor
 {

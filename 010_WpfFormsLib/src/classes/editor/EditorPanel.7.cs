@@ -10,13 +10,6 @@ using System.Windows.Threading;
 using WpfFormsLib;
 
 using CommonLib;
-using CommonLib.export;
-using CommonLib.imp;
-using CommonLib.imp.forms;
-using CommonLib.imp.forms.sign;
-using CommonLib.win;
-using CommonLib.win.trq;
-using CommonLib.win.trq.help;
 
 using WpfFormsLib.classes.editor;
 

@@ -1,4 +1,3 @@
-using CommonWpfLib.classes;
 using WpfFormsLib.classes.fake;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,3 @@
-using CommonLib.Announces;
-using CommonWpfLib.arhive;
 using CommonWpfLib.utils;
 using CommonWpfLib.xsl;
 using System;

@@ -31,7 +31,6 @@ namespace WpfFormsLib.classes.editor
     using CommonLib.XSD;
     using CommonLib.XSD.forms;
     using Microsoft.Win32;
-    using CommonLib.util.winforms;
     using CommonWpfLib;
     using System.Linq;
     using WpfFormsLib.forms;

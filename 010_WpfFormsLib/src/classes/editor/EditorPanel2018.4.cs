@@ -15,8 +15,6 @@ namespace WpfFormsLib.classes.editor {
     using System.Xml;
     using TextBoxFake = WpfFormsEditor.classes.TextBoxFake;
     using TextBlockFake = WpfFormsEditor.classes.TextBlockFake;
-    using CommonLib.Containers;
-    using CommonLib.type;
     using CommonLib.util;
     using CommonLib.XSD;
     using CommonWpfLib.components;
@@ -33,7 +31,6 @@ namespace WpfFormsLib.classes.editor {
     using CommonLib;
     using CommonLib.XSD.forms;
     using System.Windows.Controls;
-    using CommonLib.vsax;
     using CommonWpfLib;
 
 

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using CommonLib;
-using CommonLib.utils;
 using CommonLib.XSD.forms;
 using CommonWpfLib;
 using CommonWpfLib.forms;

@@ -15,7 +15,6 @@ using System.Windows.Threading;
 
 
 using CommonLib;
-using CommonLib.XML;
 using CommonLib.XSD;
 using CommonLib.XSD.forms;
 

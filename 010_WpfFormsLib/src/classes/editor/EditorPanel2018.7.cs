@@ -1,5 +1,4 @@
 using CommonLib;
-using CommonLib.logic;
 using CommonWpfLib.forms;
 using Jint;
 using Newtonsoft.Json;

@@ -3,7 +3,6 @@ using CommonWpfLib.XSD;
 using CommonWpfLib.forms;
 using MelveLin;
 using CommonWpfLib.utils;
-using CommonLib.classes;
 using WpfFormsLib.classes.editor.shematron;
 using Newtonsoft.Json;
 using Microsoft.Win32;
@@ -23,7 +22,6 @@ using System.Windows.Threading;
 using System.Xml;
 using WpfFormsEditor;
 using WpfFormsEditor.classes;
-using CommonLib.classes.rennefen;
 using System.Windows.Data;
 using WpfFormsLib.classes.fake.boxes;
 using CommonLib.XSD;
@@ -31,14 +29,11 @@ using CommonWpfLib;
 using WpfFormsLib.classes.fake;
 using System.Data;
 using Microsoft.VisualBasic;
-using CommonLib.connection;
 using WpfFormsLib.uc;
-using CommonLib.xml;
 using WpfFormsLib.classes.editor.html;
 using Jint;
 using MessageBox = System.Windows.MessageBox;
 using Jint.Runtime;
-using CommonLib.edi;
 
 namespace WpfFormsLib.classes.editor {
     /// <summary>

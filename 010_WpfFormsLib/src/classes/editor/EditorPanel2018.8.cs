@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using CommonLib;
-using CommonLib.Extentions;
 using CommonWpfLib;
 using MelveLin;
 using WpfFormsEditor.classes;

@@ -1,6 +1,5 @@
 using CommonLib.util.undo;
 using CommonWpfLib;
-using CommonWpfLib.util;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
@@ -19,7 +18,6 @@ using WpfFormsLib.classes.fake;
 using WpfFormsLib.classes.editor.win;
 using CommonWpfLib.XSD;
 using WpfFormsLib.classes.editor.shema;
-using CommonWpfLib.dialog2;
 using WpfFormsLib.uc;
 
 namespace WpfFormsLib.classes.editor

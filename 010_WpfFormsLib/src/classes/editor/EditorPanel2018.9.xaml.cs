@@ -1,7 +1,5 @@
 using CommonLib.forms;
-using CommonLib.wizard;
 using CommonWpfLib.components;
-using CommonWpfLib.program;
 using CommonWpfLib.XSD;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Microsoft.Win32;
@@ -20,7 +18,6 @@ using System.Xml;
 using WpfFormsEditor.classes;
 using WpfFormsLib.classes.editor.html;
 using System.Windows.Controls;
-using CommonLib.utils;
 using CommonLib.XSD;
 using CommonWpfLib.utils;
 using System.Data.SqlClient;
@@ -29,11 +26,9 @@ using System.Runtime.CompilerServices;
 using Newtonsoft.Json.Linq;
 using MelveLin;
 using System.Security;
-using CommonLib.model;
 using System.Runtime.InteropServices;
 using WpfFormsLib.classes.editor.shema;
 using WpfFormsEditor;
-using CommonLib.obsh;
 using WpfFormsLib.classes.fake;
 
 namespace WpfFormsLib.classes.editor {

@@ -1,7 +1,6 @@
 using CommonLib.forms;
 using CommonLib.util.recent;
 using CommonLib.util.undo;
-using CommonLib.utils;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
@@ -20,12 +19,10 @@ using CommonWpfLib.components;
 using WpfFormsLib.classes.editor.win;
 using WpfFormsLib.classes.editor.commands;
 using WpfFormsLib.classes.editor.component;
-using CommonWpfLib.utils.andviewscript;
 using System.Xml;
 using WpfFormsLib.classes.fake.boxes;
 using WpfFormsLib.classes.fake;
 using WpfFormsEditor.classes;
-using CommonLib.commands.itemsource;
 using CommonLib;
 using System.IO;
 

@@ -18,7 +18,6 @@ using CommonLib.SQL;
 using WpfFormsLib.classes.procInfos;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using CommonWpfLib.wins;
 using CommonWpfLib;
 using System.Windows.Media.Animation;
 using System.Diagnostics;

@@ -1,5 +1,4 @@
 using CommonWpfLib;
-using CommonWpfLib.util;
 using System.Windows.Controls;
 
 namespace WpfFormsLib.classes.editor {

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using CommonWpfLib;
 using CommonWpfLib.utils;
 using CommonLib.util;
-using CommonLib.util.reflection;
 using System.Collections.ObjectModel;
 using WpfFormsEditor.classes;
 using WpfFormsLib.classes.fake;

@@ -9,7 +9,6 @@ using System.CodeDom.Compiler;
 using WpfFormsLib.classes.nabivalka.panelext;
 using WpfFormsLib.classes.nabivalka;
 using CommonLib.util;
-using CommonLib.interfaces;
 using Jint.Native;
 using Jint;
 using Jint.Native.Function;

@@ -1,7 +1,6 @@
 using CommonWpfLib.components;
 using System.Windows.Controls;
 using System.Windows;
-using CommonLib.Attribute;
 using MelveLin;
 
 namespace WpfFormsLib.classes.nabivalka

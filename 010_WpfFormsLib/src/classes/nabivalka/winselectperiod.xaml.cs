@@ -109,7 +109,7 @@ namespace WpfFormsLib.classes.nabivalka
             foreach (WpfFormsLib.classes.procInfos.ProcInfo pp in simProc)
             {
                 //узнаем ее доступные периоды
-                List<WpfFormsLib.classes.nabivalka.PeriodItem> availPer = pp.getAvailablePeriods();
+                List<WpfFormsLib.classes.PeriodItem> availPer = pp.getAvailablePeriods();
 
                 // The checks run in order: the form's period filter, the current-period exclusion,
                 // not earlier than piCurr, and finally the form's own start and end.

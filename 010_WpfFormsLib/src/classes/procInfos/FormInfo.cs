@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using CommonWpfLib.Helper;
 using WpfFormsLib.classes.nabivalka.dirs;
 
 namespace WpfFormsLib.classes.procInfos

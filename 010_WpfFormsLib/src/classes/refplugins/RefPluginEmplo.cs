@@ -5,8 +5,6 @@ using WpfFormsLib.uc;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CommonLib.utils;
-using CommonLib.db;
 using CommonLib;
 using System.Windows;
 

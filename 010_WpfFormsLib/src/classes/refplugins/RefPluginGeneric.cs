@@ -5,7 +5,6 @@ using WpfFormsLib.classes;
 using WpfFormsLib.classes.nabivalka.abn;
 using WpfFormsLib.forms;
 using WpfFormsLib.uc;
-using CommonLib.utils;
 using System.Windows;
 
 namespace WpfFormsLib.classes.refplugins

@@ -2,7 +2,6 @@ using WpfFormsLib.classes;
 using WpfFormsLib.forms;
 using System;
 using CommonLib;
-using CommonLib.utils;
 using WpfFormsLib.uc;
 using System.Windows.Controls;
 using System.Windows;

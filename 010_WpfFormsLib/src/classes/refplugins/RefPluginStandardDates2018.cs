@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CommonLib;
-using CommonLib.utils;
 using WpfFormsLib.uc;
 using System.Windows.Controls;
 using System.Windows;

@@ -7,7 +7,6 @@ using System.Text;
 using System.Xml;
 using System.IO;
 using CommonLib;
-using CommonLib.utils;
 using WpfFormsLib.uc;
 using System.Windows.Controls;
 using System.Windows;

@@ -1,4 +1,3 @@
-using CommonWpfLib.dialogs;
 using System.Windows;
 using System.Windows.Controls;
 using System.Xml;

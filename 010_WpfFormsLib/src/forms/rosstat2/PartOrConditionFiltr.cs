@@ -1,5 +1,3 @@
-using CommonLib.Blocks;
-using CommonLib.utils;
 using WpfFormsLib.classes;
 using WpfFormsLib.classes.editor;
 using WpfFormsLib.classes.nabivalka;

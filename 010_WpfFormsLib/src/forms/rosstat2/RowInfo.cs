@@ -1,4 +1,3 @@
-using CommonWpfLib.dialogs;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-using CommonWpfLib.dialogs;
 using System;
 using System.Windows.Controls;
 using System.Windows.Media;

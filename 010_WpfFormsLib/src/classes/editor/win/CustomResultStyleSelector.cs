@@ -1,6 +1,7 @@
 using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Media;
+using static WpfFormsLib.classes.editor.EditorPanel;
 
 namespace WpfFormsLib.classes.editor.win
 {

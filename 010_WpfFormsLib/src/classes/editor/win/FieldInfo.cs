@@ -2,11 +2,8 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using CommonLib;
-using CommonLib.xml;
 using MelveLin;
 using CommonWpfLib;
-using CommonWpfLib.classes;
-using CommonWpfLib.classes.win;
 
 namespace WpfFormsLib.classes.editor.win {
     /// <summary>
@@ -63,5 +60,9 @@ namespace WpfFormsLib.classes.editor.win {
             get { return checkersAttribue; }
             set { checkersAttribue = value; }
         }
+
+        /// <summary>Path of the field in the form, and the field itself (the error descriptions are set on it).</summary>
+        public string path { get; set; }
+        public WpfFormsEditor.classes.AttribFakeGeneric field { get; set; }
     }
 }

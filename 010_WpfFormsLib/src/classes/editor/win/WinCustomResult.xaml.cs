@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Windows;
+using static WpfFormsLib.classes.editor.EditorPanel;
 
 namespace WpfFormsLib.classes.editor.win {
 	/// <summary>

@@ -11,9 +11,6 @@ using System.Windows.Forms;
 using System.Windows.Media;
 using System.Windows.Threading;
 using System.Xml;
-using rennefen_library;
-using rennefen_uclasses;
-using WpfWorkByTable;
 using DialogResult = System.Windows.Forms.DialogResult;
 using MessageBox = System.Windows.Forms.MessageBox;
 

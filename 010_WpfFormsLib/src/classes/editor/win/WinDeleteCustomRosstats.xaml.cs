@@ -3,9 +3,7 @@ using System.Collections.ObjectModel;
 using System.Xml;
 using System.Windows;
 using System.Windows.Controls;
-using system;
 using WpfFormsLib.classes.procInfos;
-using WpfWorkByTable;
 using MessageBox = System.Windows.MessageBox;
 
 namespace WpfFormsLib.classes.editor.win {

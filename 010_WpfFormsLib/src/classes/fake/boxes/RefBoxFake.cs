@@ -18,7 +18,7 @@ namespace WpfFormsLib.classes.fake.boxes {
         }
 
         protected override System.Windows.FrameworkElement getElem(FormProcGeneric proc) {
-            TextBox1 tb1 = new WpfFormsLib.forms.TextBox1();
+            TextBox1 tb1 = new WpfFormsLib.classes.TextBox1();
             return tb1;
         }
 

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using WpfFormsLib.classes.fake;
 using WpfFormsEditor.classes;
 using WpfFormsLib.forms;
-using CommonLib.log;
 using WpfFormsLib.classes.nabivalka.panelext;
 using CommonWpfLib.utils;
 using CommonLib.util;

@@ -7,11 +7,8 @@ using WpfFormsLib.forms;
 using WpfFormsLib.classes.evaluator;
 using CommonLib;
 using WpfFormsLib.classes.nabivalka;
-using CommonWpfLib.converter;
 using CommonLib.util;
-using CommonWpfLib.stuff;
 using CommonWpfLib.utils;
-using CommonLib.log;
 
 namespace WpfFormsLib.classes.fake.boxes {
     /// <summary>

@@ -1,6 +1,4 @@
-using CommonWpfLib.controls.daDataHelper;
 using CommonWpfLib.utils;
-using CommonWpfLib.utils.widgets;
 using System;
 using System.Reflection;
 using System.Windows;

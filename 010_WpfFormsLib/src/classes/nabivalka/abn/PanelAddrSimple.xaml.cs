@@ -1,12 +1,10 @@
 using CommonLib;
-using CommonWpfLib.controls.daDataHelper;
 using System.Windows;
 using System.Windows.Controls;
 using CommonWpfLib.utils;
 using CommonLib.util;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using System.Windows.Controls.Primitives;
-using CommonWpfLib.utils.widgets;
 
 namespace WpfFormsLib.classes.nabivalka.abn
 {

@@ -8,7 +8,6 @@ using CommonLib.util.check;
 using CommonWpfLib.components;
 using CommonWpfLib.utils;
 using CommonWpfLib.utils.check;
-using WpfFormsLib.classes.nabivalka.abn.check.fns;
 using WpfFormsLib.forms;
 
 namespace WpfFormsLib.classes.nabivalka.abn

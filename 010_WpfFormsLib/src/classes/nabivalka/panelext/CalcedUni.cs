@@ -9,7 +9,6 @@ using WpfFormsLib.forms;
 using System.Xml;
 using WpfFormsLib.uc;
 using System.Reflection;
-using CommonWpfLib.util;
 
 
 namespace WpfFormsLib.classes.nabivalka.panelext
@@ -1319,7 +1318,7 @@ namespace WpfFormsLib.classes.nabivalka.panelext
                 string s2 = "";
                 // For checks and conditions outside JavaScript, integer summands get an "L" suffix
                 // so the compiled expression adds them as long literals instead of int.
-                if ((calcType == WpfFormsLib.CalcType2018.check || calcType == CalcType2018.condi) && pan.isIntegerType() && !isJavaScript)
+                if ((calcType == CalcType2018.check || calcType == CalcType2018.condi) && pan.isIntegerType() && !isJavaScript)
                 {
                     s2 = "L";
                 }
