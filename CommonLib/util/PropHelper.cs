@@ -70,7 +70,7 @@ namespace CommonLib.util
         }
 
         /// <summary>
-        /// Строка в значение типа t (Nullable, перечисления, числа в любой культуре, типы с TypeConverter).
+        /// Строка в значение типа t (Nullable, перечисления, числа в любой культуре, типы с TypeConverter - Thickness, Brush ...).
         /// </summary>
         public static object getObjectFromString(Type t, string s)
         {
@@ -84,7 +84,6 @@ namespace CommonLib.util
             if (t.IsEnum) return Enum.Parse(t, s);
             if (t == typeof(double)) return CommonUtils.getDoubleFromAnyCulture(s);
             if (t == typeof(bool) && (s == "1" || s == "0")) return s == "1";
-            if (t == typeof(Thickness)) return getThickness(s);
             return TypeDescriptor.GetConverter(t).ConvertFromInvariantString(s);
         }
 
