@@ -1,4 +1,6 @@
+using System;
 using System.Collections;
+using System.Reflection;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
@@ -16,7 +18,7 @@ namespace CommonWpfLib.components
 
     /// <summary>
     /// ListView с GridView: колонки по заголовкам, сортировка щелчком по заголовку.
-    /// Строки - массивы строк (addListViewItem) или объекты списка (колонки связаны со свойствами по имени заголовка).
+    /// Строки - массивы строк (addListViewItem) или объекты списка (колонки по свойствам объекта).
     /// </summary>
     public class ListVewWpf : ListView
     {
@@ -39,12 +41,15 @@ namespace CommonWpfLib.components
         }
 
         /// <summary>
-        /// Колонки для объектов списка: заголовок - имя свойства.
+        /// Колонки для объектов списка: i-я колонка показывает i-е открытое свойство объекта (в порядке объявления).
         /// </summary>
         public ListVewWpf(IList list, string[] headers, int[] widths) : this()
         {
-            for (int i = 0; i < headers.Length; i++)
-                addColumn(headers[i], headers[i], headers[i], widths, i);
+            Type t = list.Count > 0 ? list[0].GetType()
+                : list.GetType().IsGenericType ? list.GetType().GetGenericArguments()[0] : typeof(object);
+            PropertyInfo[] props = t.GetProperties();
+            for (int i = 0; i < headers.Length && i < props.Length; i++)
+                addColumn(headers[i], props[i].Name, props[i].Name, widths, i);
             ItemsSource = list;
         }
 
