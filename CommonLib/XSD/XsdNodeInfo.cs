@@ -93,7 +93,7 @@ namespace CommonLib.XSD
         }
 
         /// <summary>
-        /// Проверка значения по базовому типу (decimal, integer, integerPositive) и фасетам.
+        /// Проверка значения по базовому типу (decimal; integer, int, long, short; integerPositive, positiveInteger, nonNegativeInteger) и фасетам.
         /// null - значение верно, иначе текст первой ошибки; при неверном шаблоне - regExpInfo, если задан.
         /// </summary>
         public static string checkViaFacets(string value, List<XmlSchemaFacet> facets, bool req, string restrBaseType, string regExpInfo)
@@ -103,8 +103,8 @@ namespace CommonLib.XSD
             bool isNum = isNumber(value, out num);
             string bt = restrBaseType ?? "";
             if (bt == "decimal" && !isNum) return "значение должно быть числом";
-            if ((bt == "integer" || bt == "int") && !Regex.IsMatch(value, @"^-?\d+$")) return "значение должно быть целым числом";
-            if (bt == "integerPositive" && !TextUtils.IsDigitString(value)) return "значение должно быть целым неотрицательным числом";
+            if ((bt == "integer" || bt == "int" || bt == "long" || bt == "short") && !Regex.IsMatch(value, @"^-?\d+$")) return "значение должно быть целым числом";
+            if ((bt == "integerPositive" || bt == "positiveInteger" || bt == "nonNegativeInteger") && !TextUtils.IsDigitString(value)) return "значение должно быть целым неотрицательным числом";
             if (facets == null) return null;
 
             var patterns = facets.OfType<XmlSchemaPatternFacet>().Select(f => f.Value).ToList();
