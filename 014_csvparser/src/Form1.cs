@@ -693,7 +693,7 @@ namespace csv_parser
 			ComitaLogger.info("инициализируем MNSFileParser...");
 			string currentDirectory = Directory.GetCurrentDirectory();
 			Directory.SetCurrentDirectory(Application.StartupPath);
-			MNSFileParser mNSFileParser = new MNSFileParser("xdesc");
+			MNSFileParser mNSFileParser = new MNSFileParser("XDesc");
 			if (mNSFileParser == null)
 			{
 				ComitaLogger.error("ошибка инициализации MNSFileParser");
