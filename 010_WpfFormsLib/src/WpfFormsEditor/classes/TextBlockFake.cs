@@ -215,7 +215,7 @@ namespace WpfFormsEditor.classes
         /// Highlights the label with a half-transparent magenta background when enabled and gray
         /// otherwise.
         /// </summary>
-        public void light(bool en)
+        public void light(bool en = true)
         {
             Byte v = 192;
             if (en)

@@ -34,6 +34,7 @@ namespace WpfFormsLib.classes.editor
     using CommonWpfLib;
     using System.Linq;
     using WpfFormsLib.forms;
+    using WpfFormsEditor.form;
     using Path = System.IO.Path;
 
     public partial class EditorPanel2018 : System.Windows.Controls.UserControl, IEditorPanel

@@ -45,7 +45,7 @@ namespace WpfFormsLib.classes.editor {
         ///<summary>
         ///получить все элементы схемы - полный путь и информация об узле
         /// </summary>
-        private Dictionary<string, NodeInfo> getAllNodesFromScheme(bool silent) {
+        private Dictionary<string, WpfFormsLib.classes.editor.NodeInfo> getAllNodesFromScheme(bool silent) {
             var fname = getXsdFullName(silent);
             // A null result means no schema file was chosen or found; callers treat null as
             // "nothing to do".
@@ -55,13 +55,13 @@ namespace WpfFormsLib.classes.editor {
             doc.Load(fname);
             var nodes = doc.GetElementsByTagName("xs:element");
 
-            Dictionary<string, NodeInfo> map = new Dictionary<string, NodeInfo>();
+            Dictionary<string, WpfFormsLib.classes.editor.NodeInfo> map = new Dictionary<string, WpfFormsLib.classes.editor.NodeInfo>();
             foreach (XmlNode nn in nodes) {
                 List<XmlNode> parentPath = XmlUtils.GetFullParentPath1(nn);
                 XmlNode[] parentPath1 = parentPath.Where(nn1 => nn1.Name == "xs:element").ToArray();
                 string[] parentPath2 = parentPath1.Select(nn1 => nn1.Attributes["name"].Value).ToArray();
                 var s = String.Join("/", parentPath2);
-                var nn2 = new NodeInfo(nn, parentPath1);
+                var nn2 = new WpfFormsLib.classes.editor.NodeInfo(nn, parentPath1);
                 if (!map.ContainsKey(s))
                     map.Add(s, nn2);
             }
@@ -214,7 +214,7 @@ namespace WpfFormsLib.classes.editor {
                 // The row map is taken before any element is moved, so later removals from froms
                 // do not shift the keys being read; a row index equal to or beyond the map count
                 // moves nothing.
-                Dictionary<int, List<UIElement>> map = froms.getMapOfRowsSorted();//- извращение с тем чтобы брать данные по таблице перед ее реконструкцией чтобы сделать независимую копию!;
+                Dictionary<int, List<UIElement>> map = CommonWpfLib.utils.CommonHelper.getMapOfRowsSorted(froms);//- извращение с тем чтобы брать данные по таблице перед ее реконструкцией чтобы сделать независимую копию!;
                 var target = new GridSplittered2();
 
                 target.createColumns(froms.ColumnDefinitions.Count);

@@ -98,7 +98,7 @@ namespace WpfFormsLib.classes.editor {
                     // The form is written to memory and reloaded as a document so the C# checks
                     // can be rewritten before info.xml reaches disk. CorrectedChecks="1" marks the
                     // saved file as already processed.
-                    this.savePureToStream(memStream, writeRefs, true, writeTextblockLabels, writeExtraForCuOnline, addRefSettings:false);
+                    this.savePureToStream(memStream, writeRefs, true, writeTextblockLabels, writeExtraForCuOnline, isClose: false);
 
                     memStream.Position = 0;
                     XmlDocument docx = new XmlDocument();

@@ -184,7 +184,7 @@ namespace WpfFormsLib.classes.editor
             return c;
         }
 
-        private void selectBorder(Border b, bool sel)
+        private void selectBorder(Border b, bool sel = true)
         {
             if (sel)
             {

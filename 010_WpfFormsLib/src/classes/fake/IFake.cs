@@ -13,7 +13,7 @@ namespace WpfFormsLib.classes.fake
     /// </summary>
     public interface IFake : IElement
     {
-        void light(bool en);
+        void light(bool en = true);
         void initFromXml(XmlNode n);
         void writeXml(XmlTextWriter w);
         FrameworkElement getElement(FormProcGeneric proc);

@@ -60,9 +60,5 @@ namespace WpfFormsLib.classes.editor.win {
             get { return checkersAttribue; }
             set { checkersAttribue = value; }
         }
-
-        /// <summary>Path of the field in the form, and the field itself (the error descriptions are set on it).</summary>
-        public string path { get; set; }
-        public WpfFormsEditor.classes.AttribFakeGeneric field { get; set; }
     }
 }

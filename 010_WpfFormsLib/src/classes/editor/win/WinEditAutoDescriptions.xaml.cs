@@ -7,9 +7,9 @@ namespace WpfFormsLib.classes.editor.win {
 	/// Interaction logic for WinEditAutoDescriptions.xaml
 	/// </summary>
 	public partial class WinEditAutoDescriptions : Window {
-		public WinEditAutoDescriptions(List<FieldInfo> globals1) {
+		public WinEditAutoDescriptions(List<EditorPanel2018.FieldInfo> globals1) {
 			InitializeComponent();
-			foreach (FieldInfo gi in globals1) {
+			foreach (EditorPanel2018.FieldInfo gi in globals1) {
 				// Each field gets one text box, in the same order as globals1, filled with its
 				// current error description.
 				TextBox tb = new TextBox() {Text = gi.field.RefErrDescr};
