@@ -9,8 +9,6 @@ using Courier.NET.engine;
 using Courier.NET.DB;
 using Courier.NET.GUI;
 using Courier.NET.Services;
-using MNSXMLChecker;
-using Courier.NET.Receiving;
 
 namespace Courier.NET {
     public class ChooseCertForm : MelveLin.w7.GlassedPanelsForm {

@@ -9,12 +9,6 @@ using System.Security.Cryptography.Pkcs;
 using System.Xml.Serialization;
 using System.Windows.Forms;
 using System.Drawing;
-using Rennefen;
-using Rennefen.GUI;
-using Rennefen.Membership;
-using Rennefen.Reports;
-using Rennefen.Log;
-using DotRas;
 
 namespace Courier.NET
 {

@@ -6,42 +6,17 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using System.Xml; 
 
-using Courier.NET.Localization;
 using MelveLin;
-using WindowsFormsAero;
-using Rennefen_Namespace.Rennefen_Exceptions;
-using Rennefen_Namespace.Rennefen_Arm;
-using Rennefen_Namespace.Rennefen_Doc_Editor;
 
 using MelveLin.GUI;
-using MelveLin.Importers;
-using MelveLin.BranchForms;
 
 
-using MelveLin.Servers;  
-using MelveLin.GUI.Dialogs; 
-using MelveLin.GUI.Controllers;
 
 
 namespace Courier.NET
 {
-    using MNS.XML.Schema.Checker;
-    using SchemasDealer;
-    using Rennefen_Namespace.Rennefen_Doc_Editor.Rennefen_Doc_Checker;
-	using Rennefen_Namespace.Rennefen_ANNA_Client;
-	using ANNA_Namespace.ANNA_Client;
-	using Rennefen_Namespace.Rennefen_Detailed_Logging;
-	using CryptoPro.CAPICOM.CapicomEx;
-	using Rennefen_Namespace.Rennefen_Doc_Exporters;
-	using Rennefen_Namespace.Rennefen_ISUP_Client;
-	using Rennefen_Namespace.Rennefen_Proxy_Handling;
-	using Rennefen_Namespace.Rennefen_Notification_Skeletons;
 
 
-	using CourierProcessing;
-	using Rennefen_Namespace.Rennefen_DB_Rubricator;
-	using ASTALAVISTA;
-	using ASTALAVISTA.Structs;
     
     public partial class CourierNETMainForm : System.Windows.Forms.Form, IGenericArmMainForm
     {

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 
 using Courier.NET.engine;
 using Courier.NET.DB;
-using Courier.NET.Forms.Admin;
 
 using MelveLin.w7;
 using MelveLin.GUI;

@@ -20,9 +20,9 @@ using MelveLin.engine;
 
 namespace Courier.NET
 {
-	public partial class Form1 : System.Windows.Forms.Form, IGenericArmMainForm
+	public partial class CourierNETMainForm : System.Windows.Forms.Form, IGenericArmMainForm
 	{
-		public Form1()
+		public CourierNETMainForm()
 		{
 			DateTime startTime = DateTime.Now;
 			SplashForm splashScreen = null;
@@ -439,17 +439,17 @@ namespace Courier.NET
 				String addr = PreviewArea.Url.AbsoluteUri;
 				if (!addr.StartsWith("http:"))
 				{
-					gui.showState("");
+					GenericArmGUI.showState("");
 					return;
 				}
 				//beware of (Total == 0) - no HTTP-Content-Range header, no reliable progress change
 				if (e.CurrentProgress >= e.MaximumProgress)
 				{
 					//weird situation as noted above - 99% at total == 0
-					gui.showState(addr);
+					GenericArmGUI.showState(addr);
 				}
 				else
-					gui.showState("Загрузка " + PreviewArea.Url.AbsolutePath + "...", (int)(99d * e.CurrentProgress / e.MaximumProgress));
+					GenericArmGUI.showState("Загрузка " + PreviewArea.Url.AbsolutePath + "...", (int)(99d * e.CurrentProgress / e.MaximumProgress));
 			}
 			catch(Exception)
 			{
@@ -462,7 +462,7 @@ namespace Courier.NET
             string addr = PreviewArea.Url.AbsoluteUri;
 			if (!addr.StartsWith("http:"))
 				return;
-			gui.showState(addr);
+			GenericArmGUI.showState(addr);
 			refreshWebButtons();
 		}
 
@@ -474,7 +474,7 @@ namespace Courier.NET
 			if (!addr.StartsWith("http:"))
 				return;
 
-			gui.showState(addr);
+			GenericArmGUI.showState(addr);
 			insertUserCredentialsForForum();
 		}
 
@@ -759,7 +759,7 @@ namespace Courier.NET
 			e.Cancel = gui.OnAppClosing();
 		}
 
-		private void RelatedDocList_ItemSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
+		internal void RelatedDocList_ItemSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
 		{
 			if (ignoreDocSelectEvents)
 			{

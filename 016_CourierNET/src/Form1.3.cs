@@ -17,28 +17,14 @@ using MelveLin.GUI;
 using MelveLin.util;
 using MelveLin.engine;
 using Courier.NET.engine;
-using Courier.NET.utils;
 using Courier.NET.DB;
-using Courier.NET.tasker;
-using Courier.NET.Classes.reports;
-using MelveLin.constants;
-using Courier.NET.Reference;
-using Courier.NET.setup;
-using Courier.NET.Settings;
 using System.Text;
-using Courier.NET.Reports;
-using MelveLin.xmlutils;
-using MelveLin.net;
-using Courier.NET.Send;
-using Courier.NET.Notify_Guarantee;
-using MelveLin.docutils;
 using Courier.NET.Properties;
 using Courier.NET.GUI;
 using Courier.NET.updates;
-using DRCEmulator.engine;
 
 namespace Courier.NET {
-    public partial class Form1 : Form, IGenericArmMainForm {
+    public partial class CourierNETMainForm : Form, IGenericArmMainForm {
 
         private void MainTreeView_DrawNode(object sender, DrawTreeNodeEventArgs e) {
             Font font = e.Node.NodeFont;
@@ -447,7 +433,7 @@ namespace Courier.NET {
         }
 
         private void импортОбновленияToolStripMenuItem_Click(object sender, EventArgs e) {
-            string[] fnames = gui.showMultiselectOpenFileDlg("Выберите файлы обновлений (можно несколько)", "Файлы обновлений Courier.NET|update_Courier.NET_*_*_*.7z");
+            string[] fnames = GenericArmGUI.showMultiselectOpenFileDlg("Выберите файлы обновлений (можно несколько)", "Файлы обновлений Courier.NET|update_Courier.NET_*_*_*.7z");
             if (fnames == null) return;
             int count = 0;
             string dir = Path.Combine(Application.StartupPath, "update");

@@ -13,7 +13,7 @@ namespace Courier.NET
     /// <summary>
     /// Главная форма приложения КУРЬЕР.NET - собственно, весь рабочий процесс
     /// </summary>
-    public partial class Form1 : Form, IGenericArmMainForm
+    public partial class CourierNETMainForm : Form, IGenericArmMainForm
     {
         private void упрощенныйИнтерфейсдляНачинающихToolStripMenuItem_Click(object sender, EventArgs e)
         {
@@ -72,7 +72,7 @@ namespace Courier.NET
             // The filter takes the registration number from settings and adds four characters, an
             // underscore and one more character, so only files named after that number are
             // offered.
-            string filename = gui.showOpenFileDlg("Выберите файл ФСС", "Файлы ФСС|" + fileTemplate + "_????_?.xml");
+            string filename = GenericArmGUI.showOpenFileDlg("Выберите файл ФСС", "Файлы ФСС|" + fileTemplate + "_????_?.xml");
             if (String.IsNullOrEmpty(filename))
             {
                 return;
@@ -103,7 +103,7 @@ namespace Courier.NET
         private void отправитьКонтейнерToolStripMenuItem_Click(object sender, EventArgs e)
         {
             string fileTemplate = engine.getSetting("FSS", "RegNum");
-            string filename = gui.showOpenFileDlg("Выберите шифрованный контейнер ФСС", "Файлы ФСС|" + fileTemplate + "_????_?.ef4");
+            string filename = GenericArmGUI.showOpenFileDlg("Выберите шифрованный контейнер ФСС", "Файлы ФСС|" + fileTemplate + "_????_?.ef4");
             if (String.IsNullOrEmpty(filename))
             {
                 return;
@@ -183,7 +183,7 @@ namespace Courier.NET
         /// </summary>
         private void обработатьОтветToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string filename = gui.showOpenFileDlg("Выберите ответ ФСС", "Файлы ФСС|*.*");
+            string filename = GenericArmGUI.showOpenFileDlg("Выберите ответ ФСС", "Файлы ФСС|*.*");
             if (String.IsNullOrEmpty(filename))
             {
                 return;

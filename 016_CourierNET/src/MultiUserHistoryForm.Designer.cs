@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using MelveLin.gui;
 using Courier.NET.VisualComponents;
 using System.Collections.Generic;
 using System.ComponentModel;

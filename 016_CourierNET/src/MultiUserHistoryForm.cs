@@ -8,11 +8,9 @@ using Courier.NET.VisualComponents ;
 using System.Collections.Generic ;
 using System.ComponentModel ;
 using System.Windows.Forms ;
-using MelveLin.gui ;
 using MelveLin.util ;
 using MelveLin.engine ;
 using MelveLin.GUI ;
-using MelveLin.ComitaLocalization ;
 
 namespace Courier.NET
 {

@@ -24,6 +24,7 @@ namespace Courier.NET.DB
         public const string ABN_EMAIL = "ABN_EMAIL";
         public const string ABN_IDENTIFIER = "ABN_IDENTIFIER";
         public const string ABN_CODE = "ABN_CODE";
+        public const string ABN_CARD_ID = "ABN_CARD_ID";
         public const string ABN_TYPE = "ABN_TYPE";
         public const string ABN_PARENT_ABN_ID = "ABN_PARENT_ABN_ID";
         public const string ABN_BLOCKED = "ABN_BLOCKED";
@@ -84,6 +85,8 @@ namespace Courier.NET.DB
 
         public string email { get; set; }
         public string subjectIdentifier { get; set; }
+        /// <summary>Номер регистрационной карточки абонента (ABN_CARD_ID).</summary>
+        public string CardId { get; set; }
         public string code { get; set; }
         public string type { get; set; }
 
@@ -144,7 +147,8 @@ namespace Courier.NET.DB
 		    ABN_PARENT_ABN_ID + "," +
             ABN_DELETED + "," +
 		    ABN_BLOCKED + "," +
-		    ABN_EXT_INFO
+		    ABN_EXT_INFO + "," +
+		    ABN_CARD_ID
                 );
             else
                 return insertQuery;
@@ -162,7 +166,8 @@ namespace Courier.NET.DB
 		    ABN_PARENT_ABN_ID + "," +
 		    ABN_DELETED + "," +
 		    ABN_BLOCKED + "," +
-	   	    ABN_EXT_INFO
+	   	    ABN_EXT_INFO + "," +
+		    ABN_CARD_ID
                 );
             else
                 return updateQuery;
@@ -187,6 +192,7 @@ namespace Courier.NET.DB
             isDeleted = (bool)dbFields[ABN_DELETED];
             isBlocked = (bool)dbFields[ABN_BLOCKED];
             extendedInfo = dbFields[ABN_EXT_INFO].ToString();
+            CardId = getNullableStrValue(dbFields, ABN_CARD_ID);
         }
 
         protected override void fillInsertParameters(DbCommand cmd)
@@ -203,6 +209,7 @@ namespace Courier.NET.DB
             DBHelper.addWithValue(cmd, ABN_DELETED, isDeleted);
             DBHelper.addWithValue(cmd, ABN_BLOCKED, isBlocked);
             DBHelper.addWithValue(cmd, ABN_EXT_INFO, extendedInfo);
+            DBHelper.addWithValue(cmd, ABN_CARD_ID, CardId);
         }
         
         const string ABONENT_TREE_CTE = "with AbonentTree (id, parentId) as\r\n                      (\r\n\t                    select ABN_ID, ABN_PARENT_ABN_ID \r\n                        from ABONENTS where ABN_ID = @startId\r\n\t                    union all\r\n\t                    select ABN_ID, ABN_PARENT_ABN_ID \r\n                        from ABONENTS a \r\n                        join AbonentTree t on a.ABN_PARENT_ABN_ID = t.id\r\n                      )";

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Data.Common;
 using MelveLin.util;
-using MelveLin.gui;
 
 using Courier.NET.engine;
 

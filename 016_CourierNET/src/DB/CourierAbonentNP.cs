@@ -6,7 +6,6 @@ using System.Security.Permissions;
 using System.Windows.Forms;
 using System.Collections.Generic;
 
-using MelveLin.gui;
 using MelveLin.util;
 using Courier.NET.engine;
 
@@ -15,6 +14,9 @@ namespace Courier.NET.DB {
 	/// Расширение Абонента для инстанции НО.
 	/// </summary>
 	public class CourierAbonentNP : CourierAbonent {
+
+		public CourierAbonentNP() {
+		}
 
 		public CourierAbonentNP(DbConnection connection) : base(connection) {
 		}

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Data.Common;
 using System.Collections.Generic;
 using MelveLin.util;
-using MelveLin.gui;
 
 using Courier.NET.engine;
 

@@ -5,7 +5,6 @@ using System.Security.Permissions;
 using System.Windows.Forms;
 using System.Collections.Generic;
 
-using MelveLin.gui;
 using MelveLin.util;
 using Courier.NET.engine;
 

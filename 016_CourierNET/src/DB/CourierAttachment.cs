@@ -2,7 +2,6 @@ using System;
 using System.Data.Common;
 using MelveLin.util;
 using MelveLin.DB;
-using MelveLin.DocRouting;
 
 using Courier.NET.engine;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System;
 using System.Data.Common;
 using MelveLin.DB;
-using MelveLin.gui;
 using MelveLin.util;
 
 namespace Courier.NET.DB {

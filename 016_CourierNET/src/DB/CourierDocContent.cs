@@ -2,10 +2,6 @@ using System;
 using System.Data.Common;
 using System.Xml.Linq;
 using MelveLin.util;
-using MelveLin.gui;
-using MelveLin.DocRouting;
-using Courier.NET.components;
-using Courier.NET.components.document_gui;
 using Courier.NET.engine;
 
 namespace Courier.NET.DB {

@@ -47,6 +47,19 @@ namespace Courier.NET.DB
         public const string DOCSTATE_EXT_NOFLK = "NOFLK";
         public const string DOCSTATE_DELETED = "DELETED";
         public const string DOCSTATE_HISTORY = "HISTORY";
+        // Те же состояния под именами STATE_*, которыми пользуются плагины.
+        public const string STATE_DRAFT = DOCSTATE_DRAFT;
+        public const string STATE_CHECKED = DOCSTATE_CHECKED;
+        public const string STATE_SIGNED = DOCSTATE_SIGNED;
+        public const string STATE_SIGNING = DOCSTATE_SIGNING;
+        public const string STATE_CRYPTED = DOCSTATE_CRYPTED;
+        public const string STATE_SENT = DOCSTATE_SENT;
+        public const string STATE_STORED = DOCSTATE_STORED;
+        public const string STATE_RECEIVED = DOCSTATE_RECEIVED;
+        public const string STATE_DELETED = DOCSTATE_DELETED;
+        public const string STATE_PROCESSING_ERROR = DOCSTATE_PROCESSING_ERROR;
+        public const string EXTSTATE_EDITING = "EDITING";
+        public const string COLUMN_DOC_SIGN_DATE = DOC_SIGN_DATE;
 
         public const string DOCTYPE_PLAINTEXT = "PLAINTEXT";
         public const int DOCTYPE_ID_PLAINTEXT = 1;

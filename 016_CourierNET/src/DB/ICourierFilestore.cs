@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MNSXMLChecker.Utils;
 using System.IO;
 using MelveLin.util;
 

@@ -18,10 +18,6 @@ using System.Runtime.InteropServices;
 using Courier.NET.engine;
 using System.Data.Common;
 using System.Text;
-using Courier.NET.exchange;
-using Courier.NET.Plugins.signature_checker;
-using MelveLin.Networking;
-using DotRas;
 
 namespace Courier.NET.GUI
 {
@@ -585,14 +581,14 @@ namespace Courier.NET.GUI
             }
         }
 
-        public void openAttachment(CourierAttachment attachment, string parameter)
+        public void openAttachment(CourierAttachment attachment, string parameter = "")
         {
             CourierDocument doc = getSelectedDocument() as CourierDocument;
             IGenericArmDocumentPlugin plugin = engine.PluginsManager.getDocPlugin(doc);
             plugin.performAction("VIEW_ATTACHMENT", parameter, attachment);
         }
 
-        public void openAttachment(CourierDocument doc, CourierAttachment attachment, string parameter)
+        public void openAttachment(CourierDocument doc, CourierAttachment attachment, string parameter = "")
         {
             IGenericArmDocumentPlugin plugin = engine.PluginsManager.getDocPlugin(doc);
             plugin.performAction("VIEW_ATTACHMENT", parameter, attachment);

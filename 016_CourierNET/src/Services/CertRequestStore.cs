@@ -14,8 +14,6 @@ using Courier.NET;
 using MelveLin;
 using MelveLin.GUI;
 using System.Security.Cryptography.X509Certificates;
-using MelveLin.GUI.Framework;
-using MelveLin.validation;
 
 namespace Courier.NET.Services
 {

@@ -6,12 +6,8 @@ using Courier.NET.GUI;
 using MelveLin.util;
 using System.Globalization;
 using MelveLin.GUI;
-using Courier.NET.Checkers;
 using System.Drawing;
 
-using ReflectionUtils =MelveLin.util.ReflectionUtils;
-using NotNull = MelveLin.util.NotNull;
-using Courier.NET.Util;
 
 namespace Courier.NET.VisualComponents
 {

@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using System.Xml;
 using System.Drawing;
 using MelveLin.util;
-using MelveLin.utils;
-using Courier.NET.BL;
 using Courier.NET.GUI;
 
 namespace Courier.NET.VisualComponents

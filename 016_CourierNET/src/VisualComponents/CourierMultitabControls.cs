@@ -1,6 +1,5 @@
 using Courier.NET.engine;
 using Courier.NET.GUI;
-using Courier.NET.struc;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

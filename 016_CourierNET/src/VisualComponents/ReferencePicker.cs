@@ -118,10 +118,10 @@ namespace Courier.NET.VisualComponents
             node.InnerText = selectedKey;
             // Выводим текст (если отличается от Key)
             if (selectedKey != getValue())
-                node.setAttrValueIfNull("value", getValue());
+                XmlUtil.setAttrValueIfNull(node, "value", getValue());
 
             if (IsDocHeader)
-                node.setAttrValue("header", "true");
+                XmlUtil.setAttrValue(node, "header", "true");
 
             return node;
         }
@@ -419,7 +419,7 @@ namespace Courier.NET.VisualComponents
             {
                 // атрибут
                 if (ExternalXMLWriteEmpty || getValue() != "")
-                    parent.setAttrValue(ExternalXMLField, getValue());
+                    XmlUtil.setAttrValue(parent, ExternalXMLField, getValue());
                 return parent;
             }
             // не атрибут

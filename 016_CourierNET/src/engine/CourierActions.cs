@@ -1,7 +1,6 @@
 using MelveLin.util;
 using MelveLin.GUI;
 using MelveLin.engine;
-using MelveLin.protocol.commands;
 using Courier.NET.GUI;
 using Courier.NET.DB;
 using System.Data.Common;

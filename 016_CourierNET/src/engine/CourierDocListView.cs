@@ -6,7 +6,6 @@ using Courier.NET.GUI;
 using MelveLin.GUI;
 using Courier.NET.DB;
 using System.Data.Common;
-using Courier.NET.util;
 
 namespace Courier.NET.engine
 {

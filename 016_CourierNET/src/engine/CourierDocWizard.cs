@@ -1,12 +1,10 @@
 using System;
 using System.Linq;
 using Courier.NET.DB;
-using Courier.NET.Docs;
 using MelveLin.engine;
 using Courier.NET.GUI;
 using System.Windows.Forms;
 using MelveLin.GUI;
-using Courier.NET.Report;
 
 namespace Courier.NET.engine
 {

@@ -80,6 +80,13 @@ namespace Courier.NET.engine {
             return container;
         }
 
+        /// <summary>
+        /// Сертификаты шифрования получателя документа (содержимое для выбора не нужно).
+        /// </summary>
+        public override X509Certificate2Collection getRecipientCerts(byte[] content) {
+            return calcRecipientCerts(false);
+        }
+
         public override bool prepareToSend(X509Certificate2Collection rcptCerts) {
 
 			// Checked first so that no container is built when nothing can be encrypted for the

@@ -7,7 +7,6 @@ using System.IO;
 using Courier.NET.GUI;
 using com.rennefen.mns.formatchecker.intf;
 using MelveLin.util;															 
-using Courier.NET.Docs;
 using Courier.NET.DB;
 using System.Data.Common;
 using System.Xml;
@@ -18,7 +17,7 @@ namespace Courier.NET.engine
     /// Дефолтная реализация импорта токового документа из TXT-файла - просто разделяем его на строки, превращаем строки в 
     /// МНС-ные слова и вставляем все в документ-заготовку
     /// </summary>
-    public class DefaultImportDocPlugin : GenericDocPlugin, IImportDocPlugin
+    public partial class DefaultImportDocPlugin : GenericDocPlugin, IImportDocPlugin
     {
         // Кодировка для записи в файл и создания заголовка (в частности, выяснить ФЛК слов при помощи MNSFLKApi, юзая ее массовые методы
         protected Encoding encoding = Encoding.GetEncoding(1251);

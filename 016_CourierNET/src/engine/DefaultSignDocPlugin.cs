@@ -7,7 +7,6 @@ using System.IO;
 using System;
 using MelveLin.util;
 using System.Security.Cryptography.Pkcs;
-using Courier.NET.Docs;
 using MelveLin.GUI;
 namespace Courier.NET.engine
 {

@@ -1,26 +1,16 @@
 using System;
 using System.Collections.Generic;
-using Rennefen.ArmCommonCert.Intf;
-using Rennefen.ArmCommonCert.nocsp;
-using MelveLin.engine.formatconverter.intf;
 using com.rennefen.mns.formatchecker.intf;
 using Courier.NET.DB;
 using MelveLin.util;
 using System.Windows.Forms;
-using MelveLin.GUI.util;
-using Rennefen.ArmCommonCert;
 using Courier.NET.GUI;
 using MelveLin.engine;
-using MelveLin.ext;
 using com.rennefen.mns.formatchecker;
 using System.Globalization;
 using System.Text;
 using MelveLin.GUI;
-using Courier.NET.formatconverter;
-using Courier.NET.GUI.plugin;
-using com.rennefen.mns7.xml;
 using System.Data.Common;
-using Courier.NET.DB.plugin;
 using System.Drawing;
 
 namespace Courier.NET.engine

@@ -2,7 +2,6 @@ using Courier.NET.DB;
 using Courier.NET.GUI;
 using Courier.NET.VisualComponents;
 using MelveLin.util;
-using MelveLin.Xml;
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;

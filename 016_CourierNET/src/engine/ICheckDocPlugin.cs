@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Rennefen.MNS;
 using com.rennefen.mns.formatchecker.intf;
 using Courier.NET.DB;
 

@@ -7,9 +7,7 @@ using MelveLin.network;
 using System.Net;
 using System.IO;
 using System.Xml;
-using MelveLin.validation;
 using System.Security.Cryptography;
-using MelveLin.GUI.Framework;
 
 namespace Courier.NET.updates
 {

@@ -10,10 +10,8 @@ using Courier.NET.engine;
 using System.Data.Common;
 using MelveLin.util;
 using MelveLin.GUI;
-using ReportingCloud.Engine.Globalization;
 using Courier.NET.GUI;
 using MelveLin.engine;
-using Courier.NET.Classes.Util;
 
 namespace Courier.NET.updates
 {

@@ -4,8 +4,6 @@ using Courier.NET.DB;
 
 using MelveLin.util;
 
-using Courier.NET.ext.doc.type.kart.Const;
-using Courier.NET.ext.org;
 using Courier.NET.Utils;
 
 namespace CourierNETLib.Utils

@@ -1,12 +1,10 @@
 using System;
-using MNS.util.xafServer.courier;
 using Courier.NET.VisualComponents;
 using MelveLin.util;
 using System.Xml;
 using Courier.NET.DB;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using MNS.util.xafServer.logging;
 using System.IO;
 using System.Text;
 using System.Data.SqlServerCe;
@@ -19,7 +17,7 @@ namespace Courier.NET.engine
     /// По умолчанию работает только для документов, описанных ранее в Адресной Книге. 
     /// </summary>
     [CourierDocPluginAttribute]
-    public class DefaultCreateDocPlugin : GenericDocPlugin, ICreateDocPlugin
+    public partial class DefaultCreateDocPlugin : GenericDocPlugin, ICreateDocPlugin
     {
 
         /// <summary>
