@@ -61,16 +61,24 @@ namespace CsvParser.Tests
             return parser.Errors == null ? new List<string>() : parser.Errors.Select(e => e.getErrorDesc()).ToList();
         }
 
-        [Fact]
-        public void FormatCheckFindsSeededError()
+        /// <summary>
+        /// A purchase book as the user keeps it: three rows and the totals row.
+        /// </summary>
+        static List<string[]> purchaseRows()
         {
-            string dir = Books.Dir();
-            var rows = new List<string[]> { new[] { "Книга покупок" } , new[] { "Номер", "Код" } };
+            var rows = new List<string[]> { new[] { "Книга покупок" }, new[] { "Номер", "Код" } };
             for (int r = 1; r <= 3; r++)
                 rows.Add(new[] { r.ToString(), "01", "15" + r, "01.02.2021", "", "", "", "", "", "", "", "", "01.02.2021", "ООО Ромашка",
                     "7707083893", "770701001", "", "", "", "", "", "1 180,00", "180,00" });
             rows.Add(new[] { "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "540,00" });
+            return rows;
+        }
 
+        [Fact]
+        public void FormatCheckFindsSeededError()
+        {
+            string dir = Books.Dir();
+            var rows = purchaseRows();
             string good = importAndExport(new NdsImporterKnigaPokup(null, true), Books.Csv(dir, "good", rows), dir);
             Assert.Empty(check(good));
 
@@ -79,6 +87,37 @@ namespace CsvParser.Tests
             var errors = check(bad);
             Assert.Single(errors);
             Assert.Contains("7707083894", errors[0]);
+        }
+
+        [Fact]
+        public void ProfileSplitsMergedColumnAndRejectsWrongDividers()
+        {
+            string dir = Books.Dir();
+            var rows = purchaseRows().Select(r => r.Length < 23 ? r : r.Take(2).Concat(new[] { r[2] + "/" + r[3] }).Concat(r.Skip(4)).ToArray()).ToList();
+            var profiler = new Profiler(new List<CutItem> { new CutItem { index = 2, symbol = '/' } }, ';');
+
+            string xml = importAndExport(new NdsImporterKnigaPokup(profiler, true), Books.Csv(dir, "merged", rows), dir);
+            XmlElement row = (XmlElement)Books.Load(xml).SelectSingleNode("//КнПокСтр");
+            Assert.Equal("151", row.GetAttribute("НомСчФПрод"));
+            Assert.Equal("01.02.2021", row.GetAttribute("ДатаСчФПрод"));
+
+            rows[3][2] = "151/01/02.2021";
+            Assert.Throws<ExceptionWrongDividers>(() => new NdsImporterKnigaPokup(profiler, true).runCsv(Books.Csv(dir, "wrong", rows), new ProgressBar()));
+        }
+
+        [Fact]
+        public void ExportStopsAtBadRowAndListsTheBadRows()
+        {
+            string dir = Books.Dir();
+            var rows = purchaseRows();
+            rows[3][3] = "2/1/20x1";
+            var nds = new NdsImporterKnigaPokup(null, true);
+            nds.runCsv(Books.Xlsx(dir, "book", rows), new ProgressBar());
+
+            Assert.Throws<ExceptionExport>(() => nds.Export(3, 5, 0, "7707", "7708", "7707083893", "770701001", null, dir));
+            string errors = Path.Combine(dir, "errors.txt");
+            nds.Export(3, 5, 0, "7707", "7708", "7707083893", "770701001", new StreamWriter(errors), dir);
+            Assert.Contains("[2/1/20x1]", File.ReadAllText(errors));
         }
     }
 }
