@@ -16,7 +16,7 @@ namespace CsvParser.Tests
     {
         public static string Dir()
         {
-            string d = Path.Combine(Path.GetTempPath(), "csvparser_tests_" + Guid.NewGuid().ToString("N"));
+            string d = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "books", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(d);
             return d;
         }
