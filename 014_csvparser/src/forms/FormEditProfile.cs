@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.ComponentModel;
+using MelveLin;
 #if CSV_PARSER_LIB
 using csv_parser_lib.classes;
 using ComitaLogger1 = csv_parser_lib.classes.RennefenLogger1;
