@@ -12,6 +12,7 @@ using System.Linq;
 using System.IO;
 using System.IO.Compression;
 using WpfFormsLib.classes.nabivalka;
+using MelveLin.util;
 
 namespace WpfFormsLib.classes
 {

@@ -35,7 +35,7 @@ namespace WpfFormsLib.classes.editor
         const string XSLT_WAY_ATR = "xsltWay";
         const string RESULT_FULLCLASS_TAG = "resultFullClass";
         const string TAG_TABLE_STYLE = "tableStyle";
-        const string A_COL_TYPE = "colType";
+        const string A_COL_TYPE = "type";
         const string PANEL_NAME_DIV = "#PANEL#";
         const string AUTO_DESCR_BEGIN = "auto:";
         const string NO_NAME = "Без имени";
@@ -133,9 +133,9 @@ namespace WpfFormsLib.classes.editor
         string resultFullClass, resultClassName;
 
         // the document settings (WinSettingsEditor)
-        string treeWidth, procview, saxonfilename, xmlns, xmlns2, encoding, fileMask, fileName, pathinn, prefix, editorVer;
+        internal string treeWidth, procview, saxonfilename, xmlns, xmlns2, encoding, fileMask, fileName, pathinn, prefix, editorVer;
         public string dirNumber;
-        bool nbo;
+        internal bool nbo;
 
         // the schema and the Schematron
         Dictionary<string, WpfFormsLib.classes.editor.NodeInfo> mapNodes;

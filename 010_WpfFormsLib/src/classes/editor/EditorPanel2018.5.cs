@@ -621,7 +621,7 @@ namespace WpfFormsLib.classes.editor
             }
         }
 
-        private void setColorForHtmlButton()
+        internal void setColorForHtmlButton()
         {
             // Green means the target folder exists. Otherwise the button turns orange, and the
             // tooltip says export goes to the program folder.

@@ -513,7 +513,7 @@ namespace WpfFormsLib.classes.editor
             }
         }
 
-        private void insertBarcode()
+        internal void insertBarcode()
         {
             FormAskString win1 = new FormAskString(8);
             

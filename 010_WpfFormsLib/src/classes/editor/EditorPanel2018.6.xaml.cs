@@ -693,7 +693,7 @@ namespace WpfFormsLib.classes.editor {
                     winFormula = new WinEditFormula2018(listSelectedFakes[0], val, this, PropNameToRes);
                     winFormula.setJavaList(listJava);
                     winFormula.Owner = getWindowOfThisPanel();
-                    winFormula.setLoadPosition();
+                    CommonWpfLib.utils.CommonHelper.setLoadPosition(winFormula);
                     winFormula.onClose += (ww) => {
                         if (ww.OkResult) {
                             string f = winFormula.getText();
@@ -719,7 +719,7 @@ namespace WpfFormsLib.classes.editor {
                             setMody(true);
                         }
                         // The window position is saved whether or not the user confirmed.
-                        ww.saveWinPosition();
+                        CommonWpfLib.utils.CommonHelper.saveWinPosition(ww);
                         winFormula = null;
                     };
                     winFormula.Show();

@@ -1,3 +1,5 @@
+using CUFormGeneratorUtil;
+using CUFormGenLib.xsd;
 using CommonLib;
 using CommonWpfLib.forms;
 using Jint;

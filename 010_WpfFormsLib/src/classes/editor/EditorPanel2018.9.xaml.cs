@@ -188,7 +188,7 @@ namespace WpfFormsLib.classes.editor {
 					// Only the root template is written as the first template.
 					if (kvp.Value == s1) isFirstTempl = true;
 					if (isDisplayGrid) {
-						OnlineGenerator2.writeTable(kvp.Key, s, map1, isFirstTempl, this);
+						OnlineGenerator.writeTable(kvp.Key, s, map1, isFirstTempl, this);
 					} else {
 						OnlineGenerator.writeTable(kvp.Key, s, map1, isFirstTempl, this);
 					}
