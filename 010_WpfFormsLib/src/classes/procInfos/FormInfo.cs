@@ -92,7 +92,7 @@ namespace WpfFormsLib.classes.procInfos
         /// the current node. It relies on perStart and perEnd, so it must run after the node is
         /// assigned.
         /// </summary>
-        protected void resetPeriods()
+        public void resetPeriods()
         {
             periodsExcl.Clear();
             string s = getAtr("perExcl");
