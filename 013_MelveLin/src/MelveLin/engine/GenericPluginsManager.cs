@@ -51,7 +51,10 @@ namespace MelveLin.engine
                     {
                         try
                         {
-                            loadAssembly(Assembly.LoadFrom(dll));
+                            // Библиотеки, которые лежат и рядом с программой, - ее собственные зависимости, а не плагины.
+                            if (File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Path.GetFileName(dll)))) continue;
+                            Assembly asm = Assembly.LoadFrom(dll);
+                            if (asm.GetReferencedAssemblies().Any(r => r.Name == "MelveLin")) loadAssembly(asm);
                         }
                         catch (Exception e)
                         {
