@@ -5,11 +5,8 @@ using System.Xml;
 
 using WpfFormsLib.classes.interfaces.loaders;
 using WpfFormsLib.classes.editor;
-using WpfFormsLib.helpers;
 using WpfFormsLib.forms;
-using WpfFormsLib.helpers.exchange;
 
-using RennefenUchetLib.реквизиты;
 
 
 namespace LoadersMain

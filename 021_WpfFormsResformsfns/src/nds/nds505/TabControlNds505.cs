@@ -55,7 +55,7 @@ namespace WpfFormsRes.forms.fns.nds.nds505
                 writeUnionAtribs(w);
             }
 
-            base.write(w, proc, proc.getBuilder());
+            base.write(w, proc, proc.getStringBuilder());
 
             if (IsHasUnion) w.WriteEndElement();
             w.WriteEndElement();
