@@ -199,6 +199,7 @@ namespace WpfFormsLib
         /// </summary>
         public static Dictionary<string, Type> mapRefPlugins;
         public static Dictionary<string, Type> listProcessorsTypes;
+        public static Dictionary<string, Type> listLoadersTypes = new Dictionary<string, Type>();
         public static List<IFunc> listRSfuncs;
 
         public static List<DirGeneric> listDirs;
@@ -295,6 +296,15 @@ namespace WpfFormsLib
 
 
                 log("загружено типов: " + n);
+
+                // Loaders of imported files ([LoaderAtr] IFormLoader), by the name of the form
+                // file they convert for.
+                AssemblyHelper.processTypes2(asm1, typeof(WpfFormsLib.classes.interfaces.loaders.IFormLoader), (t) =>
+                {
+                    var atr = (WpfFormsLib.classes.interfaces.loaders.LoaderAtrAttribute)Attribute.GetCustomAttribute(t, typeof(WpfFormsLib.classes.interfaces.loaders.LoaderAtrAttribute));
+                    if (atr != null && !t.IsAbstract) listLoadersTypes[atr.Name] = t;
+                    return true;
+                });
 
             }
 
@@ -1715,7 +1725,7 @@ namespace WpfFormsLib
         {
             // Only the top folder is searched; if the directory is missing, GetFiles throws.
             string[] files = Directory.GetFiles(dir, "RennefenUchetRes*.dll", SearchOption.TopDirectoryOnly);
-            return files;
+            return files.Concat(Directory.GetFiles(dir, "Loaders*.dll", SearchOption.TopDirectoryOnly)).ToArray();
         }
 
         public static Stream getStreamFromFile(string way)

@@ -978,6 +978,10 @@ namespace WpfFormsLib.classes
 
 			FormProcGeneric p3 = (FormProcGeneric)Activator.CreateInstance(pt);
 			p3.setFormInfo(this);
+			// A form whose file has a loader converts imported files with it.
+			string fn = ProcInfo.getFormFilename();
+			if (!string.IsNullOrWhiteSpace(fn) && engineLib.listLoadersTypes.ContainsKey(fn))
+				p3.setLoader((WpfFormsLib.classes.interfaces.loaders.IFormLoader)Activator.CreateInstance(engineLib.listLoadersTypes[fn]));
 			return p3;
 
 		}
