@@ -896,6 +896,7 @@ namespace WpfFormsLib.forms
 					{
 						log("загружаем из внешнего хмл...");
 						log("размер данных хмл: " + proc.FormInfo.DocXml.OuterXml.Length);
+						proc.IsLoadingExternal = true;
 						loadAndShowErrors(proc.FormInfo.DocXml);
 						if (proc is IProc2018)
 						{
