@@ -1827,6 +1827,10 @@ namespace Courier.NET.engine
             return testLogin.Equals(login, StringComparison.OrdinalIgnoreCase) || login.Equals("sa", StringComparison.OrdinalIgnoreCase);
         }
 
+        /// <summary>Лицензия проверяется на текущую организацию: тип и ИНН.</summary>
+        protected override string getLicenseAbnType() { return localOrganization == null ? "" : localOrganization.type; }
+        protected override string getLicenseAbnCode() { return localOrganization == null ? "" : localOrganization.code; }
+
         public string getSysadminLogin()
         {
             return getSetting("DataBase", "AdminLogin", "sa");

@@ -360,7 +360,16 @@ namespace MelveLin.engine
         public bool checkFileVersions(bool onStartup)
         {
             FileVersionChecker checker = new FileVersionChecker();
-            bool ok = checker.checkFileVersions();
+            bool ok;
+            try
+            {
+                ok = checker.checkFileVersions();
+            }
+            catch (Exception e)
+            {
+                checker.errors.Add("Контрольный список checklist.xml не прочитан: " + e.Message);
+                ok = false;
+            }
             if (!ok)
             {
                 string msg = "Обнаружены изменения в файлах программы:\r\n" + string.Join("\r\n", checker.errors.Take(20));
