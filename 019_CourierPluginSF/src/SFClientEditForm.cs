@@ -11,7 +11,6 @@ using Courier.NET.engine;
 using CourierPluginSF.standard_plugins.sf;
 using MelveLin.util;
 using MelveLin.GUI;
-using MNSXMLChecker;
 
 namespace CourierPluginSF {
     /// <summary>
