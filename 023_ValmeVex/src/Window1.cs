@@ -1820,7 +1820,7 @@ namespace ValmeVex
             f1.Corr = ii;
             var dt1x = f1.getLastDate();
 
-            var tb1 = gs.getElementByHeaderName(f1.ProcInfo.Dir.HDR_DATA_RASCHETA, gs.RowCurrent);
+            var tb1 = gs.getElementByHeaderName(f1.ProcInfo.Dir.HDR_DATA_RASCHETA, gs.RowCurrent) as TextBlock;
             tb1.Text = dt1x.ToString();
         }
 
@@ -3291,7 +3291,7 @@ namespace ValmeVex
         private void направление_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             lastCol = -1;
-            listView1.clearAdorners();
+            listView1.clearSortCol();
             isReloadDir = true;
             var dir = getSelectedDir();
 
