@@ -10,7 +10,6 @@ using Courier.NET.DB;
 using Courier.NET.engine;
 using System.Globalization;
 using System.Xml;
-using Courier.NET.templates;
 
 namespace CourierPluginSverka
 {

@@ -9,7 +9,6 @@ using Courier.NET.GUI;
 using MelveLin;
 using MelveLin.GUI;
 using MelveLin.engine;
-using MelveLin.font;
 
 namespace CourierPluginSverka
 {

@@ -3,21 +3,14 @@ using System.Xml;
 
 using MelveLin.util;
 using MelveLin.engine;
-using MelveLin.gui;
 using MelveLin.GUI;
-using MelveLin.report;
 
 using Courier.NET.DB;
 using Courier.NET.engine;
-using Courier.NET.gui.coureirboard.panels;
-using Courier.NET.gui.coureirboard.forms;
-using Courier.NET.report;
 using CourierPluginSverka.plugins;
 
 using CourierPluginNalogPFR.standard_plugins.nalog534.Documents;
-using MelveLin.ucs;
 using CourierPluginNalogPFR;
-using CourierPluginNalogPFR.standard_plugins.nalog534.plugins;
 using System.Windows.Forms;
 
 

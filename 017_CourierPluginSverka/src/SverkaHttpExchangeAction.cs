@@ -8,7 +8,7 @@ using MelveLin.util;
 using CourierPluginSverka.plugins.exchange;
 using CourierPluginSverka.util;
 
-namespace CourierPluginSverka
+namespace CourierPluginSverka.actions
 {
     /// <summary>
     /// Действие обменав по HTTP для Сверки
@@ -197,7 +197,7 @@ namespace CourierPluginSverka
             {
                 sender = CourierAbonent.updateContragentInfoIfNecessary(client, sender, 
                     "УчастникСверки", 
-                    ref senderUnregistered);
+                    out senderUnregistered);
             }
             return sender;            
         }

@@ -4,10 +4,8 @@ using System.Windows.Forms;
 using MelveLin.engine;
 using Courier.NET.engine;
 using MelveLin.util;
-using MelveLin.gui;
 using CourierPluginSverka.plugins;
 using Courier.NET.DB;
-using Courier.NET.gui.administrator;
 using Courier.NET;
 
 namespace CourierPluginSverka

@@ -13,12 +13,10 @@ using Courier.NET.engine;
 using Courier.NET.GUI;
 using CourierPluginSverka.util;
 using MelveLin.engine;
-using Courier.NET.plugins.docstates;
 using MelveLin.network;
 using System.Xml;
 using System.IO;
 using MelveLin.util;
-using CourierPluginSverka.melvelin.network;
 
 
 namespace CourierPluginSverka.plugins {

@@ -7,7 +7,6 @@ using Courier.NET;
 using MelveLin.util;
 using MelveLin.GUI;
 
-using CourierPluginStandard.documents;
 
 namespace CourierPluginSverka.plugins
 {

@@ -4,7 +4,6 @@ using MelveLin.engine;
 
 using Courier.NET.DB;
 using Courier.NET.engine;
-using Courier.NET.gui.coureirboard.panels;
 using System.Windows.Forms;
 
 namespace CourierPluginSverka.plugins

@@ -4,13 +4,11 @@ using Courier.NET.DB;
 using System;
 
 using CourierPluginNalogPFR.standard_plugins.nalog534.Documents;
-using CourierPluginStandard.documents;
 
 using MelveLin.engine;
 using MelveLin.GUI;
 
 using CourierPluginStandard.standard_plugins;
-using CourierPluginStandard.util;
 using MelveLin.util;
 
 using CourierPluginSverka.documents;
@@ -18,9 +16,7 @@ using CourierPluginSverka.util;
 
 using MelveLin.mns;
 using System.Windows.Forms;
-using MelveLin.db;
 using Courier.NET;
-using CourierPluginNalogPFR.standard_plugins.nalog534.protocol;
 using CourierPluginNalogPFR.standard_plugins.nalog534;
 using System.Security.Cryptography.X509Certificates;
 using Courier.NET.GUI;
@@ -211,7 +207,7 @@ namespace CourierPluginSverka.plugins
                 if (origDocument != null && origDocument.Id != 0)
                 {
                     this.performDelete("");
-                    this.performAction("PURGE");
+                    this.performAction("PURGE", "");
                     origDocument.updateDocExtState(getRevertedInvitationExtState.Invoke(origDocument));
                 }
                 else

@@ -2,13 +2,10 @@ using System;
 using Courier.NET.engine;
 using Courier.NET.DB;
 using CourierPluginNalogPFR.standard_plugins.nalog534.Documents;
-using CourierPluginStandard.documents;
 using CourierPluginSverka.documents;
 using MelveLin.GUI;
 using MelveLin.mns;
-using MelveLin.db;
 using MelveLin.util;
-using CourierPluginNalogPFR.standard_plugins.nalog534.protocol;
 
 namespace CourierPluginSverka.plugins
 {
@@ -47,7 +44,7 @@ namespace CourierPluginSverka.plugins
                 base.view();
         }
 
-        public override void viewAttachment(CourierAttachment attachment, string parameter)
+        public override void viewAttachment(CourierAttachment attachment)
         {
             // XML attachments open in the tax-format XML viewer; other attachments use the default
             // handling.
@@ -56,7 +53,7 @@ namespace CourierPluginSverka.plugins
                 MNSFileViewerUtil.viewXMLMNSFile(attachment.FileName, attachment.getFile(), true);
             }
             else
-                base.viewAttachment(attachment, parameter);                        
+                base.viewAttachment(attachment);                        
         }
     }
 }

@@ -1,6 +1,5 @@
 using Courier.NET.engine;
 using Courier.NET.DB;
-using Courier.NET.GUI.DB_browser;
 
 namespace CourierPluginSverka.plugins {
     /// <summary>

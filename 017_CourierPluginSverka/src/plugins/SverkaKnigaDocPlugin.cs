@@ -15,7 +15,7 @@ using MelveLin.mns;
 using CourierPluginSverka.util;
 using CourierPluginSverka.documents;
 using MelveLin.network;
-using CourierPluginNalogPFR.Utils;
+using Courier.NET.Utils;
 
 namespace CourierPluginSverka.plugins {
     /// <summary>

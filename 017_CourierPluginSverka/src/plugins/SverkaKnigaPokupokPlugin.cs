@@ -2,12 +2,9 @@ using System.Windows.Forms;
 using Courier.NET.DB;
 using Courier.NET.engine;
 using CourierNETLib;
-using CourierNETLib.transport;
 using MelveLin.engine;
 using MelveLin.GUI;
 using MelveLin.util;
-using MelveLin.validate;
-using MelveLin.xml;
 using CourierPluginSverka.util;
 using CourierPluginSverka.documents;
 

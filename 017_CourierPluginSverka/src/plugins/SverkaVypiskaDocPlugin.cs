@@ -7,10 +7,7 @@ using Courier;
 using Courier.NET;
 using Courier.NET.DB;
 using Courier.NET.engine;
-using Courier.NET.exchange;
 using Courier.NET.GUI;
-using Courier.NET.templates;
-using Courier.NET.wizard;
 using CourierPluginSverka.documents;
 
 namespace CourierPluginSverka.plugins

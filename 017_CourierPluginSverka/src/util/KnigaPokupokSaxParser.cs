@@ -2,7 +2,6 @@ using MelveLin.util;
 using MelveLin.engine;
 
 using CourierPluginSverka.plugins;
-using CourierPluginNalogPFR.standard_plugins.nalog534.plugins;
 using CourierPluginNalogPFR.standard_plugins.nalog534.Documents;
 using CourierPluginSverka.documents;
 using MelveLin.GUI;

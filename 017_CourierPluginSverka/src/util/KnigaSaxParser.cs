@@ -17,7 +17,6 @@ using Courier.NET.engine;
 using Courier.NET.DB;
 
 using CourierPluginNalogPFR;
-using CourierPluginNalogPFR.standard_plugins.nalog534.plugins;
 
 namespace CourierPluginSverka.util
 {

@@ -11,7 +11,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Threading;
 using System.Security.Cryptography.X509Certificates;
-using CourierPluginNalogPFR.documents;
 using CourierPluginSverka.util;
 
 namespace CourierPluginSverka.plugins.exchange

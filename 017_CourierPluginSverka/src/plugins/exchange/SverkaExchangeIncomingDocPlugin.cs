@@ -14,7 +14,6 @@ using System.IO;
 using CourierPluginSverka.util;
 using CourierPluginSverka.documents;
 
-using CourierPluginStandard.plugins.exchange;
 using Courier.NET.engine;
 using Courier.NET.GUI;
 using Courier.NET.DB;

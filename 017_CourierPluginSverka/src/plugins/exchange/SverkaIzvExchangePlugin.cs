@@ -60,7 +60,7 @@ namespace CourierPluginSverka.plugins.exchange
 			else
 			{
 				relDoc.addDocHistoryItem("INFO", "MAIL", "Получено извещение, дата " + izv.receiveDate.ToString("dd.MM.yyyy HH:mm:ss"));
-				relDoc.updateExtStateByPriority("DELIVERED", getStatePriority, true);
+				relDoc.updateExtStateByPriority("DELIVERED", SverkaDocPlugin.getStatePriority, true);
 				relDoc.updateColumnValue("DOC_CONFIRM_DATE", izv.receiveDate);
 			}
 			var docXmlNode = document.getDocumentXmlNode();

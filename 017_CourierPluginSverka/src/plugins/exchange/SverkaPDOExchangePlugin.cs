@@ -1,21 +1,15 @@
 using System.Windows.Forms;
 using MelveLin.engine;
 using MelveLin.util;
-using MelveLin.xml;
 using MelveLin.GUI;
 using MelveLin.mns;
 using MelveLin.transport;
-using MelveLin.Resources;
 using Courier.NET.DB;
 using Courier.NET.engine;
 using Courier.NET.GUI;
-using Courier.NET.exchange;
 using CourierNETLib;
-using CourierNETLib.transport;
-using CourierPluginStandard.standard_plugins.exchange;
 using CourierPluginSverka.documents;
 using CourierPluginSverka.util;
-using CourierPluginNalogPFR.standard_plugins.nalog534.Declaration;
 using CourierPluginNalogPFR.standard_plugins.nalog534.Documents;
 
 namespace CourierPluginSverka.plugins.exchange
