@@ -117,7 +117,7 @@ namespace WpfFormsLib
                 CommonWpfLib.XSD.PanelCreateRestrict.addCustomFacets();
 
                 reloadReadableXmlPers();
-                dicCommon = (ResourceDictionary)Application.LoadComponent(new Uri("/CommonWpfLib;component/resdic/dic1.xaml", UriKind.Relative));
+                dicCommon = (ResourceDictionary)Application.LoadComponent(new Uri("/CommonWpfLib;component/src/resdic/dic1.xaml", UriKind.Relative));
                 FiasUrl = getFiasUrl();
                 log("инициализация engineLib закончена");
             }
@@ -325,7 +325,7 @@ namespace WpfFormsLib
         /// <returns></returns>
         public static object getResource(string s)
         {
-            ResourceDictionary dict = (ResourceDictionary)Application.LoadComponent(new Uri("/LorveTecLib;component/Dictionary1.xaml", UriKind.Relative));
+            ResourceDictionary dict = (ResourceDictionary)Application.LoadComponent(new Uri("/LorveTecLib;component/src/Dictionary1.xaml", UriKind.Relative));
             object o = dict[s];
             return o;
         }
