@@ -1,5 +1,6 @@
 // Stand-in for the operator's HTTP mail portal (SOED), which can't be had here. It serves, on 127.0.0.1, the requests
-// MelveLin.network.SOEDHttpPortalClient makes: one mailbox per account (HTTP Basic e-mail/password), messages kept
+// MelveLin.network.SOEDHttpPortalClient makes: one mailbox per account (HTTP Basic e-mail/password; the participants'
+// directory - reginfo, contragent, contragentNames - is read without an account), messages kept
 // in <root>/<mailbox>/<id>/ (the file and meta.xml), uploads in parts, registration data in <root>/reginfo/.
 // Start: mono SOEDHttpPortal.exe <root folder> <port> <email>=<password> ...
 using System;
@@ -66,13 +67,15 @@ namespace SOEDHttpPortal
             try
             {
                 string account = authenticate(ctx.Request);
-                if (account == null)
+                string path = ctx.Request.Url.AbsolutePath.Substring(new Uri(Url).AbsolutePath.Length).Trim('/');
+                string[] parts = path.Split('/');
+                // справочник участников (регистрационные данные, имена контрагентов) читается и без учетной записи
+                bool lookup = ctx.Request.HttpMethod == "GET" && (parts[0] == "reginfo" || parts[0] == "contragent" || parts[0] == "contragentNames");
+                if (account == null && !lookup)
                 {
                     reply(ctx, 401, error("AUTH", "Неверный email или пароль"));
                     return;
                 }
-                string path = ctx.Request.Url.AbsolutePath.Substring(new Uri(Url).AbsolutePath.Length).Trim('/');
-                string[] parts = path.Split('/');
                 var q = ctx.Request.QueryString;
                 byte[] body = readBody(ctx.Request);
                 lock (this)
