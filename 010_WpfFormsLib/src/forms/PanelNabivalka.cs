@@ -148,6 +148,9 @@ namespace WpfFormsLib.forms {
             // Upload and print are enabled only when the licence covers the form's directory; with
             // no ProcInfo the buttons keep their default state.
             if (proc.FormInfo.ProcInfo != null) {
+                // The licence is looked up for the organisation of this form (as the reference
+                // plugins keep it when the organisation is edited from the form).
+                engineLib.abnCurr = _abn;
                 Licenzer.updateSilent();
                 bool hasLic = Licenzer.isHasLicenceForDir(proc.FormInfo.ProcInfo.Dir);
                 setEnableToButtons(hasLic,
