@@ -38,7 +38,6 @@ namespace WpfFormsLib.forms {
             var res = new List<PanelError>();
             var lstTotal = new List<PanelAtrib>();
             procVkladkas(spravka => {
-                if (spravka.Excluded) return;
                 List<PanelError> res1;
                 var t = spravka.getOpenFormulas(out res1);
                 if (res1 != null && res1.Count > 0) res.AddRange(res1);
@@ -138,6 +137,7 @@ namespace WpfFormsLib.forms {
             razdelAddViaNode();
             var h2 = (lastItem.Header as PanelTreeViewItem).Hierar;
             var copy = src.getClone(listNamespaces);
+            copy.Excluded = src.Excluded;
             copy.IndexInParent = h2.Light.IndexInParent;
             copy.ZIndex = h2.Light.ZIndex;
             h2.setNewLight(copy);
@@ -320,6 +320,7 @@ namespace WpfFormsLib.forms {
         public PanelLight updateLightMain(PanelHierar h, PanelLight parent) {
             var light = h.Light.getClone(listNamespaces);
             light.ZIndex = h.Light.ZIndex;
+            light.Excluded = h.Light.Excluded;
             foreach (var ch in h.listChildHierarhs) updateLightMain(ch, light);
             if (parent != null) parent.addPanel(light);
             return light;
