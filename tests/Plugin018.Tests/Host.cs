@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Courier.NET;
+using Courier.NET.engine;
+using MelveLin.GUI;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Plugin018.Tests
+{
+    /// <summary>
+    /// Courier.NET started as its Program does (main window, engine, login, plugins from Plugins/) in the test folder,
+    /// which the build makes a copy of the installation. Started once for all tests.
+    /// </summary>
+    static class Host
+    {
+        private static CourierNETMainForm form;
+
+        public static CourierEngine Engine
+        {
+            get
+            {
+                if (form == null)
+                {
+                    using (new User())
+                        form = new CourierNETMainForm();
+                }
+                return CourierEngine.Instance;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Stands for the user at the screen: logs in (sa, empty password), answers message boxes with OK (or No when asked
+    /// with answerNo) and keeps the texts shown, so that a job that asks or reports runs through.
+    /// </summary>
+    sealed class User : IDisposable
+    {
+        public readonly List<string> Shown = new List<string>();
+        private readonly Timer timer = new Timer { Interval = 100 };
+
+        public User(bool answerNo = false)
+        {
+            timer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    if (text != null)
+                    {
+                        Shown.Add((string)text.GetValue(f));
+                        f.DialogResult = answerNo && f.Controls.OfType<Button>().Any(b => b.DialogResult == DialogResult.No) ? DialogResult.No : DialogResult.OK;
+                    }
+                    else if (f is ErrorBox && f.Visible)
+                    {
+                        Shown.Add(f.Controls.OfType<Label>().First().Text);
+                        f.DialogResult = DialogResult.OK;
+                    }
+                    else if (f is GenericLoginForm && f.Visible)
+                    {
+                        ((GenericLoginForm)f).LoginBox.Text = "sa";
+                        ((GenericLoginForm)f).PwdBox.Text = "";
+                        f.DialogResult = DialogResult.OK;
+                    }
+                }
+            };
+            timer.Start();
+        }
+
+        public string All { get { return string.Join("\n", Shown); } }
+
+        public void Dispose() { timer.Dispose(); }
+    }
+}
