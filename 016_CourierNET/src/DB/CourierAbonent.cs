@@ -583,6 +583,70 @@ namespace Courier.NET.DB
             return "\'НП\',\'Страхователь\', \'Администратор\',\'Респондент\',\'Нотариат\', \'КлиентФСС\', \'СверкаКлиент\'";
         }
 
+        /// <summary>
+        /// Тип абонента - учетная запись (своя организация): типы isLocal() и типы, перечисленные
+        /// в config/LocalAbnTypes.xml (AbnType name="...", как его читает AbonentsForm).
+        /// </summary>
+        public static bool isAbnTypeLocal(string abnType)
+        {
+            if (new CourierAbonent { type = abnType ?? "" }.isLocal())
+                return true;
+            try
+            {
+                XmlDocument xmlDoc = new XmlDocument();
+                xmlDoc.XmlResolver = null;
+                xmlDoc.Load(System.Windows.Forms.Application.StartupPath + "/config/LocalAbnTypes.xml");
+                foreach (XmlNode typeElem in xmlDoc.GetElementsByTagName("AbnType"))
+                    if (XmlUtil.getAttrValue(typeElem, "name") == abnType)
+                        return true;
+            }
+            catch { }
+            return false;
+        }
+
+        /// <summary>
+        /// Учетная запись участвует в автоматической проверке почты вместе с текущей
+        /// (доп. свойство AutoMailCheck; пока не выключено - участвует).
+        /// </summary>
+        public bool isAutoMailCheck()
+        {
+            return !"false".Equals(getExtProperty("AutoMailCheck").Trim(), StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// Абонент в виде расширения своего типа (CourierAbonentNP, ...Strahovatel и т.д.) с теми же данными;
+        /// для прочих типов - сам abn.
+        /// </summary>
+        public static CourierAbonent createSpecialAbonent(CourierAbonent abn)
+        {
+            CourierAbonent res;
+            switch (abn.type)
+            {
+                case ABN_TYPE_NP: res = new CourierAbonentNP(abn.connection); break;
+                case ABN_TYPE_PFR_CLIENT: res = new CourierAbonentStrahovatel(abn.connection); break;
+                case ABN_TYPE_RS_CLIENT: res = new CourierAbonentRespondent(abn.connection); break;
+                case ABN_TYPE_FSS_CLIENT: res = new CourierAbonentFSSClient(abn.connection); break;
+                case ABN_TYPE_SVERKA_CLIENT: res = new CourierAbonentSverka(abn.connection); break;
+                case ABN_TYPE_SF_CLIENT: res = new CourierAbonentSF(abn.connection); break;
+                case ABN_TYPE_EGRN: res = new CourierAbonentEGRN(abn.connection); break;
+                case "АлкоКлиент": res = new CourierAbonentEGAIS(abn.connection); break;
+                default: return abn;
+            }
+            res.dbFields = abn.dbFields;
+            res.id = abn.id;
+            res.name = abn.name;
+            res.email = abn.email;
+            res.subjectIdentifier = abn.subjectIdentifier;
+            res.CardId = abn.CardId;
+            res.code = abn.code;
+            res.type = abn.type;
+            res.parentAbnId = abn.parentAbnId;
+            res.isDeleted = abn.isDeleted;
+            res.isBlocked = abn.isBlocked;
+            res.extendedInfo = abn.extendedInfo;
+            return res;
+        }
+
         
 
         /// <summary>

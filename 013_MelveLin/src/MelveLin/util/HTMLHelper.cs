@@ -8,9 +8,30 @@ namespace MelveLin.util
         /// <summary>
         /// Экранирует текст для вставки в HTML-страницу (&lt; &gt; &amp; кавычки)
         /// </summary>
-        public static string filterHTML(string text)
+        public static string filterHTML(this string text)
         {
             return text == null ? "" : WebUtility.HtmlEncode(text);
+        }
+
+        /// <summary>
+        /// То же, и переводы строк - в &lt;br/&gt; (когда convertNewLines)
+        /// </summary>
+        public static string filterHTML(string text, bool convertNewLines)
+        {
+            return filterHTML(text, convertNewLines, false);
+        }
+
+        /// <summary>
+        /// То же, и пробелы - в &amp;nbsp; (когда convertSpaces), чтобы текст не переносился и не сжимался
+        /// </summary>
+        public static string filterHTML(string text, bool convertNewLines, bool convertSpaces)
+        {
+            string s = filterHTML(text);
+            if (convertNewLines)
+                s = s.Replace("\r\n", "\n").Replace("\n", "<br/>");
+            if (convertSpaces)
+                s = s.Replace(" ", "&nbsp;");
+            return s;
         }
 
         /// <summary>

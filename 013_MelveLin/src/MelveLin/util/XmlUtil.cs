@@ -11,7 +11,7 @@ namespace MelveLin.util
 {
     public static class XmlUtil
     {
-        public static string getAttrValue(XmlNode node, string attrName)
+        public static string getAttrValue(this XmlNode node, string attrName)
         {
             // A null node yields an empty string, never null; null comes back only when the lookup
             // itself throws.
@@ -60,7 +60,7 @@ namespace MelveLin.util
             return def;
         }
 
-        public static void setAttrValue(XmlNode node, string attrName, string attrValue)
+        public static void setAttrValue(this XmlNode node, string attrName, string attrValue)
         {
             // Append with an existing name replaces the old attribute, so this sets the value
             // rather than adding a duplicate.
@@ -69,7 +69,7 @@ namespace MelveLin.util
             node.Attributes.Append(attr);
         }
 
-        public static void setAttrValueIfNull(XmlNode node, string attrName, string attrValue)
+        public static void setAttrValueIfNull(this XmlNode node, string attrName, string attrValue)
         {
             // Empty or null values are skipped, leaving any existing attribute untouched; the
             // check is on the value, not on whether the attribute exists.
@@ -217,7 +217,7 @@ namespace MelveLin.util
             return null;
         }
 
-        public static byte[] saveIn1251(XmlDocument xmlDoc)
+        public static byte[] saveIn1251(this XmlDocument xmlDoc)
         {
             XmlWriterSettings settings = new XmlWriterSettings();
             settings.Indent = true;
@@ -516,7 +516,7 @@ namespace MelveLin.util
         /******************************************************************
         * Если по указанному пути есть аттрибут - удаляет его (по любому вернет без аттрибута)
         *******************************************************************/
-        public static void removeAttr(XmlNode node, string attrName)
+        public static void removeAttr(this XmlNode node, string attrName)
         {
             // A missing attribute is ignored, so calling this twice is harmless.
             if (node.Attributes[attrName] != null)
