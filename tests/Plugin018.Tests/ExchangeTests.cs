@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Xml;
+using com.rennefen.net.cscp.server;
+using Courier.NET.DB;
+using Courier.NET.engine;
+using SOEDHttpPortal;
+using Xunit;
+
+namespace Plugin018.Tests
+{
+    /// <summary>
+    /// The exchange commands of the plugin against the stand-ins of the operator's servers on 127.0.0.1:
+    /// the HTTP mail portal (stubs/SOEDHttpPortal) and the CSCP server (stubs/com.rennefen.net.cscp).
+    /// </summary>
+    public class ExchangeTests
+    {
+        private static readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "plugin018-tests", Guid.NewGuid().ToString("N"))).FullName;
+
+        private static int freePort()
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        private static CourierAbonent abonent(CourierEngine engine, string type, string code, string email, string ext = "<extInfo/>")
+        {
+            CourierAbonent a = new CourierAbonent(engine.getDBConnection()) { Name = type + " " + code, type = type, code = code, email = email, subjectIdentifier = code, extendedInfo = ext };
+            a.insert();
+            return a;
+        }
+
+        /// <summary>The local organization made an account of the given type; an encrypted document for the recipient.</summary>
+        private static CourierDocument prepare(CourierEngine engine, string type, string code, string identifier, string email, CourierAbonent recipient, byte[] content)
+        {
+            CourierAbonent org = engine.LocalOrganization;
+            org.type = type;
+            org.code = code;
+            org.subjectIdentifier = identifier;
+            org.email = email;
+            org.extendedInfo = "<extInfo><Пароль>pwd</Пароль></extInfo>";
+            org.update();
+
+            CourierDocument doc = new CourierDocument(engine.getDBConnection(), engine);
+            doc.init("PLAINTEXT", "", "", "MSG_" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".xml", "Письмо", org.Id, recipient.Id, "CRYPTED");
+            doc.insert();
+            engine.getFileStore().writeFile(doc.Id, doc.filename + ".zip", content);
+            return doc;
+        }
+
+        private static string stateOf(CourierEngine engine, CourierDocument doc)
+        {
+            CourierDocument d = new CourierDocument(engine.getDBConnection(), engine);
+            d.getById(doc.Id);
+            return d.state;
+        }
+
+        [Fact]
+        public void MailSendOfAnInsurerPostsTheDocumentToTheRecipientsMailboxOnThePortal()
+        {
+            CourierEngine engine = Host.Engine;
+            string root = Directory.CreateDirectory(Path.Combine(dir, "portal")).FullName;
+            var users = new Dictionary<string, string> { { "insurer@pfr.test", "pwd" }, { "upfr@pfr.test", "x" } };
+            using (SOEDHttpPortalServer portal = new SOEDHttpPortalServer(root, freePort(), users))
+            {
+                engine.setSetting("PFRParams", "HttpPortal", "true");
+                engine.setSetting("PFRParams", "SOEDHTTPPortalURL", portal.Url);
+                abonent(engine, "УДЦ", "UDC", "udc@pfr.test");
+                byte[] content = Encoding.ASCII.GetBytes("encrypted container");
+                CourierDocument doc = prepare(engine, "Страхователь", "087-001-000001", "087-001-000001", "insurer@pfr.test",
+                    abonent(engine, "ПФР", "087001", "upfr@pfr.test"), content);
+
+                using (User user = new User())
+                    Assert.True(engine.performAction("MAIL SEND"), user.All);
+
+                string message = Directory.GetDirectories(Path.Combine(root, "upfr@pfr.test")).Single();
+                Assert.Equal(content, File.ReadAllBytes(Path.Combine(message, doc.filename)));
+                Assert.Equal("SENT", stateOf(engine, doc));
+            }
+        }
+
+        [Fact]
+        public void MailSendOfARespondentGoesToTheCscpServerOfItsStatisticsOffice()
+        {
+            CourierEngine engine = Host.Engine;
+            string root = Directory.CreateDirectory(Path.Combine(dir, "cscp")).FullName;
+            using (CSCPServer server = new CSCPServer(root, freePort(), new Dictionary<string, string> { { "7701", "pwd" } }))
+            {
+                engine.setSetting("RSParams", "HttpPortal", "false");
+                CourierAbonent office = abonent(engine, "Сервер CSCP", "45", "cscp@rosstat.test", "<extInfo><Host>127.0.0.1:" + server.Port + "</Host></extInfo>");
+                byte[] content = Encoding.ASCII.GetBytes("statistics report");
+                CourierDocument doc = prepare(engine, "Респондент", "7701", "45.7701 Респондент", "", office, content);
+
+                using (User user = new User())
+                    Assert.True(engine.performAction("MAIL SEND"), user.All);
+
+                Assert.Equal(content, File.ReadAllBytes(Path.Combine(root, "7701", "out", doc.filename)));
+                Assert.Equal("SENT", stateOf(engine, doc));
+            }
+        }
+
+        [Fact]
+        public void MonitorConfigListsTheTaxpayerAccount()
+        {
+            CourierEngine engine = Host.Engine;
+            abonent(engine, "СОЭД", "000", "postserver@gpk.test");
+            prepare(engine, "НП", "7701000001", "7701000001", "np@gpk.test", engine.LocalOrganization, new byte[1]);
+
+            using (User user = new User())
+                Assert.True(engine.performAction("GENERATEAUTOCHECKXML"), user.All);
+
+            XmlDocument cfg = new XmlDocument();
+            cfg.Load("config/AutoMailCheck.xml");
+            Assert.Equal("np@gpk.test", cfg.SelectSingleNode("/AutoMailCheck/Account/@Email").Value);
+        }
+    }
+}
