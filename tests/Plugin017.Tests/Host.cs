@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Courier.NET;
+using Courier.NET.engine;
+using MelveLin.GUI;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Plugin017.Tests
+{
+    /// <summary>
+    /// Courier.NET started as its Program does (main window, engine, login, plugins from Plugins/) in the test folder,
+    /// a copy of the installation, with the Sverka settings pointing at the portal stand-in on 127.0.0.1. Started once.
+    /// </summary>
+    static class Host
+    {
+        public const string PortalUrl = "http://127.0.0.1:18089/SOEDHttpPortal";
+        private static CourierNETMainForm form;
+
+        public static CourierEngine Engine
+        {
+            get
+            {
+                if (form == null)
+                {
+                    Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+                    File.Delete("courier6.sdf");
+                    string settings = File.ReadAllText("config/settings.xml");
+                    if (!settings.Contains("<SverkaParams"))
+                        File.WriteAllText("config/settings.xml", settings.Replace("</Settings>",
+                            "  <SverkaParams SOEDHTTPPortalURL=\"" + PortalUrl + "\" PostServerDomain=\"post-server.example\" />\n</Settings>"));
+                    using (new User())
+                        form = new CourierNETMainForm();
+                }
+                return CourierEngine.Instance;
+            }
+        }
+
+        public static void Close()
+        {
+            if (form != null) form.Dispose();
+            form = null;
+        }
+
+        /// <summary>A type of the plugin as the host registered it</summary>
+        public static Type PluginType(string name)
+        {
+            return Engine.PluginsManager.findType("CourierPluginSverka." + name);
+        }
+    }
+
+    /// <summary>The started host's window closed after the last test (left to the finalizer, its controls crash the runner)</summary>
+    public sealed class HostWindow : IDisposable
+    {
+        public void Dispose()
+        {
+            Host.Close();
+        }
+    }
+
+    [Xunit.CollectionDefinition("host")]
+    public class HostCollection : Xunit.ICollectionFixture<HostWindow> { }
+
+    /// <summary>
+    /// Stands for the user at the screen: logs in (sa, empty password), presses the button named answer (else OK) in the
+    /// dialogs shown, runs act on a form of the given type first, and keeps the texts of the message boxes.
+    /// </summary>
+    sealed class User : IDisposable
+    {
+        public readonly List<string> Shown = new List<string>();
+        private readonly Timer timer = new Timer { Interval = 100 };
+
+        public User(string answer = null, string formType = null, Action<Form> act = null)
+        {
+            timer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+                {
+                    FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    Button b = f.Controls.OfType<Button>().FirstOrDefault(x => x.Text == answer);
+                    if (text != null) Shown.Add((string)text.GetValue(f));
+                    if (f is GenericLoginForm)
+                    {
+                        ((GenericLoginForm)f).LoginBox.Text = "sa";
+                        ((GenericLoginForm)f).PwdBox.Text = "";
+                        f.DialogResult = DialogResult.OK;
+                    }
+                    else if (act != null && f.GetType().Name == formType)
+                        act(f);
+                    else
+                        f.DialogResult = b != null ? b.DialogResult : DialogResult.OK;
+                }
+            };
+            timer.Start();
+        }
+
+        public void Dispose() { timer.Dispose(); }
+    }
+}
