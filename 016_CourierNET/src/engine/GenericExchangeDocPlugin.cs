@@ -237,5 +237,12 @@ namespace Courier.NET.engine
         {
             return "";
         }
+
+        /// <summary>
+        /// Вызывается обменом после отправки документа (документ уже в состоянии SENT); по умолчанию ничего не делает
+        /// </summary>
+        public virtual void afterDocumentSent()
+        {
+        }
     }
 }

@@ -19,6 +19,11 @@ namespace Courier.NET.engine
         Int32? createDoc(String doctype, String code, String version, CourierDocument docToClone);
 
         /// <summary>
+        /// The same, with extra parameters handed on to the plugin (StandardCreateDocAction).
+        /// </summary>
+        Int32? createDoc(String doctype, String code, String version, CourierDocument docToClone, Dictionary<string, object> extraParams);
+
+        /// <summary>
         /// Получает список доступных для данного типа документов абонентов
         /// </summary>
         List<CourierAbonent> getAvailableRecipients();

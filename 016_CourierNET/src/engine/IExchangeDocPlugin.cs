@@ -37,5 +37,8 @@ namespace Courier.NET.engine
 
         // Получить заметку (информативное сообщение после обработки вложения)
         String getNoticeAfterExchange();
+
+        // Вызывается после отправки документа
+        void afterDocumentSent();
     }
 }
