@@ -319,6 +319,16 @@ namespace Courier.NET.VisualComponents
             return writeToExternalXML1(parent);
         }
 
+        /// <summary>Формат даты во внешнем XML (формат по ExternalXMLDateFormat; не задан - как внутри документа).</summary>
+        public string ExternalXMLDateFormat { get; set; }
+
+        private string getExternalValue()
+        {
+            string v = this.getValue();
+            if (v == "" || string.IsNullOrEmpty(ExternalXMLDateFormat)) return v;
+            return this.Value.ToString(ExternalXMLDateFormat, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
         protected XmlNode writeToExternalXML1(XmlNode parent)
         {
             // Without an external field name the picker is not part of the outgoing file and the
@@ -331,14 +341,14 @@ namespace Courier.NET.VisualComponents
                 // An empty value is skipped unless ExternalXMLWriteEmpty is set, in which case an
                 // empty attribute is written.
                 if (this.ExternalXMLWriteEmpty || this.getValue() != "")
-                    XmlUtil.setAttrValue(parent, this.ExternalXMLField, this.getValue());
+                    XmlUtil.setAttrValue(parent, this.ExternalXMLField, getExternalValue());
             }
             else
             {
                 if (this.ExternalXMLWriteEmpty || this.getValue() != "")
                 {
                     XmlElement element = XmlUtil.AppendNode(parent, this.ExternalXMLField, null);
-                    element.InnerText = this.getValue();
+                    element.InnerText = getExternalValue();
                     // The new child element is returned; the attribute branch and skipped cases
                     // return the parent instead.
                     return element;
