@@ -157,7 +157,7 @@ namespace Courier.NET.engine
             // The charset meta tag has to agree with the 1251 bytes produced below, or the
             // embedded viewer shows garbled Cyrillic.
             html = "<html><head><meta http-equiv=\"Content-Type\" content=\"text/html; charset=windows-1251\" /><link rel=\"Stylesheet\" type=\"text/css\" href=\"../html/style.css\"/></head><body>" +
-                HTMLHelper.filterHTML(html) + "</body></html>";
+                HTMLHelper.filterHTML(html, false, false) + "</body></html>";
             engine.getGUI().showDocumentAsHtml(document, Encoding.GetEncoding(1251).GetBytes(html));
         }
 
