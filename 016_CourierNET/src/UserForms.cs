@@ -147,10 +147,10 @@ namespace Courier.NET
             Controls.Add(list);
         }
 
-        /// <summary>Организации заданного типа, в которых есть пользователь с данным логином.</summary>
-        public static List<CourierAbonent> getLocalOrganizationsList(string login, string abnType)
+        /// <summary>Организации заданного типа, в которых есть пользователь с данным логином: строки ABONENTS с USER_LOGIN.</summary>
+        public static List<Dictionary<string, object>> getLocalOrganizationsList(string login, string abnType)
         {
-            return AGenericDBRecord.select<CourierAbonent>("SELECT ABONENTS.* FROM ABONENTS JOIN USERS ON USER_ABN_ID=ABN_ID WHERE USER_LOGIN=@param1 AND USER_DELETED=0 AND ABN_DELETED=0 AND ABN_TYPE=@param2 ORDER BY ABN_NAME", login, abnType);
+            return DBHelper.executeQuery("SELECT ABONENTS.*, USER_LOGIN FROM ABONENTS JOIN USERS ON USER_ABN_ID=ABN_ID WHERE USER_LOGIN=@param1 AND USER_DELETED=0 AND ABN_DELETED=0 AND ABN_TYPE=@param2 ORDER BY ABN_NAME", login, abnType);
         }
 
         /// <summary>Выбор: логин или null, если выбор отменен.</summary>
