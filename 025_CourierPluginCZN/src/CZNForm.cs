@@ -1,6 +1,5 @@
 using Courier.NET.DB;
 using Courier.NET.VisualComponents;
-using Courier.NET.network;
 using MelveLin.engine;
 using MelveLin.GUI;
 using MelveLin.util;

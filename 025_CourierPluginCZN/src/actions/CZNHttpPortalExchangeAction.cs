@@ -6,10 +6,8 @@ using System.Xml;
 using System.Windows.Forms;
 
 using Courier.NET;
-using Courier.NET.db;
 using Courier.NET.DB;
 using Courier.NET.engine;
-using Courier.NET.util;
 using Courier.NET.GUI;
 using Courier.NET.standard_actions;
 using Courier.NET.updates;

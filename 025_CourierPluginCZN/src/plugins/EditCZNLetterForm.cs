@@ -1,7 +1,6 @@
 using System;
 using Courier.NET.engine;
 using Courier.NET.DB;
-using Courier.NET.Documents;
 using Courier.NET.GUI;
 using MelveLin.GUI;
 using MelveLin.util;

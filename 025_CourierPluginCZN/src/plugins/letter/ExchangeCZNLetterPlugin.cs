@@ -1,5 +1,4 @@
 using MelveLin.util;
-using Courier.NET.ActionPanels;
 using Courier.NET.engine;
 using Courier.NET.DB;
 using System;
@@ -9,7 +8,6 @@ using MelveLin.transport;
 using System.Xml;
 using CourierPluginNalogPFR.standard_plugins.rosstat.Documents;
 using System.Security.Cryptography.X509Certificates;
-using Courier.NET.DB.exception;
 using Courier.NET.Utils;
 using System.Text;
 
