@@ -122,9 +122,10 @@ namespace MelveLin.GUI
             MessageBox.Show(owner, msg, caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
-        public void showMessage(string msg, string title, MessageBoxIcon icon)
+        /// <summary>Без значка (null) - как информационное сообщение.</summary>
+        public void showMessage(string msg, string title, MessageBoxIcon? icon)
         {
-            MessageBox.Show(owner, msg, title, MessageBoxButtons.OK, icon);
+            MessageBox.Show(owner, msg, title, MessageBoxButtons.OK, icon ?? MessageBoxIcon.Information);
         }
 
         public void showWarningMessage(string msg)
@@ -142,6 +143,13 @@ namespace MelveLin.GUI
         {
             RennefenLogger.error(msg);
             MessageBox.Show(owner, msg, caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
+        /// <summary>Сообщение об ошибке с подробностями (текстом причины).</summary>
+        public void showErrorMessage(string msg, string details)
+        {
+            RennefenLogger.error(msg + ": " + details);
+            MessageBox.Show(owner, string.IsNullOrEmpty(details) ? msg : msg + "\r\n" + details, caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         public void showErrorMessage(string msg, Exception e)

@@ -458,6 +458,29 @@ namespace MelveLin.engine
             viewInShell(path, "");
         }
 
+        /// <summary>Открывает path; при wait - ждет закрытия открывшей его программы.</summary>
+        public static void viewInShell(string path, bool wait)
+        {
+            try
+            {
+                Process p = Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
+                if (wait && p != null) p.WaitForExit();
+            }
+            catch (Exception e)
+            {
+                RennefenLogger.error("Не удалось открыть " + path, e);
+                GUIUtils.showErrorMessage("Не удалось открыть " + path, e);
+            }
+        }
+
+        /// <summary>Сохраняет content во временной папке под именем fileName и открывает файл.</summary>
+        public static void viewInShell(string fileName, byte[] content)
+        {
+            string path = Path.Combine(TempPath, Path.GetFileName(fileName));
+            File.WriteAllBytes(path, content);
+            viewInShell(path);
+        }
+
         public static void viewInShell(string path, string args)
         {
             try
