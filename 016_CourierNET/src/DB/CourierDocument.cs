@@ -1381,7 +1381,7 @@ namespace Courier.NET.DB
         /// </summary>
         /// <param name="forceUnlock">константа - снять блокировку, даже если была установлена другим пользователем</param>
         /// <returns></returns>
-        public bool unlockDocument(bool forceUnlock)
+        public bool unlockDocument(bool forceUnlock = false)
         {
             if (!engine.dbAdapter.isMultiUser)
             {

@@ -203,5 +203,13 @@ namespace Courier.NET.DB
       List<CourierCert> all = AGenericDBRecord.getAll<CourierCert>("CERT_USER_ID=@param1 AND CERT_CRYPT_FLAG=1 AND CERT_END_DATE>getDate() and CERT_REVOKE_DATE IS NULL", "", ((object)id));
       return all;
     }
+
+    /// <summary>
+    /// All certificates of this user, newest first.
+    /// </summary>
+    public List<CourierCert> getAllCertificates()
+    {
+      return AGenericDBRecord.getAll<CourierCert>("CERT_USER_ID=@param1", "CERT_START_DATE DESC", ((object)id));
+    }
   }
 }

@@ -166,7 +166,7 @@ namespace Courier.NET.Utils
             {
                 // Only Item0 counts as a pass. Every other state, including "registered" without
                 // an active status, is reported.
-                if (r.State != Courier.NET.FNSNDS2.StateOfNDSType.Item0)
+                if (r.State != Courier.NET.FNSNDS2.NdsResponse2NPState.Item0)
                 {
                     badAgents.Add(r);
                 }
