@@ -107,6 +107,12 @@ namespace Courier.NET.DB
         protected string code = "";
         public int? relatedDocId { get; set; }
         public int? relatedOriginalDocId { get; set; }
+
+        /// <summary>Группа пользователей, к которой отнесен документ (DOC_GROUP_ID, групповой режим); null - вне групп.</summary>
+        public int? groupId
+        {
+            get { object o = getDBField("DOC_GROUP_ID"); return o == null ? (int?)null : Convert.ToInt32(o); }
+        }
         public string filename { get; set; }
         public DateTime? createDate = null;
         public DateTime? lastEditedDate = null;
