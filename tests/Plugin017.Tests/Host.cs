@@ -53,9 +53,21 @@ namespace Plugin017.Tests
         }
     }
 
-    /// <summary>The started host's window closed after the last test (left to the finalizer, its controls crash the runner)</summary>
+    /// <summary>
+    /// Before the tests: the plugin the tests are compiled against is taken from Plugins/, where the host loads it from.
+    /// After them: the started host's window is closed (left to the finalizer, its controls crash the runner).
+    /// </summary>
     public sealed class HostWindow : IDisposable
     {
+        public HostWindow()
+        {
+            AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
+            {
+                string dll = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Plugins", new AssemblyName(e.Name).Name + ".dll");
+                return File.Exists(dll) ? Assembly.LoadFrom(dll) : null;
+            };
+        }
+
         public void Dispose()
         {
             Host.Close();
