@@ -42,22 +42,23 @@ namespace VSAX3
         {
             var errors = ErrorHandler.Errors;
             errors.Clear();
+            // Errors raised while an element is read get its path once the read is over.
+            var pending = new List<ErrorsStruct>();
             var path = new List<string>();
             var settings = new XmlReaderSettings { ValidationType = ValidationType.Schema, Schemas = schemas };
             settings.ValidationFlags |= XmlSchemaValidationFlags.ReportValidationWarnings;
             settings.ValidationEventHandler += (s, e) =>
             {
-                if (ErrorCounter > 0 && errors.Count >= ErrorCounter) return;
+                if (ErrorCounter > 0 && errors.Count + pending.Count >= ErrorCounter) return;
                 var r = (XmlReader)s;
-                string xpath = "/" + string.Join("/", path);
-                if (r.NodeType == XmlNodeType.Attribute) xpath += "/@" + r.Name;
-                errors.Add(new ErrorsStruct
+                bool atr = r.NodeType == XmlNodeType.Attribute;
+                pending.Add(new ErrorsStruct
                 {
                     IdDocNaim = docName,
                     ErrorCode = e.Severity.ToString(),
                     ErrorText = e.Message,
-                    Value = r.NodeType == XmlNodeType.Attribute || r.NodeType == XmlNodeType.Text ? r.Value : "",
-                    XPath = xpath
+                    Value = atr || r.NodeType == XmlNodeType.Text ? r.Value : "",
+                    XPath = atr ? "@" + r.Name : null
                 });
             };
             reader = XmlReader.Create(xml, settings);
@@ -65,17 +66,13 @@ namespace VSAX3
             {
                 while (reader.Read())
                 {
-                    if (reader.NodeType == XmlNodeType.Element)
-                    {
-                        path.Add(reader.Name);
-                        if (reader.MoveToFirstAttribute())
-                        {
-                            do { } while (reader.MoveToNextAttribute());
-                            reader.MoveToElement();
-                        }
-                        if (reader.IsEmptyElement) path.RemoveAt(path.Count - 1);
-                    }
-                    else if (reader.NodeType == XmlNodeType.EndElement)
+                    bool element = reader.NodeType == XmlNodeType.Element;
+                    if (element) path.Add(reader.Name);
+                    string cur = "/" + string.Join("/", path);
+                    foreach (var p in pending) p.XPath = p.XPath == null ? cur : cur + "/" + p.XPath;
+                    errors.AddRange(pending);
+                    pending.Clear();
+                    if (element && reader.IsEmptyElement || reader.NodeType == XmlNodeType.EndElement)
                         path.RemoveAt(path.Count - 1);
                 }
             }
