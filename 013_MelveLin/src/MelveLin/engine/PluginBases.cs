@@ -40,6 +40,12 @@ namespace MelveLin.engine
         {
             return val is DateTime ? ((DateTime)val).ToString("dd.MM.yyyy HH:mm") : base.formatLine(val, doc);
         }
+
+        /// <summary>Ключ сортировки даты: yyyyMMddHHmmss (пустая дата - "", в начале списка).</summary>
+        protected virtual object getSortTagValue(object val, IGenericArmDocument doc)
+        {
+            return val is DateTime ? ((DateTime)val).ToString("yyyyMMddHHmmss") : "";
+        }
     }
 
     /// <summary>
@@ -66,12 +72,17 @@ namespace MelveLin.engine
         public Label label4 = new Label { Text = "Описание", AutoSize = true, Location = new Point(4, 60) };
         public TextBox DescBox = new TextBox { Location = new Point(70, 56), Width = 230 };
         public Button searchButton = new Button { Text = "Найти", Location = new Point(306, 54), Width = 120 };
+        /// <summary>Меню фильтра: очистка полей.</summary>
+        public Button MenuBtn = new Button { Text = "...", Location = new Point(432, 54), Width = 28 };
 
         public DefaultFilterPlugin()
         {
             Height = 84;
-            Controls.AddRange(new Control[] { label1, dateFromPicker, label2, dateToPicker, predefinedPeriodsCB, filenamelabel, FileNameEdit, label4, DescBox, searchButton });
+            Controls.AddRange(new Control[] { label1, dateFromPicker, label2, dateToPicker, predefinedPeriodsCB, filenamelabel, FileNameEdit, label4, DescBox, searchButton, MenuBtn });
             searchButton.Click += (s, e) => { GenericArmGUI g = GenericArmGUI.getInstance(); if (g != null) g.refreshDocList(); };
+            ContextMenuStrip menu = new ContextMenuStrip();
+            menu.Items.Add("Очистить фильтр", null, (s, e) => { resetFilter(); searchButton.PerformClick(); });
+            MenuBtn.Click += (s, e) => menu.Show(MenuBtn, new Point(0, MenuBtn.Height));
         }
 
         public virtual void init() { }
@@ -106,7 +117,12 @@ namespace MelveLin.engine
             if (to != null) dateToPicker.Value = to.Value;
         }
 
-        public virtual void resetFilter()
+        void IFilterPlugin.resetFilter()
+        {
+            resetFilter();
+        }
+
+        protected virtual void resetFilter()
         {
             dateFromPicker.Checked = dateToPicker.Checked = false;
             FileNameEdit.Text = DescBox.Text = "";
