@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Linq;
+using Courier.NET.DB;
+using Courier.NET.engine;
+using MelveLin.util;
+using Plugin019.Tests;
+using Xunit;
+
+namespace Plugin025.Tests
+{
+    public class CZNTests
+    {
+        private static CourierDocument letter(bool incoming, string state)
+        {
+            CourierEngine engine = Host.Engine;
+            var doc = new CourierDocument(engine.getDBConnection(), engine);
+            doc.init("ЦЗН_письмо", "письмо", "", TextUtils.getGUIDNoDashes() + ".txt", "Письмо", engine.LocalOrganization.Id, engine.LocalOrganization.Id, state);
+            doc.isIncoming = incoming;
+            doc.insert();
+            return doc;
+        }
+
+        [Fact]
+        public void HostLoadsTheLetterPlugins()
+        {
+            CourierPluginsManager pm = Host.Engine.PluginsManager;
+            CourierDocument doc = letter(false, "DRAFT");
+            Assert.Equal("CZNLetterDocPlugin", pm.getDocPlugin(doc).GetType().Name);
+            Assert.Equal("CZNSignDocPlugin", pm.getSignDocPlugin(doc).GetType().Name);
+            Assert.Equal("CZNCheckLetterDocPlugin", pm.getCheckDocPlugin(doc).GetType().Name);
+        }
+
+        [Fact]
+        public void Letter_ReplyOfferedOnlyForIncomingWithoutError()
+        {
+            CourierPluginsManager pm = Host.Engine.PluginsManager;
+            Assert.True(pm.getDocPlugin(letter(true, "RECEIVED")).isActionEnabled("REPLY"));
+            Assert.False(pm.getDocPlugin(letter(true, "PROCESSING_ERROR")).isActionEnabled("REPLY"));
+            Assert.False(pm.getDocPlugin(letter(false, "SENT")).isActionEnabled("REPLY"));
+        }
+
+        [Fact]
+        public void FileName_PartsReadAndSubjectMadeFromThem()
+        {
+            dynamic p = Host.Create("CourierPluginCZN.util.CZNFilenameParser");
+            p.parse("CZN_1027700000001_CZN01_ab12cd_1_2.zip");
+            Assert.Equal("1027700000001|CZN01|ab12cd|1|2", p.SenderId + "|" + p.RecipientId + "|" + p.ExchangeId + "|" + p.ExchangeTypeCode + "|" + p.TransactionTypeCode);
+            Assert.ThrowsAny<Exception>(() => p.parse("SVERKA_1_2_ab12cd_1_1.zip"));
+            Assert.ThrowsAny<Exception>(() => p.parse("CZN_1_2_ab12cd_1.zip"));
+
+            Type refs = Host.Engine.PluginsManager.findType("CourierPluginCZN.util.CZNReferences");
+            Func<string, bool, string> subject = (n, i) => (string)refs.GetMethod("getSubject").Invoke(null, new object[] { n, i });
+            Assert.Equal("ЦЗН: Письмо от 1027700000001", subject("CZN_1027700000001_CZN01_ab12cd_1_1.zip", true));
+            Assert.Equal("ЦЗН: Извещение о получении письма для CZN01", subject("CZN_1027700000001_CZN01_ab12cd_1_2.zip", false));
+            Assert.Equal("ЦЗН: report", subject("report.zip", true));
+        }
+
+        [Fact]
+        public void FolderExchange_MessagePostedIntoOneFolderIsListedReadAndRemovedFromTheOther()
+        {
+            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cznfolder");
+            if (Directory.Exists(dir)) Directory.Delete(dir, true);
+            dynamic client = Host.Create("CourierPluginCZN.util.CZNFileExchangeClient");
+            client.OutDir = dir;
+            client.InDir = dir;
+            string warn;
+            client.PostMessage("CZN_1027700000001_CZN01_ab12cd_1_1.zip", "ab12cd", "czn@localhost", new byte[] { 7, 8 }, out warn);
+            File.WriteAllText(Path.Combine(dir, "CZN_1027700000001_CZN01_ab12cd_1_1.zip.reg"), "<reg/>");
+            File.WriteAllText(Path.Combine(dir, "other.zip"), "");
+
+            dynamic list = client.GetMessageList(false);
+            Assert.Equal(1, list.Count);
+            Assert.Equal("1027700000001", list[0].Id);
+            Assert.Equal(new byte[] { 7, 8 }, (byte[])client.getMessage(list[0].Id, list[0].Filename, 0));
+            Assert.NotNull(client.getRegistration(list[0].Id, list[0].Filename));
+            client.MarkMessageRead(list[0].Id, list[0].Filename);
+            Assert.Equal(new[] { "other.zip" }, Directory.GetFiles(dir).Select(Path.GetFileName).ToArray());
+        }
+    }
+}
