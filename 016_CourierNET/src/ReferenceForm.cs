@@ -134,6 +134,9 @@ namespace Courier.NET
         {
             linkLabel1.Visible = linkLabel2.Visible = category.IsEditable;
             if (category.plugin != null) category.plugin.init(this);
+            if (category.plugin is ReferencePluginBase)
+                foreach (ReferenceToolbarButton btn in ((ReferencePluginBase)category.plugin).CustomButtons)
+                    toolStrip1.Items.Add(btn.createToolStripButton());
             loadItems();
         }
 
