@@ -26,8 +26,15 @@ namespace Plugin018.Tests
             {
                 if (form == null)
                 {
+                    // a new installation: the database is created at the start
+                    File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "courier6.sdf"));
                     using (new User())
+                    {
                         form = new CourierNETMainForm();
+                        form.Show();
+                        GenericArmGUI.getInstance().selectFolder("SENT");
+                        Application.DoEvents();
+                    }
                 }
                 return CourierEngine.Instance;
             }

@@ -1,7 +1,6 @@
 using System;
 using Courier.NET.engine;
 using MelveLin.engine;
-using MelveLin.extension;
 using Courier.NET.DB;
 using MelveLin.util;
 using Courier.NET.standard_actions;

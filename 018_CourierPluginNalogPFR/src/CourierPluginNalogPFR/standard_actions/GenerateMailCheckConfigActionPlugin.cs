@@ -1,6 +1,5 @@
 using System;
 using Courier.NET.engine;
-using MelveLin.extension;
 using MelveLin.engine;
 using System.Data.SqlClient;
 using System.Xml;
