@@ -83,6 +83,15 @@ namespace MelveLin.engine
             ContextMenuStrip menu = new ContextMenuStrip();
             menu.Items.Add("Очистить фильтр", null, (s, e) => { resetFilter(); searchButton.PerformClick(); });
             MenuBtn.Click += (s, e) => menu.Show(MenuBtn, new Point(0, MenuBtn.Height));
+            FileNameEdit.TextChanged += DescBox_TextChanged;
+            DescBox.TextChanged += DescBox_TextChanged;
+        }
+
+        /// <summary>Заполненное текстовое поле фильтра выделяется желтым (фильтр по нему действует).</summary>
+        protected void DescBox_TextChanged(object sender, EventArgs e)
+        {
+            TextBox box = sender as TextBox;
+            if (box != null) box.BackColor = box.Text == "" ? Color.White : Color.Yellow;
         }
 
         public virtual void init() { }
