@@ -13,7 +13,7 @@ for dll in build/tests/*/*.Tests.dll; do
   rm -f "$xml"
   # the runner runs from the test's own folder, so what the code writes beside its exe stays there
   cp -u "$runner_dir"/xunit.* "$(dirname "$dll")/"
-  xvfb-run -a mono "$(dirname "$dll")/xunit.console.exe" "$dll" -noshadow -parallel none -xml "$xml" || status=1
+  xvfb-run -a mono "$(dirname "$dll")/xunit.console.exe" "$dll" -noshadow -noappdomain -parallel none -xml "$xml" || status=1
   if [ -f "$xml" ]; then
     p=$(grep -o 'passed="[0-9]*"' "$xml" | head -1 | tr -dc 0-9)
     f=$(grep -o 'failed="[0-9]*"' "$xml" | head -1 | tr -dc 0-9)
