@@ -5,6 +5,7 @@ using System.Xml;
 using Courier.NET.DB;
 using Courier.NET.engine;
 using MelveLin.DB;
+using MelveLin.engine;
 using Xunit;
 
 namespace Plugin017.Tests
@@ -48,6 +49,28 @@ namespace Plugin017.Tests
             }))
                 Assert.False(engine.performAction("CREATE_INVITE_TO_SVERKA"));
             Assert.Equal(new[] { "NO_NDS.8_q2.xml" }, listed);
+        }
+
+        [Fact]
+        public void ListColumnsAndFolderFilter_ShowTheSverkaStates_FilterByCounterpartyInn()
+        {
+            CourierEngine engine = Host.Engine;
+            CourierAbonent ca = new CourierAbonent(engine.getDBConnection()) { Name = "ООО Поставщик", type = "СверкаКонтрагент", code = "7702000001", email = "", subjectIdentifier = "SV7702000001770201001", extendedInfo = "<extInfo/>" };
+            ca.insert();
+            CourierDocument inv = new CourierDocument(engine.getDBConnection(), engine);
+            inv.init("Сверка", "Приглашение", "1.0", "SVERKA_INVITATION_filter.xml", "Приглашение", engine.LocalOrganization.Id, ca.Id, "SENT");
+            inv.insert();
+            inv.updateDocExtState("EOD_UU");
+
+            Assert.Equal("ОБНАРУЖЕНЫ РАСХОЖДЕНИЯ", engine.PluginsManager.getColumnFormatterPlugin("CourierPluginSverka.plugins.VerboseExtDocStatePlugin").formatLine(inv.extState, inv));
+            IColumnPlugin extract = engine.PluginsManager.getColumnFormatterPlugin("AddVypiskaColumnPlugin");
+            Assert.Equal(new[] { "kformula_kfo.png", "" }, new[] { extract.getIconName("true", inv), extract.getIconName("false", inv) });
+
+            IFilterPlugin filter = engine.PluginsManager.getFolderFilterPlugin("SverkaFilterPlugin");
+            All<TextBox>((Control)filter).Single(t => t.Name == "ContragentINNEdit").Text = "7702000001";
+            string query = "SELECT * FROM (SELECT * FROM DOCS JOIN ABONENTS ON DOC_RECIPIENT_ABN_ID=ABN_ID WHERE DOC_PURGED=0) AS t1 WHERE " + filter.getSQLFilterExpression();
+            var rows = MelveLin.engine.GenericArmEngine.ListViews.getListView("DOCS").getDocuments(engine.getDBConnection(), query, filter.getSQLFilterParams());
+            Assert.Equal(new[] { inv.Id }, rows.Select(r => ((CourierDocument)r.document).Id).ToArray());
         }
 
         /// <summary>A purchase/sales book stored for the run, with its quarter header</summary>
