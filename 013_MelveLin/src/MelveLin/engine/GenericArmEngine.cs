@@ -382,16 +382,15 @@ namespace MelveLin.engine
         }
 
         /// <summary>
-        /// Проверка лицензии на текущую организацию: файлы Licenses/KO_{тип}_{ИНН}_*.lic.
+        /// Проверка лицензии на текущую организацию: файлы Licenses/KO_{тип}_{ИНН}_*.lic. Без сообщений
+        /// (вызывается и при расчете доступности действий); отказ показывает вызывающий.
         /// </summary>
         public virtual bool checkCurrentLicense()
         {
             currentLicense = LicenseInfo.findLicense(getLicenseAbnType(), getLicenseAbnCode(), DateTime.Now);
             if (currentLicense == null)
             {
-                GenericArmGUI gui = GenericArmGUI.getInstance();
-                string msg = "Не найдена действующая лицензия для организации " + getLicenseAbnCode() + ".\r\nДанное действие недоступно без лицензии.";
-                if (gui != null) gui.showWarningMessage(msg); else RennefenLogger.warn(msg);
+                RennefenLogger.info("Не найдена действующая лицензия для организации " + getLicenseAbnType() + " " + getLicenseAbnCode());
                 return false;
             }
             return true;
