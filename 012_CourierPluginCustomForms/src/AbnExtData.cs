@@ -5,7 +5,6 @@ using System.Xml;
 using Courier.NET;
 using Courier.NET.DB;
 using Courier.NET.engine;
-using Courier.NET.service;
 
 namespace CourierPluginCustomForms
 {

@@ -12,7 +12,6 @@ using Courier.NET.engine;
 using Courier.NET.DB;
 
 using MelveLin;
-using Courier.NET.engine.commands;
 using MelveLin.GUI;
 
 namespace CourierPluginCustomForms

@@ -1,16 +1,12 @@
 using System.Windows.Forms;
-using MelveLin.xml.xsd;
-using MelveLin.xml;
 using System.Xml.XPath;
 using MelveLin.util;
 using Courier.NET.VisualComponents;
 using Courier.NET.DB;
-using Courier.NET.Logic;
 using Courier.NET.engine;
 using CourierPluginCustomForms.uc;
 using Courier.NET;
 using System.Security.Cryptography.X509Certificates;
-using MelveLin.cert;
 
 namespace CourierPluginCustomForms
 {

@@ -4,7 +4,6 @@ using Courier.NET.VisualComponents;
 using MelveLin;
 using Courier.NET.DB;
 using MelveLin.util;
-using CourierPluginNalogPFR.Dialogs;
 using System.Text.RegularExpressions;
 
 

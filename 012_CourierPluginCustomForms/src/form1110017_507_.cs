@@ -1,17 +1,8 @@
 using System.Windows.Forms;
-using Courier.NET.TransportDataSet;
-using Courier.NET.Queues;
 using Courier.NET.VisualComponents;
-using BaseClassLib;
 using Courier.NET;
-using Org.Comitalia.Courier.Plugins.NET;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography;
-using Org.Comitalia.Security.Cripto;
-using Org.Comitalia.Security;
-using EntityLibrary;
-using BaseClassLib.XmlFiles;
-using NalogPFR;
 
 namespace CourierPluginCustomForms
 {

@@ -8,7 +8,6 @@ using Courier.NET.DB;
 using Courier.NET.engine;
 using Courier.NET.GUI;
 using Courier.NET.VisualComponents;
-using MNSXMLChecker;
 using CourierPluginCustomForms.generators;
 using CourierPluginCustomForms.uc;
 

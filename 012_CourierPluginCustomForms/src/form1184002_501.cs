@@ -6,16 +6,11 @@ using System.Windows.Forms;
 using Courier.NET.DB;
 using CourierPluginCustomForms.uc;
 using Courier.NET.VisualComponents;
-using MelveLin.xml;
 using Courier.NET.engine;
 using CourierPluginCustomForms.generators;
 using System.IO;
 using System.Xml;
-using Courier.NET.Logic;
-using Courier.NET.TransferTask;
 using MelveLin.util;
-using Courier.NET.TransferTask.xmlbeans.nalog;
-using MelveLin.cert;
 
 namespace CourierPluginCustomForms
 {

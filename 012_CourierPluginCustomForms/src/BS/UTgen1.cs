@@ -1,12 +1,9 @@
 using System;
 using System.Xml;
 using Courier.NET;
-using Courier.NET.generators;
 using Courier.NET.DB;
-using Courier.NET.communications;
 using Courier.NET.engine;
 using Courier.NET.VisualComponents;
-using Courier.NETWork.PrintServices;
 using MelveLin.util;
 using CourierPluginCustomForms.generators;
 using System.Windows.Forms;

@@ -7,7 +7,6 @@ using MelveLin;
 using System.Xml;
 using MelveLin.util;
 using System.Xml.Schema;
-using Courier.NET.xml.data.import;
 using System.Windows.Forms;
 using CourierPluginNalogPFR.standard_plugins.nalog534;
 

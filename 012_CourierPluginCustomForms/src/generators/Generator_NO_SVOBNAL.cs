@@ -7,7 +7,6 @@ using Courier.NET.DB;
 using MelveLin.util;
 using CourierPluginNalogPFR;
 using CourierPluginNalogPFR.standard_plugins.nalog534.ION;
-using CourierPluginCustomForms.БД;
 
 namespace CourierPluginCustomForms.generators
 {

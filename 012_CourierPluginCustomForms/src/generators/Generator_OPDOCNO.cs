@@ -11,7 +11,6 @@ using CourierPluginNalogPFR.standard_plugins.nalog534;
 using CourierPluginNalogPFR.standard_plugins.nalog534.ION;
 using MelveLin.GUI;
 using MelveLin.util;
-using IFNS512;
 
 namespace CourierPluginCustomForms.generators
 {

@@ -6,7 +6,6 @@ using CourierPluginNalogPFR.standard_plugins.nalog534;
 using CourierPluginCustomForms.BS;
 using System.Xml;
 using MelveLin.util;
-using IFNS512;
 
 namespace CourierPluginCustomForms.generators
 {

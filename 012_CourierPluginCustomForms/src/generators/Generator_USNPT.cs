@@ -8,7 +8,6 @@ using CourierPluginNalogPFR.standard_plugins.nalog534;
 using CourierPluginNalogPFR.standard_plugins.nalog534.ION;
 using CourierPluginCustomForms.UT_ENVD;
 using CourierPluginNalogPFR.standard_plugins;
-using CourierPluginNalogPFR.standard_plugins.nalog534.ION.ION501;
 
 namespace CourierPluginCustomForms.generators
 {

@@ -3,11 +3,9 @@ using Courier.NET.VisualComponents;
 using Courier.NET.engine;
 using System.Xml;
 using MelveLin;
-using MelveLin.mime;
 using MelveLin.util;
 using System.Windows.Forms;
 using CourierPluginNalogPFR.standard_plugins.nalog534.ION;
-using CourierPluginNalogPFR.standard_plugins.nalog534.ION.ION501;
 using CourierPluginNalogPFR.standard_plugins;
 using CourierPluginNalogPFR.standard_plugins.nalog534;
 

@@ -3,13 +3,11 @@ using System.Xml;
 using Courier.NET.VisualComponents;
 using MelveLin.util;
 using CourierPluginNalogPFR.standard_plugins.nalog534.ION;
-using CourierPluginNalogPFR.standard_plugins.nalog534.ION.ION510;
 using Courier.NET.DB;
 using Courier.NET.engine;
 using System.Windows.Forms;
 using CourierPluginNalogPFR.standard_plugins.nalog534;
 using CourierPluginNalogPFR.standard_plugins;
-using CourierPluginNalogPFR.standard_plugins.nalog534.ION.ION501;
 
 namespace CourierPluginCustomForms.generators
 {

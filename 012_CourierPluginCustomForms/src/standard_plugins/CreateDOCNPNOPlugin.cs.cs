@@ -3,8 +3,6 @@ using MelveLin.engine;
 using MelveLin.util;
 using Courier.NET.DB;
 using Courier.NET.engine;
-using Courier.NET.engine.docflow;
-using Courier.NET.engine.docflow.extensions;
 
 namespace CourierPluginCustomForms.standard_plugins {
     /// <summary>

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using MelveLin.engine;
-using MelveLin.exceptions;
 using MelveLin.GUI;
 using MelveLin.util;
 using Courier.NET.DB;

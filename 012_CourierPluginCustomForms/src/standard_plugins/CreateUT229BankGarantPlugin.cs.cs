@@ -6,8 +6,6 @@ using MelveLin.util;
 using Courier.NET.DB;
 using Courier.NET.engine;
 using CourierPluginNalogPFR.standard_plugins.nalog534.ut229;
-using Courier.NET.engine.docflow.extensions;
-using CourierPluginNalogPFR.standard_plugins.nalog534.opis;
 using Courier.NET.VisualComponents;
 
 namespace CourierPluginCustomForms.standard_plugins {

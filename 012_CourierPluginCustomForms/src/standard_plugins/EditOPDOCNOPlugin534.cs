@@ -4,14 +4,10 @@ using System.Linq;
 using System.Windows.Forms;
 using MelveLin.GUI;
 using MelveLin.util;
-using MelveLin.xmlTemplates;
-using MelveLin.xmlTemplates.actionTemplate;
 using Courier.NET.GUI;
 using Courier.NET.VisualComponents;
 using Courier.NET.DB;
 using Courier.NET.engine;
-using Courier.NET.gateways;
-using MelveLin.comita_sign;
 using CourierPluginNalogPFR.standard_plugins.nalog534.ut229;
 using Courier.NET.standard_actions;
 

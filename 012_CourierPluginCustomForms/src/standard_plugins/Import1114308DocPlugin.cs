@@ -1,6 +1,5 @@
 using System;
 using CourierPluginNalogPFR.standard_plugins.nalog534.ut229;
-using Courier.NET.standard_plugins.nalog;
 using CourierPluginNalogPFR.standard_plugins.nalog534.BankGarant;
 using Courier.NET.engine;
 

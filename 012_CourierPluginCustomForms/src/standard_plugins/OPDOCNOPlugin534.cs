@@ -8,11 +8,8 @@ using Courier.NET.standard_actions;
 using CourierPluginNalogPFR.standard_plugins.nalog534.ut229;
 using CourierPluginNalogPFR.standard_plugins.nalog534;
 using CourierPluginCustomForms;
-using MelveLin.comita_sign;
 using MelveLin.engine;
-using Courier.NET.gateways;
 using MelveLin.util;
-using Courier.NET.idsigner;
 using Courier.NET.GUI;
 
 namespace CourierPluginCustomForms.standard_plugins

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using System.Drawing;
 using Courier.NET.VisualComponents;
-using VisualComponents.XPath;
 
 namespace CourierPluginCustomForms.uc
 {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Courier.NET.VisualComponents;
-using VisualComponents.XPath;
 
 
 namespace CourierPluginCustomForms.uc

@@ -10,7 +10,6 @@ using System.Linq;
 using CourierPluginCustomForms.Properties;
 using Courier.NET.DB;
 using MelveLin.mns;
-using Courier.NET.utils;
 
 namespace CourierPluginCustomForms.uc
 {

@@ -10,7 +10,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using MelveLin.engine;
 using MelveLin.GUI;
-using MelveLin.GUI.CustomDialogBox;
 using MelveLin.mns;
 using MelveLin.util;
 using Courier.NET.DB;

@@ -1,11 +1,8 @@
 using System;
 using System.Windows.Forms;
-using Courier.NET.Drawing;
 using Courier.NET.VisualComponents;
 using MelveLin.util;
-using Spravochniki;
 using System.Text.RegularExpressions;
-using DataEntity;
 using Courier.NET.GUI;
 using System.Xml;
 

@@ -8,7 +8,6 @@ using System.Xml;
 using System.Xml.XPath;
 
 using MelveLin.util;
-using Courier.NET.Core.Document;
 using System.Text.RegularExpressions;
 
 namespace CourierPluginCustomForms.uc

@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using System.IO;
 using Courier.NET.VisualComponents;
 using System.Globalization;
-using Courier.NET.BusinessLogicLayer;
-using CourierPluginCustomForms.forms;
 
 
 namespace CourierPluginCustomForms.uc

@@ -4,8 +4,6 @@ using System.Xml;
 
 using Courier;
 using Courier.NET.VisualComponents;
-using Rennefen.LogManager;
-using Rennefen.Forms.DocumentForm;
 
 namespace CourierPluginCustomForms.uc
 {

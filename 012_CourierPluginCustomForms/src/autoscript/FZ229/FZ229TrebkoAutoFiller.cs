@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Courier.NET.VisualComponents;
-using CourierPluginNalogPFR.standard_plugins.nalog534.Documents.fns534.references;
 using Courier.NET.DB;
 using CourierPluginNalogPFR.standard_plugins.nalog534.Documents.FZ229;
 using CourierPluginCustomForms.uc;

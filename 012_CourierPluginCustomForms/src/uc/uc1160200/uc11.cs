@@ -2,7 +2,6 @@ using System;
 using Courier.NET.VisualComponents;
 using System.Xml;
 using MelveLin.util;
-using CourierPluginCustomForms.controls;
 using System.Windows.Forms;
 
 namespace CourierPluginCustomForms.uc.uc1160200

@@ -6,8 +6,6 @@ using Courier.NET.engine;
 using MelveLin.engine;
 using MelveLin.util;
 using Courier.NET.Properties;
-using MelveLin.Properties;
-using MelveLin.xml;
 
 
 namespace CourierPluginCustomForms.uc.uc1160200

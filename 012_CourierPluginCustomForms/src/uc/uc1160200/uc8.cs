@@ -3,7 +3,6 @@
 using System;
 using System.Windows.Forms;
 using System.Xml;
-using MelveLin.core.exceptions;
 using MelveLin.engine;
 using MelveLin.util;
 using Courier.NET.engine;

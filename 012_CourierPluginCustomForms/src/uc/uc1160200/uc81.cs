@@ -5,7 +5,6 @@ using System.Xml.Xsl;
 using Courier.NET.engine;
 using Courier.NET.VisualComponents;
 using MelveLin.util;   
-using MelveLin.library;
 
 namespace CourierPluginCustomForms.uc.uc1160200
 {

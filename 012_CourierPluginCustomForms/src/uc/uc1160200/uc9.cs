@@ -6,7 +6,6 @@ using System.Xml;
 using Courier.NET.engine;
 using Courier.NET.VisualComponents;
 using MelveLin.util;
-using MelveLin.library;
 
 namespace CourierPluginCustomForms.uc.uc1160200
 {

@@ -3,10 +3,7 @@ using Courier.NET.engine;
 using Courier.NET.VisualComponents;
 using Courier.NET.Properties;
 using System.Drawing;
-using Courier.NET.app;
 using System.Xml.XPath;
-using MelveLin.xml;
-using MelveLin.Properties;
 using MelveLin.engine;
 using MelveLin.util;
 

@@ -7,13 +7,9 @@ using System.Security.Cryptography;
 using Courier.NET.VisualComponents;
 using Courier.NET.DB;
 using Courier.NET;
-using Courier.NET.Exceptions;
-using Courier.NET.utils;
 using Courier.NET.engine;
 
 using CourierPluginCustomForms.generators;
-using Courier.NET.xml;
-using Courier.NET.VisualComponents.validate;
 
 
 

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Courier.NET.engine;
-using Courier.NET.App;
 using Courier.NET.VisualComponents;
 
 namespace CourierPluginCustomForms.uc.uc1160200.v504
