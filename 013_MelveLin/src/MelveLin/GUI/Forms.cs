@@ -246,19 +246,28 @@ namespace MelveLin.GUI
     }
 
     /// <summary>
-    /// Выбор одного или нескольких элементов списка.
+    /// Выбор одного или нескольких элементов списка: поиск по тексту строк (панель сверху, ссылки
+    /// "Все"/"Нет" отмечают или снимают все строки), сортировка щелчком по заголовку колонки.
     /// </summary>
     public class SelectListItemForm : Form
     {
         public ListView list = new ListView { View = View.Details, FullRowSelect = true, Dock = DockStyle.Fill, HideSelection = false };
         public Panel panel1 = new Panel { Dock = DockStyle.Bottom, Height = 40 };
-        public Panel searchPanel = new Panel { Dock = DockStyle.Top, Height = 0 };
-        public Button okButton = new Button { Text = "OK", DialogResult = DialogResult.OK };
-        public Button cancelButton = new Button { Text = "Отмена", DialogResult = DialogResult.Cancel };
-        public Button viewButton = new Button { Text = "Просмотр", Visible = false };
+        public Panel searchPanel = new Panel { Dock = DockStyle.Top, Height = 35 };
+        protected Label SearchLabel = new Label { Text = "Поиск:", AutoSize = true, Location = new Point(6, 11) };
+        protected TextBox searchTextBox = new TextBox { Location = new Point(60, 8), Width = 300, Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right };
+        protected Panel sbpanel = new Panel { Dock = DockStyle.Right, Width = 72 };
+        protected LinkLabel linkLabel1 = new LinkLabel { Text = "Все", AutoSize = true, Location = new Point(6, 11) };
+        protected LinkLabel linkLabel2 = new LinkLabel { Text = "Нет", AutoSize = true, Location = new Point(38, 11) };
+        public Button okButton = new Button { Text = "OK", DialogResult = DialogResult.OK, Anchor = AnchorStyles.Top | AnchorStyles.Right };
+        public Button cancelButton = new Button { Text = "Отмена", DialogResult = DialogResult.Cancel, Anchor = AnchorStyles.Top | AnchorStyles.Right };
+        public Button viewButton = new Button { Text = "Просмотр", Visible = false, Anchor = AnchorStyles.Top | AnchorStyles.Right };
         public Button SelectAllBtn = new Button { Text = "Все" };
         public Button DeselectAllBtn = new Button { Text = "Ни одного" };
         public Action<object> showItem;
+        /// <summary>Колонка сортировки (-1 - список не сортирован) и ее направление.</summary>
+        protected int currSortByN = -1;
+        protected bool currSortAsc = true;
 
         public bool ShowPreviewButton
         {
@@ -269,26 +278,94 @@ namespace MelveLin.GUI
         {
             StartPosition = FormStartPosition.CenterParent;
             ClientSize = new Size(600, 400);
-            FlowLayoutPanel flow = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.RightToLeft };
-            flow.Controls.AddRange(new Control[] { cancelButton, okButton, viewButton, DeselectAllBtn, SelectAllBtn });
-            panel1.Controls.Add(flow);
+            SelectAllBtn.Location = new Point(8, 8);
+            DeselectAllBtn.Location = new Point(88, 8);
+            viewButton.Location = new Point(ClientSize.Width - 250, 8);
+            okButton.Location = new Point(ClientSize.Width - 165, 8);
+            cancelButton.Location = new Point(ClientSize.Width - 82, 8);
+            panel1.Controls.AddRange(new Control[] { SelectAllBtn, DeselectAllBtn, viewButton, okButton, cancelButton });
+            sbpanel.Controls.AddRange(new Control[] { linkLabel1, linkLabel2 });
+            searchPanel.Controls.AddRange(new Control[] { SearchLabel, searchTextBox, sbpanel });
             Controls.Add(list);
             Controls.Add(searchPanel);
             Controls.Add(panel1);
             AcceptButton = okButton;
             CancelButton = cancelButton;
             okButton.Click += (s, e) => onOkButtonClick();
-            SelectAllBtn.Click += (s, e) => { foreach (ListViewItem i in list.Items) i.Checked = true; };
-            DeselectAllBtn.Click += (s, e) => { foreach (ListViewItem i in list.Items) i.Checked = false; };
+            SelectAllBtn.Click += (s, e) => setAllChecked(true);
+            DeselectAllBtn.Click += (s, e) => setAllChecked(false);
+            linkLabel1.LinkClicked += (s, e) => setAllChecked(true);
+            linkLabel2.LinkClicked += (s, e) => setAllChecked(false);
+            searchTextBox.TextChanged += (s, e) => findItem(searchTextBox.Text.Trim());
+            list.ColumnClick += (s, e) => onDocListColumnClick(e.Column);
             viewButton.Click += (s, e) => { if (showItem != null && list.SelectedItems.Count > 0) showItem(list.SelectedItems[0].Tag); };
             Load += (s, e) => init();
         }
 
-        public virtual void init() { }
+        protected virtual void init() { }
 
-        public virtual void onOkButtonClick() { }
+        protected virtual void onOkButtonClick() { }
 
-        public void fillColumns(string[] titles)
+        private void setAllChecked(bool check)
+        {
+            foreach (ListViewItem i in list.Items) i.Checked = check;
+        }
+
+        /// <summary>Выделяет первую строку, в тексте которой есть text.</summary>
+        private void findItem(string text)
+        {
+            if (text == "") return;
+            foreach (ListViewItem i in list.Items)
+            {
+                if (i.SubItems.Cast<ListViewItem.ListViewSubItem>().Any(si => si.Text.IndexOf(text, StringComparison.CurrentCultureIgnoreCase) >= 0))
+                {
+                    list.SelectedItems.Clear();
+                    i.Selected = true;
+                    i.EnsureVisible();
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Сортировка по колонке: повторный щелчок по той же колонке меняет направление. Строки сравниваются
+        /// по Tag ячейки, если он задан (даты, числа), иначе по тексту.
+        /// </summary>
+        protected void onDocListColumnClick(int column)
+        {
+            if (column == currSortByN) currSortAsc = !currSortAsc;
+            else { currSortByN = column; currSortAsc = true; }
+            list.ListViewItemSorter = new ColumnComparer(column, currSortAsc);
+            list.Sort();
+        }
+
+        private class ColumnComparer : IComparer
+        {
+            private readonly int column;
+            private readonly bool asc;
+
+            public ColumnComparer(int column, bool asc)
+            {
+                this.column = column;
+                this.asc = asc;
+            }
+
+            public int Compare(object x, object y)
+            {
+                ListViewItem.ListViewSubItem a = ((ListViewItem)x).SubItems.Count > column ? ((ListViewItem)x).SubItems[column] : null;
+                ListViewItem.ListViewSubItem b = ((ListViewItem)y).SubItems.Count > column ? ((ListViewItem)y).SubItems[column] : null;
+                int res;
+                if (a != null && b != null && a.Tag is IComparable && b.Tag != null && a.Tag.GetType() == b.Tag.GetType())
+                    res = ((IComparable)a.Tag).CompareTo(b.Tag);
+                else if (a != null && b != null && (a.Tag != null || b.Tag != null))
+                    res = a.Tag == null ? (b.Tag == null ? 0 : -1) : 1;
+                else
+                    res = string.Compare(a == null ? "" : a.Text, b == null ? "" : b.Text, StringComparison.CurrentCultureIgnoreCase);
+                return asc ? res : -res;
+            }
+        }
+
+        public void fillColumns(params string[] titles)
         {
             fillColumns(titles, null, false);
         }
@@ -311,9 +388,15 @@ namespace MelveLin.GUI
         /// <summary>Выбор нескольких элементов (отмеченных или выделенных).</summary>
         public List<object> selectItems()
         {
+            return selectItems<object>();
+        }
+
+        /// <summary>Выбор нескольких элементов (отмеченных или выделенных): их теги; null - выбор отменен.</summary>
+        public List<T> selectItems<T>()
+        {
             if (ShowDialog() != DialogResult.OK) return null;
             IEnumerable items = list.CheckBoxes ? (IEnumerable)list.CheckedItems : list.SelectedItems;
-            return items.Cast<ListViewItem>().Select(i => i.Tag).ToList();
+            return items.Cast<ListViewItem>().Select(i => (T)i.Tag).ToList();
         }
     }
 
