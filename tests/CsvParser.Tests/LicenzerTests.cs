@@ -14,12 +14,13 @@ namespace CsvParser.Tests
     {
         /// <summary>
         /// Licenzer looks in BaseDirectory + "Licenses"; the runner gives BaseDirectory without the
-        /// trailing separator, so the shipped files are put where the check looks.
+        /// trailing separator (in an app domain), so the shipped files are put where the check looks.
         /// </summary>
         public LicenzerTests()
         {
             string from = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Licenses");
             string to = AppDomain.CurrentDomain.BaseDirectory + "Licenses";
+            if (from == to) return;
             Directory.CreateDirectory(to);
             foreach (string f in Directory.GetFiles(from)) File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
         }
