@@ -121,5 +121,27 @@ namespace Plugin018.Tests
             cfg.Load("config/AutoMailCheck.xml");
             Assert.Equal("np@gpk.test", cfg.SelectSingleNode("/AutoMailCheck/Account/@Email").Value);
         }
+
+        [Fact]
+        public void MailboxCheckReportsWaitingMailInTheTray()
+        {
+            CourierEngine engine = Host.Engine;
+            string root = Directory.CreateDirectory(Path.Combine(dir, "check")).FullName;
+            var users = new Dictionary<string, string> { { "np@gpk.test", "pwd" }, { "ifns@gpk.test", "x" } };
+            using (SOEDHttpPortalServer portal = new SOEDHttpPortalServer(root, freePort(), users))
+            {
+                engine.setSetting("MailServer", "SOEDHTTPPortalURL", portal.Url);
+                abonent(engine, "СОЭД", "000", "postserver@gpk.test");
+                prepare(engine, "НП", "7701000001", "7701000001", "np@gpk.test", engine.LocalOrganization, new byte[1]);
+                string warning;
+                new MelveLin.network.SOEDHttpPortalClient { Url = portal.Url, Email = "ifns@gpk.test", Password = "x" }
+                    .PostMessage("ON_TREB_7701000001_0001_x_01_01.zip", "x", "np@gpk.test", new byte[100], out warning);
+
+                using (User user = new User())
+                    Assert.True(engine.PluginsManager.getActionPlugin("CourierPluginNalogPFR.standard_actions.CheckMailboxesActionPlugin").execute(engine, "CHECKMAIL"), user.All);
+
+                Assert.Contains("Неполученная почта: 1", ((Courier.NET.GUI.CourierGUI)MelveLin.GUI.GenericArmGUI.getInstance()).getTrayIcon().BalloonTipText);
+            }
+        }
     }
 }

@@ -22,6 +22,8 @@ namespace Courier.NET.forms
         public MailExchangeForm()
         {
             InitializeComponent();
+            // the exchange writes its state through BeginInvoke also when the window is not shown (mailbox check)
+            CreateHandle();
         }
 
         private void InitializeComponent()
