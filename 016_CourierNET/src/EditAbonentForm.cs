@@ -17,6 +17,7 @@ namespace Courier.NET
     /// блокировка; на вкладках - сертификаты, подчиненные абоненты и пользователи. Основа карточек плагинов
     /// ([CourierAbnForm]), которые добавляют поля на вкладку tabPageMain и переопределяют проверки.
     /// </summary>
+    [CourierAbnForm]
     public class EditAbonentForm : Form, ICourierAbnBaseForm
     {
         public TabControl tabControl1;
@@ -152,15 +153,21 @@ namespace Courier.NET
             emailTextBox.Text = Abonent.email;
             AbnCardTextEdit.Text = Abonent.CardId;
             blockedCheckBox.Checked = Abonent.isBlocked;
-            certListView.Items.Clear();
-            foreach (CourierCert c in Abonent.getActiveCertificates())
-                certListView.Items.Add(new ListViewItem(new[] { c.OwnerFIO, c.EndDate?.ToString("dd.MM.yyyy"), c.Thumbprint }) { Tag = c });
+            loadCertListView();
             abonentsListView.Items.Clear();
             foreach (CourierAbonent a in AGenericDBRecord.getAll<CourierAbonent>("ABN_PARENT_ABN_ID=@param1 AND ABN_DELETED=0", "ABN_NAME", Abonent.Id))
                 abonentsListView.Items.Add(new ListViewItem(new[] { a.type, a.code, a.Name }) { Tag = a });
             usersListView.Items.Clear();
             foreach (CourierUser u in AGenericDBRecord.getAll<CourierUser>("USER_ABN_ID=@param1 AND USER_DELETED=0", "USER_LOGIN", Abonent.Id))
                 usersListView.Items.Add(new ListViewItem(new[] { u.login, u.name, u.position }) { Tag = u });
+        }
+
+        /// <summary>Действующие сертификаты абонента - в список сертификатов.</summary>
+        protected void loadCertListView()
+        {
+            certListView.Items.Clear();
+            foreach (CourierCert c in Abonent.getActiveCertificates())
+                certListView.Items.Add(new ListViewItem(new[] { c.OwnerFIO, c.EndDate?.ToString("dd.MM.yyyy"), c.Thumbprint }) { Tag = c });
         }
 
         /// <summary>Проверка кода абонента (наследники: ИНН и т.п.).</summary>
@@ -185,7 +192,7 @@ namespace Courier.NET
         protected virtual void afterAbonentUpdated() { }
 
         /// <summary>Заполнение абонента из XML регистрационных сведений (наследники добавляют свои поля).</summary>
-        public virtual void setAbonentParams(XmlElement docElem, CourierAbonent abonent)
+        protected virtual void setAbonentParams(XmlElement docElem, CourierAbonent abonent)
         {
             abonent.code = XmlUtil.getAttrValue(docElem, CourierAbonent.ABN_CODE, abonent.code);
             abonent.Name = XmlUtil.getAttrValue(docElem, CourierAbonent.ABN_NAME, abonent.Name);
