@@ -52,11 +52,12 @@ namespace Courier.NET.DB
             return connection;
         }
 
-        public object getDBField(string name)
+        /// <summary>Значение поля прочитанной записи строкой (как хранится; числа и даты - в инвариантной культуре); null - нет значения.</summary>
+        public string getDBField(string name)
         {
             if (dbFields == null) return null;
             object o;
-            return dbFields.TryGetValue(name, out o) ? (o == DBNull.Value ? null : o) : null;
+            return dbFields.TryGetValue(name, out o) && o != null && o != DBNull.Value ? Convert.ToString(o, System.Globalization.CultureInfo.InvariantCulture) : null;
         }
 
         #region Формирование запросов
@@ -181,6 +182,19 @@ namespace Courier.NET.DB
             DbCommand cmd = DBHelper.createCommand(sql, getConnection());
             DBHelper.addParams(cmd, args);
             return cmd.ExecuteReader();
+        }
+
+        /// <summary>Запись по ключу; null - нет такой.</summary>
+        public static T getById<T>(int id) where T : AGenericDBRecord
+        {
+            T rec = Activator.CreateInstance<T>();
+            return rec.getById(id) ? rec : null;
+        }
+
+        /// <summary>Первая запись произвольного запроса SELECT (параметры - @param1..); null - записей нет.</summary>
+        public static T getFromQuery<T>(string sql, object[] args) where T : AGenericDBRecord
+        {
+            return select<T>(sql, args).FirstOrDefault();
         }
 
         public static T get<T>(string where, params object[] args) where T : AGenericDBRecord
