@@ -40,18 +40,6 @@ namespace Courier.NET
         }
     }
 
-    /// <summary>Ввод одной строки текста.</summary>
-    public class SimpleEnterTextForm : CourierDialogBase
-    {
-        public TextBox textBox1 = new TextBox { Location = new Point(12, 20), Width = 430 };
-
-        public SimpleEnterTextForm()
-        {
-            ClientSize = new Size(460, 100);
-            Controls.Add(textBox1);
-        }
-    }
-
     /// <summary>Окно длительной операции (текст и бегущая полоса).</summary>
     public class ProgressForm : Form
     {

@@ -227,7 +227,7 @@ namespace MelveLin.GUI
     /// <summary>
     /// Форма "OK/Отмена" - основа простых диалогов параметров.
     /// </summary>
-    public class SimpleOKCancelForm : Form
+    public class SimpleOKCancelForm : MelveLin.w7.GlassedPanelsForm
     {
         public Button OKBtn = new Button { Text = "OK", DialogResult = DialogResult.OK, Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
         public Button CancelBtn = new Button { Text = "Отмена", DialogResult = DialogResult.Cancel, Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
