@@ -19,6 +19,9 @@ namespace Courier.NET.Utils
 {
     public static class FnsNboChecker
     {
+        /// <summary>ИНН "своей" стороны проверяемого файла; не задан - ИНН текущей организации.</summary>
+        public static string myINN;
+
 
 
         private static FNSNDSCAWS2_PortClient client = null;
@@ -176,7 +179,17 @@ namespace Courier.NET.Utils
 
         public static bool checkContragents(Stream stream, string fname, out bool isFatalError)
         {
+            int contrCount;
+            return checkContragents(stream, fname, out isFatalError, out contrCount);
+        }
+
+        /// <summary>
+        /// The same check; contrCount gives the number of counterparties sent for checking.
+        /// </summary>
+        public static bool checkContragents(Stream stream, string fname, out bool isFatalError, out int contrCount)
+        {
             isFatalError = false;
+            contrCount = 0;
             try
             {
                 using (XmlReader reader = XmlReader.Create(stream))
@@ -191,6 +204,7 @@ namespace Courier.NET.Utils
                     int maxNum = CourierEngine.Instance.getIntSetting("NOFormat", "FNSNDSBatchSize", 1000);
                     List<NdsRequest2NP> agents = extractContrAgents(reader, maxNum, ref lastInvoiceDate);
                     total += agents.Count;
+                    contrCount = (int)total;
 
                     List<NdsResponse2NP> respItems = new List<NdsResponse2NP>();
                     GenericArmGUI.showProgressForm("Проверка контрагентов", -1);
@@ -210,6 +224,7 @@ namespace Courier.NET.Utils
                         }
                         agents = extractContrAgents(reader, maxNum, ref lastInvoiceDate);
                         total += agents.Count;
+                        contrCount = (int)total;
                     }
 
                     if (respItems.Count > 0)
@@ -296,7 +311,7 @@ namespace Courier.NET.Utils
             List<NdsRequest2NP> res = new List<NdsRequest2NP>();
             string currInvoiceDate = lastDate.ToString("dd.MM.yyyy");
             int curr = 0;
-            string myInn = CourierEngine.Instance.LocalOrganization.code;
+            string myInn = string.IsNullOrEmpty(myINN) ? CourierEngine.Instance.LocalOrganization.code : myINN;
             // Duplicates are tracked only within one call. The same counterparty and date split
             // across two batches is sent twice.
             HashSet<string> addedContrs = new HashSet<string>();
