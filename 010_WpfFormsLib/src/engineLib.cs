@@ -117,7 +117,7 @@ namespace WpfFormsLib
                 CommonWpfLib.XSD.PanelCreateRestrict.addCustomFacets();
 
                 reloadReadableXmlPers();
-                dicCommon = (ResourceDictionary)Application.LoadComponent(new Uri("/CommonWpfLib;component/src/resdic/dic1.xaml", UriKind.Relative));
+                dicCommon = (ResourceDictionary)Application.LoadComponent(new Uri("/CommonWpfLib;component/resdic/dic1.xaml", UriKind.Relative));
                 FiasUrl = getFiasUrl();
                 log("инициализация engineLib закончена");
             }
