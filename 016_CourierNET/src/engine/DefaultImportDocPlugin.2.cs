@@ -5,6 +5,9 @@ namespace Courier.NET.engine
 {
     public partial class DefaultImportDocPlugin
     {
+        /// <summary>Путь, переданный импорту, как есть (с пометками "|" списка файлов).</summary>
+        protected string FullFileName;
+
         /// <summary>Печатная форма импортируемого файла: файл открывается программой, связанной с его типом.</summary>
         public virtual void showPrintForm(string filename, byte[] content)
         {
