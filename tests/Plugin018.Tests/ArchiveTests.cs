@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Plugin018.Tests
 {
+    [Collection("host")]
     public class ArchiveTests
     {
         private static CourierDocument newDoc(CourierEngine engine, string type, string state, DateTime created)

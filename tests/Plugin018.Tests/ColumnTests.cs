@@ -5,6 +5,7 @@ using Xunit;
 
 namespace Plugin018.Tests
 {
+    [Collection("host")]
     public class ColumnTests
     {
         [Fact]

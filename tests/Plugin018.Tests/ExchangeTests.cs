@@ -18,6 +18,7 @@ namespace Plugin018.Tests
     /// The exchange commands of the plugin against the stand-ins of the operator's servers on 127.0.0.1:
     /// the HTTP mail portal (stubs/SOEDHttpPortal) and the CSCP server (stubs/com.rennefen.net.cscp).
     /// </summary>
+    [Collection("host")]
     public class ExchangeTests
     {
         private static readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "plugin018-tests", Guid.NewGuid().ToString("N"))).FullName;

@@ -14,32 +14,35 @@ namespace Plugin018.Tests
 {
     /// <summary>
     /// Courier.NET started as its Program does (main window, engine, login, plugins from Plugins/) in the test folder,
-    /// which the build makes a copy of the installation. Started once for all tests.
+    /// which the build makes a copy of the installation: once for all tests, closed at the end.
     /// </summary>
-    static class Host
+    public class Host : IDisposable
     {
         private static CourierNETMainForm form;
 
-        public static CourierEngine Engine
+        public static CourierEngine Engine { get { return CourierEngine.Instance; } }
+
+        public Host()
         {
-            get
+            // a new installation: the database is created at the start
+            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "courier6.sdf"));
+            using (new User())
             {
-                if (form == null)
-                {
-                    // a new installation: the database is created at the start
-                    File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "courier6.sdf"));
-                    using (new User())
-                    {
-                        form = new CourierNETMainForm();
-                        form.Show();
-                        GenericArmGUI.getInstance().selectFolder("SENT");
-                        Application.DoEvents();
-                    }
-                }
-                return CourierEngine.Instance;
+                form = new CourierNETMainForm();
+                form.Show();
+                GenericArmGUI.getInstance().selectFolder("SENT");
+                Application.DoEvents();
             }
         }
+
+        public void Dispose()
+        {
+            form.Dispose();
+        }
     }
+
+    [Xunit.CollectionDefinition("host")]
+    public class HostCollection : Xunit.ICollectionFixture<Host> { }
 
     /// <summary>
     /// Stands for the user at the screen: logs in (sa, empty password), answers message boxes with OK (or No when asked
