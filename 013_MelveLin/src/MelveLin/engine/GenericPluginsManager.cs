@@ -142,7 +142,12 @@ namespace MelveLin.engine
             IActionPlugin p;
             if (actionPluginInstances.TryGetValue(className, out p)) return p;
             Type t;
-            if (!actionPlugins.TryGetValue(className, out t)) return null;
+            if (!actionPlugins.TryGetValue(className, out t))
+            {
+                // an action asked for by name that carries no [Plugin] of its own (it inherits its base's)
+                t = findType(className);
+                if (t == null || t.IsAbstract || !typeof(IActionPlugin).IsAssignableFrom(t)) return null;
+            }
             p = (IActionPlugin)Activator.CreateInstance(t);
             actionPluginInstances[className] = p;
             return p;
