@@ -5,6 +5,7 @@ using Courier.NET.standard_actions;
 using Courier.NET.DB;
 using Courier.NET.engine;
 using MelveLin.util;
+using MelveLin.engine;
 using CourierPluginSverka.plugins.exchange;
 using CourierPluginSverka.util;
 
@@ -13,6 +14,7 @@ namespace CourierPluginSverka.actions
     /// <summary>
     /// Действие обменав по HTTP для Сверки
     /// </summary>
+    [Plugin]
     public class SverkaHttpExchangeAction : CourierPluginNalogPFR.standard_actions.FNSHttpExchangeAction
     {
 
