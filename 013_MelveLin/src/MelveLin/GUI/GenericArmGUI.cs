@@ -213,16 +213,19 @@ namespace MelveLin.GUI
                 f.Controls.Add(pic);
                 f.Controls.Add(lbl);
                 int x = 12;
+                int pressed = 0;
                 for (int i = 0; i < buttons.Length; i++)
                 {
                     string[] parts = buttons[i].Split('|');
-                    Button b = new Button { Text = parts[0], Location = new Point(x, 125), Size = new Size(140, 30), DialogResult = (DialogResult)(100 + i + 1) };
+                    int num = i + 1;
+                    Button b = new Button { Text = parts[0], Location = new Point(x, 125), Size = new Size(140, 30) };
+                    // the number of the pressed button is kept here: a dialog result outside the enum is refused by Mono
+                    b.Click += (s, e) => { pressed = num; f.DialogResult = DialogResult.OK; };
                     if (parts.Length > 1) { b.Image = iconsCache.getIcon(parts[1], 16); b.ImageAlign = ContentAlignment.MiddleLeft; }
                     f.Controls.Add(b);
                     x += 148;
                 }
-                int r = (int)f.ShowDialog(owner);
-                return r > 100 ? r - 100 : 0;
+                return f.ShowDialog(owner) == DialogResult.OK ? pressed : 0;
             }
         }
 
