@@ -70,9 +70,10 @@ namespace MelveLin.GUI
         protected ImageList stateIcons = new ImageList();
         protected ImageList icons24 = new ImageList();
 
+        /// <summary>Логин, под которым выполнен вход в БД.</summary>
         public string userLogin
         {
-            get { return DBHelper.DBEngine == null ? "" : getEngine().getSetting("DataBase", "UserLogin", ""); }
+            get { return getEngine() == null ? "" : getEngine().UserLogin; }
         }
 
         protected GenericArmGUI()

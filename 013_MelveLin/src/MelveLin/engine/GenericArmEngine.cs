@@ -79,6 +79,8 @@ namespace MelveLin.engine
         public string XsdFolderPath = "./XSD";
         public List<string> expiredCertsIgnoredByUser = new List<string>();
         public Dictionary<string, string> cachedLoginPwds = new Dictionary<string, string>();
+        /// <summary>Логин последнего входа в БД (authorizeUser).</summary>
+        public string UserLogin { get; protected set; }
         protected Dictionary<string, DateTime> expiringCertsCache = new Dictionary<string, DateTime>();
 
         /// <summary>Лицензия, найденная последней проверкой (null - лицензии нет).</summary>
@@ -267,6 +269,7 @@ namespace MelveLin.engine
             conn = null;
             dbAdapter.updateConnStringForUser(userLogin, userPassword);
             getDBConnection();
+            UserLogin = userLogin;
         }
 
         public void setCachedPasswordForLogin(string login, string pwd)
