@@ -376,17 +376,35 @@ namespace MelveLin.GUI
             GUIUtils.showProgressForm(text, progress);
         }
 
-        /// <summary>Прогресс с кнопкой отмены; возвращает true, если пользователь отменил операцию.</summary>
+        /// <summary>Окно прогресса с кнопкой "Отмена"; возвращает true, если пользователь нажал ее (до hideProgressForm).</summary>
         public static bool showProgressFormWithCancel(string text)
         {
             return showProgressFormWithCancel(text, -1);
         }
 
+        private static Form cancelForm;
+        private static Label cancelLabel;
+        private static ProgressBar cancelBar;
+        private static bool cancelRequested;
+
         public static bool showProgressFormWithCancel(string text, int progress)
         {
-            showProgressForm(text, progress);
+            if (cancelForm == null || cancelForm.IsDisposed)
+            {
+                cancelRequested = false;
+                cancelForm = new Form { FormBorderStyle = FormBorderStyle.FixedToolWindow, StartPosition = FormStartPosition.CenterScreen, ClientSize = new Size(380, 90), ControlBox = false, Text = caption };
+                cancelLabel = new Label { Location = new Point(10, 8), Size = new Size(360, 20) };
+                cancelBar = new ProgressBar { Location = new Point(10, 30), Size = new Size(360, 16) };
+                Button cancel = new Button { Text = "Отмена", Location = new Point(290, 55), Size = new Size(80, 26) };
+                cancel.Click += (s, e) => cancelRequested = true;
+                cancelForm.Controls.AddRange(new Control[] { cancelLabel, cancelBar, cancel });
+                cancelForm.Show(owner);
+            }
+            cancelLabel.Text = text;
+            cancelBar.Style = progress < 0 ? ProgressBarStyle.Marquee : ProgressBarStyle.Blocks;
+            if (progress >= 0) cancelBar.Value = Math.Min(progress, 100);
             Application.DoEvents();
-            return false;
+            return cancelRequested;
         }
 
         public static void showSubProgress(string text)
@@ -397,6 +415,8 @@ namespace MelveLin.GUI
         public static void hideProgressForm()
         {
             GUIUtils.hideProgressForm();
+            if (cancelForm != null && !cancelForm.IsDisposed) cancelForm.Close();
+            cancelForm = null;
         }
 
         public static void clearTmpFolder()
