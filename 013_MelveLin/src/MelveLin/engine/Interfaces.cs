@@ -32,6 +32,7 @@ namespace MelveLin.engine
         string version { get; }
         string filename { get; }
         string description { get; }
+        int? relatedDocId { get; }
         int? relatedOriginalDocId { get; }
         Dictionary<string, object> dbFields { get; set; }
         bool hasAttachments { get; }
