@@ -4,10 +4,22 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using Courier.NET.DB;
 using Courier.NET.engine;
+using CourierPluginSverka.documents;
+using CourierPluginSverka.util;
 using MelveLin.network;
+using MelveLin.transport;
+using Org.BouncyCastle.Asn1.X509;
+using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.Crypto.Generators;
+using Org.BouncyCastle.Crypto.Operators;
+using Org.BouncyCastle.Math;
+using Org.BouncyCastle.Pkcs;
+using Org.BouncyCastle.Security;
+using Org.BouncyCastle.X509;
 using SOEDHttpPortal;
 using Xunit;
 
@@ -81,6 +93,74 @@ namespace Plugin017.Tests
                 org.type = type; org.code = code; org.subjectIdentifier = id; org.extendedInfo = ext;
                 org.update();
             }
+        }
+
+        /// <summary>A self-signed RSA certificate with its private key (the partner's signer)</summary>
+        private static X509Certificate2 makeCert(string subject)
+        {
+            var gen = new RsaKeyPairGenerator();
+            gen.Init(new KeyGenerationParameters(new SecureRandom(), 2048));
+            AsymmetricCipherKeyPair kp = gen.GenerateKeyPair();
+            var cg = new X509V3CertificateGenerator();
+            cg.SetSerialNumber(BigInteger.ValueOf(DateTime.Now.Ticks));
+            cg.SetIssuerDN(new X509Name(subject));
+            cg.SetSubjectDN(new X509Name(subject));
+            cg.SetNotBefore(DateTime.UtcNow.AddDays(-1));
+            cg.SetNotAfter(DateTime.UtcNow.AddDays(30));
+            cg.SetPublicKey(kp.Public);
+            var store = new Pkcs12StoreBuilder().Build();
+            store.SetKeyEntry("k", new AsymmetricKeyEntry(kp.Private), new[] { new X509CertificateEntry(cg.Generate(new Asn1SignatureFactory("SHA256WITHRSA", kp.Private))) });
+            var ms = new MemoryStream();
+            store.Save(ms, "pw".ToCharArray(), new SecureRandom());
+            return new X509Certificate2(ms.ToArray(), "pw", X509KeyStorageFlags.Exportable);
+        }
+
+        [Fact]
+        public void ExchangeContainer_AgreementSignedByThePartner_IsAcceptedAndMovesTheInvitation()
+        {
+            CourierEngine engine = Host.Engine;
+            CourierAbonent org = engine.LocalOrganization;
+            CourierAbonent partner = new CourierAbonent(engine.getDBConnection()) { Name = "ООО Согласный", type = "СверкаКонтрагент", code = "7703000003", email = "", subjectIdentifier = "SV7703000003770301001", extendedInfo = "<extInfo/>" };
+            partner.insert();
+            X509Certificate2 cert = makeCert("CN=Петров Петр,O=Согласный");
+            partner.appendNewCert(cert, false, 1);
+            string exchangeId = Guid.NewGuid().ToString("N");
+            CourierDocument inv = new CourierDocument(engine.getDBConnection(), engine);
+            inv.init("Сверка", "Приглашение", "1.0", "SVERKA_INVITATION_accept.xml", "Приглашение", org.Id, partner.Id, "SENT");
+            inv.GUID = exchangeId;
+            inv.insert();
+
+            SverkaAgreementXmlDocument agreement = new SverkaAgreementXmlDocument { Sender = partner.getAbonentInfo(), Recipient = org.getAbonentInfo(), Comment = "Согласны" };
+            agreement.generateXml();
+            UniFormDocument main = new UniFormDocument { DocType = "уведомлениеОСогласии", DocTypeCode = "05", DocContent = agreement.getXmlContent(),
+                DocFileName = agreement.idFile + ".xml", OriginalDocFileName = agreement.idFile + ".xml" };
+            main.signDoc(cert, "подписант");
+            SverkaUniContainer container = new SverkaUniContainer { ExchangeId = exchangeId, ExchangeType = "СверкаСКонтрагентом", ExchangeTypeCode = "51",
+                TransactionType = "РезультатПриемаПриглашениеУС", TransactionTypeCode = "04",
+                Sender = new UniFormatAbonent(partner.subjectIdentifier, "абонент"), Recipient = new UniFormatAbonent(org.code, "абонент") };
+            container.addDocument(main);
+            string name = "SVERKA_" + partner.subjectIdentifier + "_" + org.subjectIdentifier + "_" + exchangeId + "_51_04_05.zip";
+            CourierDocument msg = new CourierDocument(engine.getDBConnection(), engine);
+            msg.init("Сверка", "Согласие", "", name, "", partner.Id, org.Id, "RECEIVED");
+            msg.isIncoming = true;
+            msg.insert();
+
+            var plugin = (DefaultExchangeDocPlugin)engine.PluginsManager.getExchangeDocPlugin(msg);
+            engine.checkCertChain = false; // Cryptography/CheckCertChain: the partner's certificate is self-signed for the run
+            try
+            {
+                using (new User())
+                    Assert.True(plugin.processIncoming(new UniFormatContainer(name, container.createContainer())), plugin.errorMsgForIncoming);
+            }
+            finally
+            {
+                engine.checkCertChain = true;
+            }
+            Assert.Equal("", plugin.errorMsgForIncoming);
+            Assert.Equal("PROCESSED", msg.state);
+            CourierDocument stored = new CourierDocument(engine.getDBConnection(), engine);
+            stored.getById(inv.Id);
+            Assert.Equal("ACCEPTED", stored.extState);
         }
     }
 }
