@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.ServiceProcess;
 using Microsoft.Win32;
+using MelveLin.engine;
 using MelveLin.GUI;
 using MelveLin.util;
 
@@ -14,23 +15,11 @@ namespace CourierPluginMaintaince
     /// </summary>
     public static class SystemInfoPlugin
     {
+        /// <summary>Версия КриптоПро CSP; "" - не установлен.</summary>
         public static string getCryptoProVersion()
         {
-            try
-            {
-                using (RegistryKey k = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Crypto Pro\Settings"))
-                {
-                    object v = k == null ? null : k.GetValue("Version");
-                    if (v != null) return v.ToString();
-                }
-                string csp = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.System), "cpcspi.dll");
-                if (File.Exists(csp)) return FileVersionInfo.GetVersionInfo(csp).FileVersion;
-            }
-            catch (Exception e)
-            {
-                RennefenLogger.warn("Не удалось определить версию КриптоПро: " + e.Message);
-            }
-            return "";
+            string v = CSPInfoUtil.getCryptoProVersionFromRegistry();
+            return v == CSPInfoUtil.NOT_FOUND ? "" : v;
         }
 
         public static void OpenCryptoProCPL()
