@@ -418,6 +418,15 @@ namespace Courier.NET.DB
 
         public bool setExtInfoProperty(string propName, string value)
         {
+            return setExtInfoProperty(propName, value, false);
+        }
+
+        /// <summary>
+        /// Sets an extended property; with withoutDBUpdate only the record in memory changes and the
+        /// caller stores it (update()).
+        /// </summary>
+        public bool setExtInfoProperty(string propName, string value, bool withoutDBUpdate)
+        {
             XmlDocument extInfo = getExtInfoXml();
             try
             {
@@ -472,7 +481,8 @@ namespace Courier.NET.DB
                     // update, becomes false.
                     extendedInfo = extInfo.InnerXml;
 
-                    this.update();
+                    if (!withoutDBUpdate)
+                        this.update();
                 }
                 return true;
             }
@@ -1183,6 +1193,30 @@ namespace Courier.NET.DB
             }
             newCert.insert();
             return newCert;
+        }
+
+        /// <summary>
+        /// Типы абонентов, сведения о которых ведет портал обмена: тип в АРМ - тип абонента на портале.
+        /// </summary>
+        public static readonly Dictionary<string, string> serverSideAbnTypes = new Dictionary<string, string>
+        {
+            { ABN_TYPE_SVERKA_CLIENT, "УчастникСверки" },
+            { ABN_TYPE_SVERKA_CONTRAGENT, "УчастникСверки" },
+            { "КлиентЦЗН", "КлиентЦЗН" },
+            { "ЦЗН", "ЦЗН" }
+        };
+
+        /// <summary>
+        /// Обновляет с портала (через клиент этой учетной записи) сведения о контрагенте, если они устарели;
+        /// тип на портале - по serverSideAbnTypes, иначе тип контрагента.
+        /// </summary>
+        public CourierAbonent updateContragentInfo(MelveLin.network.SOEDHttpPortalClient client, CourierAbonent contragent)
+        {
+            string portalType;
+            if (!serverSideAbnTypes.TryGetValue(contragent.type, out portalType))
+                portalType = contragent.type;
+            bool isUpdated;
+            return updateContragentInfoIfNecessary(client, contragent, portalType, out isUpdated);
         }
 
         public static CourierAbonent updateContragentInfoIfNecessary(MelveLin.network.SOEDHttpPortalClient client, CourierAbonent abn, string abnTypePortal, out bool isUpdated)
