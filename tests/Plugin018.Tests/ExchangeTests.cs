@@ -9,6 +9,7 @@ using System.Xml;
 using com.rennefen.net.cscp.server;
 using Courier.NET.DB;
 using Courier.NET.engine;
+using MelveLin.transport;
 using SOEDHttpPortal;
 using Xunit;
 
@@ -142,6 +143,35 @@ namespace Plugin018.Tests
                     Assert.True(engine.PluginsManager.getActionPlugin("CourierPluginNalogPFR.standard_actions.CheckMailboxesActionPlugin").execute(engine, "CHECKMAIL"), user.All);
 
                 Assert.Contains("Неполученная почта: 1", ((Courier.NET.GUI.CourierGUI)MelveLin.GUI.GenericArmGUI.getInstance()).getTrayIcon().BalloonTipText);
+            }
+        }
+
+        [Fact]
+        public void MailReceiveTakesTheWaitingContainerIntoTheDatabaseAndProcessesIt()
+        {
+            CourierEngine engine = Host.Engine;
+            string root = Directory.CreateDirectory(Path.Combine(dir, "receive")).FullName;
+            var users = new Dictionary<string, string> { { "np@gpk.test", "pwd" }, { "ifns@gpk.test", "x" } };
+            using (SOEDHttpPortalServer portal = new SOEDHttpPortalServer(root, freePort(), users))
+            {
+                engine.setSetting("MailServer", "SOEDHTTPPortalURL", portal.Url);
+                abonent(engine, "СОЭД", "000", "postserver@gpk.test");
+                abonent(engine, "НО", "7701", "ifns@gpk.test");
+                prepare(engine, "НП", "7701000001", "7701000001", "np@gpk.test", engine.LocalOrganization, new byte[1]);
+                UniFormatContainer cont = new UniFormatContainer(new UniFormatAbonent { subjectIdentifier = "7701", subjectType = "НО" },
+                    new UniFormatAbonent { subjectIdentifier = "7701000001", subjectType = "НП" }, Guid.NewGuid().ToString(), "ПисьмоНО", "письмо");
+                cont.addDocument(new UniFormDocument { DocType = "письмо", DocFileName = "letter.txt", DocContent = Encoding.ASCII.GetBytes("letter") });
+                string attName = "IU_7701_7701000001_" + Guid.NewGuid().ToString("N") + "_01_01.zip", warning;
+                new MelveLin.network.SOEDHttpPortalClient { Url = portal.Url, Email = "ifns@gpk.test", Password = "x" }
+                    .PostMessage(attName, cont.ExchangeId, "np@gpk.test", cont.createContainer(), out warning);
+
+                using (User user = new User())
+                    Assert.True(engine.performAction("MAIL RECEIVE"), user.All);
+
+                CourierDocument doc = CourierDocument.get<CourierDocument>("DOC_FILENAME=@param1", attName);
+                Assert.NotNull(doc);
+                Assert.Equal("ПисьмоНО", doc.docType);
+                Assert.Empty(Directory.GetDirectories(Path.Combine(root, "np@gpk.test")));
             }
         }
     }
