@@ -185,7 +185,8 @@ namespace Courier.NET.VisualComponents
             return documentPanel.writeToExternalXML(docNode);
         }
 
-        public virtual Byte[] generateXMLForTransport()
+        /// <summary>XML документа для отправки (в 1251); makeIndents - с отступами.</summary>
+        public virtual Byte[] generateXMLForTransport(bool makeIndents = false)
         {
             XmlDocument doc;
 
@@ -202,7 +203,7 @@ namespace Courier.NET.VisualComponents
                 else return null;
 
             // The bytes are encoded in code page 1251.
-            Byte[] array = MelveLin.util.XmlUtil.getXmlByteArray(doc, Encoding.GetEncoding(1251));
+            Byte[] array = MelveLin.util.XmlUtil.getXmlByteArray(doc, Encoding.GetEncoding(1251), makeIndents);
 
             return array;            
         }
