@@ -11,5 +11,17 @@ namespace Courier.NET.engine
         public CourierDocFormAttribute()
         {
         }
+
+        /// <summary>
+        /// Форма - часть другой формы (parentForm): docType - ее место в той форме (раздел, строки).
+        /// </summary>
+        public CourierDocFormAttribute(Type parentForm, string docType)
+        {
+            ParentForm = parentForm;
+            DocType = docType;
+        }
+
+        public Type ParentForm { get; private set; }
+        public string DocType { get; private set; }
     }
 }
