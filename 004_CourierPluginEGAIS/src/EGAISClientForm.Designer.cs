@@ -9,7 +9,6 @@ using Courier.NET.DB;
 using Courier.NET.engine;
 using MelveLin;
 using MelveLin.util;
-using MelveLin.gmEdits;
 using Courier.NET.VisualComponents;
 using MelveLin.GUI;
 using MelveLin.engine;

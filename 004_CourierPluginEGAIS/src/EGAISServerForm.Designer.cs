@@ -8,12 +8,8 @@ using Courier.NET.DB;
 using Courier.NET.engine;
 using MelveLin;
 using MelveLin.util;
-using MelveLin.gmEdits;
 
-using CourierPluginStandard.util.forms;
-using Courier.NET.passport;
 using Courier.NET.VisualComponents;
-using Courier.NET.VisualComponents.tables;
 using MelveLin.GUI;
 using MelveLin.engine;
 

@@ -6,7 +6,6 @@ using Courier.NET.engine;
 using Courier.NET.DB;
 using Courier.NET.GUI;
 using System.Security;
-using Courier.NET.messages;
 using CourierPluginMaintaince.Util;
 
 namespace CourierPluginMaintaince

@@ -1,5 +1,4 @@
 using MelveLin.util;
-using MelveLin.util.json;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;

@@ -1,6 +1,5 @@
 using MelveLin.util;
 using System.Data.SqlClient;
-using MelveLin.util.logger;
 
 namespace CourierPluginMaintaince.LANLENOR
 {

@@ -8,10 +8,8 @@ using System.Xml.Schema;
 using System.Security.Cryptography;
 
 using MelveLin.util;
-using MelveLin.crypto;
 using MelveLin.engine;
 using MelveLin.GUI;
-using MelveLin.GUI.CustomDialogBox;
 
 
 namespace CourierPluginMaintaince.standard_plugins

@@ -1,8 +1,5 @@
-using Courier.DB;
 using Courier.NET.DB;
 using Courier.NET.engine;
-using MelveLin.gui;
-using MelveLin.GUI.CustomDialogBox;
 using MelveLin.util;
 using System;
 using System.Security.Cryptography.X509Certificates;

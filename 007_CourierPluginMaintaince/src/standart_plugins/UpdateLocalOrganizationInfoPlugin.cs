@@ -1,5 +1,4 @@
 using Courier.NET.DB;
-using MelveLin.gui;
 using MelveLin.util;
 using System;
 using System.Collections.Generic;
