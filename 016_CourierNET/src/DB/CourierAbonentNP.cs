@@ -96,6 +96,14 @@ namespace Courier.NET.DB {
 			return abn.getExtProperty("РежимУП").Equals("true", StringComparison.OrdinalIgnoreCase);
 		}
 
+		/// <summary>
+		/// К документам организации прикладывается ее собственная доверенность (признак "ДоверНаСвоюНБО",
+		/// как в письме): подписант действует как представитель, кем бы он ни был выбран (podpisAbnEntry).
+		/// </summary>
+		public static bool isAddOwnWarrantNeeded(CourierAbonent abn, CourierRefEntry podpisAbnEntry) {
+			return abn.getExtProperty("ДоверНаСвоюНБО").Equals("true", StringComparison.OrdinalIgnoreCase);
+		}
+
 		public static String getDirectorFIO(CourierAbonent abn) {
 			// The last name is not trimmed, unlike the first and middle names; the outer Trim
 			// removes spaces left by empty parts.
