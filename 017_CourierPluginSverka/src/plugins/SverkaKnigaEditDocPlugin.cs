@@ -3,7 +3,6 @@ using System.IO;
 using MelveLin.util;
 using MelveLin.mns;
 using Courier.NET.DB;
-using MelveLin.xml;
 using Courier.NET.engine;
 using Courier.NET.GUI;
 using CourierPluginNalogPFR.standard_plugins.nalog534.Declaration;
