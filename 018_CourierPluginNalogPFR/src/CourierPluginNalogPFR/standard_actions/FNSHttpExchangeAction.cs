@@ -36,16 +36,26 @@ namespace CourierPluginNalogPFR.standard_actions
             return CourierAbonent.ABN_TYPE_NP;
         }
 
+        protected virtual string getExchServerDescription()
+        {
+            return "ФНС";
+        }
+
+        protected virtual string getPortalUrl()
+        {
+            string url = engine.getSetting(getSettingsSection(), "SOEDHTTPPortalURL", "").Trim();
+            return (url == "") ? "http://" + host + "/SOEDHttpPortal" : url;
+        }
+
         protected override bool initExchangeEngine()
         {
             bool res = base.initExchangeEngine();
 
-            ExchServerDescription = "ФНС";
+            ExchServerDescription = getExchServerDescription();
             // Хост портала - домен почтового сервера учетной записи
             string serverEmail = getMailServerAbn().email ?? "";
             host = serverEmail.Substring(serverEmail.IndexOf('@') + 1);
-            portalUrl = engine.getSetting(getSettingsSection(), "SOEDHTTPPortalURL", "").Trim();
-            portalUrl = (portalUrl == "") ? "http://" + host + "/SOEDHttpPortal" : portalUrl;
+            portalUrl = getPortalUrl();
 
             ExchangeServerName = "Портал " + portalUrl
                 + (String.IsNullOrEmpty(ExchServerDescription) ? "" : " (" + ExchServerDescription + ")");

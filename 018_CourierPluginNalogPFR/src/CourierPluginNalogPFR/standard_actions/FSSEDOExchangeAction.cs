@@ -25,14 +25,15 @@ namespace CourierPluginNalogPFR.standard_actions
             return "FSSEDOPortalURL";
         }
 
-        protected override bool initExchangeEngine()
+        protected override string getExchServerDescription()
         {
-            bool res = base.initExchangeEngine();
-            ExchServerDescription = "ФСС";
+            return "ФСС";
+        }
+
+        protected override string getPortalUrl()
+        {
             string url = engine.getSetting("FSS", getPortalUrlSetting(), "").Trim();
-            if (url != "") portalUrl = url;
-            ExchangeServerName = "Портал " + portalUrl + " (" + ExchServerDescription + ")";
-            return res;
+            return url != "" ? url : base.getPortalUrl();
         }
 
         protected override CourierAbonent getMailServerAbn()

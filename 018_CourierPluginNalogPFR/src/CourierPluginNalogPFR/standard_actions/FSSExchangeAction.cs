@@ -25,12 +25,9 @@ namespace CourierPluginNalogPFR.standard_actions
             return CourierAbonentFSSClient.getMailServer(currentAccount);
         }
 
-        protected override bool initExchangeEngine()
+        protected override string getExchServerDescription()
         {
-            bool res = base.initExchangeEngine();
-            ExchServerDescription = "ФСС";
-            ExchangeServerName += " (" + ExchServerDescription + ")";
-            return res;
+            return "ФСС";
         }
     }
 }

@@ -19,12 +19,9 @@ namespace CourierPluginNalogPFR.standard_actions
             return CourierAbonent.ABN_TYPE_PFR_CLIENT;
         }
 
-        protected override bool initExchangeEngine()
+        protected override string getExchServerDescription()
         {
-            bool res = base.initExchangeEngine();
-            ExchServerDescription = "ПФР";
-            ExchangeServerName = "Портал " + portalUrl + " (" + ExchServerDescription + ")";
-            return res;
+            return "ПФР";
         }
 
         protected override CourierAbonent getMailServerAbn()

@@ -26,12 +26,9 @@ namespace CourierPluginNalogPFR.standard_actions
             return CourierAbonentStrahovatel.getUDCServer(currentAccount);
         }
 
-        protected override bool initExchangeEngine()
+        protected override string getExchServerDescription()
         {
-            bool res = base.initExchangeEngine();
-            ExchServerDescription = "ПФР";
-            ExchangeServerName += " (" + ExchServerDescription + ")";
-            return res;
+            return "ПФР";
         }
 
         protected override UniFormatContainer createIncomingContainer(string filename, byte[] containerBytes)

@@ -9,12 +9,5 @@ namespace CourierPluginNalogPFR.standard_actions
     [Plugin]
     public class RosstatCscpExchangeAction : RSMailExchangeAction
     {
-        protected override bool initExchangeEngine()
-        {
-            bool res = base.initExchangeEngine();
-            ExchServerDescription = "Росстат";
-            ExchangeServerName += " (" + ExchServerDescription + ")";
-            return res;
-        }
     }
 }

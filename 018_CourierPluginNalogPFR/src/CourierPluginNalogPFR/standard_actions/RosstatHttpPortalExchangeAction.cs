@@ -19,12 +19,9 @@ namespace CourierPluginNalogPFR.standard_actions
             return CourierAbonent.ABN_TYPE_RS_CLIENT;
         }
 
-        protected override bool initExchangeEngine()
+        protected override string getExchServerDescription()
         {
-            bool res = base.initExchangeEngine();
-            ExchServerDescription = "Росстат";
-            ExchangeServerName = "Портал " + portalUrl + " (" + ExchServerDescription + ")";
-            return res;
+            return "Росстат";
         }
 
         protected override CourierAbonent getMailServerAbn()

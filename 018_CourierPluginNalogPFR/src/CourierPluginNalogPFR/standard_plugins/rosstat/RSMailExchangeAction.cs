@@ -68,10 +68,16 @@ namespace CourierPluginNalogPFR.standard_plugins.rosstat
             }
         }
 
+        protected virtual string getExchServerDescription()
+        {
+            return "Росстат";
+        }
+
         protected override bool initExchangeEngine()
         {
             bool res = initExchangeEngineBase();
-            ExchangeServerName = "Сервер CSCP " + host;
+            ExchServerDescription = getExchServerDescription();
+            ExchangeServerName = "Сервер CSCP " + host + " (" + ExchServerDescription + ")";
             return res;
         }
 
