@@ -391,13 +391,18 @@ namespace MelveLin.engine
         public virtual bool checkCurrentLicense()
         {
             currentLicense = LicenseInfo.findLicense(getLicenseAbnType(), getLicenseAbnCode(), DateTime.Now);
+            string org = getLicenseAbnType() + " " + getLicenseAbnCode();
             if (currentLicense == null)
             {
-                RennefenLogger.info("Не найдена действующая лицензия для организации " + getLicenseAbnType() + " " + getLicenseAbnCode());
+                if (org != lastUnlicensedOrg) RennefenLogger.info("Не найдена действующая лицензия для организации " + org);
+                lastUnlicensedOrg = org;
                 return false;
             }
+            lastUnlicensedOrg = null;
             return true;
         }
+
+        private string lastUnlicensedOrg;
 
         protected virtual string getLicenseAbnType() { return ""; }
         protected virtual string getLicenseAbnCode() { return ""; }
