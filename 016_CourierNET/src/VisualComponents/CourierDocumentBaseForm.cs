@@ -19,6 +19,7 @@ namespace Courier.NET.VisualComponents
     /// Форма редактирования документа: поля (ICourierVisualComponent) сохраняются в узел документа
     /// и восстанавливаются из него; OK проверяет поля (check, customCheck); панель кнопок внизу.
     /// </summary>
+    [CourierDocForm]
     public class CourierDocumentBaseForm : Form, ICourierDocumentBaseForm
     {
         public enum FormEditMode { ADD, EDIT, Edititng = EDIT, VIEW }

@@ -112,6 +112,8 @@ namespace Courier.NET.engine {
 
 		private void addDocFormPlugin(Type type) {
 			ICourierDocumentBaseForm o = Activator.CreateInstance(type) as ICourierDocumentBaseForm;
+			// the base forms (the attribute is inherited) name no document type: nothing to register
+			if (o == null || String.IsNullOrEmpty(o.DocType)) return;
 			string docType = o.DocType;
 			if (!String.IsNullOrEmpty(o.DocCode)) {
 				docType = docType + "_" + o.DocCode;
