@@ -421,7 +421,16 @@ namespace Courier.NET.VisualComponents
         public enum ControlsOrientation
         {
             Horizontal,
-            Vertical
+            Vertical,
+            // the names the forms of the other versions of the controls use: label beside the text / above it
+            horizontal = Horizontal,
+            OnLeft = Horizontal,
+            LabelBeforeTextAligned = Horizontal,
+            Auto = Horizontal,
+            vertical = Vertical,
+            Above = Vertical,
+            TopLeft = Vertical,
+            TextOverLabelLeftAligned = Vertical
         }
     }
 }
