@@ -1200,11 +1200,65 @@ namespace Courier.NET.DB
         /// </summary>
         public static readonly Dictionary<string, string> serverSideAbnTypes = new Dictionary<string, string>
         {
+            { ABN_TYPE_NP, ABN_TYPE_NP },
+            { ABN_TYPE_PFR_CLIENT, ABN_TYPE_PFR_CLIENT },
+            { ABN_TYPE_RS_CLIENT, ABN_TYPE_RS_CLIENT },
+            { ABN_TYPE_SF_CLIENT, ABN_TYPE_SF_CLIENT },
+            { "АлкоКлиент", "АлкоКлиент" },
+            { "ФТСКлиент", "ФТСКлиент" },
             { ABN_TYPE_SVERKA_CLIENT, "УчастникСверки" },
             { ABN_TYPE_SVERKA_CONTRAGENT, "УчастникСверки" },
             { "КлиентЦЗН", "КлиентЦЗН" },
             { "ЦЗН", "ЦЗН" }
         };
+
+        /// <summary>Пароль учетной записи на портале обмена (доп. свойство "Пароль").</summary>
+        public string getPassword()
+        {
+            return getExtProperty("Пароль");
+        }
+
+        /// <summary>Бот оповещений оператора: доп. свойство TelegramBot, иначе настройка OnlineService/TelegramBot.</summary>
+        public string getTelegramBot()
+        {
+            string bot = getExtProperty("TelegramBot");
+            return bot != "" ? bot : engine.CourierEngine.Instance.getSetting("OnlineService", "TelegramBot", "");
+        }
+
+        /// <summary>
+        /// Адрес веб-портала оператора для учетной записи: настройка MailServer/SOEDHTTPPortalURL, иначе
+        /// http://домен_почтового_сервера/SOEDHttpPortal (как у обмена); "" - почтового сервера нет.
+        /// </summary>
+        public string getWebPortalUrl()
+        {
+            string url = engine.CourierEngine.Instance.getSetting("MailServer", "SOEDHTTPPortalURL", "").Trim();
+            if (url != "")
+                return url;
+            try
+            {
+                string serverEmail = getMailServer(this).email ?? "";
+                return "http://" + serverEmail.Substring(serverEmail.IndexOf('@') + 1) + "/SOEDHttpPortal";
+            }
+            catch (Exception)
+            {
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Обновляет сведения учетной записи с портала (регистрационные данные под ее типом на портале);
+        /// true - сведения получены. Без silent - сообщение об обновлении.
+        /// </summary>
+        public bool updateLocalAbonentInfo(bool silent)
+        {
+            MelveLin.network.SOEDHttpPortalClient client = new MelveLin.network.SOEDHttpPortalClient { Url = getWebPortalUrl(), Email = email, Password = getPassword() };
+            string errorMsg, errorType;
+            CourierAbonent res = addOrUpdateAbonent(client, subjectIdentifier, serverSideAbnTypes[type], type, out errorMsg, out errorType);
+            // a refusal of the portal is already shown by addOrUpdateAbonent
+            if (!silent && res != null)
+                CourierGUI.Instance.showMessage("Учетные данные обновлены");
+            return res != null;
+        }
 
         /// <summary>
         /// Обновляет с портала (через клиент этой учетной записи) сведения о контрагенте, если они устарели;
