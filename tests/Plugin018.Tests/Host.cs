@@ -70,6 +70,12 @@ namespace Plugin018.Tests
                         Shown.Add(f.Controls.OfType<Label>().First().Text);
                         f.DialogResult = DialogResult.OK;
                     }
+                    else if (f is ChooseOrgLoginForm && f.Visible)
+                    {
+                        ListView list = f.Controls.OfType<ListView>().First();
+                        if (list.Items.Count > 0) list.Items[0].Selected = true;
+                        f.DialogResult = DialogResult.OK;
+                    }
                     else if (f is GenericLoginForm && f.Visible)
                     {
                         ((GenericLoginForm)f).LoginBox.Text = "sa";
