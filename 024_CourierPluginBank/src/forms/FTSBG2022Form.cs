@@ -13,11 +13,7 @@ using Courier.NET.VisualComponents;
 using CourierNETLib;
 using CourierPluginBank.util;
 using CourierNETLib.DB;
-using CourierNETLib.util;
-using CourierNETLib.VisualComponents;
-using Courier.NET.util;
 using Courier.NET.engine;
-using Courier.NET.forms;
 
 namespace CourierPluginBank.forms
 {

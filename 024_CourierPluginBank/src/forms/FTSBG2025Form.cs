@@ -21,25 +21,14 @@ using System.Text;
 
 using MelveLin.util;
 using Courier.NET.Utils;
-using Courier.NET.Config;
 
 using Courier.NET.VisualComponents;
-using Courier.NET.MainFrame;
-using Courier.NET.VisualComponents.Formats;
-using Courier.NET.XMLPlugin;
-using Courier.NET.Security.Sign;
-using Courier.NET.Security.Sign.CryptoRT;
-using Courier.NET.Xml;
 using CourierPluginBank.util;
-using CourierPluginBank.util.file;
 #endregion
 
 using System.Xml.Serialization;
 using System.Xml;
-using MelveLin.export;
-using MelveLin.attributes;
 using MelveLin.engine;
-using CourierPluginBank.fields;
 
 namespace CourierPluginBank.forms
 {

@@ -1,14 +1,11 @@
 using Courier.NET.engine;
 using Courier.NET.DB;
-using Courier.NET.forms;
 using Courier.NET.VisualComponents;
-using Courier.NET.util;
 using Courier.NET.engine;
 using System.Windows.Forms;
 using MelveLin.util;
 using Courier.NET.VisualComponents;
 using MelveLin.engine;
-using CourierNETLib.util;
 using CourierPluginBank.forms;
 using CourierPluginBank.util;
 

@@ -1,6 +1,5 @@
 using Courier.NET.DB;
 using Courier.NET.engine;
-using Courier.NET.util;
 using CourierPluginBank.forms;
 using CourierPluginBank.util;
 

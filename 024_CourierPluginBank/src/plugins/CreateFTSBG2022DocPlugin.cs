@@ -1,8 +1,6 @@
 using System.Windows.Forms;
 using Courier.NET.DB;
 using Courier.NET.engine;
-using Courier.NET.forms;
-using Courier.NET.util;
 using CourierPluginBank.forms;
 using CourierPluginBank.util;
 

@@ -1,8 +1,6 @@
 using Courier.NET.engine;
 using Courier.NET.DB;
 using System.Windows.Forms;
-using Courier.NET.forms;
-using Courier.NET.util;
 using Courier.NET.VisualComponents;
 using MelveLin.engine;
 using Courier.NET.VisualComponents;
@@ -10,7 +8,6 @@ using Courier.NET;
 using MelveLin.util;
 using CourierPluginBank.forms;
 using CourierPluginBank.util;
-using CourierNETLib.util;
 
 namespace CourierPluginBank.plugins
 {

@@ -439,11 +439,11 @@ namespace CourierPluginBank.util
             string relativeFolder = engine.getSetting("SKAD_Signature", "Path", "c:/program files/MDPREI/spki");
             string guid = TextUtils.getGUIDNoDashes();
 
-            string tempInput = engine.TempPath + "/" + guid + ".data";
+            string tempInput = GenericArmEngine.TempPath + "/" + guid + ".data";
 
             File.WriteAllBytes(tempInput, data);
 
-            string tempOutput = CourierEngine.Instance.TempPath + "/" + guid + ".hash";
+            string tempOutput = GenericArmEngine.TempPath + "/" + guid + ".hash";
 
             string fname = relativeFolder + "/" + "spki1utl.exe";
             string args = string.Format("-hash -data \"{0}\"", tempInput);

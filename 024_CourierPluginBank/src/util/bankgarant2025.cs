@@ -1,5 +1,4 @@
 using Courier.NET.DB;
-using Courier.NET.util;
 using CourierPluginBank.forms;
 
 namespace CourierPluginBank.util
