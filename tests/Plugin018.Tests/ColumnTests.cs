@@ -1,6 +1,9 @@
 using Courier.NET.DB;
 using Courier.NET.engine;
 using MelveLin.engine;
+using System.Linq;
+using System.Windows.Forms;
+using MelveLin.util;
 using Xunit;
 
 namespace Plugin018.Tests
@@ -20,6 +23,18 @@ namespace Plugin018.Tests
             Assert.Equal("Письмо отвергнуто получателем", ext.formatLine(doc.extState, doc)); // ref/extStates.txt: тип_доп.состояние
             doc.docType = "UNKNOWN";
             Assert.Equal("Отвергнут получателем", ext.formatLine(doc.extState, doc));       // built-in name
+        }
+
+        [Fact]
+        public void ArchiveFilterTurnsTheChosenStateIntoTheListCondition()
+        {
+            CourierEngine engine = Host.Engine;
+            DefaultFilterPlugin filter = (DefaultFilterPlugin)engine.PluginsManager.getFolderFilterPlugin("ArchiveFilterPlugin");
+            ComboBox states = (ComboBox)filter.Controls.Find("StateBox", true)[0];
+            states.SelectedItem = states.Items.OfType<TextAndValueItem>().First(i => i.value == "SENT");
+
+            Assert.Contains("DOC_STATE=@state", filter.getSQLFilterExpression());
+            Assert.Equal("SENT", filter.parameters["state"]);
         }
     }
 }
