@@ -32,7 +32,7 @@ namespace Plugin017.Tests
     [Collection("host")]
     public class ExchangeTests
     {
-        private const string Me = "SV7705000005000000000", Partner = "SV7702000002770201001", Domain = "@post-server.example";
+        private const string Me = Host.Me, Partner = "SV7702000002770201001", Domain = "@post-server.example";
 
         private static int freePort()
         {
@@ -50,16 +50,10 @@ namespace Plugin017.Tests
             string root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "plugin017-portal-" + Guid.NewGuid().ToString("N"))).FullName;
             var users = new Dictionary<string, string> { { Me + Domain, "pwd" }, { Partner + Domain, "x" } };
             CourierAbonent org = engine.LocalOrganization;
-            string type = org.type, code = org.code, id = org.subjectIdentifier, ext = org.extendedInfo;
             using (SOEDHttpPortalServer portal = new SOEDHttpPortalServer(root, freePort(), users))
-            try
+            using (Host.AsSverkaClient())
             {
                 engine.setSetting("SverkaParams", "SOEDHTTPPortalURL", portal.Url);
-                org.type = "СверкаКлиент";
-                org.code = "7705000005";
-                org.subjectIdentifier = Me;
-                org.extendedInfo = "<extInfo><Пароль>pwd</Пароль></extInfo>";
-                org.update();
                 new CourierAbonent(engine.getDBConnection()) { Name = "Сервер Сверки", type = "СверкаСервер", code = "SVERKA", email = "sverka" + Domain, subjectIdentifier = "SVERKA", extendedInfo = "<extInfo/>" }.insert();
                 CourierAbonent partner = new CourierAbonent(engine.getDBConnection()) { Name = "ООО Контрагент", type = "СверкаКонтрагент", code = "7702000002", email = "", subjectIdentifier = Partner, extendedInfo = "<extInfo/>" };
                 partner.insert();
@@ -87,11 +81,6 @@ namespace Plugin017.Tests
                 CourierDocument got = CourierDocument.get<CourierDocument>("DOC_FILENAME=@param1", incoming);
                 Assert.Equal(partner.Id, got.senderAbnId);
                 Assert.Equal("Согласие", got.Code);
-            }
-            finally
-            {
-                org.type = type; org.code = code; org.subjectIdentifier = id; org.extendedInfo = ext;
-                org.update();
             }
         }
 

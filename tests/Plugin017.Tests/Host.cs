@@ -46,10 +46,36 @@ namespace Plugin017.Tests
             form = null;
         }
 
-        /// <summary>A type of the plugin as the host registered it</summary>
-        public static Type PluginType(string name)
+        public const string Me = "SV7705000005000000000";
+
+        /// <summary>The controls of type T anywhere in c</summary>
+        public static IEnumerable<T> All<T>(Control c) where T : Control
         {
-            return Engine.PluginsManager.findType("CourierPluginSverka." + name);
+            return c.Controls.OfType<T>().Concat(c.Controls.Cast<Control>().SelectMany(All<T>));
+        }
+
+        /// <summary>The local organization made a Sverka client account (7705000005, password pwd) until disposed</summary>
+        public static IDisposable AsSverkaClient()
+        {
+            Courier.NET.DB.CourierAbonent org = Engine.LocalOrganization;
+            string type = org.type, code = org.code, id = org.subjectIdentifier, ext = org.extendedInfo;
+            org.type = "СверкаКлиент";
+            org.code = "7705000005";
+            org.subjectIdentifier = Me;
+            org.extendedInfo = "<extInfo><Пароль>pwd</Пароль></extInfo>";
+            org.update();
+            return new Restore(() =>
+            {
+                org.type = type; org.code = code; org.subjectIdentifier = id; org.extendedInfo = ext;
+                org.update();
+            });
+        }
+
+        private sealed class Restore : IDisposable
+        {
+            private readonly Action undo;
+            public Restore(Action undo) { this.undo = undo; }
+            public void Dispose() { undo(); }
         }
     }
 

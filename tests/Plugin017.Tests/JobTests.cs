@@ -44,7 +44,7 @@ namespace Plugin017.Tests
                 ((ComboBox)f.GetType().GetField("BookTypeCombo").GetValue(f)).SelectedIndex = 0;
                 ((ComboBox)f.GetType().GetField("QuaterComboBox").GetValue(f)).SelectedIndex = 1;
                 ((ComboBox)f.GetType().GetField("YearTextBox").GetValue(f)).Text = "2026";
-                listed = All<ListView>(f).Single().Items.Cast<ListViewItem>().Select(i => i.Text).ToList();
+                listed = Host.All<ListView>(f).Single().Items.Cast<ListViewItem>().Select(i => i.Text).ToList();
                 f.DialogResult = DialogResult.Cancel;
             }))
                 Assert.False(engine.performAction("CREATE_INVITE_TO_SVERKA"));
@@ -67,7 +67,7 @@ namespace Plugin017.Tests
             Assert.Equal(new[] { "kformula_kfo.png", "" }, new[] { extract.getIconName("true", inv), extract.getIconName("false", inv) });
 
             IFilterPlugin filter = engine.PluginsManager.getFolderFilterPlugin("SverkaFilterPlugin");
-            All<TextBox>((Control)filter).Single(t => t.Name == "ContragentINNEdit").Text = "7702000001";
+            Host.All<TextBox>((Control)filter).Single(t => t.Name == "ContragentINNEdit").Text = "7702000001";
             string query = "SELECT * FROM (SELECT * FROM DOCS JOIN ABONENTS ON DOC_RECIPIENT_ABN_ID=ABN_ID WHERE DOC_PURGED=0) AS t1 WHERE " + filter.getSQLFilterExpression();
             var rows = MelveLin.engine.GenericArmEngine.ListViews.getListView("DOCS").getDocuments(engine.getDBConnection(), query, filter.getSQLFilterParams());
             Assert.Equal(new[] { inv.Id }, rows.Select(r => ((CourierDocument)r.document).Id).ToArray());
@@ -83,11 +83,6 @@ namespace Plugin017.Tests
             book.addXmlDocHeader(book.getDocumentXmlNode(headers), "Квартал", quater, true);
             book.updateDocContentXML(headers);
             return book;
-        }
-
-        private static IEnumerable<T> All<T>(Control c) where T : Control
-        {
-            return c.Controls.OfType<T>().Concat(c.Controls.Cast<Control>().SelectMany(All<T>));
         }
     }
 }

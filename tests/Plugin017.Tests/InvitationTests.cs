@@ -1,0 +1,57 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Courier.NET.DB;
+using Courier.NET.engine;
+using CourierPluginSverka.documents;
+using MelveLin.DB;
+using Xunit;
+
+namespace Plugin017.Tests
+{
+    /// <summary>Actions on an invitation a partner sent, through the document plugin the host registers for it</summary>
+    [Collection("host")]
+    public class InvitationTests
+    {
+        private static CourierDocument Invitation(CourierEngine engine, CourierAbonent partner)
+        {
+            InvitationXmlDocument content = new InvitationXmlDocument { Sender = partner.getAbonentInfo(), Recipient = engine.LocalOrganization.getAbonentInfo(),
+                Vendor = partner.getAbonentInfo(), Buyer = engine.LocalOrganization.getAbonentInfo(), periodEnd = new DateTime(2026, 6, 30) };
+            content.generateXml();
+            CourierDocument inv = new CourierDocument(engine.getDBConnection(), engine);
+            inv.init("Сверка", "Приглашение", "1.0", content.idFile + ".xml", "Приглашение к сверке", partner.Id, engine.LocalOrganization.Id, "PROCESSED");
+            inv.isIncoming = true;
+            inv.GUID = Guid.NewGuid().ToString("N");
+            inv.insert();
+            engine.getFileStore().writeFile(inv.Id, inv.filename, content.getXmlContent());
+            return inv;
+        }
+
+        [Fact]
+        public void Accept_AnswersWithAnAgreement_Decline_RejectsWithTheReason()
+        {
+            CourierEngine engine = Host.Engine;
+            using (Host.AsSverkaClient())
+            {
+                CourierAbonent partner = new CourierAbonent(engine.getDBConnection()) { Name = "ООО Приглашающий", type = "СверкаКонтрагент", code = "7704000021", email = "", subjectIdentifier = "SV7704000021770401001", extendedInfo = "<extInfo/>" };
+                partner.insert();
+                CourierDocument accepted = Invitation(engine, partner), declined = Invitation(engine, partner);
+
+                using (new User("Нет", "SimpleEnterTextForm", f => { Host.All<TextBox>(f).First().Text = "Иванов, тел. 123"; f.DialogResult = DialogResult.OK; }))
+                    Assert.True(engine.PluginsManager.getDocPlugin(accepted).performAction("SVERKA_ACCEPT_INVITATION", ""));
+                Assert.Equal("ACCEPTED", accepted.extState);
+                CourierDocument agreement = AGenericDBRecord.get<CourierDocument>("DOC_REL_DOC_ID=@param1 AND DOC_ID<>@param1", accepted.Id);
+                SverkaAgreementXmlDocument parsed = new SverkaAgreementXmlDocument();
+                parsed.parse(agreement.getDocContent());
+                Assert.Equal(new[] { "Иванов, тел. 123", partner.code }, new[] { parsed.Comment, parsed.Recipient.inn });
+
+                using (new User("Нет", "Form", f => { Host.All<TextBox>(f).First().Text = "Нет такой книги"; f.DialogResult = DialogResult.OK; }))
+                    Assert.True(engine.PluginsManager.getDocPlugin(declined).performAction("SVERKA_DECLINE_INVITATION", ""));
+                Assert.Equal("REJECTED", declined.extState);
+                SverkaDenialXmlDocument denial = new SverkaDenialXmlDocument();
+                denial.parse(AGenericDBRecord.get<CourierDocument>("DOC_REL_DOC_ID=@param1 AND DOC_ID<>@param1", declined.Id).getDocContent());
+                Assert.Equal("Нет такой книги", denial.Comment);
+            }
+        }
+    }
+}
