@@ -849,6 +849,20 @@ namespace MelveLin.GUI
             transformAndShow(x, xslFile);
         }
 
+        /// <summary>То же с таблицей стилей, переданной содержимым (страница - во временной папке под именем документа).</summary>
+        public void showWithSaxon(IGenericArmDocument doc, byte[] content, byte[] xsl, bool asText)
+        {
+            XmlDocument x = new XmlDocument();
+            x.Load(new MemoryStream(content));
+            XslCompiledTransform xslt = new XslCompiledTransform();
+            using (XmlReader r = XmlReader.Create(new MemoryStream(xsl)))
+                xslt.Load(r);
+            string file = Path.Combine(GenericArmEngine.TempPath, Path.GetFileNameWithoutExtension(doc == null ? "document" : doc.filename) + "_" + DateTime.Now.Ticks + ".htm");
+            using (XmlWriter w = XmlWriter.Create(file, xslt.OutputSettings))
+                xslt.Transform(x, w);
+            GenericArmEngine.viewInShell(file);
+        }
+
         #endregion
     }
 }
