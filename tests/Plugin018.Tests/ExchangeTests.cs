@@ -146,11 +146,10 @@ namespace Plugin018.Tests
             }
         }
 
-        [Fact]
-        public void MailReceiveTakesTheWaitingContainerIntoTheDatabaseAndProcessesIt()
+        /// <summary>A taxpayer account with a container from its inspection waiting on the portal; MAIL RECEIVE run.</summary>
+        private static CourierDocument receive(CourierEngine engine, string name)
         {
-            CourierEngine engine = Host.Engine;
-            string root = Directory.CreateDirectory(Path.Combine(dir, "receive")).FullName;
+            string root = Directory.CreateDirectory(Path.Combine(dir, name)).FullName;
             var users = new Dictionary<string, string> { { "np@gpk.test", "pwd" }, { "ifns@gpk.test", "x" } };
             using (SOEDHttpPortalServer portal = new SOEDHttpPortalServer(root, freePort(), users))
             {
@@ -168,11 +167,33 @@ namespace Plugin018.Tests
                 using (User user = new User())
                     Assert.True(engine.performAction("MAIL RECEIVE"), user.All);
 
-                CourierDocument doc = CourierDocument.get<CourierDocument>("DOC_FILENAME=@param1", attName);
-                Assert.NotNull(doc);
-                Assert.Equal("ПисьмоНО", doc.docType);
                 Assert.Empty(Directory.GetDirectories(Path.Combine(root, "np@gpk.test")));
+                return CourierDocument.get<CourierDocument>("DOC_FILENAME=@param1", attName);
             }
+        }
+
+        [Fact]
+        public void MailReceiveTakesTheWaitingContainerIntoTheDatabaseAndProcessesIt()
+        {
+            CourierEngine engine = Host.Engine;
+            engine.setSetting("Mail", "SkipInboxProcessing", "false");
+            CourierDocument doc = receive(engine, "receive");
+            Assert.Equal("ПисьмоНО", doc.docType);
+            Assert.NotEqual("RECEIVED", doc.state);
+        }
+
+        [Fact]
+        public void ReceivedDocumentsLeftUnprocessedAreProcessedOnRequest()
+        {
+            CourierEngine engine = Host.Engine;
+            engine.setSetting("Mail", "SkipInboxProcessing", "true");
+            CourierDocument doc = receive(engine, "skip");
+            Assert.Equal("RECEIVED", doc.state);
+
+            using (User user = new User())
+                Assert.True(engine.PluginsManager.getActionPlugin("CourierPluginStandard.standard_actions.ProcessIncomingAction").execute(engine, ""), user.All);
+            engine.setSetting("Mail", "SkipInboxProcessing", "false");
+            Assert.NotEqual("RECEIVED", stateOf(engine, doc));
         }
     }
 }
