@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Windows.Forms;
 using Courier.NET.engine;
 using MelveLin.engine;
 using MelveLin.util;
@@ -15,10 +14,9 @@ namespace CourierNETLib.Utils
     {
         public static CourierFolders getCourierFolders(string abnType)
         {
-            string dir = Application.StartupPath + "/config/";
-            string file = dir + "folders_" + abnType + ".xml";
+            string file = "./config/folders_" + abnType + ".xml";
             if (!File.Exists(file))
-                file = dir + "folders.xml";
+                file = "./config/folders.xml";
             CourierFolders folders = new CourierFolders(CourierEngine.Instance);
             folders.loadFromXML(file);
             return folders;

@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using Courier.NET;
+using Courier.NET.DB;
+using Courier.NET.engine;
+using CourierNETLib.Utils;
+using MelveLin.util;
+using Xunit;
+
+namespace CourierNET.Tests
+{
+    /// <summary>
+    /// Host members the plugins' jobs rest on: the exchange takes each account as its type's class,
+    /// the organisations page lists the user's accounts of a type with their documents counted per folder.
+    /// </summary>
+    [Collection("start")]
+    public class HostNeedsTests
+    {
+        private CourierEngine engine { get { return CourierEngine.Instance; } }
+
+        public HostNeedsTests(CourierStartFixture f) { }
+
+        [Fact]
+        public void Exchange_AccountTakenAsItsTypeClass()
+        {
+            CourierAbonent np = AGenericDBRecord.get<CourierAbonent>("ABN_ID=@param1", engine.LocalOrganization.Id);
+            CourierAbonent special = CourierAbonent.createSpecialAbonent(np);
+            Assert.IsType<CourierAbonentNP>(special);
+            Assert.Equal(np.Id, special.Id);
+            Assert.Equal(np.Name, special.Name);
+            CourierAbonent taxOffice = new CourierAbonent { type = CourierAbonent.ABN_TYPE_NO };
+            Assert.Same(taxOffice, CourierAbonent.createSpecialAbonent(taxOffice));
+        }
+
+        [Fact]
+        public void OrganisationsPage_DocumentsCountedPerOrganisation()
+        {
+            CourierAbonent abn = new CourierAbonent { Name = "Респондент", email = "", code = "12345678", type = CourierAbonent.ABN_TYPE_RS_CLIENT, extendedInfo = "<extInfo/>" };
+            abn.insert();
+            DBHelper.execute("INSERT INTO USERS (USER_LOGIN, USER_NAME, USER_POSITION, USER_DELETED, USER_ABN_ID, USER_ROLE_ID) VALUES ('sa', 'Администратор', '', 0, @param1, 1)", abn.Id);
+            DBHelper.execute("INSERT INTO DOC_TYPES (DT_TYPE, DT_CODE, DT_VERSION) VALUES ('HOSTNEEDS', '', '')");
+            int typeId = DBHelper.executeScalar<int>("SELECT DT_ID FROM DOC_TYPES WHERE DT_TYPE='HOSTNEEDS'");
+            foreach (string state in new[] { "DRAFT", "CHECKED", "SENT" })
+                DBHelper.execute("INSERT INTO DOCS (DOC_FILENAME, DOC_CREATE_DATE, DOC_SENDER_ABN_ID, DOC_RECIPIENT_ABN_ID, DOC_STATE, DOC_TYPE_ID) "
+                    + "VALUES ('rs.xml', GETDATE(), @param1, @param1, @param2, @param3)", abn.Id, state, typeId);
+
+            List<Dictionary<string, object>> orgs = ChooseOrgLoginForm.getLocalOrganizationsList("sa", CourierAbonent.ABN_TYPE_RS_CLIENT);
+            Assert.Contains(orgs, r => Convert.ToInt32(r["ABN_ID"]) == abn.Id && (string)r["USER_LOGIN"] == "sa");
+            Dictionary<string, int> counts = CourierFoldersUtil.calcHotCountInfoForAll(CourierFoldersUtil.getCourierFolders(CourierAbonent.ABN_TYPE_RS_CLIENT));
+            Assert.Equal(2, counts["DRAFT#" + abn.Id]);
+            Assert.False(counts.ContainsKey("CRYPTED#" + abn.Id));
+        }
+    }
+}
