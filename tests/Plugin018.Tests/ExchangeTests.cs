@@ -173,7 +173,7 @@ namespace Plugin018.Tests
         }
 
         [Fact]
-        public void MailReceiveTakesTheWaitingContainerIntoTheDatabaseAndProcessesIt()
+        public void MailReceiveTakesTheWaitingContainerIntoTheDatabaseAndHandsItToProcessing()
         {
             CourierEngine engine = Host.Engine;
             engine.setSetting("Mail", "SkipInboxProcessing", "false");
