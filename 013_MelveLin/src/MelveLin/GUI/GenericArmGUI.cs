@@ -35,7 +35,7 @@ namespace MelveLin.GUI
         public static bool isFatalErrorShutDown;
         public static Image OKBtnImg { get { return iconsCache.getIcon("ok.png", 16); } }
         public static Image CancelBtnImg { get { return iconsCache.getIcon("cancel.png", 16); } }
-        private static ToolStripStatusLabel stateLabel;
+        private static ToolStripLabel stateLabel;
         private static ToolStripProgressBar stateProgress;
 
         public Font BoldListViewFont;
@@ -98,13 +98,14 @@ namespace MelveLin.GUI
         {
             mainForm = form;
             iArmMainForm = form as IGenericArmMainForm;
-            foreach (Control c in form.Controls)
-            {
-                StatusStrip ss = c as StatusStrip;
-                if (ss == null) continue;
-                stateLabel = ss.Items.OfType<ToolStripStatusLabel>().FirstOrDefault();
-                stateProgress = ss.Items.OfType<ToolStripProgressBar>().FirstOrDefault();
-            }
+            if (iArmMainForm == null) return;
+            stateLabel = iArmMainForm.getStateLabel();
+            stateProgress = iArmMainForm.getProgressBar();
+            if (iArmMainForm.getDocImageList() != null) smallIcons = iArmMainForm.getDocImageList();
+            if (iArmMainForm.getDocImageList24() != null) icons24 = iArmMainForm.getDocImageList24();
+            if (iArmMainForm.getStateImageList() != null) stateIcons = iArmMainForm.getStateImageList();
+            LinkLabel warnings = iArmMainForm.getWarningsLabel();
+            if (warnings != null) warnings.Text = "";
         }
 
         public object Invoke(Delegate method)
@@ -308,20 +309,46 @@ namespace MelveLin.GUI
         public void addGenericWarning(string warning)
         {
             if (!genericWarnings.Contains(warning)) genericWarnings.Add(warning);
-            NotEmptyFoldersWarnings = string.Join("\r\n", genericWarnings);
+            showGenericWarnings();
         }
 
         public void clearGenericWarning(string warning)
         {
             genericWarnings.Remove(warning);
-            NotEmptyFoldersWarnings = string.Join("\r\n", genericWarnings);
+            showGenericWarnings();
         }
 
         public void setGenericWarnings(string warnings)
         {
             genericWarnings.Clear();
             if (!string.IsNullOrEmpty(warnings)) genericWarnings.Add(warnings);
-            NotEmptyFoldersWarnings = warnings ?? "";
+            showGenericWarnings();
+        }
+
+        /// <summary>
+        /// Предупреждения - в панель предупреждений главного окна; фрагмент "{текст|#ссылка}" становится ссылкой
+        /// (щелчок передает ссылку движку, performWebAction).
+        /// </summary>
+        private void showGenericWarnings()
+        {
+            NotEmptyFoldersWarnings = string.Join(" ", genericWarnings);
+            LinkLabel label = iArmMainForm == null ? null : iArmMainForm.getWarningsLabel();
+            if (label == null) return;
+            System.Text.StringBuilder text = new System.Text.StringBuilder();
+            List<LinkLabel.Link> links = new List<LinkLabel.Link>();
+            int pos = 0;
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(NotEmptyFoldersWarnings, @"\{([^|}]*)\|([^}]*)\}"))
+            {
+                text.Append(NotEmptyFoldersWarnings, pos, m.Index - pos);
+                links.Add(new LinkLabel.Link(text.Length, m.Groups[1].Length, m.Groups[2].Value));
+                text.Append(m.Groups[1].Value);
+                pos = m.Index + m.Length;
+            }
+            text.Append(NotEmptyFoldersWarnings.Substring(pos));
+            label.Links.Clear();
+            label.Text = text.ToString();
+            foreach (LinkLabel.Link l in links) label.Links.Add(l);
+            if (label.Parent != null) label.Parent.Visible = genericWarnings.Count > 0;
         }
 
         public void remindAboutUnseenWarnings()

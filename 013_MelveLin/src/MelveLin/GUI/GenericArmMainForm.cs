@@ -7,8 +7,21 @@ namespace MelveLin.GUI
     /// </summary>
     public interface IGenericArmMainForm
     {
+        MenuStrip getMainMenu();
+        ToolStrip getMainToolbar();
         TreeView getMainTreeView();
+        GroupBox getDocFilterBox();
+        WebBrowser getPreviewArea();
         ListView getDocList();
+        ImageList getDocImageList();
+        ImageList getDocImageList32();
+        ImageList getDocImageList24();
+        ImageList getStateImageList();
+        ToolStripProgressBar getProgressBar();
+        ToolStripLabel getStateLabel();
+        LinkLabel getWarningsLabel();
+        SplitContainer getRightSplitContainer();
+        string getCurrentDocListDescription();
     }
 
     /// <summary>
