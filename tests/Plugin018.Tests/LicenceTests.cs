@@ -25,5 +25,15 @@ namespace Plugin018.Tests
             using (new User())
                 Assert.False(import.isAvailableInCurrentMode());
         }
+
+        [Fact]
+        public void HelpShowsThatNoLicenceIsFound()
+        {
+            using (User user = new User())
+            {
+                Host.Engine.performAction("HELP LICENSE");
+                Assert.Contains("Лицензии не обнаружено!", user.All);
+            }
+        }
     }
 }
