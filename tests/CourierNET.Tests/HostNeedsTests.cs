@@ -4,6 +4,7 @@ using Courier.NET;
 using Courier.NET.DB;
 using Courier.NET.engine;
 using CourierNETLib.Utils;
+using CourierPluginNalogPFR.standard_plugins.nalog534.Documents;
 using MelveLin.util;
 using Xunit;
 
@@ -49,6 +50,22 @@ namespace CourierNET.Tests
             Dictionary<string, int> counts = CourierFoldersUtil.calcHotCountInfoForAll(CourierFoldersUtil.getCourierFolders(CourierAbonent.ABN_TYPE_RS_CLIENT));
             Assert.Equal(2, counts["DRAFT#" + abn.Id]);
             Assert.False(counts.ContainsKey("CRYPTED#" + abn.Id));
+        }
+
+        [Fact]
+        public void Letter_TaxpayerAppealXml()
+        {
+            PismoNP534Doc letter = new PismoNP534Doc_503 { idFile = "IU_OBRNP_7701_7701_7701000001770101001_20260101_1", TaxCode = "7701", LetterText = "Текст" };
+            letter.attachments.Add("a.pdf");
+            letter.payerInfo = new AbonentInfo("ООО Тест", "7701000001", "770101001") { address = new AbonentInfo.Address { postIndex = "101000" } };
+            letter.signerInfo = new AbonentInfo("Иванов Иван Иванович", "000000000000", "") { signerExtraInfo = new AbonentInfo.SignerExtraInfo { signType = 2 } };
+            System.Xml.XmlNode doc = letter.generateXml().SelectSingleNode("Файл[@ВерсФорм='5.03']/Документ[@КодНО='7701']");
+            Assert.Equal("7701000001", doc.SelectSingleNode("СвНП/НПЮЛ/@ИННЮЛ").Value);
+            Assert.Equal("101000", doc.SelectSingleNode("СвНП/НПЮЛ/АдрРФ/@Индекс").Value);
+            Assert.Equal("2", doc.SelectSingleNode("Подписант/@ПрПодп").Value);
+            Assert.Equal("Иванович", doc.SelectSingleNode("Подписант/ФИО/@Отчество").Value);
+            Assert.Equal("Текст", doc.SelectSingleNode("Обращение/ТекстОбр").InnerText);
+            Assert.Equal("a.pdf", doc.SelectSingleNode("Обращение/ПрилФайл/@ИмяФайла").Value);
         }
     }
 }
