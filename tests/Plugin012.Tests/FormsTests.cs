@@ -1,0 +1,51 @@
+using System;
+using System.Xml;
+using Courier.NET.DB;
+using Xunit;
+
+namespace Plugin012.Tests
+{
+    public class FormsTests
+    {
+        [Fact]
+        public void SbrorFormWritesTheReorganisationMessageWithTaxpayerAndSigner()
+        {
+            dynamic f = Host.Form("CourierPluginCustomForms.form1111047_502", "UT229", "1111047", "5.02");
+            Host.Field(f, "ПрРеш").SelectedIndex = 0;
+            Host.Field(f, "ПрФРеорг").SelectedIndex = 0;
+            Host.Field(f, "courierDatePicker1").Value = new DateTime(2026, 3, 2);
+            Host.Field(f, "tbEmail").Text = " buh@romashka.test ";
+            XmlDocument xml = Host.Xml(f);
+
+            Assert.StartsWith("UT_SBROR_7701_7701_7701234567770101001_", Host.Attr(xml, "/Файл/@ИдФайл"));
+            Assert.Equal("1111047", Host.Attr(xml, "/Файл/Документ/@КНД"));
+            Assert.Equal("7701", Host.Attr(xml, "/Файл/Документ/@КодНО"));
+            Assert.Equal("7701234567", Host.Attr(xml, "//СвНП/НПЮЛ/@ИННЮЛ"));
+            Assert.Equal("770101001", Host.Attr(xml, "//СвНП/НПЮЛ/@КПП"));
+            Assert.Equal("1027700000001", Host.Attr(xml, "//СвНП/НПЮЛ/@ОГРН"));
+            Assert.Equal("02.03.2026", Host.Attr(xml, "//СБРОР/@ДатаРеш"));
+            Assert.Equal("3", Host.Attr(xml, "//Подписант/@ПрПодп"));
+            Assert.Equal("Иванов", Host.Attr(xml, "//Подписант/ФИО/@Фамилия"));
+            Assert.Equal("buh@romashka.test", Host.Attr(xml, "//Подписант/@E-mail"));
+            Assert.Equal(Host.Attr(xml, "/Файл/@ИдФайл") + ".xml", ((CourierDocument)f.Document).filename);
+        }
+
+        [Fact]
+        public void Envd1FormWritesTheActivityAddressAndOrganisationSign()
+        {
+            dynamic f = Host.Form("CourierPluginCustomForms.UT_ENVD.envd1_1111022_502", "UT229", "1111022", "5.02");
+            Host.Field(f, "cbPrOrg").SelectedIndex = 0;
+            Host.Field(f, "courierDatePicker1").Value = new DateTime(2026, 1, 11);
+            dynamic addr = Host.Field(Host.Field(f, "courierCloneTabControl1").TabPages[0].Controls[0], "address1");
+            Host.Field(addr, "box").Controls["adrИндекс"].Text = "101000";
+            Host.Field(addr, "box").Controls["adrКодРегион"].Text = "77";
+            XmlDocument xml = Host.Xml(f);
+
+            Assert.Equal("1111022", Host.Attr(xml, "/Файл/Документ/@КНД"));
+            Assert.Equal("1", Host.Attr(xml, "//НПЮЛ/@ПризнОрг"));
+            Assert.Equal("11.01.2026", Host.Attr(xml, "//ЕНВД1/@ДатаНачЕНВД"));
+            Assert.Equal("101000", Host.Attr(xml, "//ЕНВД1/СвПредДеят/АдрПредДеят/@Индекс"));
+            Assert.Equal("77", Host.Attr(xml, "//ЕНВД1/СвПредДеят/АдрПредДеят/@КодРегион"));
+        }
+    }
+}
