@@ -67,5 +67,17 @@ namespace CourierNET.Tests
             Assert.Equal("Текст", doc.SelectSingleNode("Обращение/ТекстОбр").InnerText);
             Assert.Equal("a.pdf", doc.SelectSingleNode("Обращение/ПрилФайл/@ИмяФайла").Value);
         }
+
+        [Fact]
+        public void ComboBox_ItemTextAndValueGivenInForm()
+        {
+            using (Courier.NET.VisualComponents.CourierComboBox cb = new Courier.NET.VisualComponents.CourierComboBox())
+            {
+                cb.Items.AddRange(new object[] { "О реорганизации|1", "О ликвидации|2" });
+                cb.setValue("2");
+                Assert.Equal("2", cb.getValue());
+                Assert.Equal("О ликвидации", cb.GetItemText(cb.SelectedItem));
+            }
+        }
     }
 }

@@ -94,6 +94,20 @@ namespace Courier.NET.VisualComponents
             set { Enabled = value; }
         }
 
+        public CourierComboBox()
+        {
+            // an item given in the form as "text|value" shows its text
+            FormattingEnabled = true;
+            Format += (s, e) => { string v = e.ListItem as string; if (v != null && v.Contains("|")) e.Value = v.Substring(0, v.LastIndexOf('|')); };
+        }
+
+        /// <summary>Значение элемента, заданного в форме строкой "текст|значение" (иначе - сама строка).</summary>
+        private static string itemValue(object item)
+        {
+            string v = item as string;
+            return v != null && v.Contains("|") ? v.Substring(v.LastIndexOf('|') + 1) : (item == null ? "" : item.ToString());
+        }
+
         public virtual void init(ICourierDocumentBaseForm form)
         {
             this.form = form;
@@ -125,6 +139,7 @@ namespace Courier.NET.VisualComponents
         {
             TextAndValueItem item = SelectedItem as TextAndValueItem;
             if (item != null) return item.value;
+            if (SelectedItem is string) return itemValue(SelectedItem);
             return Text ?? "";
         }
 
@@ -134,7 +149,7 @@ namespace Courier.NET.VisualComponents
             for (int i = 0; i < Items.Count; i++)
             {
                 TextAndValueItem item = Items[i] as TextAndValueItem;
-                if ((item != null && item.value == value) || (item == null && Items[i].ToString() == value))
+                if ((item != null && item.value == value) || (item == null && itemValue(Items[i]) == value))
                 {
                     SelectedIndex = i;
                     return;
