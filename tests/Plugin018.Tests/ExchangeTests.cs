@@ -195,5 +195,29 @@ namespace Plugin018.Tests
             engine.setSetting("Mail", "SkipInboxProcessing", "false");
             Assert.NotEqual("RECEIVED", stateOf(engine, doc));
         }
+
+        [Fact]
+        public void NotaryHasNoExchange()
+        {
+            CourierEngine engine = Host.Engine;
+            string type = engine.LocalOrganization.type;
+            engine.LocalOrganization.type = "Нотариат";
+            try
+            {
+                MelveLin.engine.IActionPluginExt mail = (MelveLin.engine.IActionPluginExt)engine.PluginsManager.getActionPlugin("CourierPluginNalogPFR.standard_actions.ExchangeActionPlugin");
+                Assert.False(mail.isAvailableInCurrentMode());
+                using (User user = new User())
+                {
+                    Assert.True(engine.performAction("MAIL"));
+                    Assert.Empty(user.Shown);
+                }
+                // no exchange is left marked as running
+                Assert.False((bool)engine.PluginsManager.findType("Courier.NET.standard_actions.StandardExchangeAction").GetField("IsExchangeActive").GetValue(null));
+            }
+            finally
+            {
+                engine.LocalOrganization.type = type;
+            }
+        }
     }
 }

@@ -134,7 +134,9 @@ namespace CourierPluginNalogPFR.standard_actions
                 p = engine.PluginsManager.getActionPlugin("CourierPluginBank.actions.FTSArjExchangeAction");
             }
             else if (engine.LocalOrganization.type == "Нотариат") {
-                // "Нотариат" has no exchange; it returns before any plugin is looked up or run.
+                // "Нотариат" has no exchange; it returns before any plugin is looked up or run,
+                // clearing the flag set above, since no exchange runs.
+                StandardExchangeAction.IsExchangeActive = false;
                 return true;
             }
             else
