@@ -1,13 +1,15 @@
 // Stand-in for the operator's HTTP mail portal (SOED), which can't be had here. It serves, on 127.0.0.1, the requests
 // MelveLin.network.SOEDHttpPortalClient makes: one mailbox per account (HTTP Basic e-mail/password; the participants'
 // directory - reginfo, contragent, contragentNames - is read without an account), messages kept
-// in <root>/<mailbox>/<id>/ (the file and meta.xml), uploads in parts, registration data in <root>/reginfo/.
+// in <root>/<mailbox>/<id>/ (the file and meta.xml), uploads in parts, registration data (a signed package turned into the
+// REGINFO the host reads) in <root>/reginfo/.
 // Start: mono SOEDHttpPortal.exe <root folder> <port> <email>=<password> ...
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Security.Cryptography.Pkcs;
 using System.Text;
 using System.Threading;
 using System.Xml;
@@ -85,9 +87,9 @@ namespace SOEDHttpPortal
                     else if (parts[0] == "reginfo" && ctx.Request.HttpMethod == "POST")
                         reply(ctx, 200, postRegInfo(account, body));
                     else if (parts[0] == "reginfo")
-                        reply(ctx, 200, findRegInfo(r => r.GetAttribute("Идентификатор") == q["id"]));
+                        reply(ctx, 200, findRegInfo(r => r.GetAttribute("ABN_SUBJECT_IDENTIFIER") == q["id"], q["certs"] == "true"));
                     else if (parts[0] == "contragent")
-                        reply(ctx, 200, findRegInfo(r => r.GetAttribute("ИНН") == q["inn"] && (string.IsNullOrEmpty(q["kpp"]) || r.GetAttribute("КПП") == q["kpp"])));
+                        reply(ctx, 200, findRegInfo(r => r.GetAttribute("ABN_CODE") == q["inn"] && (string.IsNullOrEmpty(q["kpp"]) || r.GetAttribute("ABN_KPP") == q["kpp"]), false));
                     else if (parts[0] == "contragentNames")
                         reply(ctx, 200, contragentNames(q["inns"]));
                     else
@@ -227,15 +229,52 @@ namespace SOEDHttpPortal
             return Path.Combine(dir, loadMeta(dir).DocumentElement.GetAttribute("Filename"));
         }
 
+        /// <summary>
+        /// Регистрационные данные абонента - подписанный пакет (PKCS#7) с XML "Абонент" (поля карточки ABN_*, ABN_EXT_INFO,
+        /// Сертификаты/Сертификат) - записываются в реестр участников в виде REGINFO, который отдает справочник
+        /// (ABN_CODE, ABN_NAME, ABN_SUBJECT_IDENTIFIER, ABN_MAIL, ABN_KPP, ABN_INNUP, ABN_ISACCREP; CERTIFICATES/CERTIFICATE ASG_SIGN_STAMP)
+        /// </summary>
         private XmlDocument postRegInfo(string account, byte[] body)
         {
+            string text = Encoding.UTF8.GetString(body).TrimStart('\uFEFF', ' ', '\r', '\n');
+            if (!text.StartsWith("<"))
+            {
+                SignedCms cms = new SignedCms();
+                cms.Decode(body);
+                cms.CheckSignature(true);
+                text = Encoding.UTF8.GetString(cms.ContentInfo.Content).TrimStart('\uFEFF');
+            }
             XmlDocument reg = new XmlDocument();
-            reg.LoadXml(Encoding.UTF8.GetString(body).TrimStart('\uFEFF'));
+            reg.LoadXml(text);
+            if (reg.DocumentElement.Name != "REGINFO") reg = toRegInfo(reg.DocumentElement);
             Directory.CreateDirectory(Path.Combine(root, "reginfo"));
             reg.Save(Path.Combine(root, "reginfo", account + ".xml"));
             XmlDocument ok = xml("OK");
             ok.DocumentElement.SetAttribute("success", "true");
             return ok;
+        }
+
+        private static XmlDocument toRegInfo(XmlElement abn)
+        {
+            XmlDocument ext = new XmlDocument();
+            try { ext.LoadXml(abn.GetAttribute("ABN_EXT_INFO")); } catch (XmlException) { ext.LoadXml("<extInfo/>"); }
+            Func<string, string> prop = name => ext.DocumentElement.SelectSingleNode(name) == null ? "" : ext.DocumentElement.SelectSingleNode(name).InnerText;
+            XmlDocument reg = xml("REGINFO");
+            reg.DocumentElement.SetAttribute("ABN_CODE", abn.GetAttribute("ABN_CODE"));
+            reg.DocumentElement.SetAttribute("ABN_NAME", abn.GetAttribute("ABN_NAME"));
+            reg.DocumentElement.SetAttribute("ABN_SUBJECT_IDENTIFIER", abn.GetAttribute("ABN_IDENTIFIER"));
+            reg.DocumentElement.SetAttribute("ABN_MAIL", abn.GetAttribute("ABN_EMAIL"));
+            reg.DocumentElement.SetAttribute("ABN_KPP", prop("КПП"));
+            reg.DocumentElement.SetAttribute("ABN_INNUP", prop("ИННУП"));
+            reg.DocumentElement.SetAttribute("ABN_ISACCREP", prop("РежимУП").Equals("true", StringComparison.OrdinalIgnoreCase) ? "1" : "0");
+            XmlElement certs = (XmlElement)reg.DocumentElement.AppendChild(reg.CreateElement("CERTIFICATES"));
+            foreach (XmlElement c in abn.SelectNodes("Сертификаты/Сертификат"))
+            {
+                XmlElement cert = (XmlElement)certs.AppendChild(reg.CreateElement("CERTIFICATE"));
+                cert.SetAttribute("ASG_SIGN_STAMP", c.GetAttribute("CERT_SIGN_STAMP"));
+                cert.InnerText = c.InnerText;
+            }
+            return reg;
         }
 
         private IEnumerable<XmlElement> regInfos()
@@ -250,12 +289,15 @@ namespace SOEDHttpPortal
             }
         }
 
-        private XmlDocument findRegInfo(Func<XmlElement, bool> match)
+        /// <summary>REGINFO найденного участника; без withCerts - сертификаты без тел (только отпечатки)</summary>
+        private XmlDocument findRegInfo(Func<XmlElement, bool> match, bool withCerts)
         {
             XmlElement found = regInfos().FirstOrDefault(match);
-            if (found == null) return error("NOT_FOUND", "Регистрационные данные не найдены");
+            if (found == null) return error("ABN_NOT_FOUND", "Регистрационные данные не найдены");
             XmlDocument res = new XmlDocument();
             res.AppendChild(res.ImportNode(found, true));
+            if (!withCerts)
+                foreach (XmlElement c in res.SelectNodes("/REGINFO/CERTIFICATES/CERTIFICATE")) c.InnerText = "";
             return res;
         }
 
@@ -263,12 +305,12 @@ namespace SOEDHttpPortal
         {
             var wanted = new HashSet<string>((inns ?? "").Split(new[] { ',', ';', ' ' }, StringSplitOptions.RemoveEmptyEntries));
             XmlDocument res = xml("Абоненты");
-            foreach (XmlElement r in regInfos().Where(r => wanted.Contains(r.GetAttribute("ИНН"))))
+            foreach (XmlElement r in regInfos().Where(r => wanted.Contains(r.GetAttribute("ABN_CODE"))))
             {
                 XmlElement a = res.CreateElement("Абонент");
-                a.SetAttribute("ИНН", r.GetAttribute("ИНН"));
-                a.SetAttribute("КПП", r.GetAttribute("КПП"));
-                a.SetAttribute("Наим", r.GetAttribute("Наим"));
+                a.SetAttribute("ИНН", r.GetAttribute("ABN_CODE"));
+                a.SetAttribute("КПП", r.GetAttribute("ABN_KPP"));
+                a.SetAttribute("Наим", r.GetAttribute("ABN_NAME"));
                 res.DocumentElement.AppendChild(a);
             }
             return res;

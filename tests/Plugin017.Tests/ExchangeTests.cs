@@ -34,7 +34,7 @@ namespace Plugin017.Tests
     {
         private const string Me = Host.Me, Partner = "SV7702000002770201001", Domain = "@post-server.example";
 
-        private static int freePort()
+        internal static int freePort()
         {
             TcpListener l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
@@ -85,7 +85,7 @@ namespace Plugin017.Tests
         }
 
         /// <summary>A self-signed RSA certificate with its private key (the partner's signer)</summary>
-        private static X509Certificate2 makeCert(string subject)
+        internal static X509Certificate2 makeCert(string subject)
         {
             var gen = new RsaKeyPairGenerator();
             gen.Init(new KeyGenerationParameters(new SecureRandom(), 2048));

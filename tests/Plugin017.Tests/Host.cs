@@ -46,7 +46,7 @@ namespace Plugin017.Tests
             form = null;
         }
 
-        public const string Me = "SV7705000005000000000";
+        public const string Me = "SV7705000002000000000";
 
         /// <summary>The controls of type T anywhere in c</summary>
         public static IEnumerable<T> All<T>(Control c) where T : Control
@@ -54,13 +54,13 @@ namespace Plugin017.Tests
             return c.Controls.OfType<T>().Concat(c.Controls.Cast<Control>().SelectMany(All<T>));
         }
 
-        /// <summary>The local organization made a Sverka client account (7705000005, password pwd) until disposed</summary>
+        /// <summary>The local organization made a Sverka client account (7705000002, password pwd) until disposed</summary>
         public static IDisposable AsSverkaClient()
         {
             Courier.NET.DB.CourierAbonent org = Engine.LocalOrganization;
             string type = org.type, code = org.code, id = org.subjectIdentifier, ext = org.extendedInfo;
             org.type = "СверкаКлиент";
-            org.code = "7705000005";
+            org.code = "7705000002";
             org.subjectIdentifier = Me;
             org.extendedInfo = "<extInfo><Пароль>pwd</Пароль></extInfo>";
             org.update();
@@ -105,12 +105,13 @@ namespace Plugin017.Tests
 
     /// <summary>
     /// Stands for the user at the screen: logs in (sa, empty password), presses the button named answer (else OK) in the
-    /// dialogs shown, runs act on a form of the given type first, and keeps the texts of the message boxes.
+    /// dialogs shown, runs act once on a form of the given type, and keeps the texts of the message boxes.
     /// </summary>
     sealed class User : IDisposable
     {
         public readonly List<string> Shown = new List<string>();
         private readonly Timer timer = new Timer { Interval = 100 };
+        private readonly HashSet<Form> acted = new HashSet<Form>();
 
         public User(string answer = null, string formType = null, Action<Form> act = null)
         {
@@ -128,7 +129,9 @@ namespace Plugin017.Tests
                         f.DialogResult = DialogResult.OK;
                     }
                     else if (act != null && f.GetType().Name == formType)
-                        act(f);
+                    {
+                        if (acted.Add(f)) act(f);
+                    }
                     else
                         f.DialogResult = b != null ? b.DialogResult : DialogResult.OK;
                 }
