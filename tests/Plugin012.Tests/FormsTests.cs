@@ -24,6 +24,7 @@ namespace Plugin012.Tests
             Assert.Equal("770101001", Host.Attr(xml, "//СвНП/НПЮЛ/@КПП"));
             Assert.Equal("1027700000001", Host.Attr(xml, "//СвНП/НПЮЛ/@ОГРН"));
             Assert.Equal("02.03.2026", Host.Attr(xml, "//СБРОР/@ДатаРеш"));
+            Assert.Equal("1", Host.Attr(xml, "//СБРОР/@ПрРеш"));
             Assert.Equal("3", Host.Attr(xml, "//Подписант/@ПрПодп"));
             Assert.Equal("Иванов", Host.Attr(xml, "//Подписант/ФИО/@Фамилия"));
             Assert.Equal("buh@romashka.test", Host.Attr(xml, "//Подписант/@E-mail"));

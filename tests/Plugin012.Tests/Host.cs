@@ -58,6 +58,12 @@ namespace Plugin012.Tests
             plugin.setDocument(f.Document);
             f.docPlugin = plugin;
             f.taxAgency.setValue("7701");
+            // item 0 of the taxpayer and signer lists: the current organisation and its director (as CourierExtDocForm's constructor means to set them)
+            CourierAbonent org = engine.LocalOrganization;
+            if (f.npComboBox.Items.Count == 0) f.npComboBox.Items.Add(new TextAndValueItem(org.Name + " (текущая организация)", org.Id.ToString()));
+            if (f.signerComboBox.Items.Count == 0) f.signerComboBox.Items.Add(CourierAbonentNP.getDirectorFIO(org) + " (руководитель текущей организации)");
+            f.npComboBox.SelectedIndex = 0;
+            f.signerComboBox.SelectedIndex = 0;
             return f;
         }
 
