@@ -81,7 +81,7 @@ namespace SFService
                 while (listener.IsListening)
                 {
                     HttpListenerContext ctx = listener.GetContext();
-                    ThreadPool.QueueUserWorkItem(_ => serve(ctx));
+                    new Thread(() => serve(ctx)) { IsBackground = true }.Start();
                 }
             }
             catch (HttpListenerException) { }
@@ -117,6 +117,7 @@ namespace SFService
                 answer = "<S:Fault><faultcode>S:Server</faultcode><faultstring>" + esc(ex.Message) + "</faultstring></S:Fault>";
             }
             byte[] bytes = Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"UTF-8\"?><S:Envelope xmlns:S=\"" + SOAP + "\"><S:Body>" + answer + "</S:Body></S:Envelope>");
+            ctx.Response.KeepAlive = false;
             ctx.Response.StatusCode = status;
             ctx.Response.ContentType = "text/xml; charset=utf-8";
             ctx.Response.ContentLength64 = bytes.Length;

@@ -37,6 +37,11 @@ namespace Plugin019.Tests
                 if (form == null)
                 {
                     Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+                    File.Delete("courier6.sdf");
+                    // the SF service stand-in of the tests (SFServiceFixture)
+                    string settings = File.ReadAllText("config/settings.xml");
+                    if (!settings.Contains("<SF "))
+                        File.WriteAllText("config/settings.xml", settings.Replace("</Settings>", "  <SF ServiceURL=\"http://127.0.0.1:18091/SfdoService\" />\n</Settings>"));
                     using (new User())
                         form = new CourierNETMainForm();
                     // the test certificates are self-signed
@@ -89,7 +94,7 @@ namespace Plugin019.Tests
 
     /// <summary>
     /// Stands for the user at the screen: logs in (sa, empty password), answers message boxes with OK and keeps the
-    /// texts shown, so that a job that asks or reports runs through.
+    /// texts shown, closes other dialogs (error details), so that a job that asks or reports runs through.
     /// </summary>
     sealed class User : IDisposable
     {
@@ -114,6 +119,8 @@ namespace Plugin019.Tests
                         ((GenericLoginForm)f).PwdBox.Text = "";
                         f.DialogResult = DialogResult.OK;
                     }
+                    else if (f.Modal)
+                        f.DialogResult = DialogResult.Cancel;
                 }
             };
             timer.Start();
