@@ -112,6 +112,8 @@ namespace Courier.NET.VisualComponents
 
         public List<VisualComponentUtils.ComponentWithError> check()
         {
+            // the fields found wrong in this check are collected for HighlightControlsWithErrors
+            VisualComponentUtils.ControlsWithErrors = new List<ICourierVisualComponent>();
             return VisualComponentUtils.checkGroup(this);
         }
 
