@@ -53,5 +53,32 @@ namespace Plugin017.Tests
                 Assert.Equal("Нет такой книги", denial.Comment);
             }
         }
+
+        [Fact]
+        public void DeletingTheAgreement_ReturnsTheInvitationToItsStateBefore_FindBookSelectsTheBook()
+        {
+            CourierEngine engine = Host.Engine;
+            using (Host.AsSverkaClient())
+            {
+                CourierAbonent partner = new CourierAbonent(engine.getDBConnection()) { Name = "ООО Передумавший", type = "СверкаКонтрагент", code = "7704000022", email = "", subjectIdentifier = "SV7704000022770401001", extendedInfo = "<extInfo/>" };
+                partner.insert();
+                CourierDocument inv = Invitation(engine, partner);
+                using (new User("Нет", "SimpleEnterTextForm", f => f.DialogResult = DialogResult.OK))
+                    Assert.True(engine.PluginsManager.getDocPlugin(inv).performAction("SVERKA_ACCEPT_INVITATION", ""));
+                CourierDocument agreement = AGenericDBRecord.get<CourierDocument>("DOC_REL_DOC_ID=@param1 AND DOC_ID<>@param1", inv.Id);
+
+                using (new User())
+                    Assert.True(engine.PluginsManager.getDocPlugin(agreement).performAction("DELETE", ""));
+                Assert.Equal("", AGenericDBRecord.get<CourierDocument>("DOC_ID=@param1", inv.Id).extState);
+                Assert.True(AGenericDBRecord.get<CourierDocument>("DOC_ID=@param1", agreement.Id).isPurged);
+
+                CourierDocument book = JobTests.Book(engine, "NO_NDS.9_find.xml", "2-2026");
+                System.Xml.XmlNode headers = inv.getDocumentXmlNode();
+                inv.addXmlDocHeader(headers, "ИмяКниги", book.filename, true);
+                inv.updateDocContentXML(headers.OwnerDocument);
+                Assert.True(engine.PluginsManager.getDocPlugin(inv).performAction("SVERKA_FIND_BOOK", ""));
+                Assert.Equal(book.Id, Courier.NET.GUI.CourierGUI.Instance.lastSelectedDocId);
+            }
+        }
     }
 }

@@ -74,7 +74,7 @@ namespace Plugin017.Tests
         }
 
         /// <summary>A purchase/sales book stored for the run, with its quarter header</summary>
-        private static CourierDocument Book(CourierEngine engine, string filename, string quater)
+        internal static CourierDocument Book(CourierEngine engine, string filename, string quater)
         {
             CourierDocument book = new CourierDocument(engine.getDBConnection(), engine);
             book.init("Сверка", filename.StartsWith("NO_NDS.8") ? "КнигаПокупок" : "КнигаПродаж", "", filename, "Книга", engine.LocalOrganization.Id, engine.LocalOrganization.Id, "STORED");

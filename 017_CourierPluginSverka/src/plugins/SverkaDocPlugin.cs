@@ -206,7 +206,7 @@ namespace CourierPluginSverka.plugins
                 // not 0), and the invitation's status is then reverted using the callback.
                 if (origDocument != null && origDocument.Id != 0)
                 {
-                    this.performDelete("");
+                    base.performDelete("");
                     this.performAction("PURGE", "");
                     origDocument.updateDocExtState(getRevertedInvitationExtState.Invoke(origDocument));
                 }
