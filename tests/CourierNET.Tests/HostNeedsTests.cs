@@ -79,5 +79,17 @@ namespace CourierNET.Tests
                 Assert.Equal("О ликвидации", cb.GetItemText(cb.SelectedItem));
             }
         }
+
+        [Fact]
+        public void DocumentForm_CurrentOrganisationAndDirectorFirst()
+        {
+            using (Courier.NET.VisualComponents.CourierExtDocForm f = new Courier.NET.VisualComponents.CourierExtDocForm())
+            {
+                f.init(engine);
+                Assert.Equal(engine.LocalOrganization.Id.ToString(), ((TextAndValueItem)f.npComboBox.Items[0]).value);
+                Assert.EndsWith("(руководитель текущей организации)", f.signerComboBox.Items[0].ToString());
+                Assert.Equal(0, f.signerComboBox.SelectedIndex);
+            }
+        }
     }
 }

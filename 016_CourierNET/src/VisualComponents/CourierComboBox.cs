@@ -111,9 +111,9 @@ namespace Courier.NET.VisualComponents
         public virtual void init(ICourierDocumentBaseForm form)
         {
             this.form = form;
+            // the reference entries follow the items given in the form (e.g. "[Руководитель текущей организации]")
             if (!string.IsNullOrEmpty(Reference) && CourierEngine.Instance != null)
             {
-                Items.Clear();
                 foreach (CourierRefEntry e in CourierEngine.Instance.Reference.getAllEntries(Reference))
                     Items.Add(new TextAndValueItem(formatItem(e), e.Key));
             }
@@ -129,7 +129,8 @@ namespace Courier.NET.VisualComponents
         private string formatItem(CourierRefEntry e)
         {
             if (string.IsNullOrEmpty(ItemTextFormat)) return e.Value;
-            return ItemTextFormat.Replace("${REF_KEY}", e.Key).Replace("${REF_VALUE}", e.Value);
+            return ItemTextFormat.Replace("${REF_KEY}", e.Key).Replace("${REF_VALUE}", e.Value).Replace("${Val1}", e.Value)
+                .Replace("${Val2}", e.Val2).Replace("${Val3}", e.Val3).Replace("${Val4}", e.Val4).Trim();
         }
 
         /// <summary>Заполнение элементов из БД (наследники).</summary>

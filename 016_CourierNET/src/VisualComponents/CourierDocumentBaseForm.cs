@@ -33,7 +33,9 @@ namespace Courier.NET.VisualComponents
         public Label F12HintLabel;
 
         public bool IsFormLoading { get; set; }
-        public CourierEngine Engine { get; set; }
+        private CourierEngine engine;
+        /// <summary>Движок формы; до init - текущий (конструкторы форм обращаются к нему).</summary>
+        public CourierEngine Engine { get { return engine ?? CourierEngine.Instance; } set { engine = value; } }
         public string DocType { get; set; }
         public string DocCode { get; set; }
         public string DocVersion { get; set; }
