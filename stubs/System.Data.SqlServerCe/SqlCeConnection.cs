@@ -45,6 +45,27 @@ namespace System.Data.SqlServerCe
             return ((string)path).Trim().Replace("|DataDirectory|", dataDir.TrimEnd('/', '\\') + Path.DirectorySeparatorChar);
         }
 
+        /// <summary>
+        /// The database password of a connection string ("Password"/"Pwd") as kept in the file: the first four bytes of
+        /// its SHA-256 in SQLite's application_id; 0 = no password.
+        /// </summary>
+        internal static int PasswordHash(string connectionString)
+        {
+            DbConnectionStringBuilder b = new DbConnectionStringBuilder();
+            b.ConnectionString = connectionString ?? "";
+            object pwd;
+            if ((!b.TryGetValue("Password", out pwd) && !b.TryGetValue("Pwd", out pwd)) || string.IsNullOrEmpty((string)pwd))
+                return 0;
+            byte[] hash = System.Security.Cryptography.SHA256.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes((string)pwd));
+            return BitConverter.ToInt32(hash, 0) | 1;
+        }
+
+        internal static int StoredPasswordHash(SqliteConnection conn)
+        {
+            using (SqliteCommand cmd = new SqliteCommand("PRAGMA application_id", conn))
+                return Convert.ToInt32(cmd.ExecuteScalar());
+        }
+
         internal static SqliteConnection OpenFile(string path, bool readOnly)
         {
             // SQL CE opens only an existing database file; CreateDatabase makes new ones.
@@ -74,7 +95,14 @@ namespace System.Data.SqlServerCe
             object mode;
             bool readOnly = (b.TryGetValue("Mode", out mode) || b.TryGetValue("File Mode", out mode))
                 && ((string)mode).Trim().Equals("Read Only", StringComparison.OrdinalIgnoreCase);
-            inner = OpenFile(DataSource, readOnly);
+            SqliteConnection conn = OpenFile(DataSource, readOnly);
+            // SQL CE refuses a connection whose password is not the one the database was created with.
+            if (StoredPasswordHash(conn) != PasswordHash(connectionString))
+            {
+                conn.Dispose();
+                throw new SqlCeException("The specified password does not match the database password. [ Data Source = " + DataSource + " ]");
+            }
+            inner = conn;
             OnStateChange(new StateChangeEventArgs(ConnectionState.Closed, ConnectionState.Open));
         }
 

@@ -39,6 +39,7 @@ namespace System.Data.SqlServerCe
             using (SqliteConnection conn = new SqliteConnection("Data Source=" + path))
             {
                 conn.Open();
+                execute(conn, "PRAGMA application_id = " + SqlCeConnection.PasswordHash(LocalConnectionString));
                 execute(conn, "VACUUM");
             }
         }
@@ -126,6 +127,8 @@ namespace System.Data.SqlServerCe
                         if (o[0] == "table") copyRows(conn, o[1], dropUnreadable);
                     foreach (string[] o in objects)
                         if (o[0] != "table") execute(conn, o[2]);
+                    using (SqliteCommand cmd = new SqliteCommand("PRAGMA src.application_id", conn))
+                        execute(conn, "PRAGMA main.application_id = " + Convert.ToInt32(cmd.ExecuteScalar()));
                     execute(conn, "DETACH DATABASE src");
                 }
                 File.Copy(tmp, dest, true);

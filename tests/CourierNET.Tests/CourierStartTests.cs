@@ -97,13 +97,16 @@ namespace CourierNET.Tests
         }
 
         [Fact]
-        public void Login_RefusedForUnknownUser()
+        public void Login_RefusedForUnknownUserOrWrongPassword()
         {
             string login = "nobody", pwd = "pwd";
             bool refused = !engine.authorizeAndSetUser(ref login, ref pwd, true);
+            login = "sa"; pwd = "wrong";
+            bool wrongPwdRefused = !engine.authorizeAndSetUser(ref login, ref pwd, true);
             login = "sa"; pwd = "pwd";
             Assert.True(engine.authorizeAndSetUser(ref login, ref pwd, true));
             Assert.True(refused);
+            Assert.True(wrongPwdRefused);
         }
 
         [Fact]
