@@ -41,6 +41,8 @@ namespace Courier.NET.VisualComponents
 
         public CourierDocFormWithAttaches()
         {
+            // as in the base form: while plugins are loading, the instance only gives its document type
+            if (GenericPluginsManager.pluginsLoadingInProgress) return;
             this.InitializeComponent();
 
             if (this.DesignMode)
