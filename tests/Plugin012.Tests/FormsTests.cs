@@ -48,5 +48,29 @@ namespace Plugin012.Tests
             Assert.Equal("101000", Host.Attr(xml, "//ЕНВД1/СвПредДеят/АдрПредДеят/@Индекс"));
             Assert.Equal("77", Host.Attr(xml, "//ЕНВД1/СвПредДеят/АдрПредДеят/@КодРегион"));
         }
+    
+
+        [Fact]
+        public void ElectronicBankGuaranteeWritesTheGuaranteeKindsAndTheSignerPhone()
+        {
+            dynamic f = Host.Form("CourierPluginCustomForms.Form1114319_501", "UT229", "1114319", "5.01");
+            Host.Field(f, "NONPNameEdit").Text = "ИФНС России № 1 по г. Москве";
+            Host.Field(f, "VidGarantBox").SelectedIndex = 3;
+            Host.Field(f, "GaranttypeBox").SelectedIndex = 1;
+            Host.Field(f, "telOtv").Text = "4950000000";
+            Host.Field(f, "TaxCodeNPEdit").Text = "7702";
+            XmlDocument xml = Host.Xml(f);
+
+            Assert.StartsWith("ON_SVBANKGAR_7701_7702_7701234567770101001_", Host.Attr(xml, "/Файл/@ИдФайл"));
+            Assert.Equal("1114319", Host.Attr(xml, "/Файл/Документ/@КНД"));
+            Assert.Equal("СвНО", xml.SelectSingleNode("/Файл/Документ").ChildNodes[1].Name);
+            Assert.Equal("ИФНС России № 1 по г. Москве", Host.Attr(xml, "//СвНО/@НаимНО"));
+            Assert.Equal("4", Host.Attr(xml, "//@ВидГар"));
+            Assert.Equal("2", Host.Attr(xml, "//@ЛимГар"));
+            Assert.Equal("Подписант", xml.SelectSingleNode("/Файл/Документ").LastChild.Name);
+            Assert.Equal("1", Host.Attr(xml, "//Подписант/@ПрПодп"));
+            Assert.Equal("4950000000", Host.Attr(xml, "//Подписант/@ТелОтв"));
+            Assert.Equal("Иванов", Host.Attr(xml, "//Подписант/ФИО/@Фамилия"));
+        }
     }
 }
