@@ -104,7 +104,8 @@ namespace Plugin017.Tests
     public class HostCollection : Xunit.ICollectionFixture<HostWindow> { }
 
     /// <summary>
-    /// Stands for the user at the screen: logs in (sa, empty password), presses the button named answer (else OK) in the
+    /// Stands for the user at the screen: logs in (sa, empty password), presses the button named answer (Да/Нет also
+    /// Yes/No; else OK) in the
     /// dialogs shown, runs act once on a form of the given type, and keeps the texts of the message boxes.
     /// </summary>
     sealed class User : IDisposable
@@ -120,7 +121,8 @@ namespace Plugin017.Tests
                 foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
                 {
                     FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                    Button b = f.Controls.OfType<Button>().FirstOrDefault(x => x.Text == answer);
+                    string alt = answer == "Да" ? "Yes" : answer == "Нет" ? "No" : null;
+                    Button b = Host.All<Button>(f).FirstOrDefault(x => x.Text == answer || (alt != null && x.Text == alt));
                     if (text != null) Shown.Add((string)text.GetValue(f));
                     if (f is GenericLoginForm)
                     {
@@ -133,7 +135,10 @@ namespace Plugin017.Tests
                         if (acted.Add(f)) act(f);
                     }
                     else
-                        f.DialogResult = b != null ? b.DialogResult : DialogResult.OK;
+                    {
+                        if (b != null) b.PerformClick();
+                        else f.DialogResult = DialogResult.OK;
+                    }
                 }
             };
             timer.Start();

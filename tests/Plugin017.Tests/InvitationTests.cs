@@ -63,7 +63,7 @@ namespace Plugin017.Tests
                 CourierAbonent partner = new CourierAbonent(engine.getDBConnection()) { Name = "ООО Передумавший", type = "СверкаКонтрагент", code = "7704000022", email = "", subjectIdentifier = "SV7704000022770401001", extendedInfo = "<extInfo/>" };
                 partner.insert();
                 CourierDocument inv = Invitation(engine, partner);
-                using (new User("Нет", "SimpleEnterTextForm", f => f.DialogResult = DialogResult.OK))
+                using (new User("Нет", "SimpleEnterTextForm", f => { Host.All<TextBox>(f).First().Text = "Петров"; f.DialogResult = DialogResult.OK; }))
                     Assert.True(engine.PluginsManager.getDocPlugin(inv).performAction("SVERKA_ACCEPT_INVITATION", ""));
                 CourierDocument agreement = AGenericDBRecord.get<CourierDocument>("DOC_REL_DOC_ID=@param1 AND DOC_ID<>@param1", inv.Id);
 

@@ -35,15 +35,15 @@ namespace Plugin017.Tests
         public void CreateInvitationsDialog_ListsTheStoredBooksOfTheChosenQuarter()
         {
             CourierEngine engine = Host.Engine;
-            Book(engine, "NO_NDS.8_q2.xml", "2-2026");
-            Book(engine, "NO_NDS.8_q1.xml", "1-2026");
-            Book(engine, "NO_NDS.9_q2.xml", "2-2026");
+            Book(engine, "NO_NDS.8_q2.xml", "2-2025");
+            Book(engine, "NO_NDS.8_q1.xml", "1-2025");
+            Book(engine, "NO_NDS.9_q2.xml", "2-2025");
             List<string> listed = null;
             using (new User(formType: "CreateSverkaInvForm", act: f =>
             {
                 ((ComboBox)f.GetType().GetField("BookTypeCombo").GetValue(f)).SelectedIndex = 0;
                 ((ComboBox)f.GetType().GetField("QuaterComboBox").GetValue(f)).SelectedIndex = 1;
-                ((ComboBox)f.GetType().GetField("YearTextBox").GetValue(f)).Text = "2026";
+                ((ComboBox)f.GetType().GetField("YearTextBox").GetValue(f)).Text = "2025";
                 listed = Host.All<ListView>(f).Single().Items.Cast<ListViewItem>().Select(i => i.Text).ToList();
                 f.DialogResult = DialogResult.Cancel;
             }))
