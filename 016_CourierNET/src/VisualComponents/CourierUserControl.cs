@@ -59,8 +59,7 @@ namespace Courier.NET.VisualComponents
             if (!string.IsNullOrEmpty(ExternalXMLField))
                 parent = XmlUtil.forceXPath(parent, ExternalXMLField);
 
-            foreach (Control ctrl in Controls)
-                VisualComponentUtils.writeXMLForTransport(ctrl, parent);
+            VisualComponentUtils.writeXMLForTransport(this, parent);
 
             return parent;
         }
