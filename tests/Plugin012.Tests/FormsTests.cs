@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Forms;
 using System.Xml;
 using Courier.NET.DB;
 using Xunit;
@@ -71,6 +72,24 @@ namespace Plugin012.Tests
             Assert.Equal("1", Host.Attr(xml, "//Подписант/@ПрПодп"));
             Assert.Equal("4950000000", Host.Attr(xml, "//Подписант/@ТелОтв"));
             Assert.Equal("Иванов", Host.Attr(xml, "//Подписант/ФИО/@Фамилия"));
+        }
+    
+
+        [Fact]
+        public void ForeignParticipationNoticeWritesTheStructuresWithoutLegalEntity()
+        {
+            dynamic f = Host.Form("CourierPluginCustomForms.form1120411_501", "UT229", "1120411", "5.01");
+            Host.Field(f, "corrNum").Text = "0";
+            Control page = Host.Field(Host.Field(f, "uc_1120411_501_SVEDISBEZUL1"), "tabPage1");
+            page.Controls.Find("НаимИС", true)[0].Text = "Фонд Альфа";
+            page.Controls.Find("СтрРег", true)[0].Text = "196";
+            XmlDocument xml = Host.Xml(f);
+
+            Assert.StartsWith("UT_UVUCHINO_7701_7701_", Host.Attr(xml, "/Файл/@ИдФайл"));
+            Assert.Equal("1120411", Host.Attr(xml, "/Файл/Документ/@КНД"));
+            Assert.Equal("0", Host.Attr(xml, "/Файл/Документ/@НомКорр"));
+            Assert.Equal("Фонд Альфа", Host.Attr(xml, "//СведИС/@НаимИС"));
+            Assert.Equal("196", Host.Attr(xml, "//СведИС/@СтрРег"));
         }
     }
 }
