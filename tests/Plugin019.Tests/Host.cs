@@ -42,6 +42,9 @@ namespace Plugin019.Tests
                     string settings = File.ReadAllText("config/settings.xml");
                     if (!settings.Contains("<SF "))
                         File.WriteAllText("config/settings.xml", settings.Replace("</Settings>", "  <SF ServiceURL=\"http://127.0.0.1:18091/SfdoService\" />\n</Settings>"));
+                    // Mono's WCF client completes its calls through the current synchronization context: a window's
+                    // context would wait for the very thread that waits for the call (see the README notes)
+                    WindowsFormsSynchronizationContext.AutoInstall = false;
                     using (new User())
                         form = new CourierNETMainForm();
                     // the test certificates are self-signed

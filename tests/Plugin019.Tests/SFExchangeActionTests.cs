@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using Courier.NET.DB;
 using Courier.NET.engine;
@@ -49,18 +48,7 @@ namespace Plugin019.Tests
         private static object call(object o, string name, params object[] args)
         {
             MethodInfo m = o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, args.Select(a => a.GetType()).ToArray(), null);
-            // Mono's WCF client completes its calls through the current synchronization context; the window's context
-            // would wait for this very thread, so the calls run without one.
-            SynchronizationContext ui = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(null);
-            try
-            {
-                return m.Invoke(o, args);
-            }
-            finally
-            {
-                SynchronizationContext.SetSynchronizationContext(ui);
-            }
+            return m.Invoke(o, args);
         }
 
         private CourierDocument outgoing(CourierAbonent recipient, string filename, byte[] content)
