@@ -47,13 +47,16 @@ namespace Plugin019.Tests
         public SFTests(SFServiceFixture f) { this.f = f; }
 
         [Fact]
-        public void HostLoadsThePluginsOfSF()
+        public void HostLoadsThePluginsAndCardsOfSF()
         {
             CourierPluginsManager pm = Host.Engine.PluginsManager;
             Assert.Equal("ImportSFDocPlugin", pm.getImportDocPlugin("СФ", "ON_SFAKT", "").GetType().Name);
             Assert.Equal("ImportKSFDocPlugin", pm.getImportDocPlugin("СФ", "ON_KORSFAKT", "").GetType().Name);
             Assert.Equal("EditSFDocPlugin", pm.getEditDocPlugin("СФ", "ON_SFAKT", "").GetType().Name);
             Assert.NotNull(pm.getColumnFormatterPlugin("VerboseSFExtDocStatePlugin"));
+            foreach (var card in new[] { new[] { "КлиентСФ", "SFClientEditForm" }, new[] { "КонтрагентСФ", "SFContragentEditForm" } })
+                using (var form = (System.Windows.Forms.Form)pm.getAbonentEditFormPlugin(new CourierAbonent { type = card[0] }))
+                    Assert.Equal(card[1], form.GetType().Name);
         }
 
         [Fact]

@@ -22,13 +22,16 @@ namespace Plugin025.Tests
         }
 
         [Fact]
-        public void HostLoadsTheLetterPlugins()
+        public void HostLoadsTheLetterPluginsAndTheCards()
         {
             CourierPluginsManager pm = Host.Engine.PluginsManager;
             CourierDocument doc = letter(false, "DRAFT");
             Assert.Equal("CZNLetterDocPlugin", pm.getDocPlugin(doc).GetType().Name);
             Assert.Equal("CZNSignDocPlugin", pm.getSignDocPlugin(doc).GetType().Name);
             Assert.Equal("CZNCheckLetterDocPlugin", pm.getCheckDocPlugin(doc).GetType().Name);
+            foreach (var card in new[] { new[] { "ЦЗН", "CZNForm" }, new[] { "КлиентЦЗН", "CZNClientForm" } })
+                using (var form = (System.Windows.Forms.Form)pm.getAbonentEditFormPlugin(new CourierAbonent { type = card[0] }))
+                    Assert.Equal(card[1], form.GetType().Name);
         }
 
         [Fact]
