@@ -89,6 +89,7 @@ namespace CourierNET.Tests
             Assert.Equal("НП", engine.LocalOrganization.type);
             Assert.NotNull(GenericArmEngine.Folders.getFolder("DRAFT"));
             Assert.Contains(f.Form.MainTreeView.Nodes.Cast<TreeNode>(), n => (string)n.Tag == "DOCMAIN");
+            Assert.Equal("DOCMAIN", Courier.NET.GUI.CourierGUI.Instance.currentFolder.name);
             MelveLin.util.DBHelper.execute("INSERT INTO DOC_TYPES (DT_TYPE, DT_CODE, DT_VERSION) VALUES ('TEST', '', '')");
             MelveLin.util.DBHelper.execute("INSERT INTO DOCS (DOC_FILENAME, DOC_DESCRIPTION, DOC_CREATE_DATE, DOC_SENDER_ABN_ID, DOC_RECIPIENT_ABN_ID, DOC_STATE, DOC_TYPE_ID) "
                 + "VALUES ('test.xml', 'Тест', GETDATE(), @param1, @param1, 'DRAFT', 1)", engine.LocalOrganization.Id);

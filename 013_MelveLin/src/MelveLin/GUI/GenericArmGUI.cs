@@ -53,7 +53,9 @@ namespace MelveLin.GUI
         public string currentDocFilter = "";
         public string currentOrderBy = "";
         public string folderParameters = "";
-        public bool abortCurrentListFilling;
+        // true = no list is being filled (selectFolder clears it while it fills the list); the tree refuses a new
+        // selection while it is false
+        public bool abortCurrentListFilling = true;
         public bool docListUnderFilling;
         public bool clientSortingMode = true;
         public int navigationDelay;
@@ -353,8 +355,8 @@ namespace MelveLin.GUI
 
         public void remindAboutUnseenWarnings()
         {
-            string unseen = RennefenLogger.getUnseenWarnings();
-            if (!string.IsNullOrEmpty(unseen)) showState(unseen);
+            // the warnings themselves are shown by the link (#cc_show_log_warnings, which clears the panel)
+            if (RennefenLogger.hasUnseenWarnings) addGenericWarning("В журнале есть новые предупреждения: {показать|#cc_show_log_warnings}");
         }
 
         #endregion

@@ -8,7 +8,7 @@ namespace MelveLin.util
 {
     /// <summary>
     /// Журнал программы: пишет сообщения в LogsDir/logFileName. Предупреждения и ошибки
-    /// копятся как "непросмотренные" (getUnseenWarnings), а при заданном LocalWarningsAndErrors -
+    /// копятся: предупреждения - как "непросмотренные" (getUnseenWarnings), а при заданном LocalWarningsAndErrors -
     /// еще и в этот список (отчет по одной операции, getLocalWarningsAndErrorsLog).
     /// </summary>
     public static class RennefenLogger
@@ -58,7 +58,8 @@ namespace MelveLin.util
                         "[" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "][" + level + "] " + msg + Environment.NewLine, Encoding.UTF8);
                     if (level != "INFO")
                     {
-                        unseenWarnings.AppendLine(msg);
+                        // the user is reminded of warnings (warnings panel); errors are shown where they occur
+                        if (level == "WARN") unseenWarnings.AppendLine(msg);
                         if (LocalWarningsAndErrors != null)
                             LocalWarningsAndErrors.Add(new LogEntry { time = DateTime.Now, level = level, message = msg });
                     }
@@ -90,7 +91,12 @@ namespace MelveLin.util
         public static void fatal(string msg) { writeLine("FATAL", msg); }
         public static void fatal(string msg, Exception e) { writeLine("FATAL", describe(msg, e)); }
 
-        /// <summary>Накопленные предупреждения и ошибки; после вызова список очищается.</summary>
+        public static bool hasUnseenWarnings
+        {
+            get { lock (sync) return unseenWarnings.Length > 0; }
+        }
+
+        /// <summary>Накопленные предупреждения; после вызова список очищается.</summary>
         public static string getUnseenWarnings()
         {
             lock (sync)
