@@ -38,10 +38,11 @@ namespace Plugin019.Tests
                 {
                     Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
                     File.Delete("courier6.sdf");
-                    // the SF service stand-in of the tests (SFServiceFixture)
+                    // the SF service and SOED portal stand-ins of the tests
                     string settings = File.ReadAllText("config/settings.xml");
                     if (!settings.Contains("<SF "))
-                        File.WriteAllText("config/settings.xml", settings.Replace("</Settings>", "  <SF ServiceURL=\"http://127.0.0.1:18091/SfdoService\" />\n</Settings>"));
+                        File.WriteAllText("config/settings.xml", settings.Replace("</Settings>", "  <SF ServiceURL=\"http://127.0.0.1:18091/SfdoService\" />\n" +
+                            "  <CZNParams SOEDHTTPPortalURL=\"http://127.0.0.1:18089/SOEDHttpPortal\" />\n</Settings>"));
                     // Mono's WCF client completes its calls through the current synchronization context: a window's
                     // context would wait for the very thread that waits for the call (see the README notes)
                     WindowsFormsSynchronizationContext.AutoInstall = false;
@@ -58,6 +59,35 @@ namespace Plugin019.Tests
         public static dynamic Create(string typeName, params object[] args)
         {
             return Activator.CreateInstance(Engine.PluginsManager.findType(typeName), args);
+        }
+
+        /// <summary>An exchange action of a plugin with its progress window, working for the given account.</summary>
+        public static object ExchangeAction(string typeName, CourierAbonent account)
+        {
+            CourierEngine engine = Host.Engine;
+            object action = Host.Create(typeName);
+            var mailform = (Form)Host.Create("Courier.NET.forms.MailExchangeForm");
+            mailform.CreateControl();
+            IntPtr handle = mailform.Handle;
+            Set(action, "engine", engine);
+            Set(action, "currentAccount", account);
+            Set(action, "mailform", mailform);
+            return action;
+        }
+
+        public static void Set(object o, string name, object value)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo fi = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+                if (fi != null) { fi.SetValue(o, value); return; }
+            }
+        }
+
+        public static object Call(object o, string name, params object[] args)
+        {
+            MethodInfo m = o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, args.Select(a => a.GetType()).ToArray(), null);
+            return m.Invoke(o, args);
         }
 
         /// <summary>

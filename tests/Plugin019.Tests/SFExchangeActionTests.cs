@@ -25,30 +25,12 @@ namespace Plugin019.Tests
 
         private static object exchangeAction(CourierAbonent account)
         {
-            CourierEngine engine = Host.Engine;
-            object action = Host.Create("CourierPluginSF.standard_plugins.sf.SFWebExchangeAction");
-            var mailform = (Form)Host.Create("Courier.NET.forms.MailExchangeForm");
-            mailform.CreateControl();
-            IntPtr handle = mailform.Handle;
-            set(action, "engine", engine);
-            set(action, "currentAccount", account);
-            set(action, "mailform", mailform);
-            return action;
-        }
-
-        private static void set(object o, string name, object value)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo fi = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
-                if (fi != null) { fi.SetValue(o, value); return; }
-            }
+            return Host.ExchangeAction("CourierPluginSF.standard_plugins.sf.SFWebExchangeAction", account);
         }
 
         private static object call(object o, string name, params object[] args)
         {
-            MethodInfo m = o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, args.Select(a => a.GetType()).ToArray(), null);
-            return m.Invoke(o, args);
+            return Host.Call(o, name, args);
         }
 
         private CourierDocument outgoing(CourierAbonent recipient, string filename, byte[] content)

@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Courier.NET.DB;
+using Courier.NET.engine;
+using MelveLin.network;
+using MelveLin.transport;
+using MelveLin.util;
+using Plugin019.Tests;
+using SOEDHttpPortal;
+using Xunit;
+
+namespace Plugin025.Tests
+{
+    /// <summary>
+    /// The employer's exchange with the employment centre over the SOED portal (CZNHttpPortalExchangeAction, the MAIL action
+    /// of a КлиентЦЗН) against the portal stand-in on 127.0.0.1.
+    /// </summary>
+    public class CZNPortalTests
+    {
+        [Fact]
+        public void LetterGoesOutThroughPortalAndAnswerComesBack()
+        {
+            CourierEngine engine = Host.Engine;
+            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "soedportal");
+            if (Directory.Exists(dir)) Directory.Delete(dir, true);
+            using (var portal = new SOEDHttpPortalServer(dir, 18089, new Dictionary<string, string> { { "1027700000001@rennefen.ru", "p1" }, { "czn77@rennefen.ru", "p2" } }))
+            {
+                CourierAbonent account = Host.Abonent("КлиентЦЗН", "ООО Работодатель", "1027700000001", "7701000001", "Пароль", "p1");
+                CourierAbonent czn = Host.Abonent("ЦЗН", "ЦЗН района", "CZN77", "CZN77");
+                DBHelper.execute("UPDATE ABONENTS SET ABN_EMAIL='czn77@rennefen.ru' WHERE ABN_ID=@param1", czn.Id);
+                Host.Abonent("Сервер CSCP", "Сервер ЦЗН", "SRV", "SRV");
+
+                var letter = new CourierDocument(engine.getDBConnection(), engine);
+                letter.init("ЦЗН_письмо", "письмо", "", "l1.txt", "Вакансии", account.Id, czn.Id, "CRYPTED");
+                letter.GUID = TextUtils.getGUIDNoDashes();
+                letter.insert();
+                engine.getFileStore().writeFile(letter.Id, letter.filename + ".zip", new byte[] { 1, 2, 3 });
+
+                object action = Host.ExchangeAction("CourierPluginCZN.actions.CZNHttpPortalExchangeAction", account);
+                using (new User())
+                {
+                    Host.Call(action, "initExchangeEngine");
+                    Host.Call(action, "initAbonentAuthData");
+                    Host.Call(action, "transferOutcomingDocuments", new List<CourierDocument> { letter });
+                }
+                Assert.Equal("SENT", CourierDocument.get<CourierDocument>("DOC_ID=@param1", letter.Id).state);
+
+                // the centre finds the letter in its mailbox and answers
+                var centre = new SOEDHttpPortalClient { Url = portal.Url, Email = "czn77@rennefen.ru", Password = "p2" };
+                HttpMsgInfo got = centre.GetMessageList(false).Single();
+                Assert.Equal("CZN_1027700000001_CZN77_" + letter.GUID + "_1_1.zip", got.Filename);
+                Assert.Equal(new byte[] { 1, 2, 3 }, centre.getMessage(got.Id, got.Filename, 0));
+                var answer = new RSUniContainer(new UniFormatAbonent("CZN77", "ЦЗН"), new UniFormatAbonent("1027700000001", "работодатель"), letter.GUID, "письмо", "письмо");
+                string warn;
+                centre.PostMessage("CZN_CZN77_1027700000001_" + letter.GUID + "_1_1.zip", letter.GUID, "1027700000001@rennefen.ru", answer.createContainer(), out warn);
+
+                using (new User())
+                    Assert.True((bool)Host.Call(action, "receiveMail"));
+                CourierDocument reply = CourierDocument.get<CourierDocument>("DOC_INCOMING=1 AND DOC_FILENAME LIKE 'CZN_CZN77_%'");
+                Assert.Equal("ЦЗН: Письмо от CZN77", reply.description);
+                Assert.Equal("ЦЗН_письмо_IN", reply.docType);
+                Assert.Equal(czn.Id, reply.senderAbnId);
+            }
+        }
+    }
+}
