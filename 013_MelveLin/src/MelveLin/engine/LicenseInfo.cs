@@ -12,7 +12,7 @@ namespace MelveLin.engine
     /// <summary>
     /// Лицензия АРМ: файл Licenses/KO_{тип абонента}_{ИНН}_*.lic - подписанное сообщение CMS
     /// (в преобразованном виде, см. transform) с XML-описанием периода, продукта и абонента.
-    /// Формат и проверка - те же, что у LicenseInfo/Licenzer csv_parser_lib и LorveTecLib.
+    /// Тот же формат читают Licenzer csv_parser_lib (его LicenseInfo построен на этом) и LorveTecLib.
     /// </summary>
     public class LicenseInfo
     {
