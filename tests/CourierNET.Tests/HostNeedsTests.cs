@@ -91,5 +91,13 @@ namespace CourierNET.Tests
                 Assert.Equal(0, f.signerComboBox.SelectedIndex);
             }
         }
+
+        [Fact]
+        public void ActionWithoutOwnPluginAttribute_FoundByClassName()
+        {
+            // the exchange asks for the plugins' exchange actions by name; they inherit [Plugin] from their base
+            Assert.IsType<AbsentActionPlugin>(engine.PluginsManager.getActionPlugin("Courier.NET.engine.AbsentActionPlugin"));
+            Assert.Null(engine.PluginsManager.getActionPlugin("Courier.NET.engine.NoSuchAction"));
+        }
     }
 }
