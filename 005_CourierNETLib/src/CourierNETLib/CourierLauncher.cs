@@ -21,6 +21,10 @@ namespace CourierNETLib
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            // No WinForms synchronization context on the window thread: Mono completes WCF client calls (the SF web service)
+            // through the current context, so a call made on the window thread would wait for itself. Nothing in the program
+            // relies on the context (no await, no BackgroundWorker).
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             using (Mutex mutex = new Mutex(false, MUTEX_NAME))
             {
                 if (!mutex.WaitOne(1000, false))
