@@ -88,8 +88,34 @@ namespace Plugin012.Tests
             Assert.StartsWith("UT_UVUCHINO_7701_7701_", Host.Attr(xml, "/Файл/@ИдФайл"));
             Assert.Equal("1120411", Host.Attr(xml, "/Файл/Документ/@КНД"));
             Assert.Equal("0", Host.Attr(xml, "/Файл/Документ/@НомКорр"));
-            Assert.Equal("Фонд Альфа", Host.Attr(xml, "//СведИС/@НаимИС"));
-            Assert.Equal("196", Host.Attr(xml, "//СведИС/@СтрРег"));
+            Assert.Equal("Фонд Альфа", Host.Attr(xml, "//СвИСБезОЮЛ/СведИС/@НаимИС"));
+            Assert.Equal("196", Host.Attr(xml, "//СвИСБезОЮЛ/СведИС/@СтрРег"));
+        }
+    
+
+        [Fact]
+        public void ClosingOfDivisionsIsCreatedWithItsTransportFileForTheTaxOffice()
+        {
+            CourierDocument doc = Host.CreateDoc("UT229", "1111052", "5.01", f =>
+            {
+                foreach (TabPage page in Host.Field(f, "courierCloneTabControl1").TabPages)
+                {
+                    page.Controls.Find("cbPrSoobsh", true)[0].GetType().GetProperty("SelectedIndex").SetValue(page.Controls.Find("cbPrSoobsh", true)[0], 0);
+                    page.Controls.Find("tbKpp", true)[0].Text = "770145001";
+                    page.Controls.Find("tbNaimOp", true)[0].Text = "Склад";
+                    page.Controls.Find("adrКодРегион", true)[0].Text = "77";
+                }
+            });
+
+            Assert.Equal("CHECKED", doc.state);
+            Assert.Equal("7701", doc.getRecipient().code);
+            Assert.StartsWith("UT_SBZAKR_7701_7701_7701234567770101001_", doc.filename);
+            XmlDocument xml = new XmlDocument();
+            xml.Load(new System.IO.MemoryStream(doc.getDocContent()));
+            Assert.Equal("1111052", Host.Attr(xml, "/Файл/Документ/@КНД"));
+            Assert.Equal("770145001", Host.Attr(xml, "//СведОП/@КПП"));
+            Assert.Equal("77", Host.Attr(xml, "//СведОП/АдрОП/@КодРегион"));
+            Assert.Equal(xml.SelectNodes("//СведОП").Count.ToString(), Host.Attr(xml, "//@КолОП"));
         }
     }
 }

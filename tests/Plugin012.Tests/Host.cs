@@ -9,6 +9,8 @@ using System.Xml;
 using Courier.NET;
 using Courier.NET.DB;
 using Courier.NET.engine;
+using Courier.NET.VisualComponents;
+using Xunit;
 using MelveLin.GUI;
 using MelveLin.util;
 
@@ -57,14 +59,47 @@ namespace Plugin012.Tests
             f.Document = new CourierDocument(engine.getDBConnection(), engine);
             plugin.setDocument(f.Document);
             f.docPlugin = plugin;
-            f.taxAgency.setValue("7701");
-            // item 0 of the taxpayer and signer lists: the current organisation and its director (as CourierExtDocForm's constructor means to set them)
-            CourierAbonent org = engine.LocalOrganization;
+            fillLists(f);
+            return f;
+        }
+
+        /// <summary>
+        /// Creates a document as the create-document command does (the create plugin registered for type/code/version,
+        /// its form shown as a dialog); the user fills the form when it shows and presses OK. Returns the document.
+        /// </summary>
+        public static CourierDocument CreateDoc(string docType, string code, string version, Action<dynamic> fill)
+        {
+            CourierEngine engine = Engine;
+            bool filled = false;
+            using (User user = new User())
+            using (Timer t = new Timer { Interval = 150 })
+            {
+                t.Tick += delegate
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x is CourierExtDocForm && x.Visible);
+                    if (f == null || filled) return;
+                    filled = true;
+                    dynamic d = f;
+                    fillLists(d);
+                    fill(d);
+                    d.okButton.PerformClick();
+                };
+                t.Start();
+                int? id = engine.PluginsManager.getCreateDocPlugin(docType, code, version).createDoc(docType, code, version);
+                Assert.True(id.HasValue, "not created: " + user.All);
+                return AGenericDBRecord.get<CourierDocument>("DOC_ID=@param1", id.Value);
+            }
+        }
+
+        /// <summary>Item 0 of the taxpayer and signer lists: the current organisation and its director (as CourierExtDocForm's constructor means to set them).</summary>
+        private static void fillLists(dynamic f)
+        {
+            CourierAbonent org = Engine.LocalOrganization;
             if (f.npComboBox.Items.Count == 0) f.npComboBox.Items.Add(new TextAndValueItem(org.Name + " (текущая организация)", org.Id.ToString()));
             if (f.signerComboBox.Items.Count == 0) f.signerComboBox.Items.Add(CourierAbonentNP.getDirectorFIO(org) + " (руководитель текущей организации)");
             f.npComboBox.SelectedIndex = 0;
             f.signerComboBox.SelectedIndex = 0;
-            return f;
+            f.taxAgency.setValue("7701");
         }
 
         /// <summary>The transport XML the form's plugin and generator write.</summary>

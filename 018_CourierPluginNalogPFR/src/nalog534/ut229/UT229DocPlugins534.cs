@@ -328,8 +328,8 @@ namespace CourierPluginNalogPFR.standard_plugins.nalog534.ut229
         }
     }
 
-    /// <summary>Редактирование документа с вложениями (описи и т.п.): как документ "УТ".</summary>
-    public class EditFNSDocWithAttachesPlugin : EditUT229Plugin534
+    /// <summary>Редактирование документа с вложениями (описи и т.п.): как документ "УТ"; основа плагинов с кодом документа.</summary>
+    public abstract class EditFNSDocWithAttachesPlugin : EditUT229Plugin534
     {
     }
 }

@@ -224,7 +224,7 @@ namespace CourierPluginNalogPFR.standard_plugins.nalog534 {
             this.courierCloneTabControl1.TabIndex = 16;
             this.courierCloneTabControl1.TabNumPrefix = "ОП ";
             this.courierCloneTabControl1.ToolTipText = null;
-            this.courierCloneTabControl1.TotalNumField = (Courier.NET.GUI.ICourierVisualComponent) null;
+            this.courierCloneTabControl1.TotalNumField = null;
             this.courierCloneTabControl1.XmlTagName = "courierCloneTabControl1_СведОП";
             // 
             // tabPage1
