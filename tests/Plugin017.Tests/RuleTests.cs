@@ -17,7 +17,7 @@ namespace Plugin017.Tests
 
         /// <summary>A purchase book (NO_NDS.8) parsed: rows of vendor key, invoice number, date, cost and VAT
         /// (object: no plugin type in a signature, which the test discovery reads before the plugin is found)</summary>
-        private static object Parse(HashSet<string> extractsFor, params string[] rows)
+        internal static object Parse(HashSet<string> extractsFor, params string[] rows)
         {
             StringBuilder sb = new StringBuilder("<Файл ИдФайл=\"NO_NDS.8_test\" ВерсФорм=\"5.04\"><Документ КНД=\"1151001\"><КнигаПокуп>");
             foreach (string row in rows)
