@@ -49,14 +49,16 @@ namespace CourierNET.Tests
             Form = new CourierNETMainForm();
         }
 
-        /// <summary>Сборка плагинов в Plugins/: действие с атрибутом [Plugin].</summary>
+        /// <summary>Сборка плагинов в Plugins/: действие с атрибутом [Plugin], плагин создания документа TESTDOC/C1 с [CourierDocPlugin].</summary>
         private void compileTestPlugin()
         {
             Directory.CreateDirectory("Plugins");
-            CompilerParameters p = new CompilerParameters(new[] { "System.dll", Path.Combine(Dir, "MelveLin.dll") }, Path.Combine(Dir, "Plugins", "TestPlugins.dll"));
+            CompilerParameters p = new CompilerParameters(new[] { "System.dll", "System.Windows.Forms.dll", Path.Combine(Dir, "MelveLin.dll"), Path.Combine(Dir, "CourierNETLib.dll") }, Path.Combine(Dir, "Plugins", "TestPlugins.dll"));
             CompilerResults r = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(p,
                 "namespace TestPlugins { [MelveLin.engine.Plugin] public class TestActionPlugin : MelveLin.engine.IActionPlugin {" +
-                " public static string lastParameter; public bool execute(MelveLin.engine.GenericArmEngine e, string p) { lastParameter = p; return true; } } }");
+                " public static string lastParameter; public bool execute(MelveLin.engine.GenericArmEngine e, string p) { lastParameter = p; return true; } }" +
+                " [Courier.NET.engine.CourierDocPlugin] public class TestCreatePlugin : Courier.NET.engine.DefaultCreateDocPlugin {" +
+                " protected override void init() { base.init(); docType = \"TESTDOC\"; code = \"C1\"; } } }");
             Assert.False(r.Errors.HasErrors);
         }
 
