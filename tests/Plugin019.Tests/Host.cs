@@ -127,14 +127,14 @@ namespace Plugin019.Tests
 
     /// <summary>
     /// Stands for the user at the screen: logs in (sa, empty password), answers message boxes with OK and keeps the
-    /// texts shown, closes other dialogs (error details), so that a job that asks or reports runs through.
+    /// texts shown, fills other dialogs through onDialog or closes them (error details), so that a job that asks or reports runs through.
     /// </summary>
     sealed class User : IDisposable
     {
         public readonly List<string> Shown = new List<string>();
         private readonly Timer timer = new Timer { Interval = 100 };
 
-        public User()
+        public User(Action<Form> onDialog = null)
         {
             timer.Tick += delegate
             {
@@ -152,6 +152,8 @@ namespace Plugin019.Tests
                         ((GenericLoginForm)f).PwdBox.Text = "";
                         f.DialogResult = DialogResult.OK;
                     }
+                    else if (f.Modal && onDialog != null && f.Visible)
+                        onDialog(f);
                     else if (f.Modal)
                         f.DialogResult = DialogResult.Cancel;
                 }

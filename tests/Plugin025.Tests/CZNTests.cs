@@ -35,6 +35,26 @@ namespace Plugin025.Tests
         }
 
         [Fact]
+        public void Letter_CreatedFromTheFormAndEdited()
+        {
+            CourierEngine engine = Host.Engine;
+            Host.Abonent("ЦЗН", "ЦЗН округа", "CZN05", "CZN05");
+            ICreateDocPlugin create = engine.PluginsManager.getCreateDocPlugin("ЦЗН_письмо", "письмо", "");
+            int? id;
+            using (new User(f => { dynamic form = f; form.RcptBox.SelectedIndex = 0; form.SubjectBox.Text = "Вакансии"; form.MsgTextBox.Text = "Список вакансий"; f.DialogResult = System.Windows.Forms.DialogResult.OK; }))
+                id = create.createDoc("ЦЗН_письмо", "письмо", "", null);
+            CourierDocument doc = CourierDocument.get<CourierDocument>("DOC_ID=@param1", id.Value);
+            Assert.Equal("CHECKED|Вакансии|ЦЗН", doc.state + "|" + doc.description + "|" + doc.getRecipient().type);
+            Assert.Equal("Список вакансий", System.Text.Encoding.GetEncoding(1251).GetString(doc.getFile()));
+            Assert.Contains("<тема>Вакансии</тема>", doc.getDocContentXML());
+
+            IEditDocPlugin edit = engine.PluginsManager.getEditDocPlugin(doc);
+            using (new User(f => { dynamic form = f; form.SubjectBox.Text = "Вакансии на май"; f.DialogResult = System.Windows.Forms.DialogResult.OK; }))
+                Assert.True(edit.edit());
+            Assert.Equal("Вакансии на май", CourierDocument.get<CourierDocument>("DOC_ID=@param1", doc.Id).description);
+        }
+
+        [Fact]
         public void Letter_ReplyOfferedOnlyForIncomingWithoutError()
         {
             CourierPluginsManager pm = Host.Engine.PluginsManager;
