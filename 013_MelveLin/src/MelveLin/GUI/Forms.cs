@@ -401,41 +401,6 @@ namespace MelveLin.GUI
     }
 
     /// <summary>
-    /// Окно обновления программы: списки обновлений и файлов, прогресс загрузки.
-    /// </summary>
-    public class OnlineUpdateForm : Form
-    {
-        public ListView updatesListView = new ListView { View = View.Details, Dock = DockStyle.Top, Height = 150, CheckBoxes = true };
-        public ListView checkListView = new ListView { View = View.Details, Dock = DockStyle.Fill };
-        public Button loadUpdatesBtn = new Button { Text = "Загрузить" };
-        public Button installUpdatesBtn = new Button { Text = "Установить" };
-        public Button checkFilesButton = new Button { Text = "Проверить файлы" };
-        public ProgressBar downloadBar = new ProgressBar { Width = 200 };
-        public ProgressBar totalDownloadBar = new ProgressBar { Width = 200 };
-        public Label fileLabel = new Label { AutoSize = true };
-        public Label speedLabel = new Label { AutoSize = true };
-        public Label timeLabel = new Label { AutoSize = true };
-        public Label totalFilesLabel = new Label { AutoSize = true };
-        public Label totalTimeLabel = new Label { AutoSize = true };
-
-        public OnlineUpdateForm()
-        {
-            Text = "Обновление программы";
-            StartPosition = FormStartPosition.CenterParent;
-            ClientSize = new Size(640, 420);
-            updatesListView.Columns.Add("Обновление", 300);
-            updatesListView.Columns.Add("Версия", 100);
-            checkListView.Columns.Add("Файл", 300);
-            checkListView.Columns.Add("Результат", 200);
-            FlowLayoutPanel bottom = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 90 };
-            bottom.Controls.AddRange(new Control[] { loadUpdatesBtn, installUpdatesBtn, checkFilesButton, downloadBar, fileLabel, speedLabel, timeLabel, totalDownloadBar, totalFilesLabel, totalTimeLabel });
-            Controls.Add(checkListView);
-            Controls.Add(updatesListView);
-            Controls.Add(bottom);
-        }
-    }
-
-    /// <summary>
     /// Проверка файлов изображений (вложений) на читаемость.
     /// </summary>
     public static class ImageChecker

@@ -1,0 +1,54 @@
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Courier.NET.engine;
+using Courier.NET.updates;
+using MelveLin.engine;
+using SupportSite;
+using Xunit;
+
+namespace CourierNET.Tests
+{
+    /// <summary>Проверка обновлений на сайте поддержки (замена сайта на 127.0.0.1).</summary>
+    [Collection("start")]
+    public class UpdatesTests
+    {
+        private CourierStartFixture f;
+
+        public UpdatesTests(CourierStartFixture f)
+        {
+            this.f = f;
+        }
+
+        [Fact]
+        public void UpdateCheck_AsksAgainOnlyWhileTheSiteVersionIsNewer()
+        {
+            string updates = Path.Combine(f.Dir, "site", "updates");
+            Directory.CreateDirectory(updates);
+            string list = Path.Combine(updates, "armnpupdates.xml");
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            string oldUrl = CourierEngine.Instance.UpdatesURL;
+            using (SupportSiteServer site = new SupportSiteServer(Path.Combine(f.Dir, "site"), port))
+                try
+                {
+                    CourierEngine.Instance.UpdatesURL = site.Url + "updates/";
+                    File.WriteAllText(list, "<UpdateList LastVersion=\"99.0.0\" />");
+                    Assert.Equal("99.0.0", UpdatesLoader.getLastVersion());
+                    // the program is older than the version last seen: the unchanged list is read again, not "not modified"
+                    Assert.Equal("99.0.0", UpdatesLoader.getLastVersion());
+                    File.WriteAllText(list, "<UpdateList LastVersion=\"0.1\" />");
+                    Assert.Equal("0.1", UpdatesLoader.getLastVersion());
+                    // now the program is up to date: the unchanged list (same ETag) gives the program's own version
+                    Assert.NotEqual("", GenericArmEngine.ProductVersion);
+                    Assert.Equal(GenericArmEngine.ProductVersion, UpdatesLoader.getLastVersion());
+                }
+                finally
+                {
+                    CourierEngine.Instance.UpdatesURL = oldUrl;
+                }
+        }
+    }
+}
