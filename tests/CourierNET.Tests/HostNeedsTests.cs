@@ -89,6 +89,7 @@ namespace CourierNET.Tests
                 Assert.Equal(engine.LocalOrganization.Id.ToString(), ((TextAndValueItem)f.npComboBox.Items[0]).value);
                 Assert.EndsWith("(руководитель текущей организации)", f.signerComboBox.Items[0].ToString());
                 Assert.Equal(0, f.signerComboBox.SelectedIndex);
+                Assert.Equal(0, f.npComboBox.SelectedIndex);
             }
         }
 
