@@ -96,16 +96,7 @@ namespace Plugin012.Tests
         [Fact]
         public void ClosingOfDivisionsIsCreatedWithItsTransportFileForTheTaxOffice()
         {
-            CourierDocument doc = Host.CreateDoc("UT229", "1111052", "5.01", f =>
-            {
-                foreach (TabPage page in Host.Field(f, "courierCloneTabControl1").TabPages)
-                {
-                    page.Controls.Find("cbPrSoobsh", true)[0].GetType().GetProperty("SelectedIndex").SetValue(page.Controls.Find("cbPrSoobsh", true)[0], 0);
-                    page.Controls.Find("tbKpp", true)[0].Text = "770145001";
-                    page.Controls.Find("tbNaimOp", true)[0].Text = "Склад";
-                    page.Controls.Find("adrКодРегион", true)[0].Text = "77";
-                }
-            });
+            CourierDocument doc = Host.CreateDoc("UT229", "1111052", "5.01", f => fillDivision(f, "Склад"));
 
             Assert.Equal("CHECKED", doc.state);
             Assert.Equal("7701", doc.getRecipient().code);
@@ -116,6 +107,33 @@ namespace Plugin012.Tests
             Assert.Equal("770145001", Host.Attr(xml, "//СведОП/@КПП"));
             Assert.Equal("77", Host.Attr(xml, "//СведОП/АдрОП/@КодРегион"));
             Assert.Equal(xml.SelectNodes("//СведОП").Count.ToString(), Host.Attr(xml, "//@КолОП"));
+        }
+    
+
+        [Fact]
+        public void EditedDocumentGetsANewTransportFile()
+        {
+            CourierDocument doc = Host.CreateDoc("UT229", "1111052", "5.01", f => fillDivision(f, "Склад"));
+            string oldName = doc.filename;
+            Host.EditDoc(doc, f => fillDivision(f, "Офис"));
+
+            doc.refresh();
+            Assert.NotEqual(oldName, doc.filename);
+            XmlDocument xml = new XmlDocument();
+            xml.Load(new System.IO.MemoryStream(doc.getDocContent()));
+            Assert.Equal("Офис", Host.Attr(xml, "//СведОП/@НаимОП"));
+        }
+
+        private static void fillDivision(dynamic f, string name)
+        {
+            foreach (TabPage page in Host.Field(f, "courierCloneTabControl1").TabPages)
+            {
+                Control pr = page.Controls.Find("cbPrSoobsh", true)[0];
+                pr.GetType().GetProperty("SelectedIndex").SetValue(pr, 0);
+                page.Controls.Find("tbKpp", true)[0].Text = "770145001";
+                page.Controls.Find("tbNaimOp", true)[0].Text = name;
+                page.Controls.Find("adrКодРегион", true)[0].Text = "77";
+            }
         }
     }
 }

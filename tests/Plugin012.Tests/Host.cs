@@ -69,7 +69,20 @@ namespace Plugin012.Tests
         /// </summary>
         public static CourierDocument CreateDoc(string docType, string code, string version, Action<dynamic> fill)
         {
-            CourierEngine engine = Engine;
+            int? id = null;
+            WithForm(fill, () => id = Engine.PluginsManager.getCreateDocPlugin(docType, code, version).createDoc(docType, code, version));
+            Assert.True(id.HasValue, "not created");
+            return AGenericDBRecord.get<CourierDocument>("DOC_ID=@param1", id.Value);
+        }
+
+        /// <summary>Edits the document as its edit command does (the edit plugin registered for it, its form as a dialog).</summary>
+        public static void EditDoc(CourierDocument doc, Action<dynamic> fill)
+        {
+            WithForm(fill, () => Assert.True(Engine.PluginsManager.getEditDocPlugin(doc).edit()));
+        }
+
+        private static void WithForm(Action<dynamic> fill, Action run)
+        {
             bool filled = false;
             using (User user = new User())
             using (Timer t = new Timer { Interval = 150 })
@@ -85,9 +98,7 @@ namespace Plugin012.Tests
                     d.okButton.PerformClick();
                 };
                 t.Start();
-                int? id = engine.PluginsManager.getCreateDocPlugin(docType, code, version).createDoc(docType, code, version);
-                Assert.True(id.HasValue, "not created: " + user.All);
-                return AGenericDBRecord.get<CourierDocument>("DOC_ID=@param1", id.Value);
+                run();
             }
         }
 
