@@ -13,11 +13,13 @@ for dll in build/tests/*/*.Tests.dll; do
   rm -f "$xml"
   # the runner runs from the test's own folder, so what the code writes beside its exe stays there
   cp -u "$runner_dir"/xunit.* "$(dirname "$dll")/"
-  xvfb-run -a mono "$(dirname "$dll")/xunit.console.exe" "$dll" -noshadow -noappdomain -parallel none -xml "$xml" || status=1
+  # the verdict is read from the results file: Mono's WinForms finalizers may still fail at process exit
+  timeout 1200 xvfb-run -a mono "$(dirname "$dll")/xunit.console.exe" "$dll" -noshadow -noappdomain -parallel none -xml "$xml"
   if [ -f "$xml" ]; then
-    p=$(grep -o 'passed="[0-9]*"' "$xml" | head -1 | tr -dc 0-9)
-    f=$(grep -o 'failed="[0-9]*"' "$xml" | head -1 | tr -dc 0-9)
-    passed=$((passed + ${p:-0})); failed=$((failed + ${f:-0}))
+    p=$(grep -o ' passed="[0-9]*"' "$xml" | head -1 | tr -dc 0-9)
+    f=$(grep -o ' failed="[0-9]*"' "$xml" | head -1 | tr -dc 0-9)
+    e=$(grep -o ' errors="[0-9]*"' "$xml" | head -1 | tr -dc 0-9)
+    passed=$((passed + ${p:-0})); failed=$((failed + ${f:-0} + ${e:-0}))
   else
     status=1
   fi
