@@ -111,6 +111,25 @@ namespace Plugin012.Tests
     
 
         [Fact]
+        public void BankGuaranteeNoticeWritesTheBankBeforeTheGuaranteeAndTheSigner()
+        {
+            dynamic f = Host.Form("CourierPluginCustomForms.Form1114308_502", "UT229", "1114308", "5.02");
+            Host.Field(f, "TaxCodeNPEdit").Text = "7702";
+            Host.Field(f, "courierTextBox13").Text = "БГ-17";
+            Host.Field(f, "courierTextBox12").Text = "1500000.00";
+            XmlDocument xml = Host.Xml(f);
+
+            Assert.StartsWith("VO_FVBG_7702_7702_7701234567770101001_", Host.Attr(xml, "/Файл/@ИдФайл"));
+            Assert.Equal("Подписант", xml.SelectSingleNode("/Файл/Документ").ChildNodes[1].Name);
+            XmlNode uved = xml.SelectSingleNode("//УведПравОсв");
+            Assert.Equal("СвБанк", uved.FirstChild.Name);
+            Assert.Equal("044525000", Host.Attr(xml, "//УведПравОсв/СвБанк/@БИК"));
+            Assert.Equal("770101001", Host.Attr(xml, "//УведПравОсв/СвБанк/@КППБанк"));
+            Assert.Equal("БГ-17", Host.Attr(xml, "//УведПравОсв/@НомГар"));
+            Assert.Equal("1500000.00", Host.Attr(xml, "//УведПравОсв/@СумГар"));
+        }
+
+        [Fact]
         public void EditedDocumentGetsANewTransportFile()
         {
             CourierDocument doc = Host.CreateDoc("UT229", "1111052", "5.01", f => fillDivision(f, "Склад"));

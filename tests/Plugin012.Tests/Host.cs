@@ -42,7 +42,7 @@ namespace Plugin012.Tests
                 org.code = "7701234567";
                 org.Name = "ООО Ромашка";
                 org.extendedInfo = "<extInfo><КПП>770101001</КПП><КодНО>7701</КодНО><ExtInfo><OGRN>1027700000001</OGRN><LastName1>Иванов</LastName1>" +
-                    "<FirstName1>Иван</FirstName1><MiddleName1>Иванович</MiddleName1><Должность>Директор</Должность><PhoneNumber>4951234567</PhoneNumber>" +
+                    "<FirstName1>Иван</FirstName1><MiddleName1>Иванович</MiddleName1><Должность>Директор</Должность><PhoneNumber>4951234567</PhoneNumber><БИК>044525000</БИК><РегНомерБанка>1234</РегНомерБанка>" +
                     "<Address><Index>101000</Index><RegionCode>77</RegionCode><Street>Мясницкая</Street><StreetType>ул</StreetType><House>1</House></Address></ExtInfo></extInfo>";
                 org.update();
                 return CourierEngine.Instance;
