@@ -41,8 +41,8 @@ namespace Plugin019.Tests
                     // the SF service and SOED portal stand-ins of the tests
                     string settings = File.ReadAllText("config/settings.xml");
                     if (!settings.Contains("<SF "))
-                        File.WriteAllText("config/settings.xml", settings.Replace("</Settings>", "  <SF ServiceURL=\"http://127.0.0.1:18091/SfdoService\" />\n" +
-                            "  <CZNParams SOEDHTTPPortalURL=\"http://127.0.0.1:18089/SOEDHttpPortal\" />\n</Settings>"));
+                        File.WriteAllText("config/settings.xml", settings.Replace("</Settings>", "  <SF ServiceURL=\"http://127.0.0.1:18391/SfdoService\" />\n" +
+                            "  <CZNParams SOEDHTTPPortalURL=\"http://127.0.0.1:18389/SOEDHttpPortal\" />\n</Settings>"));
                     // Mono's WCF client completes its calls through the current synchronization context: a window's
                     // context would wait for the very thread that waits for the call (see the README notes)
                     WindowsFormsSynchronizationContext.AutoInstall = false;
@@ -86,7 +86,7 @@ namespace Plugin019.Tests
 
         public static object Call(object o, string name, params object[] args)
         {
-            MethodInfo m = o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, args.Select(a => a.GetType()).ToArray(), null);
+            MethodInfo m = o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance, null, args.Select(a => a.GetType()).ToArray(), null);
             return m.Invoke(o, args);
         }
 
@@ -121,7 +121,12 @@ namespace Plugin019.Tests
             cg.SetNotBefore(DateTime.UtcNow.AddDays(-1));
             cg.SetNotAfter(DateTime.UtcNow.AddDays(30));
             cg.SetPublicKey(kp.Public);
-            return new X509Certificate2(cg.Generate(new Asn1SignatureFactory("SHA256WITHRSA", kp.Private)).GetEncoded());
+            var store = new Org.BouncyCastle.Pkcs.Pkcs12StoreBuilder().Build();
+            store.SetKeyEntry("k", new Org.BouncyCastle.Pkcs.AsymmetricKeyEntry(kp.Private),
+                new[] { new Org.BouncyCastle.Pkcs.X509CertificateEntry(cg.Generate(new Asn1SignatureFactory("SHA256WITHRSA", kp.Private))) });
+            var pfx = new MemoryStream();
+            store.Save(pfx, "pw".ToCharArray(), new SecureRandom());
+            return new X509Certificate2(pfx.ToArray(), "pw", X509KeyStorageFlags.Exportable);
         }
     }
 

@@ -17,7 +17,8 @@ namespace Plugin019.Tests
     /// The web exchange (SFWebExchangeAction, the MAIL action of a КлиентСФ) with its progress window, sending and
     /// receiving through the SF service stand-in.
     /// </summary>
-    public class SFExchangeActionTests : IClassFixture<SFServiceFixture>
+    [Collection("sf")]
+    public class SFExchangeActionTests
     {
         private readonly SFServiceFixture f;
 

@@ -9,7 +9,8 @@ using Xunit;
 namespace Plugin019.Tests
 {
     /// <summary>Import of an invoice file (IMPORTSF СФ ON_SFAKT) with the counterparty checked on the SF service.</summary>
-    public class SFImportTests : IClassFixture<SFServiceFixture>
+    [Collection("sf")]
+    public class SFImportTests
     {
         private readonly SFServiceFixture f;
 

@@ -19,7 +19,7 @@ namespace Plugin019.Tests
         {
             string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sfservice");
             if (Directory.Exists(dir)) Directory.Delete(dir, true);
-            Server = new SfdoServiceServer(dir, 18091, new List<SfdoServiceServer.Org> {
+            Server = new SfdoServiceServer(dir, 18391, new List<SfdoServiceServer.Org> {
                 new SfdoServiceServer.Org { Login = "a", Password = "pa", Id = "2AE-A-0001", Inn = "7701000001", Kpp = "770101001", Name = "ООО Альфа" },
                 new SfdoServiceServer.Org { Login = "b", Password = "pb", Id = "2AE-B-0002", Inn = "7702000002", Kpp = "770201001", Name = "ООО Бета" } });
             CourierEngine engine = Host.Engine;
@@ -40,7 +40,11 @@ namespace Plugin019.Tests
         public void Dispose() { Server.Dispose(); }
     }
 
-    public class SFTests : IClassFixture<SFServiceFixture>
+    [CollectionDefinition("sf")]
+    public class SFServiceCollection : ICollectionFixture<SFServiceFixture> { }
+
+    [Collection("sf")]
+    public class SFTests
     {
         private readonly SFServiceFixture f;
 
@@ -63,14 +67,15 @@ namespace Plugin019.Tests
         public void WebExchange_DocumentSentToServiceIsReadBackByRecipient()
         {
             byte[] content = Encoding.UTF8.GetBytes("акт выполненных работ"), sign = { 1, 2, 3 };
-            dynamic a = f.Util("a", "pa");
+            dynamic a = f.Util("a", "pa"), b = f.Util("b", "pb");
+            string syncId, aSyncId;
+            b.receiveDocList("", false, out syncId);
+            a.receiveDocList("", false, out aSyncId);
             string guid = a.createRawDoc("2AE-B-0002", "act.txt", "15", new DateTime(2026, 12, 1), "Акт", "Текст акта", "ACT", content, sign);
             a.sendDoc(guid);
             a.closeClient();
 
-            dynamic b = f.Util("b", "pb");
-            string syncId;
-            dynamic changes = b.receiveDocList("", false, out syncId);
+            dynamic changes = b.receiveDocList(syncId, false, out syncId);
             Assert.Equal(guid, changes[0].docId);
             Assert.Equal(0, changes[0].changeType1);
             dynamic info = b.getDocInfo(guid);
@@ -81,7 +86,7 @@ namespace Plugin019.Tests
             Assert.Equal(sign, (byte[])b.getDocSignatures(guid)[0]);
             Assert.Null(b.receiveDocList(syncId, false, out syncId));
             // the sender gets the delivery as a change of state
-            Assert.Equal(1, a.receiveDocList("", false, out syncId)[0].changeType1);
+            Assert.Equal(1, a.receiveDocList(aSyncId, false, out syncId)[0].changeType1);
         }
 
         [Fact]

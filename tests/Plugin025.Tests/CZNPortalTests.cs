@@ -26,7 +26,7 @@ namespace Plugin025.Tests
             CourierEngine engine = Host.Engine;
             string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "soedportal");
             if (Directory.Exists(dir)) Directory.Delete(dir, true);
-            using (var portal = new SOEDHttpPortalServer(dir, 18089, new Dictionary<string, string> { { "1027700000001@rennefen.ru", "p1" }, { "czn77@rennefen.ru", "p2" } }))
+            using (var portal = new SOEDHttpPortalServer(dir, 18389, new Dictionary<string, string> { { "1027700000001@rennefen.ru", "p1" }, { "czn77@rennefen.ru", "p2" } }))
             {
                 CourierAbonent account = Host.Abonent("КлиентЦЗН", "ООО Работодатель", "1027700000001", "7701000001", "Пароль", "p1");
                 CourierAbonent czn = Host.Abonent("ЦЗН", "ЦЗН района", "CZN77", "CZN77");
