@@ -113,6 +113,10 @@ namespace Courier.NET {
           
             engine.warnAboutCertsExpiration();
             engine.checkBackupFolderSize();
+            // обновления и новости на сайте поддержки проверяются в фоне ("Проверка обновлений..." в строке состояния)
+            newsloadLabel.Visible = true;
+            engine.checkForUpdates();
+            engine.checkForNews();
         }
 
         #region IGenericArmMainForm implementation
