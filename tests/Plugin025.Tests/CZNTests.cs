@@ -55,6 +55,31 @@ namespace Plugin025.Tests
         }
 
         [Fact]
+        public void Letter_PackedForTheCentreEncryptedWithItsDescription()
+        {
+            CourierEngine engine = Host.Engine;
+            CourierAbonent czn = Host.Abonent("ЦЗН", "ЦЗН 6", "CZN06", "CZN06");
+            Host.Abonent("Сервер CSCP", "Сервер ЦЗН 6", "SRV6", "SRV6");
+            CourierDocument doc = letter(false, "SIGNED");
+            doc.receiverAbnId = czn.Id;
+            doc.description = "Вакансии";
+            doc.GUID = TextUtils.getGUIDNoDashes();
+            doc.update();
+            engine.getFileStore().writeFile(doc.Id, doc.filename, System.Text.Encoding.GetEncoding(1251).GetBytes("Список вакансий"));
+
+            var cert = Host.MakeCert("CN=ЦЗН 6");
+            var container = (MelveLin.transport.UniFormatContainer)Host.Call(engine.PluginsManager.getExchangeDocPlugin(doc), "prepareContainer",
+                new System.Security.Cryptography.X509Certificates.X509Certificate2Collection(cert));
+            Assert.Equal("CZN06|письмо|" + doc.GUID, container.Recipient.subjectIdentifier + "|" + container.ExchangeType + "|" + container.ExchangeId);
+            MelveLin.transport.UniFormDocument main = container.Docs.Single(d => d.DocType == "письмо");
+            Assert.True(main.Crypted);
+            main.decrypt(new System.Security.Cryptography.X509Certificates.X509Certificate2Collection(cert));
+            main.decompress();
+            Assert.Equal("Список вакансий", System.Text.Encoding.GetEncoding(1251).GetString(main.DocContent));
+            Assert.Contains("<тема>Вакансии</тема>", System.Text.Encoding.GetEncoding(1251).GetString(container.Docs.Single(d => d.DocType != "письмо").DocContent));
+        }
+
+        [Fact]
         public void Letter_ReplyOfferedOnlyForIncomingWithoutError()
         {
             CourierPluginsManager pm = Host.Engine.PluginsManager;
