@@ -1,4 +1,8 @@
+using System;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using MelveLin.util;
 using System.Text;
 using Courier.NET.DB;
 using Courier.NET.engine;
@@ -38,6 +42,42 @@ namespace Plugin012.Tests
                 Assert.False(engine.PluginsManager.getImportDocPlugin("UT229", "1114308", "").import(file));
                 Assert.Null(AGenericDBRecord.get<CourierDocument>("DOC_FILENAME=@param1", "VO_FVBG_7701.xml"));
             }
+        }
+    
+
+        [Fact]
+        public void NoticeIsClonedForTheInterDistrictInspectionTheUserNames()
+        {
+            CourierEngine engine = Host.Engine;
+            if (AGenericDBRecord.get<CourierAbonent>("ABN_TYPE='НО' AND ABN_CODE=@param1", "7702") == null)
+                DBHelper.execute("INSERT INTO ABONENTS (ABN_NAME, ABN_EMAIL, ABN_IDENTIFIER, ABN_CODE, ABN_TYPE) VALUES ('МРИ 7702', 'no7702@gpk.test', 'no7702@gpk.test', '7702', 'НО')");
+            CourierDocument doc = new CourierDocument(engine.getDBConnection(), engine);
+            string name = "UT_UVUCH_" + Guid.NewGuid().ToString("N") + ".xml";
+            doc.init("UT229", "1167008", "5.01", name, "Уведомление", engine.LocalOrganization.Id, engine.LocalOrganization.Id, "CHECKED");
+            doc.insert();
+            doc.insertDocContentXML(doc.generateXmlHeaders());
+            byte[] content = Encoding.GetEncoding(1251).GetBytes("<?xml version=\"1.0\" encoding=\"windows-1251\"?><Файл><Документ КНД=\"1167008\"><СвНП><НПЮЛ ИННЮЛ=\"7701234567\" /></СвНП></Документ></Файл>");
+            engine.getFileStore().writeFile(doc.Id, name, content);
+
+            using (new User())
+            using (Timer t = new Timer { Interval = 150 })
+            {
+                t.Tick += delegate
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && x.Controls.OfType<Label>().Any(l => l.Text.Contains("МРИ")));
+                    if (f == null) return;
+                    f.Controls.OfType<TextBox>().First().Text = "7702";
+                    f.DialogResult = DialogResult.OK;
+                };
+                t.Start();
+                Assert.True(doc.getDocPlugin().performAction("CLONE_FOR_MRI", ""));
+            }
+
+            CourierDocument clone = AGenericDBRecord.get<CourierDocument>("DOC_FILENAME=@param1 AND DOC_ID<>@param2", name, doc.Id);
+            Assert.Equal("7702", clone.getRecipient().code);
+            Assert.Equal("DRAFT", clone.state);
+            Assert.Equal("7702", clone.getXmlDocHeader(clone.getDocumentXmlNode(), "TaxAgency"));
+            Assert.Equal(content, clone.getDocContent());
         }
     }
 }
