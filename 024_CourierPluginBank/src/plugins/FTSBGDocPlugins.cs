@@ -32,6 +32,7 @@ namespace CourierPluginBank.plugins
         {
             base.init();
             docType = FTSBGForm.DOC_TYPE;
+            code = FTSBGForm.DOC_CODE;
         }
 
         protected abstract BankGarantFileParser createParser();
@@ -57,6 +58,7 @@ namespace CourierPluginBank.plugins
         {
             base.init();
             docType = FTSBGForm.DOC_TYPE;
+            code = FTSBGForm.DOC_CODE;
             docDescription = "Уведомление о выдаче банковской гарантии";
         }
 
@@ -87,6 +89,7 @@ namespace CourierPluginBank.plugins
         {
             base.init();
             docType = FTSBGForm.DOC_TYPE;
+            code = FTSBGForm.DOC_CODE;
         }
 
         protected abstract BankGarantXmlGenerator createGenerator(FTSBGForm form);
