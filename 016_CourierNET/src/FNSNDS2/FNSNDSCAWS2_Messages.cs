@@ -53,6 +53,7 @@ namespace Courier.NET.FNSNDS2
     public class NdsRequest2Response
     {
         [MessageBodyMember(Namespace = "http://ws.unisoft/FNSNDSCAWS2/Response", Order = 0)]
+        [XmlElement(Namespace = "http://ws.unisoft/FNSNDSCAWS2/Response")]
         public NdsResponse2 NdsResponse2;
     }
 
