@@ -40,7 +40,7 @@ namespace CourierPluginCustomForms.generators
 			XmlElement signerNode = xml.CreateElement( "Подписант" );
 			// A proxy signer has ПрПодп 2 and a СвПред element. The name always comes from the
 			// local organization, not from the selected signer.
-			bool isUP = ((ActiveUserAbonentSelectDialog)form.npComboBox).SelectedIndex > 0 || isAddWarrantToMyDocs( podpAbnEntry );
+			bool isUP = form.npComboBox.SelectedIndex > 0 || isAddWarrantToMyDocs( podpAbnEntry );
 			XmlUtil.setAttrValueIfNull( signerNode, "ПрПодп", isUP ? "2" : "1" );
 			signerNode.AppendChild( ION501Generator.GetFIONode( signerNode.OwnerDocument, CourierEngine.Instance.LocalOrganization, "ФИО" ) );
 			bool isAddWarrant = CourierAbonentNP.isAddOwnWarrantNeeded( CourierEngine.Instance.LocalOrganization, podpAbnEntry );

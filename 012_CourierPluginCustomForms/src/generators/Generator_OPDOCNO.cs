@@ -37,7 +37,7 @@ namespace CourierPluginCustomForms.generators
 			XmlNode signerNode = base.generateSignerNode( form, xml, senderAbn, podpisAbnEntry );
 			// A proxy signer is assumed when any item other than the first is chosen in the
 			// taxpayer combo, or when a warrant must be attached for this signer.
-			bool isUP = ((ActiveUserAbonentSelectDialog)form.npComboBox).SelectedIndex > 0 || isAddWarrantToMyDocs( podpisAbnEntry );
+			bool isUP = form.npComboBox.SelectedIndex > 0 || isAddWarrantToMyDocs( podpisAbnEntry );
 			setSignerType( signerNode, isUP );
 			if( podpisAbnEntry == null )
 			{
@@ -164,7 +164,7 @@ namespace CourierPluginCustomForms.generators
             SvotprNode.AppendChild( this.SetNPNode( xml, senderAbn, senderAbn.getExtProperty( "КПП" ), "ОтпрЮЛ", "ОтпрФЛ") );
 			// podpisAbnEntry here is the inherited member, not a parameter, since this override
 			// receives only the sender.
-			bool isUP = ((ActiveUserAbonentSelectDialog)form.npComboBox).SelectedIndex > 0 || isAddWarrantToMyDocs( podpisAbnEntry );
+			bool isUP = form.npComboBox.SelectedIndex > 0 || isAddWarrantToMyDocs( podpisAbnEntry );
             if (this.isPrOtprUPNeeded)
                 XmlUtil.setAttrValueIfNull(SvotprNode, "ПризОтпрУП", isUP ? "2" : "1");
             return SvotprNode;

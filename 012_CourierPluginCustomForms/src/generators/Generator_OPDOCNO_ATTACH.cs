@@ -101,7 +101,7 @@ namespace CourierPluginCustomForms.generators
             var xn = signerNode.Attributes[ "Должн" ];
             if( xn != null ) signerNode.Attributes.Remove( xn );
             // Unlike the parent, only the combo selection decides whether the signer is a proxy.
-            bool isUP = ((ActiveUserAbonentSelectDialog)form.npComboBox).SelectedIndex > 0;
+            bool isUP = form.npComboBox.SelectedIndex > 0;
                 CourierAbonent npAbn = Utils.getNpAbonent( form );
                 string ogrn = npAbn.getExtProperty( "ExtInfo/OGRN" ).Trim();
                 individ = !string.IsNullOrWhiteSpace( ogrn ); 
