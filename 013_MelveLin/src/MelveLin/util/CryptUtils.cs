@@ -131,7 +131,8 @@ namespace MelveLin.util
         {
             cms = new SignedCms();
             cms.Decode(signature);
-            if (cms.Detached)
+            // Mono's SignedCms reports Detached = false after decoding an open signature: no content then means detached
+            if (cms.Detached || (cms.ContentInfo.Content.Length == 0 && content != null && content.Length > 0))
                 return checkDetachedSignature(content, signature, out cms);
             cms.CheckSignature(true);
             if (content != null && !equals(content, cms.ContentInfo.Content))

@@ -1,0 +1,44 @@
+using System.Diagnostics;
+using System.IO;
+using System.Security.Cryptography;
+using System.Security.Cryptography.Pkcs;
+using System.Security.Cryptography.X509Certificates;
+using MelveLin.util;
+using Xunit;
+
+namespace CourierNET.Tests
+{
+    /// <summary>
+    /// Подпись, проверка и шифрование документов (CryptUtils, X.509/CMS) сертификатом RSA, выпущенным для теста
+    /// (makecert из mono); ГОСТ-криптопровайдера здесь нет.
+    /// </summary>
+    public class CertificatesTests
+    {
+        private static X509Certificate2 makeCert(string name)
+        {
+            string p12 = Path.Combine(Path.GetTempPath(), name + ".p12");
+            Process p = Process.Start(new ProcessStartInfo("makecert", "-r -n \"CN=" + name + "\" -sky exchange -p12 \"" + p12 + "\" pwd \"" + p12 + ".cer\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return new X509Certificate2(p12, "pwd", X509KeyStorageFlags.Exportable);
+        }
+
+        [Fact]
+        public void Document_SignedCheckedEncryptedDecrypted_TamperingRefused()
+        {
+            X509Certificate2 director = makeCert("courier_test_director"), inspector = makeCert("courier_test_inspector");
+            byte[] doc = File.ReadAllBytes(typeof(CryptUtils).Assembly.Location);
+            SignedCms cms;
+            byte[] sig = CryptUtils.sign(doc, director, out cms, true);
+            Assert.True(CryptUtils.checkSignature(doc, sig, out cms));
+            Assert.Equal(director.Thumbprint, cms.SignerInfos[0].Certificate.Thumbprint);
+            byte[] changed = (byte[])doc.Clone();
+            changed[100] ^= 1;
+            Assert.ThrowsAny<CryptographicException>(() => CryptUtils.checkSignature(changed, sig, out cms));
+
+            byte[] envelope = CryptUtils.encrypt(doc, new X509Certificate2Collection(inspector));
+            Assert.Equal(doc, CryptUtils.decrypt(envelope, new X509Certificate2Collection(inspector)));
+            Assert.ThrowsAny<CryptographicException>(() => CryptUtils.decrypt(envelope, new X509Certificate2Collection(director)));
+        }
+    }
+}
