@@ -36,5 +36,20 @@ namespace Plugin019.Tests
             Assert.Equal("ON_SFAKT|Счета-фактуры|ООО Бета", doc.Code + "|" + doc.description + "|" + doc.getRecipient().Name);
             Assert.Equal("15", doc.getHeader("НомерСчФ"));
         }
+
+        [Fact]
+        public void FreeFormDocumentImportedWithItsKindNumberAndSubject()
+        {
+            if (CourierAbonent.get<CourierAbonent>("ABN_IDENTIFIER='2AE-B-0002' AND ABN_TYPE='КонтрагентСФ'") == null)
+                Host.Abonent("КонтрагентСФ", "ООО Бета", "2AE-B-0002", "7702000002");
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "akt_sverki.pdf");
+            File.WriteAllBytes(file, new byte[] { 1, 2, 3 });
+            IImportDocPlugin import = Host.Engine.PluginsManager.getImportDocPlugin("СФ", "UNFORMALIZEDDOC", "");
+            using (new User(d => { dynamic form = d; form.DocTypeBox.SelectedIndex = 0; form.NumEdit.Text = "7"; form.SubjectEdit.Text = "Акт сверки"; d.DialogResult = DialogResult.OK; }))
+                Assert.True(import.import(file));
+            CourierDocument doc = CourierDocument.get<CourierDocument>("DOC_FILENAME='akt_sverki.pdf'");
+            Assert.Equal("ACT|Акт сверки|ООО Бета|7", doc.Code + "|" + doc.description + "|" + doc.getRecipient().Name + "|" + doc.getHeader("Номер"));
+            Assert.Equal(new byte[] { 1, 2, 3 }, doc.getFile());
+        }
     }
 }
