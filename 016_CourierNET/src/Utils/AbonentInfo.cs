@@ -85,6 +85,26 @@ namespace CourierPluginNalogPFR.standard_plugins.nalog534.Documents
             }
         }
 
+        /// <summary>
+        /// Адрес участника из блока Адрес документа 5.34: АдрРФ - по его атрибутам; у иностранного адреса (АдрИнф)
+        /// полей адреса в РФ нет, они остаются пустыми.
+        /// </summary>
+        protected void extractAddressData(XmlNode addressNode)
+        {
+            address = new Address();
+            XmlNode rf = XmlUtil.getFirstSubnodeByTag(addressNode, "АдрРФ");
+            if (rf == null) return;
+            address.postIndex = XmlUtil.getAttrValue(rf, "Индекс");
+            address.regionCode = XmlUtil.getAttrValue(rf, "КодРегион");
+            address.rajon = XmlUtil.getAttrValue(rf, "Район");
+            address.city = XmlUtil.getAttrValue(rf, "Город");
+            address.town = XmlUtil.getAttrValue(rf, "НаселПункт");
+            address.street = XmlUtil.getAttrValue(rf, "Улица");
+            address.houseNum = XmlUtil.getAttrValue(rf, "Дом");
+            address.buildingNum = XmlUtil.getAttrValue(rf, "Корпус");
+            address.appartmentNum = XmlUtil.getAttrValue(rf, "Кварт");
+        }
+
         /// <summary>Добавляет к узлу элемент участника: ulTagName для организации, flTagName для физлица.</summary>
         public virtual XmlElement appendAbonentInfoXML(XmlNode node, string ulTagName, string flTagName)
         {
