@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Courier.NET;
 using Courier.NET.DB;
 using Courier.NET.engine;
@@ -99,6 +100,26 @@ namespace CourierNET.Tests
             // the exchange asks for the plugins' exchange actions by name; they inherit [Plugin] from their base
             Assert.IsType<AbsentActionPlugin>(engine.PluginsManager.getActionPlugin("Courier.NET.engine.AbsentActionPlugin"));
             Assert.Null(engine.PluginsManager.getActionPlugin("Courier.NET.engine.NoSuchAction"));
+        }
+
+        public class PageControl : System.Windows.Forms.UserControl
+        {
+            public PageControl() { Controls.Add(new System.Windows.Forms.TextBox()); }
+        }
+
+        [Fact]
+        public void ClonedPage_UserControlBuiltOnce()
+        {
+            using (Courier.NET.VisualComponents.CourierMultitabControls bar = new Courier.NET.VisualComponents.CourierMultitabControls())
+            {
+                bar.ClonedTabControl = new Courier.NET.VisualComponents.CourierCloneTabControl();
+                bar.ClonedTabControl.TabPages.Add(new System.Windows.Forms.TabPage());
+                bar.ClonedTabControl.TabPages[0].Controls.Add(new PageControl());
+                PageControl added = bar.addNewTab() as PageControl;
+                Assert.NotNull(added);
+                Assert.Single(added.Controls.Cast<System.Windows.Forms.Control>());
+                Assert.Equal(2, bar.ClonedTabControl.TabPages.Count);
+            }
         }
     }
 }

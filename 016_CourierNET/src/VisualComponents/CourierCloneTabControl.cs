@@ -72,7 +72,9 @@ namespace Courier.NET.VisualComponents
                 if (!courier && !new[] { "Name", "Location", "Size", "Text", "Dock", "Anchor", "Font", "TabIndex", "Visible", "Enabled" }.Contains(p.Name)) continue;
                 try { p.SetValue(c, p.GetValue(src, null), null); } catch { }
             }
-            foreach (Control ch in src.Controls.Cast<Control>().Reverse()) c.Controls.Add(cloneControl(ch));
+            // a user control builds its own children in its constructor
+            if (!(src is UserControl))
+                foreach (Control ch in src.Controls.Cast<Control>().Reverse()) c.Controls.Add(cloneControl(ch));
             return c;
         }
 
@@ -81,6 +83,28 @@ namespace Courier.NET.VisualComponents
             if (index <= 0 || index >= TabPages.Count) return;
             TabPages.RemoveAt(index);
             refreshTabNames();
+        }
+
+        /// <summary>Вкладки - в порядке ключа (строки, порядковое сравнение; равные сохраняют порядок).</summary>
+        public void sortTabs(Func<TabPage, string> keySelector)
+        {
+            TabPage selected = SelectedTab;
+            TabPage[] pages = TabPages.Cast<TabPage>().OrderBy(keySelector, StringComparer.Ordinal).ToArray();
+            TabPages.Clear();
+            TabPages.AddRange(pages);
+            if (selected != null) SelectedTab = selected;
+            refreshTabNames();
+            refreshGoToBoxText();
+        }
+
+        /// <summary>Список перехода по вкладкам панели управления (если есть) - с текущими заголовками и выбранной вкладкой.</summary>
+        public void refreshGoToBoxText()
+        {
+            if (MultiTabControls == null || MultiTabControls.GoToPageBox == null) return;
+            ComboBox box = MultiTabControls.GoToPageBox;
+            box.Items.Clear();
+            foreach (TabPage page in TabPages) box.Items.Add(MultiTabControls.getFullTabTitle(page));
+            box.SelectedIndex = SelectedIndex < box.Items.Count ? SelectedIndex : -1;
         }
 
         public void refreshTabNames()

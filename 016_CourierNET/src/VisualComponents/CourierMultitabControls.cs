@@ -94,6 +94,20 @@ namespace Courier.NET.VisualComponents
             this.Enabled = true;
         }
 
+        /// <summary>
+        /// Новая страница, как по кнопке добавления; возвращает первый элемент новой страницы (null - страницы нет).
+        /// </summary>
+        public Control addNewTab()
+        {
+            if (ClonedTabControl == null) return null;
+            int index = ClonedTabControl.addClonedPage();
+            if (TabAdded != null)
+                TabAdded(this, EventArgs.Empty);
+            updateEmptyLabel();
+            if (index < 0 || ClonedTabControl.TabPages[index].Controls.Count == 0) return null;
+            return ClonedTabControl.TabPages[index].Controls[0];
+        }
+
         private void DeleteBtn_Click(object sender, System.EventArgs e)
         {
             // A negative SelectedIndex means no page is selected, so there is nothing to delete.
