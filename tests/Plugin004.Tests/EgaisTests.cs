@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography.Pkcs;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
+using System.Windows.Forms;
 using System.Xml;
 using Courier.NET.DB;
 using Courier.NET.engine;
@@ -92,6 +94,42 @@ namespace Plugin004.Tests
             Assert.Equal("07_7701234567_2_2026.xml.sig", sig.FileName);
             Assert.True(CryptUtils.checkDetachedSignature(content, pem(Encoding.ASCII.GetString(sig.Content)), out cms));
             Assert.Equal(signer.Thumbprint, cms.SignerInfos[0].Certificate.Thumbprint);
+        }
+
+        [Fact]
+        public void ClientCard_OkOnlyWithAValidInn()
+        {
+            CourierEngine engine = AlcoClient();
+            List<bool> okEnabled = new List<bool>();
+            using (new User(formType: "EGAISClientForm", act: f =>
+            {
+                TextBox code = Host.Field<TextBox>(f, "codeTextBox");
+                code.Text = "7701234561";
+                okEnabled.Add(Host.Field<Button>(f, "okButton").Enabled);
+                code.Text = "7707083893";
+                okEnabled.Add(Host.Field<Button>(f, "okButton").Enabled);
+                f.DialogResult = DialogResult.Cancel;
+            }))
+                engine.performAction("EDIT_ABONENT");
+            Assert.Equal(new[] { false, true }, okEnabled);
+
+        }
+
+        [Fact]
+        public void DocumentRules_OneSignature_NoEditing_NoFormatCheck()
+        {
+            CourierEngine engine = AlcoClient();
+            CourierDocument doc = new CourierDocument(engine.getDBConnection(), engine);
+            doc.init("ФСРАР", "", "", "07_7701234567_3_2026.xml", "Декларация", engine.LocalOrganization.Id, engine.LocalOrganization.Id, "DRAFT");
+            doc.insert();
+            for (int i = 0; i < 2; i++)
+                new CourierSignature(engine.getDBConnection()) { DocId = doc.Id, CertThumbprint = "T" + i, FIO = "Подписант", Flags = 1, File = new byte[] { 1 } }.insert();
+            Exception e = Assert.ThrowsAny<Exception>(() => engine.PluginsManager.getExchangeDocPlugin(doc).prepareToSend(new X509Certificate2Collection(makeCert("CN=ФСРАР"))));
+            Assert.Contains("ровно одна подпись", e.Message);
+
+            var plugin = engine.PluginsManager.getDocPlugin(doc);
+            Assert.False(plugin.isActionEnabled("EDIT"));
+            Assert.False(plugin.isActionEnabled("CHECK"));
         }
 
         private static byte[] pem(string text)
