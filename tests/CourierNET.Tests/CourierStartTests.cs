@@ -19,6 +19,8 @@ namespace CourierNET.Tests
     public class CourierStartFixture : IDisposable
     {
         public static string Login = "sa";
+        /// <summary>Ответ теста модальному окну (null - окно закрывается отменой).</summary>
+        public static Func<Form, DialogResult?> Answer;
         public CourierNETMainForm Form;
         public string Dir = AppDomain.CurrentDomain.BaseDirectory;
         private Timer responder = new Timer { Interval = 200 };
@@ -42,7 +44,7 @@ namespace CourierNET.Tests
                         login.PwdBox.Text = "pwd";
                         login.DialogResult = DialogResult.OK;
                     }
-                    else if (f.Modal) f.DialogResult = DialogResult.Cancel;
+                    else if (f.Modal) f.DialogResult = (Answer == null ? null : Answer(f)) ?? DialogResult.Cancel;
                 }
             };
             responder.Start();

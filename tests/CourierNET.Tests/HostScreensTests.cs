@@ -1,0 +1,65 @@
+using System.Linq;
+using System.Windows.Forms;
+using Courier.NET;
+using Courier.NET.DB;
+using Courier.NET.engine;
+using Courier.NET.GUI;
+using MelveLin.util;
+using Xunit;
+
+namespace CourierNET.Tests
+{
+    /// <summary>Окна хоста из их команд: справочник, список организаций, карточка пользователя.</summary>
+    [Collection("start")]
+    public class HostScreensTests
+    {
+        private CourierEngine engine { get { return CourierEngine.Instance; } }
+
+        public HostScreensTests(CourierStartFixture f) { }
+
+        [Fact]
+        public void Reference_EntryChosenInReferenceForm()
+        {
+            DBHelper.execute("INSERT INTO REFERENCE (REF_CATEGORY, REF_KEY, REF_VALUE, REF_VAL2) VALUES ('Физлица', '500100732259', 'Иванов И.И.', 'Директор')");
+            DBHelper.execute("INSERT INTO REFERENCE (REF_CATEGORY, REF_KEY, REF_VALUE, REF_VAL2) VALUES ('Физлица', '771234567890', 'Петров П.П.', 'Бухгалтер')");
+            int shown = 0;
+            CourierStartFixture.Answer = f =>
+            {
+                ReferenceForm r = f as ReferenceForm;
+                if (r == null) return null;
+                shown = r.refListView.Items.Count;
+                r.refListView.Items.Cast<ListViewItem>().Single(i => ((CourierRefEntry)i.Tag).Key == "771234567890").Selected = true;
+                return DialogResult.OK;
+            };
+            try
+            {
+                CourierRefEntry e = CourierGUI.Instance.getReferenceEntry("Физлица");
+                Assert.Equal(2, shown);
+                Assert.Equal("Петров П.П.", e.getColumnValue("ФИО"));
+            }
+            finally { CourierStartFixture.Answer = null; }
+        }
+
+        [Fact]
+        public void Organisations_ListedInAbonentsForm_UserCardOpened()
+        {
+            string[] listed = null;
+            string userLogin = null;
+            CourierStartFixture.Answer = f =>
+            {
+                if (f is AbonentsForm)
+                    listed = ((ListView)f.Controls.Find("abonentsListView", true).Single()).Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+                if (f is EditUserForm) userLogin = ((EditUserForm)f).User.login;
+                return null;
+            };
+            try
+            {
+                engine.performWebAction("#cc_edit_abonents");
+                engine.editCurrentUser();
+            }
+            finally { CourierStartFixture.Answer = null; }
+            Assert.Contains(engine.LocalOrganization.Name, listed);
+            Assert.Equal("sa", userLogin);
+        }
+    }
+}
