@@ -39,10 +39,9 @@ namespace Plugin019.Tests
                     Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
                     File.Delete("courier6.sdf");
                     // the SF service and SOED portal stand-ins of the tests
-                    string settings = File.ReadAllText("config/settings.xml");
-                    if (!settings.Contains("<SF "))
-                        File.WriteAllText("config/settings.xml", settings.Replace("</Settings>", "  <SF ServiceURL=\"http://127.0.0.1:18391/SfdoService\" />\n" +
-                            "  <CZNParams SOEDHTTPPortalURL=\"http://127.0.0.1:18389/SOEDHttpPortal\" />\n</Settings>"));
+                    string settings = System.Text.RegularExpressions.Regex.Replace(File.ReadAllText("config/settings.xml"), "\\s*<(SF|CZNParams) [^>]*/>", "");
+                    File.WriteAllText("config/settings.xml", settings.Replace("</Settings>", "  <SF ServiceURL=\"http://127.0.0.1:18391/SfdoService\" />\n" +
+                        "  <CZNParams SOEDHTTPPortalURL=\"http://127.0.0.1:18389/SOEDHttpPortal\" InDir=\"czn/in\" OutDir=\"czn/out\" />\n</Settings>"));
                     // Mono's WCF client completes its calls through the current synchronization context: a window's
                     // context would wait for the very thread that waits for the call (see the README notes)
                     WindowsFormsSynchronizationContext.AutoInstall = false;

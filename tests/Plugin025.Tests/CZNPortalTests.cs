@@ -67,3 +67,43 @@ namespace Plugin025.Tests
         }
     }
 }
+
+namespace Plugin025.Tests
+{
+    /// <summary>The centre's side: CZNFileExchangeAction (the MAIL action of a ЦЗН) exchanging through the folders CZNParams/OutDir and InDir.</summary>
+    public class CZNFolderTests
+    {
+        [Fact]
+        public void LetterWrittenToOutFolderAndAnswerReadFromInFolder()
+        {
+            CourierEngine engine = Host.Engine;
+            if (Directory.Exists("czn")) Directory.Delete("czn", true);
+            CourierAbonent centre = Host.Abonent("ЦЗН", "ЦЗН 9", "CZN09", "CZN09");
+            CourierAbonent employer = Host.Abonent("КлиентЦЗН", "ООО Наниматель", "1027700000009", "7709000009");
+            Host.Abonent("Сервер CSCP", "Сервер ЦЗН 9", "SRV9", "SRV9");
+
+            var letter = new CourierDocument(engine.getDBConnection(), engine);
+            letter.init("ЦЗН_письмо", "письмо", "", "l9.txt", "Приглашение", centre.Id, employer.Id, "CRYPTED");
+            letter.GUID = TextUtils.getGUIDNoDashes();
+            letter.insert();
+            engine.getFileStore().writeFile(letter.Id, letter.filename + ".zip", new byte[] { 9 });
+
+            object action = Host.ExchangeAction("CourierPluginCZN.actions.CZNFileExchangeAction", centre);
+            using (new User())
+            {
+                Host.Call(action, "initExchangeEngine");
+                Host.Call(action, "transferOutcomingDocuments", new List<CourierDocument> { letter });
+            }
+            Assert.Equal(new byte[] { 9 }, File.ReadAllBytes("czn/out/CZN_CZN09_1027700000009_" + letter.GUID + "_1_1.zip"));
+
+            var answer = new RSUniContainer(new UniFormatAbonent("1027700000009", "работодатель"), new UniFormatAbonent("CZN09", "ЦЗН"), letter.GUID, "письмо", "письмо");
+            Directory.CreateDirectory("czn/in");
+            File.WriteAllBytes("czn/in/CZN_1027700000009_CZN09_" + letter.GUID + "_1_1.zip", answer.createContainer());
+            using (new User())
+                Assert.True((bool)Host.Call(action, "receiveMail"));
+            CourierDocument reply = CourierDocument.get<CourierDocument>("DOC_INCOMING=1 AND DOC_FILENAME LIKE 'CZN_1027700000009_%'");
+            Assert.Equal("ЦЗН: Письмо от 1027700000009|" + employer.Id, reply.description + "|" + reply.senderAbnId);
+            Assert.Empty(Directory.GetFiles("czn/in"));
+        }
+    }
+}
