@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
@@ -71,6 +74,32 @@ namespace Plugin017.Tests
             string query = "SELECT * FROM (SELECT * FROM DOCS JOIN ABONENTS ON DOC_RECIPIENT_ABN_ID=ABN_ID WHERE DOC_PURGED=0) AS t1 WHERE " + filter.getSQLFilterExpression();
             var rows = MelveLin.engine.GenericArmEngine.ListViews.getListView("DOCS").getDocuments(engine.getDBConnection(), query, filter.getSQLFilterParams());
             Assert.Equal(new[] { inv.Id }, rows.Select(r => ((CourierDocument)r.document).Id).ToArray());
+        }
+
+        [Fact]
+        public void CounterpartyCheck_OfTheBook_ThroughTheTaxServiceReportsTheCheckedCounterparties()
+        {
+            CourierEngine engine = Host.Engine;
+            string register = Path.Combine(Path.GetTempPath(), "plugin017-register-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllLines(register, new[] { "7702000041;770201001;01.01.2010;", "7703000042;770301001;01.01.2010;01.01.2023" });
+            CourierDocument book = Book(engine, "NO_NDS.8_check.xml", "2-2026");
+            engine.getFileStore().writeFile(book.Id, book.filename, Encoding.UTF8.GetBytes("<Файл><Документ><КнигаПокуп><КнПокСтр ДатаСчФПрод=\"10.04.2026\"><СвПрод>"
+                + "<СведЮЛ ИННЮЛ=\"7702000041\" КПП=\"770201001\"/></СвПрод></КнПокСтр><КнПокСтр ДатаСчФПрод=\"11.04.2026\"><СвПрод>"
+                + "<СведЮЛ ИННЮЛ=\"7703000042\" КПП=\"770301001\"/></СвПрод></КнПокСтр></КнигаПокуп></Документ></Файл>"));
+            XmlNode url = engine.Settings.SelectSingleNode("Settings/OnlineService/FNSNDSUrl");
+            string oldUrl = url.InnerText;
+            using (FNSNDSService.FNSNDSServer service = new FNSNDSService.FNSNDSServer(register, ExchangeTests.freePort()))
+            using (User user = new User("Нет"))
+            try
+            {
+                url.InnerText = service.Url;
+                Assert.True(engine.PluginsManager.getDocPlugin(book).performAction("CHECK_NDS_CONTRAGENTS", ""));
+                Assert.Contains("Часть контрагентов (из 2) не прошла проверку!", user.Shown);
+            }
+            finally
+            {
+                url.InnerText = oldUrl;
+            }
         }
 
         /// <summary>A purchase/sales book stored for the run, with its quarter header</summary>
