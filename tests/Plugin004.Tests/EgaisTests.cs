@@ -116,6 +116,30 @@ namespace Plugin004.Tests
         }
 
         [Fact]
+        public void Exchange_WritesTheContainersToTheFolder_OpensThePortal()
+        {
+            CourierEngine engine = AlcoClient();
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "alco" + DateTime.Now.Ticks)).FullName;
+            string opener = Path.Combine(dir, "portal.sh"), opened = Path.Combine(dir, "opened");
+            File.WriteAllText(opener, "#!/bin/sh\ntouch " + opened + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + opener).WaitForExit();
+            CourierAbonent portal = AGenericDBRecord.get<CourierAbonent>("ABN_TYPE='АлкоСервер'");
+            portal.setExtInfoProperty("Url", opener);
+            engine.LocalOrganization.setExtInfoProperty("alcoExportDir", dir);
+            CourierDocument doc = new CourierDocument(engine.getDBConnection(), engine);
+            doc.init("ФСРАР", "", "", "07_7701234567_4_2026.xml", "Декларация", engine.LocalOrganization.Id, portal.Id, "CRYPTED");
+            doc.insert();
+            engine.getFileStore().writeFile(doc.Id, "07_7701234567_4_2026.XML.sig.zip.enc", Encoding.ASCII.GetBytes("-----BEGIN CMS-----"));
+
+            using (new User())
+                Assert.True(engine.performAction("MAIL"));
+            Assert.Equal("-----BEGIN CMS-----", File.ReadAllText(Path.Combine(dir, "07_7701234567_4_2026.XML.sig.zip.enc")));
+            Assert.Equal("SENT", AGenericDBRecord.get<CourierDocument>("DOC_ID=@param1", doc.Id).state);
+            for (int i = 0; i < 50 && !File.Exists(opened); i++) System.Threading.Thread.Sleep(100);
+            Assert.True(File.Exists(opened));
+        }
+
+        [Fact]
         public void DocumentRules_OneSignature_NoEditing_NoFormatCheck()
         {
             CourierEngine engine = AlcoClient();

@@ -36,17 +36,28 @@ namespace Plugin024.Tests
                 set(f, "Benefiziar", "10005000");
                 set(f, "VidObyazPicker", "080300");
                 Host.Field<DateTimePicker>(f, "EndDate").Value = Host.Field<DateTimePicker>(f, "StartDate").Value.AddMonths(13);
-                set(f, "MestoVydachiEdit", "Москва");
+                if (f is FTSBG2022Form || f is FTSBG2025Form) set(f, "MestoVydachiEdit", "Москва");
+                if (f is FTSBG2025Form)
+                {
+                    Host.Field<CheckBox>(f, "courierCheckBox3").Checked = true;
+                    set(f, "courierLabeledEdit22", "Договор поручительства");
+                    set(f, "courierLabeledEdit16", "П-5");
+                }
                 f.BeginInvoke(new Action(() => ((CourierDocumentBaseForm)f).okButton.PerformClick()));
             };
         }
 
         private static CourierDocument create2022(CourierEngine engine)
         {
+            return create(engine, "2022", "FTSBG2022Form");
+        }
+
+        private static CourierDocument create(CourierEngine engine, string version, string form)
+        {
             int? id;
-            using (User user = new User(formType: "FTSBG2022Form", act: fill("150000.50")))
+            using (User user = new User(formType: form, act: fill("150000.50")))
             {
-                id = engine.PluginsManager.getCreateDocPlugin(FTSBGForm.DOC_TYPE, FTSBGForm.DOC_CODE, "2022").createDoc();
+                id = engine.PluginsManager.getCreateDocPlugin(FTSBGForm.DOC_TYPE, FTSBGForm.DOC_CODE, version).createDoc();
                 Assert.True(id.HasValue, string.Join(" | ", user.Shown));
             }
             return AGenericDBRecord.get<CourierDocument>("DOC_ID=@param1", id);
@@ -74,6 +85,42 @@ namespace Plugin024.Tests
             Assert.Equal("Москва", f["СвГарантия/МестоВыдачи"]);
             Assert.Equal("7701234567", f["СвПринципал/ИННПринц"]);
             Assert.False(f.ContainsKey("СвТовары/СчетПринц/БИК")); // the 2022 form has no principal's account
+        }
+
+        [Theory]
+        [InlineData("2019", "FTSBGForm", "urn:cbr-bankgarant:bankgar:v2..3")]
+        [InlineData("2025", "FTSBG2025Form", "urn:cbr-bankgarant:bankgar:v4..3")]
+        public void Create2019And2025_InTheirFormats(string version, string form, string ns)
+        {
+            CourierEngine engine = Host.Engine;
+            CourierDocument doc = create(engine, version, form);
+            Assert.Equal("CHECKED", doc.state);
+            byte[] xml = engine.getFileStore().readFile(doc.Id, doc.filename, true);
+            Assert.Contains("xmlns=\"" + ns + "\"", Encoding.UTF8.GetString(xml));
+            Dictionary<string, string> f = new BankGarant2025FileParser().parse(xml);
+            Assert.Equal(version, f["ВерсФорм"]);
+            Assert.Equal("БГ-17", f["СвГарантия/НомГар"]);
+            if (version == "2025")
+                Assert.Equal("П-5", f["ДогПоручит/НомДог"]);
+        }
+
+        [Fact]
+        public void Exchange_WritesTheNoticesWithTheirSignaturesToTheFolder()
+        {
+            CourierEngine engine = Host.Engine;
+            CourierDocument doc = create2022(engine);
+            string dir = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "fts" + DateTime.Now.Ticks)).FullName;
+            CourierAbonent org = engine.LocalOrganization;
+            org.type = "ФТСКлиент";
+            org.update();
+            org.setExtInfoProperty("ftsExportDir", dir);
+            new CourierSignature(engine.getDBConnection()) { DocId = doc.Id, CertThumbprint = "T", FIO = "Подписант", Flags = 1, File = new byte[] { 1, 2 } }.insert();
+            doc.updateDocState("CRYPTED");
+            using (new User())
+                Assert.True(engine.performAction("MAIL"));
+            Assert.Equal(engine.getFileStore().readFile(doc.Id, doc.filename, true), System.IO.File.ReadAllBytes(System.IO.Path.Combine(dir, doc.filename)));
+            Assert.Equal(new byte[] { 1, 2 }, System.IO.File.ReadAllBytes(System.IO.Path.Combine(dir, doc.filename + ".sig")));
+            Assert.Equal("SENT", AGenericDBRecord.get<CourierDocument>("DOC_ID=@param1", doc.Id).state);
         }
 
         [Fact]
