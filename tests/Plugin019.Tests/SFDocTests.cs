@@ -1,0 +1,57 @@
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using Courier.NET.DB;
+using Courier.NET.engine;
+using MelveLin.engine;
+using MelveLin.util;
+using Xunit;
+
+namespace Plugin019.Tests
+{
+    /// <summary>The invoice document's actions (SF_REQUEST_REPEAT, SF_REPEATREPET, SF_IMPORTKORR) and its format check.</summary>
+    [Collection("sf")]
+    public class SFDocTests
+    {
+        private readonly SFServiceFixture f;
+
+        public SFDocTests(SFServiceFixture f) { this.f = f; }
+
+        private CourierDocument invoice(bool incoming, string state, string extState)
+        {
+            CourierEngine engine = Host.Engine;
+            CourierAbonent b = CourierAbonent.get<CourierAbonent>("ABN_IDENTIFIER='2AE-B-0002' AND ABN_TYPE='КонтрагентСФ'") ?? Host.Abonent("КонтрагентСФ", "ООО Бета", "2AE-B-0002", "7702000002");
+            var doc = new CourierDocument(engine.getDBConnection(), engine);
+            doc.init("СФ", "ON_SFAKT", "", "ON_SFAKT_" + TextUtils.getGUIDNoDashes() + ".xml", "Счет-фактура 15", incoming ? b.Id : f.A.Id, incoming ? f.A.Id : b.Id, state);
+            doc.isIncoming = incoming;
+            doc.insert();
+            if (extState != null) doc.updateDocExtState(extState);
+            engine.getFileStore().writeFile(doc.Id, doc.filename, Encoding.GetEncoding(1251).GetBytes(SFImportTests.Invoice("7702000002")));
+            return CourierDocument.get<CourierDocument>("DOC_ID=@param1", doc.Id);
+        }
+
+        [Fact]
+        public void ActionsOfferedByStateAndDirection()
+        {
+            CourierPluginsManager pm = Host.Engine.PluginsManager;
+            Assert.True(pm.getDocPlugin(invoice(true, "PROCESSED", null)).isActionEnabled("SF_REQUEST_REPEAT"));
+            Assert.False(pm.getDocPlugin(invoice(false, "PROCESSED", null)).isActionEnabled("SF_REQUEST_REPEAT"));
+            IGenericArmDocumentPlugin sent = pm.getDocPlugin(invoice(false, "SENT", "need_repeatrepet"));
+            Assert.True(sent.isActionEnabled("SF_REPEATREPET") && sent.isActionEnabled("SF_IMPORTKORR"));
+            Assert.False(pm.getDocPlugin(invoice(false, "SENT", "delivered")).isActionEnabled("SF_REPEATREPET"));
+        }
+
+        [Fact]
+        public void ClarificationRequestedForIncomingInvoice()
+        {
+            CourierDocument doc = invoice(true, "PROCESSED", null);
+            using (new User(d => { d.Controls.OfType<TextBox>().First().Text = "Неверная сумма"; d.DialogResult = DialogResult.OK; }))
+                Assert.True(Host.Engine.PluginsManager.getDocPlugin(doc).performAction("SF_REQUEST_REPEAT"));
+            CourierDocument notice = CourierDocument.get<CourierDocument>("DOC_REL_DOC_ID=@param1 AND DOC_ID<>@param1", doc.Id);
+            Assert.Equal("DP_UVUTOCH|" + doc.senderAbnId, notice.Code + "|" + notice.receiverAbnId);
+            string xml = Encoding.GetEncoding(1251).GetString(Host.Engine.getFileStore().readFile(notice.Id, notice.filename, true));
+            Assert.Contains("Неверная сумма", xml);
+            Assert.Contains("НомСФ=\"15\"", xml);
+        }
+    }
+}
