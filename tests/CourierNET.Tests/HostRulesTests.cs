@@ -32,7 +32,7 @@ namespace CourierNET.Tests
         }
 
         [Fact]
-        public void DocumentStates_DeleteAndUndelete_ThroughDefaultPlugin()
+        public void DocumentStates_DeleteAndUndelete_ThroughDefaultPlugin_WithHistory()
         {
             CourierDocument doc = newDocument("SIGNED");
             DefaultDocumentPlugin plugin = Assert.IsType<DefaultDocumentPlugin>(engine.PluginsManager.getDocPlugin(doc));
@@ -45,6 +45,7 @@ namespace CourierNET.Tests
             Assert.False(plugin.isActionEnabled(CourierAction.ARM_ACTION_SIGN));
             Assert.True(plugin.performAction(CourierAction.ARM_ACTION_UNDELETE, ""));
             Assert.Contains(doc.state, new[] { "DRAFT", "CHECKED" });
+            Assert.Equal(2, DBHelper.executeScalar<int>("SELECT COUNT(*) FROM DOC_HISTORY WHERE DH_DOC_ID=@param1 AND DH_TYPE IN ('DELETE', 'UNDELETE')", doc.Id));
         }
 
         private class SignRightsPlugin : GenericDocPlugin
