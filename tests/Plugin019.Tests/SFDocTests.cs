@@ -39,6 +39,8 @@ namespace Plugin019.Tests
             IGenericArmDocumentPlugin sent = pm.getDocPlugin(invoice(false, "SENT", "need_repeatrepet"));
             Assert.True(sent.isActionEnabled("SF_REPEATREPET") && sent.isActionEnabled("SF_IMPORTKORR"));
             Assert.False(pm.getDocPlugin(invoice(false, "SENT", "delivered")).isActionEnabled("SF_REPEATREPET"));
+            CourierDocument doc = invoice(true, "RECEIVED", null);
+            Assert.Equal("SFDocPlugin|CheckSFDocPlugin|SFSignDocPlugin", pm.getDocPlugin(doc).GetType().Name + "|" + pm.getCheckDocPlugin(doc).GetType().Name + "|" + pm.getSignDocPlugin(doc).GetType().Name);
         }
 
         [Fact]
