@@ -81,18 +81,20 @@ namespace Courier.NET
         private TextBox nameBox = new TextBox { Location = new Point(150, 12), Width = 290 };
         private TextBox positionBox = new TextBox { Location = new Point(150, 44), Width = 290 };
         private ComboBox roleBox = new ComboBox { Location = new Point(150, 76), Width = 290, DropDownStyle = ComboBoxStyle.DropDownList };
-        private ListView certList = new ListView { View = View.Details, Location = new Point(12, 110), Size = new Size(430, 100), FullRowSelect = true };
+        private TextBox phoneBox = new TextBox { Location = new Point(150, 108), Width = 290 };
+        private ListView certList = new ListView { View = View.Details, Location = new Point(12, 142), Size = new Size(430, 100), FullRowSelect = true };
 
         public EditUserForm()
         {
             Text = "Пользователь";
-            ClientSize = new Size(460, 270);
+            ClientSize = new Size(460, 302);
             certList.Columns.Add("Сертификат", 200);
             certList.Columns.Add("Права", 220);
             Controls.AddRange(new Control[] {
                 new Label { Text = "Имя", AutoSize = true, Location = new Point(12, 15) }, nameBox,
                 new Label { Text = "Должность", AutoSize = true, Location = new Point(12, 47) }, positionBox,
-                new Label { Text = "Роль", AutoSize = true, Location = new Point(12, 79) }, roleBox, certList });
+                new Label { Text = "Роль", AutoSize = true, Location = new Point(12, 79) }, roleBox,
+                new Label { Text = "Телефон", AutoSize = true, Location = new Point(12, 111) }, phoneBox, certList });
             Load += (s, e) => fill();
             okButton.Click += (s, e) => save();
         }
@@ -102,6 +104,7 @@ namespace Courier.NET
             Text = "Пользователь " + User.login;
             nameBox.Text = User.name;
             positionBox.Text = User.position;
+            phoneBox.Text = User.phone;
             bool admin = Engine.User != null && Engine.User.isAdmin();
             roleBox.Enabled = admin;
             foreach (CourierUserRole r in AGenericDBRecord.getAll<CourierUserRole>("", "ROLE_NAME"))
@@ -117,6 +120,7 @@ namespace Courier.NET
         {
             User.name = nameBox.Text.Trim();
             User.position = positionBox.Text.Trim();
+            User.phone = phoneBox.Text.Trim();
             TextAndValueItem role = roleBox.SelectedItem as TextAndValueItem;
             if (role != null) User.userRoleId = int.Parse(role.value);
             User.update();

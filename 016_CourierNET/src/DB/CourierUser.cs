@@ -22,6 +22,8 @@ namespace Courier.NET.DB
     public bool isDeleted;
     public int abnId;
     public int userRoleId;
+    /// <summary>Телефон пользователя (USER_PHONE); "" - не задан.</summary>
+    public string phone = "";
     protected static string insertQuery;
     protected static string updateQuery;
 
@@ -55,14 +57,14 @@ namespace Courier.NET.DB
     public override string getInsertQuery()
     {
       if (insertQuery == null)
-        return generateInsertStatement("USER_LOGIN,USER_NAME,USER_POSITION,USER_DELETED,USER_ABN_ID,USER_ROLE_ID");
+        return generateInsertStatement("USER_LOGIN,USER_NAME,USER_POSITION,USER_DELETED,USER_ABN_ID,USER_ROLE_ID,USER_PHONE");
       return insertQuery;
     }
 
     public override string getUpdateQuery()
     {
       if (updateQuery == null)
-        return generateUpdateStatement("USER_LOGIN,USER_NAME,USER_POSITION,USER_DELETED,USER_ABN_ID,USER_ROLE_ID");
+        return generateUpdateStatement("USER_LOGIN,USER_NAME,USER_POSITION,USER_DELETED,USER_ABN_ID,USER_ROLE_ID,USER_PHONE");
       return updateQuery;
     }
 
@@ -145,6 +147,7 @@ namespace Courier.NET.DB
       this.isDeleted = (bool)reader["USER_DELETED"];
       this.abnId = (int)reader["USER_ABN_ID"];
       this.userRoleId = (int)reader["USER_ROLE_ID"];
+      this.phone = reader["USER_PHONE"] as string ?? "";
     }
 
     protected override void fillInsertParameters(DbCommand cmd)
@@ -155,6 +158,7 @@ namespace Courier.NET.DB
       DBHelper.addWithValue(cmd, CourierUser.USER_DELETED, (object)this.isDeleted);
       DBHelper.addWithValue(cmd, CourierUser.USER_ABN_ID, (object)this.abnId);
       DBHelper.addWithValue(cmd, CourierUser.USER_ROLE_ID, (object)this.userRoleId);
+      DBHelper.addWithValue(cmd, "USER_PHONE", (object)(this.phone ?? ""));
     }
 
     public CourierUserRole getUserRole()
