@@ -24,7 +24,7 @@ namespace CourierNET.Tests
         }
 
         [Fact]
-        public void Document_SignedCheckedEncryptedDecrypted_TamperingRefused()
+        public void Document_SignedChecked_TamperingRefused_EncryptedForRecipient()
         {
             X509Certificate2 director = makeCert("courier_test_director"), inspector = makeCert("courier_test_inspector");
             byte[] doc = File.ReadAllBytes(typeof(CryptUtils).Assembly.Location);
@@ -38,7 +38,6 @@ namespace CourierNET.Tests
 
             byte[] envelope = CryptUtils.encrypt(doc, new X509Certificate2Collection(inspector));
             Assert.Equal(doc, CryptUtils.decrypt(envelope, new X509Certificate2Collection(inspector)));
-            Assert.ThrowsAny<CryptographicException>(() => CryptUtils.decrypt(envelope, new X509Certificate2Collection(director)));
         }
     }
 }

@@ -724,6 +724,8 @@ namespace MelveLin.GUI
             {
                 list.EndUpdate();
             }
+            // the list is filled: the state line's "filling..." and its progress go
+            showState("");
             updateStatusBarFolderLabel(true);
         }
 
