@@ -615,12 +615,12 @@ namespace Courier.NET.DB
         }
 
         /// <summary>
-        /// Учетная запись участвует в автоматической проверке почты вместе с текущей
-        /// (доп. свойство AutoMailCheck; пока не выключено - участвует).
+        /// Учетная запись активна при обмене по всем ящикам и автопроверке почты (доп. свойство AutoCheckMail,
+        /// флажок карточки; пока не выключено - активна).
         /// </summary>
         public bool isAutoMailCheck()
         {
-            return !"false".Equals(getExtProperty("AutoMailCheck").Trim(), StringComparison.OrdinalIgnoreCase);
+            return !"false".Equals(getExtProperty("AutoCheckMail").Trim(), StringComparison.OrdinalIgnoreCase);
         }
 
         /// <summary>
