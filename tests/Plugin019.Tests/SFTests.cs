@@ -58,6 +58,7 @@ namespace Plugin019.Tests
             Assert.Equal("ImportKSFDocPlugin", pm.getImportDocPlugin("СФ", "ON_KORSFAKT", "").GetType().Name);
             Assert.Equal("EditSFDocPlugin", pm.getEditDocPlugin("СФ", "ON_SFAKT", "").GetType().Name);
             Assert.NotNull(pm.getColumnFormatterPlugin("VerboseSFExtDocStatePlugin"));
+            Assert.NotNull(pm.getActionPlugin("CourierPluginSF.standard_plugins.sf.SFWebExchangeAction"));
             foreach (var card in new[] { new[] { "КлиентСФ", "SFClientEditForm" }, new[] { "КонтрагентСФ", "SFContragentEditForm" } })
                 using (var form = (System.Windows.Forms.Form)pm.getAbonentEditFormPlugin(new CourierAbonent { type = card[0] }))
                     Assert.Equal(card[1], form.GetType().Name);

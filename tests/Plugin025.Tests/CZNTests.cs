@@ -29,6 +29,8 @@ namespace Plugin025.Tests
             Assert.Equal("CZNLetterDocPlugin", pm.getDocPlugin(doc).GetType().Name);
             Assert.Equal("CZNSignDocPlugin", pm.getSignDocPlugin(doc).GetType().Name);
             Assert.Equal("CZNCheckLetterDocPlugin", pm.getCheckDocPlugin(doc).GetType().Name);
+            Assert.NotNull(pm.getActionPlugin("CourierPluginCZN.actions.CZNHttpPortalExchangeAction"));
+            Assert.NotNull(pm.getActionPlugin("CourierPluginCZN.actions.CZNFileExchangeAction"));
             foreach (var card in new[] { new[] { "ЦЗН", "CZNForm" }, new[] { "КлиентЦЗН", "CZNClientForm" } })
                 using (var form = (System.Windows.Forms.Form)pm.getAbonentEditFormPlugin(new CourierAbonent { type = card[0] }))
                     Assert.Equal(card[1], form.GetType().Name);
