@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Xml;
 using Courier.NET.DB;
 using Courier.NET.engine;
+using Courier.NET.GUI;
 using Courier.NET.VisualComponents;
 using MelveLin.engine;
 using MelveLin.GUI;
@@ -153,6 +154,9 @@ namespace Courier.NET
             emailTextBox.Text = Abonent.email;
             AbnCardTextEdit.Text = Abonent.CardId;
             blockedCheckBox.Checked = Abonent.isBlocked;
+            // the card's own fields (the plugin cards' Courier controls) are kept in the abonent's extended info under their tag names
+            foreach (ICourierVisualComponent c in VisualComponentUtils.getAllDatafieldControls(this))
+                c.setValue(Abonent.getExtProperty(c.XmlTagName));
             loadCertListView();
             abonentsListView.Items.Clear();
             foreach (CourierAbonent a in AGenericDBRecord.getAll<CourierAbonent>("ABN_PARENT_ABN_ID=@param1 AND ABN_DELETED=0", "ABN_NAME", Abonent.Id))
@@ -185,8 +189,13 @@ namespace Courier.NET
             return codeErrorLabel.Text == "" && nameErrorLabel.Text == "" && emailErrorLabel.Text == "";
         }
 
-        /// <summary>Дополнительные настройки абонента после сохранения (наследники).</summary>
-        protected virtual void updateAbonentSettings() { }
+        /// <summary>Дополнительные настройки абонента после сохранения: поля карточки - в доп. сведения абонента (наследники дополняют).</summary>
+        protected virtual void updateAbonentSettings()
+        {
+            foreach (ICourierVisualComponent c in VisualComponentUtils.getAllDatafieldControls(this))
+                Abonent.setExtInfoProperty(c.XmlTagName, c.getValue(), true);
+            Abonent.update();
+        }
 
         /// <summary>Действия после сохранения абонента (наследники).</summary>
         protected virtual void afterAbonentUpdated() { }

@@ -121,5 +121,28 @@ namespace CourierNET.Tests
                 Assert.Equal(2, bar.ClonedTabControl.TabPages.Count);
             }
         }
+
+        public class UrlCard : EditAbonentForm
+        {
+            public Courier.NET.VisualComponents.CourierTextBox UrlBox = new Courier.NET.VisualComponents.CourierTextBox { XmlTagName = "Url" };
+            public UrlCard() { tabPageMain.Controls.Add(UrlBox); }
+            public void load(CourierAbonent abn) { Abonent = abn; fillForm(); }
+            public void save() { updateAbonentSettings(); }
+        }
+
+        [Fact]
+        public void AbonentCard_OwnFieldsKeptInExtendedInfo()
+        {
+            CourierAbonent abn = new CourierAbonent { Name = "Портал", email = "", code = "1", type = "АлкоСервер", extendedInfo = "<extInfo><Url>http://old</Url></extInfo>" };
+            abn.insert();
+            using (UrlCard card = new UrlCard())
+            {
+                card.load(abn);
+                Assert.Equal("http://old", card.UrlBox.Text);
+                card.UrlBox.Text = "http://127.0.0.1:1/portal";
+                card.save();
+            }
+            Assert.Equal("http://127.0.0.1:1/portal", AGenericDBRecord.get<CourierAbonent>("ABN_ID=@param1", abn.Id).getExtProperty("Url"));
+        }
     }
 }
