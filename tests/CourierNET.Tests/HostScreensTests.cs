@@ -9,7 +9,7 @@ using Xunit;
 
 namespace CourierNET.Tests
 {
-    /// <summary>Окна хоста из их команд: справочник, список организаций, карточка пользователя.</summary>
+    /// <summary>Окна хоста из их команд: справочник, список организаций, карточка пользователя, история организации.</summary>
     [Collection("start")]
     public class HostScreensTests
     {
@@ -60,6 +60,22 @@ namespace CourierNET.Tests
             finally { CourierStartFixture.Answer = null; }
             Assert.Contains(engine.LocalOrganization.Name, listed);
             Assert.Equal("sa", userLogin);
+        }
+
+        [Fact]
+        public void MultiUserHistory_ShowsTheOrganisationsDocumentHistory()
+        {
+            DBHelper.execute("INSERT INTO DOCS (DOC_FILENAME, DOC_DESCRIPTION, DOC_CREATE_DATE, DOC_SENDER_ABN_ID, DOC_RECIPIENT_ABN_ID, DOC_STATE, DOC_TYPE_ID) "
+                + "VALUES ('history.xml', 'История', GETDATE(), @param1, @param1, 'DRAFT', (SELECT MIN(DT_ID) FROM DOC_TYPES))", engine.LocalOrganization.Id);
+            DBHelper.execute("INSERT INTO DOC_HISTORY (DH_DOC_ID, DH_TYPE, DH_COMMENT, DH_ALERT_LEVEL, DH_USER_ID) VALUES ((SELECT MAX(DOC_ID) FROM DOCS), 'INFO', 'Документ создан', 'INFO', @param1)", engine.User.Id);
+            CourierGUI.Instance.showOrgHistoryForm();
+            Form history = Application.OpenForms.Cast<Form>().OfType<MultiUserHistoryForm>().Single();
+            try
+            {
+                ListView list = (ListView)history.Controls.Find("historyList", true).Single();
+                Assert.Contains(list.Items.Cast<ListViewItem>(), i => i.SubItems[3].Text == "history.xml" && i.SubItems[2].Text == "Документ создан");
+            }
+            finally { history.Close(); }
         }
     }
 }
