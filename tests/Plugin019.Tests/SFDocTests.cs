@@ -55,5 +55,27 @@ namespace Plugin019.Tests
             Assert.Contains("Неверная сумма", xml);
             Assert.Contains("НомСФ=\"15\"", xml);
         }
+
+        [Fact]
+        public void IncomingInvoiceProcessedWithItsSignatureCheckedAndReceiptWritten()
+        {
+            CourierEngine engine = Host.Engine;
+            CourierDocument doc = invoice(true, "RECEIVED", null);
+            byte[] content = Encoding.GetEncoding(1251).GetBytes(SFImportTests.Invoice("7702000002"));
+            var cert = Host.MakeCert("CN=Петров Петр");
+            byte[] sign = (byte[])Host.Call(engine.PluginsManager.getSignDocPlugin(doc), "signFile", content, cert);
+            byte[] zip = ZipUtils.zipToMemory(new System.Collections.Generic.List<MemoryFile> { new MemoryFile(doc.filename, content), new MemoryFile(doc.filename + ".sgn1", sign) }, 5);
+
+            using (var user = new User())
+                Assert.True(engine.PluginsManager.getExchangeDocPlugin(doc).processIncoming(zip), user.All);
+            doc = CourierDocument.get<CourierDocument>("DOC_ID=@param1", doc.Id);
+            Assert.Equal(cert.Thumbprint, doc.getSignatures().Single().CertThumbprint);
+            CourierDocument receipt = CourierDocument.get<CourierDocument>("DOC_REL_DOC_ID=@param1 AND DOC_ID<>@param1", doc.Id);
+            Assert.Equal("DP_IZVPOL_ON_SFAKT|" + doc.senderAbnId, receipt.Code + "|" + receipt.receiverAbnId);
+            string xml = Encoding.GetEncoding(1251).GetString(engine.getFileStore().readFile(receipt.Id, receipt.filename, true));
+            Assert.Contains("НомДок=\"15\"", xml);
+            // the receipt is signed with the user's own key; the test user has none, so the invoice stays PROCESSED
+            Assert.Equal("PROCESSED", doc.state);
+        }
     }
 }
