@@ -3,6 +3,7 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Security.Cryptography.Pkcs;
 using System.Security.Cryptography.X509Certificates;
+using Courier.NET.engine;
 using MelveLin.util;
 using Xunit;
 
@@ -10,10 +11,28 @@ namespace CourierNET.Tests
 {
     /// <summary>
     /// Подпись, проверка и шифрование документов (CryptUtils, X.509/CMS) сертификатом RSA, выпущенным для теста
-    /// (makecert из mono); ГОСТ-криптопровайдера здесь нет.
+    /// (makecert из mono); ГОСТ-криптопровайдера здесь нет. Предупреждение об истекающих сертификатах.
     /// </summary>
+    [Collection("start")]
     public class CertificatesTests
     {
+        public CertificatesTests(CourierStartFixture f) { }
+
+        [Fact]
+        public void ExpiringCertificateOfTheOrganisationsUser_Warned()
+        {
+            CourierEngine engine = CourierEngine.Instance;
+            DBHelper.execute("INSERT INTO CERTIFICATES (CERT_USER_ID, CERT_SIGN_STAMP, CERT_SIGN_RIGHTS, CERT_SIGN_FIO, CERT_START_DATE, CERT_END_DATE, CERT_COMPANY) VALUES (@param1, 'EXPIRING01', 3, 'Иванов И.И.', GETDATE(), @param2, 'ООО Тест')",
+                engine.User.Id, System.DateTime.Today.AddDays(3));
+            DBHelper.execute("INSERT INTO CERTIFICATES (CERT_USER_ID, CERT_SIGN_STAMP, CERT_SIGN_RIGHTS, CERT_SIGN_FIO, CERT_START_DATE, CERT_END_DATE, CERT_COMPANY) VALUES (@param1, 'VALID01', 3, 'Петров П.П.', GETDATE(), @param2, 'ООО Тест')",
+                engine.User.Id, System.DateTime.Today.AddYears(1));
+            RennefenLogger.getUnseenWarnings();
+            engine.warnAboutCertsExpiration();
+            string warned = RennefenLogger.getUnseenWarnings();
+            Assert.Contains("отпечаток: EXPIRING01", warned);
+            Assert.DoesNotContain("отпечаток: VALID01", warned);
+        }
+
         private static X509Certificate2 makeCert(string name)
         {
             string p12 = Path.Combine(Path.GetTempPath(), name + ".p12");
