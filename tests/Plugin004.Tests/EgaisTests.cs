@@ -97,7 +97,7 @@ namespace Plugin004.Tests
         }
 
         [Fact]
-        public void ClientCard_OkOnlyWithAValidInn()
+        public void Cards_ClientOkOnlyWithAValidInn_PortalAddressSaved()
         {
             CourierEngine engine = AlcoClient();
             List<bool> okEnabled = new List<bool>();
