@@ -1,6 +1,7 @@
 // Stand-in for the SF document exchange service (SfdoService, namespace http://ws.sedsf.ccee.rennefen.ru/), which
 // can't be had here. A SOAP 1.1 service on 127.0.0.1 answering the operations CourierPluginSF's WCF client makes:
-// organisations are accounts (HTTP Basic login/password), the documents they send are kept in <root>/docs/<id>/
+// organisations are accounts (HTTP Basic login/password; their certificates in <root>/certs/<orgId>/*.cer), the
+// documents they send are kept in <root>/docs/<id>/
 // (content, signatures) with their data and the change list in <root>/store.xml; errors come back as SOAP faults
 // whose faultstring the client shows (no detail element: Mono's WCF client reads fault details only as DataContract).
 // Start: mono SFService.exe <root folder> <port> <login>:<password>:<orgId>:<inn>:<kpp>:<name> ...
@@ -137,7 +138,15 @@ namespace SFService
                 case "getOrgInfo":
                     Org o = orgs.FirstOrDefault(x => x.Id == arg("orgId"));
                     if (o != null)
-                        r.Append("<return><inn>" + esc(o.Inn) + "</inn><legalInfo><kppReg>" + esc(o.Kpp) + "</kppReg><name>" + esc(o.Name) + "</name></legalInfo></return>");
+                    {
+                        // the organisation's certificates: <root>/certs/<orgId>/*.cer
+                        string certs = Path.Combine(root, "certs", o.Id);
+                        r.Append("<return><inn>" + esc(o.Inn) + "</inn><legalInfo><kppReg>" + esc(o.Kpp) + "</kppReg><name>" + esc(o.Name) + "</name></legalInfo>");
+                        if (Directory.Exists(certs))
+                            foreach (string cer in Directory.GetFiles(certs, "*.cer"))
+                                r.Append("<certificate>" + Convert.ToBase64String(File.ReadAllBytes(cer)) + "</certificate>");
+                        r.Append("</return>");
+                    }
                     break;
                 case "findOrg":
                     foreach (Org x in orgs.Where(x => x.Inn == arg("inn") && (string.IsNullOrEmpty(arg("kpp")) || x.Kpp == arg("kpp"))))

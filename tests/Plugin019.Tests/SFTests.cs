@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using Courier.NET.DB;
 using Courier.NET.engine;
@@ -13,13 +16,13 @@ namespace Plugin019.Tests
     public class SFServiceFixture : IDisposable
     {
         public SfdoServiceServer Server;
+        public string Dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sfservice");
         public CourierAbonent A;
 
         public SFServiceFixture()
         {
-            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sfservice");
-            if (Directory.Exists(dir)) Directory.Delete(dir, true);
-            Server = new SfdoServiceServer(dir, 18391, new List<SfdoServiceServer.Org> {
+            if (Directory.Exists(Dir)) Directory.Delete(Dir, true);
+            Server = new SfdoServiceServer(Dir, 18391, new List<SfdoServiceServer.Org> {
                 new SfdoServiceServer.Org { Login = "a", Password = "pa", Id = "2AE-A-0001", Inn = "7701000001", Kpp = "770101001", Name = "ООО Альфа" },
                 new SfdoServiceServer.Org { Login = "b", Password = "pb", Id = "2AE-B-0002", Inn = "7702000002", Kpp = "770201001", Name = "ООО Бета" } });
             CourierEngine engine = Host.Engine;
@@ -88,6 +91,29 @@ namespace Plugin019.Tests
             Assert.Null(b.receiveDocList(syncId, false, out syncId));
             // the sender gets the delivery as a change of state
             Assert.Equal(1, a.receiveDocList(aSyncId, false, out syncId)[0].changeType1);
+        }
+
+        [Fact]
+        public void ClientCard_SettingsAndCertificatesTakenFromThePortal()
+        {
+            X509Certificate2 portalCert = Host.MakeCert("CN=Альфа на портале");
+            Directory.CreateDirectory(Path.Combine(f.Dir, "certs", "2AE-A-0001"));
+            File.WriteAllBytes(Path.Combine(f.Dir, "certs", "2AE-A-0001", "a.cer"), portalCert.RawData);
+            using (var card = (System.Windows.Forms.Form)Host.Engine.PluginsManager.getAbonentEditFormPlugin(f.A))
+            {
+                dynamic c = card;
+                c.Abonent = f.A;
+                c.LoginBox.Text = "a";
+                c.PasswordTextBox.Text = "pa";
+                using (new User())
+                    card.GetType().GetMethod("button1_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(card, new object[] { null, EventArgs.Empty });
+                Assert.Equal("2AE-A-0001|7701000001|770101001|ООО Альфа", c.identifierTextBox.Text + "|" + c.codeTextBox.Text + "|" + c.KPPEditBox.Text + "|" + c.nameTextBox.Text);
+            }
+            Assert.Equal(new[] { portalCert.Thumbprint }, f.A.getActiveCertificates().Select(x => x.Thumbprint).ToArray());
+            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadWrite);
+            store.Remove(portalCert);
+            store.Close();
         }
 
         [Fact]
