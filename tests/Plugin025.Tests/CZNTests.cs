@@ -82,6 +82,23 @@ namespace Plugin025.Tests
         }
 
         [Fact]
+        public void ServiceDocument_ShownThroughItsPrintForm()
+        {
+            CourierEngine engine = Host.Engine;
+            var doc = new CourierDocument(engine.getDBConnection(), engine);
+            string name = "err_" + TextUtils.getGUIDNoDashes();
+            doc.init("ЦЗН_письмо_IN", "5_1", "", name + ".xml", "Ошибка обработки", engine.LocalOrganization.Id, engine.LocalOrganization.Id, "RECEIVED");
+            doc.insert();
+            engine.getFileStore().writeFile(doc.Id, doc.filename, System.Text.Encoding.UTF8.GetBytes("<уведомлениеОбОшибке><описание>Пакет не расшифрован</описание></уведомлениеОбОшибке>"));
+            IEditDocPlugin view = engine.PluginsManager.getEditDocPlugin(doc);
+            Assert.Equal("CZNEditDocPlugin", view.GetType().Name);
+            using (new User())
+                view.view();
+            string page = Directory.GetFiles(MelveLin.engine.GenericArmEngine.TempPath, name + "_*.htm").Single();
+            Assert.Contains("Пакет не расшифрован", File.ReadAllText(page));
+        }
+
+        [Fact]
         public void Letter_ReplyOfferedOnlyForIncomingWithoutError()
         {
             CourierPluginsManager pm = Host.Engine.PluginsManager;
