@@ -77,5 +77,34 @@ namespace CourierNET.Tests
             }
             finally { history.Close(); }
         }
+    
+        [Fact]
+        public void Organisation_CreatedFromItsCommand_ThenSwitchedTo()
+        {
+            CourierStartFixture.Answer = f =>
+            {
+                if (!(f is CreateAbonentForm)) return null;
+                foreach (string[] v in new[] { new[] { "codeBox", "7705556667" }, new[] { "nameBox", "ООО Вторая" } })
+                    ((TextBox)typeof(CreateAbonentForm).GetField(v[0], System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f)).Text = v[1];
+                ((CreateAbonentForm)f).okButton.PerformClick();
+                return f.DialogResult;
+            };
+            int firstId = engine.LocalOrganization.Id;
+            try
+            {
+                engine.performWebAction("#cc_create_abonent_НП");
+                int secondId = DBHelper.executeScalar<int>("SELECT ABN_ID FROM ABONENTS WHERE ABN_CODE='7705556667'");
+                // the administrator's account in the new organisation
+                DBHelper.execute("INSERT INTO USERS (USER_LOGIN, USER_NAME, USER_POSITION, USER_ABN_ID, USER_ROLE_ID) SELECT USER_LOGIN, USER_NAME, USER_POSITION, @param1, USER_ROLE_ID FROM USERS WHERE USER_ID=@param2", secondId, engine.User.Id);
+                engine.performWebAction("#cc_switch_user_sa_" + secondId);
+                Assert.Equal("ООО Вторая", engine.LocalOrganization.Name);
+            }
+            finally
+            {
+                CourierStartFixture.Answer = null;
+                engine.performWebAction("#cc_switch_user_sa_" + firstId);
+            }
+            Assert.Equal(firstId, engine.LocalOrganization.Id);
+        }
     }
 }

@@ -86,6 +86,10 @@ namespace Courier.NET.DB
         {
             DbConnectionStringBuilder b = new DbConnectionStringBuilder();
             b.ConnectionString = baseConnectionString;
+            // the password is the database file's, not the user's: switching the user without one keeps it
+            DbConnectionStringBuilder current = new DbConnectionStringBuilder();
+            current.ConnectionString = connectionString ?? "";
+            if (string.IsNullOrEmpty(password) && current.ContainsKey("Password")) password = (string)current["Password"];
             if (!string.IsNullOrEmpty(password)) b["Password"] = password;
             connectionString = b.ConnectionString;
             object file;
