@@ -3,6 +3,7 @@ using MelveLin.engine;
 using MelveLin.util;
 using Courier.NET.DB;
 using Courier.NET.engine;
+using Courier.NET.engine.docflow;
 
 namespace CourierPluginCustomForms.standard_plugins {
     /// <summary>

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Xml;
 using CourierPluginNalogPFR.standard_plugins.nalog534.ut229;
 using Courier.NET.DB;
+using CourierPluginNalogPFR;
 using Courier.NET.engine;
 using CourierPluginNalogPFR.standard_plugins.nalog534;
 using Courier.NET.VisualComponents;

@@ -7,6 +7,7 @@ using MelveLin.util;
 using Courier.NET.GUI;
 using Courier.NET.VisualComponents;
 using Courier.NET.DB;
+using CourierPluginNalogPFR;
 using Courier.NET.engine;
 using CourierPluginNalogPFR.standard_plugins.nalog534.ut229;
 using Courier.NET.standard_actions;

@@ -9,6 +9,7 @@ using MelveLin.engine;
 using System.Linq;
 using CourierPluginCustomForms.Properties;
 using Courier.NET.DB;
+using CourierPluginNalogPFR;
 using MelveLin.mns;
 
 namespace CourierPluginCustomForms.uc

@@ -13,6 +13,7 @@ using MelveLin.GUI;
 using MelveLin.mns;
 using MelveLin.util;
 using Courier.NET.DB;
+using CourierPluginNalogPFR;
 using Courier.NET.engine;
 using Courier.NET.VisualComponents;
 using CourierPluginNalogPFR.standard_plugins.nalog534;
