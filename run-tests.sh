@@ -14,6 +14,8 @@ for dll in build/tests/*/*.Tests.dll; do
   # the runner runs from the test's own folder, so what the code writes beside its exe stays there
   cp -u "$runner_dir"/xunit.* "$(dirname "$dll")/"
   # the verdict is read from the results file: Mono's WinForms finalizers may still fail at process exit
+  # a fresh folder for the per-user settings of the programs under test (Mono keeps them under XDG_DATA_HOME)
+  export XDG_DATA_HOME=$(mktemp -d)
   timeout 1200 xvfb-run -a mono "$(dirname "$dll")/xunit.console.exe" "$dll" -noshadow -noappdomain -parallel none -xml "$xml"
   if [ -f "$xml" ]; then
     p=$(grep -o ' passed="[0-9]*"' "$xml" | head -1 | tr -dc 0-9)
