@@ -199,7 +199,36 @@ namespace Courier.NET
             {
                 if (!string.IsNullOrEmpty(HtmlPageFile) && File.Exists(HtmlPageFile))
                     File.AppendAllText(HtmlPageFile, "<p>" + System.Net.WebUtility.HtmlEncode(comment.Text) + "</p>");
+                try
+                {
+                    send();
+                }
+                catch (Exception ex)
+                {
+                    // as the engine's sendLetterToSupport does: not sent - the mail client is offered instead
+                    RennefenLogger.error("Ошибка отправки диагностической информации на портал", ex);
+                    GenericArmGUI.getInstance().showErrorMessage("Не удалось отправить ошибку через портал", ex);
+                    DialogResult = DialogResult.Cancel;
+                }
             };
+        }
+
+        /// <summary>
+        /// Страница ошибки (и снимок экрана) - архивом в ящик Службы Поддержки (MailServer/SOEDHTTPPortalSupportEmail)
+        /// через портал оператора от учетной записи текущей организации.
+        /// </summary>
+        private void send()
+        {
+            List<string> files = new List<string>();
+            foreach (string f in new[] { HtmlPageFile, ScreenshotFileName })
+                if (!string.IsNullOrEmpty(f) && File.Exists(f)) files.Add(f);
+            string zip = Path.Combine(GenericArmEngine.TempPath, "diag_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".zip");
+            ZipUtils.zip(zip, files, 9);
+            CourierAbonent org = CourierEngine.Instance.LocalOrganization;
+            string warning;
+            new MelveLin.network.SOEDHttpPortalClient { Url = org.getWebPortalUrl(), Email = org.email, Password = org.getPassword() }
+                .PostMessage(Path.GetFileName(zip), Guid.NewGuid().ToString(), CourierEngine.Instance.getSetting("MailServer", "SOEDHTTPPortalSupportEmail"),
+                    File.ReadAllBytes(zip), out warning, 0, "Сообщение об ошибке " + org.code);
         }
     }
 
