@@ -52,5 +52,28 @@ namespace Plugin012.Tests
             Assert.Equal(new[] { "NO_NDS_7701_7701_7701234567770101001_20261201_1.xml", scanName }, atts.Select(a => a.FileName).ToArray());
             Assert.Equal(new byte[] { 1, 2, 3 }, atts[1].getFile());
         }
-    }
+    
+        [Fact]
+        public void TaxpayerInventoryAnswersARequirementWithNumberedDocuments()
+        {
+            string scan = Path.Combine(Path.GetTempPath(), "акт.pdf");
+            File.WriteAllBytes(scan, new byte[] { 4, 5 });
+            dynamic f = Host.Form("CourierPluginCustomForms.form1184002_501", "UT229", "1184002", "5.01");
+            f.TrebFileNameEdit.setValue("1165013_7701_7701234567770101001_00002.xml");
+            dynamic nfd = f.nfmCloneTab.TabPages[0].Controls[0];
+            nfd.kodDocRefPicker.setValue("0924");
+            nfd.addRow(scan);
+            string msg;
+            Assert.False(nfd.serialDocNumNFD.check(out msg)); // the serial number is required for an answer to 1165013
+            nfd.serialDocNumNFD.setValue("1.01");
+            XmlDocument xml = Host.Xml(f);
+
+            Assert.Equal("1184002", Host.Attr(xml, "/Файл/Документ/@КНД"));
+            Assert.Equal("7701", Host.Attr(xml, "//СвПолДок/ОтпрНО/@КодНО"));
+            Assert.Equal("1165013_7701_7701234567770101001_00002", xml.SelectSingleNode("//ДокПредстНО/ИдФайлОсн").InnerText);
+            Assert.Equal("1.01", Host.Attr(xml, "//ДокПредстНО/ДокНеФорм/@ПорНомДок"));
+            Assert.Equal("акт.pdf", Host.Attr(xml, "//ДокПредстНО/ДокНеФорм/СвФайл/@ИмяФайлИсх"));
+            Assert.Equal("1", Host.Attr(xml, "//ДокПредстНО/@КолФайл"));
+        }
+}
 }
