@@ -3,13 +3,15 @@ using System.Net;
 using System.Net.Sockets;
 using Courier.NET.engine;
 using Courier.NET.updates;
+using System.Windows.Forms;
 using MelveLin.engine;
+using MelveLin.GUI;
 using SupportSite;
 using Xunit;
 
 namespace CourierNET.Tests
 {
-    /// <summary>Проверка обновлений на сайте поддержки (замена сайта на 127.0.0.1).</summary>
+    /// <summary>Проверка обновлений и новостей на сайте поддержки (замена сайта на 127.0.0.1).</summary>
     [Collection("start")]
     public class UpdatesTests
     {
@@ -48,6 +50,48 @@ namespace CourierNET.Tests
                 finally
                 {
                     CourierEngine.Instance.UpdatesURL = oldUrl;
+                }
+        }
+    
+        [Fact]
+        public void NewsCheck_UnseenNewsOnTheSiteWarned_SeenNewsNot()
+        {
+            Directory.CreateDirectory(Path.Combine(f.Dir, "news", "updates"));
+            File.WriteAllText(Path.Combine(f.Dir, "news", "updates", "news.xml"), "<News><Item>Новая версия</Item></News>");
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            string oldUrl = CourierEngine.Instance.UpdatesURL;
+            GenericArmGUI gui = GenericArmGUI.getInstance();
+            using (SupportSiteServer site = new SupportSiteServer(Path.Combine(f.Dir, "news"), port))
+                try
+                {
+                    CourierEngine.Instance.UpdatesURL = site.Url + "updates/";
+                    Courier.NET.Properties.Settings.Default.NewsEtag = "";
+                    gui.setGenericWarnings("");
+                    CourierEngine.Instance.checkForNews();
+                    for (int i = 0; i < 100 && !gui.NotEmptyFoldersWarnings.Contains("новости"); i++)
+                    {
+                        Application.DoEvents();
+                        System.Threading.Thread.Sleep(100);
+                    }
+                    Assert.Contains("непросмотренные {новости|#cc_select_folder_NEWS}", gui.NotEmptyFoldersWarnings);
+                    // the same news, already read: no warning
+                    Courier.NET.Properties.Settings.Default.LastNewsViewed = true;
+                    gui.setGenericWarnings("");
+                    CourierEngine.Instance.checkForNews();
+                    for (int i = 0; i < 20; i++)
+                    {
+                        Application.DoEvents();
+                        System.Threading.Thread.Sleep(100);
+                    }
+                    Assert.Equal("", gui.NotEmptyFoldersWarnings);
+                }
+                finally
+                {
+                    CourierEngine.Instance.UpdatesURL = oldUrl;
+                    Courier.NET.GUI.CourierGUI.Instance.selectFolder("DOCMAIN");
                 }
         }
     }
