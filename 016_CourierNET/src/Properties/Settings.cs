@@ -2,6 +2,13 @@
 namespace Courier.NET.Properties {
     public sealed partial class Settings {
 
+        private static readonly object saveLock = new object();
+
+        /// <summary>The update and news checks save from their own threads: one write of user.config at a time.</summary>
+        public override void Save() {
+            lock (saveLock) base.Save();
+        }
+
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("True")]
