@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data.Common;
 using System.Data.SqlClient;
 using System.Data.SqlServerCe;
@@ -47,12 +48,28 @@ namespace Courier.NET.DB
             StringBuilder sb = new StringBuilder("SELECT Q.*");
             foreach (string h in headers)
             {
-                string name = h.Trim().Replace("'", "''").Replace("]", "");
-                sb.Append(", (SELECT MAX(HEADER_VALUE) FROM DOC_HEADERS WHERE HEADER_DOC_ID=Q.DOC_ID AND HEADER_NAME='")
-                  .Append(name).Append("') AS [").Append(name).Append("]");
+                string name = h.Trim().Replace("]", "");
+                sb.Append(", (SELECT MAX(HEADER_VALUE) FROM DOC_HEADERS WHERE HEADER_DOC_ID=Q.DOC_ID AND HEADER_NAME=")
+                  .Append(headerParam(name)).Append(") AS [").Append(name).Append("]");
             }
             sb.Append(" FROM (").Append(query).Append(") Q");
             return sb.ToString();
+        }
+
+        /// <summary>
+        /// Имена заголовков идут в запрос параметрами @hdrN (N - номер имени в headerNames);
+        /// DBHelper.addParams привязывает их к команде вместе с @param1..@paramN вызывающего.
+        /// </summary>
+        internal static readonly List<string> headerNames = new List<string>();
+
+        private static string headerParam(string name)
+        {
+            lock (headerNames)
+            {
+                int i = headerNames.IndexOf(name);
+                if (i < 0) { i = headerNames.Count; headerNames.Add(name); }
+                return "@hdr" + i;
+            }
         }
 
         public DbCommand createCommand(string sql, DbConnection conn)

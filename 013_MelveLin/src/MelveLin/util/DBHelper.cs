@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Text.RegularExpressions;
+using Courier.NET.DB;
 using MelveLin.engine;
 
 namespace MelveLin.util
@@ -41,6 +43,9 @@ namespace MelveLin.util
 
         public static void addParams(DbCommand cmd, object[] args)
         {
+            lock (CourierDBAdapter.headerNames)
+                foreach (Match m in Regex.Matches(cmd.CommandText, @"@hdr(\d+)\b"))
+                    if (!cmd.Parameters.Contains(m.Value)) addWithValue(cmd, m.Value, CourierDBAdapter.headerNames[int.Parse(m.Groups[1].Value)]);
             if (args == null) return;
             for (int i = 0; i < args.Length; i++) addWithValue(cmd, "param" + (i + 1), args[i]);
         }
