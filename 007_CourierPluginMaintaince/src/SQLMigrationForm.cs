@@ -134,6 +134,7 @@ namespace CourierPluginMaintaince
                     connMSSQL = mssql.getDBConnection();
                     // This connection has no Initial Catalog, because the database does not exist
                     // yet.
+                    connMSSQL.Open();
 
                     logBox.AppendText("Создаем БД " + DBNameEdit.Text + "...\r\n");
                     DbCommand cmd = connMSSQL.CreateCommand();
@@ -158,6 +159,7 @@ namespace CourierPluginMaintaince
                 {
                     mssql = new CourierMSSQLDBAdapter(connStringBox.Text + "Initial Catalog=" + DBNameEdit.Text + ";", tbLogin.Text.Trim(), PasswordBox.Text.Trim());
                     connMSSQL = mssql.getDBConnection();
+                    connMSSQL.Open();
                     logBox.AppendText("Исполняем скрипт инициализации структуры...\r\n");
 
                     runUpdateScript(File.ReadAllText(System.Windows.Forms.Application.StartupPath + @"\sql\CreateCourierSQLServerDBFull.sql"), connMSSQL);
@@ -178,6 +180,7 @@ namespace CourierPluginMaintaince
                 // database and its structure must already exist on the server.
                 mssql = new CourierMSSQLDBAdapter(connStringBox.Text + "Initial Catalog=" + DBNameEdit.Text + ";", tbLogin.Text.Trim(), PasswordBox.Text.Trim());
                 connMSSQL = mssql.getDBConnection();
+                connMSSQL.Open();
 
                 // Referenced tables are copied before the tables that reference them.
                 transferTable("REFERENCE", "REF_ID");
@@ -189,7 +192,7 @@ namespace CourierPluginMaintaince
 
                 if (foundTableReferenceErrors)
                 {
-                    using (DbCommand cmd3 = mssql.createCommand("ALTER TABLE DOCS NOCHECK CONSTRAINT ALL", connMSSQL))
+                    using (DbCommand cmd3 = mssql.createCommand(connMSSQL, "ALTER TABLE DOCS NOCHECK CONSTRAINT ALL"))
                     {
                         cmd3.ExecuteNonQuery();
                     }
@@ -203,7 +206,7 @@ namespace CourierPluginMaintaince
                     // WITH CHECK makes SQL Server re-validate the DOCS rows already copied. If any
                     // bad reference was carried over, this statement fails and the whole migration
                     // reports an error.
-                    using (DbCommand cmd2 = mssql.createCommand("ALTER TABLE DOCS WITH CHECK CHECK CONSTRAINT ALL", connMSSQL))
+                    using (DbCommand cmd2 = mssql.createCommand(connMSSQL, "ALTER TABLE DOCS WITH CHECK CHECK CONSTRAINT ALL"))
                     {
                         cmd2.ExecuteNonQuery();
                     }
@@ -221,7 +224,7 @@ namespace CourierPluginMaintaince
                 {
                     if (CourierGUI.Instance.showWarningDlg("Вы указали логин Администратора, не совпадающий с именем Администратора АРМ по умолчани (sa).\r\nСконфигурировать базу так, чтобы логин Администратора был " + tbLogin.Text + "?"))
                     {
-                        DbCommand comm = mssql.createCommand("UPDATE USERS SET USER_LOGIN=@param1, USER_NAME=@param2 WHERE USER_LOGIN='sa'", connMSSQL);
+                        DbCommand comm = mssql.createCommand(connMSSQL, "UPDATE USERS SET USER_LOGIN=@param1, USER_NAME=@param2 WHERE USER_LOGIN='sa'");
                         mssql.addParameter(comm, "param1", tbLogin.Text);
                         mssql.addParameter(comm, "param2", "Администратор " + tbLogin.Text);
                         comm.ExecuteNonQuery();
@@ -285,7 +288,7 @@ namespace CourierPluginMaintaince
                 // T (A,B) VALUES (@A,@B);SET IDENTITY_INSERT T OFF". This keeps the source ids.
                 // Substring drops the trailing comma and throws if the reader has no columns.
                 string q = "SET IDENTITY_INSERT " + tableName + " ON;INSERT INTO " + tableName + " (" + sCols.Substring(0, sCols.Length - 1) + ") VALUES (" + sParams.Substring(0, sParams.Length - 1) + ");SET IDENTITY_INSERT " + tableName + " OFF";
-                DbCommand ins = mssql.createCommand(q, connMSSQL);
+                DbCommand ins = mssql.createCommand(connMSSQL, q);
                 
                 pb1.Minimum = 0;
                 pb1.Value = 0;
@@ -372,7 +375,7 @@ namespace CourierPluginMaintaince
                         {
                             try
                             {
-                                DbCommand cmd2 = mssql.createCommand("INSERT INTO FILESTORE (FILE_FILENAME, FILE_DOC_ID, FILE_CONTENT, FILE_COMPRESSED) VALUES (@filename, @docId, @content, @compressed)", connMSSQL);
+                                DbCommand cmd2 = mssql.createCommand(connMSSQL, "INSERT INTO FILESTORE (FILE_FILENAME, FILE_DOC_ID, FILE_CONTENT, FILE_COMPRESSED) VALUES (@filename, @docId, @content, @compressed)");
                                 byte[] content = engine.Filestore.readFile(docId, filenamesFromSQL[i], true);
                                 bool compressed = isCompressionUseful(filenamesFromSQL[i], content.Length);
                                 if (compressed)

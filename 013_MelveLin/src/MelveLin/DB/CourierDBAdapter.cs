@@ -72,7 +72,7 @@ namespace Courier.NET.DB
             }
         }
 
-        public DbCommand createCommand(string sql, DbConnection conn)
+        public DbCommand createCommand(DbConnection conn, string sql)
         {
             return DBHelper.createCommand(sql, conn);
         }
@@ -116,9 +116,7 @@ namespace Courier.NET.DB
 
         public override DbConnection getDBConnection()
         {
-            SqlCeConnection conn = new SqlCeConnection(connectionString);
-            conn.Open();
-            return conn;
+            return new SqlCeConnection(connectionString);
         }
 
         /// <summary>
@@ -175,9 +173,7 @@ namespace Courier.NET.DB
 
         public override DbConnection getDBConnection()
         {
-            SqlConnection conn = new SqlConnection(connectionString);
-            conn.Open();
-            return conn;
+            return new SqlConnection(connectionString);
         }
     }
 }

@@ -235,6 +235,7 @@ namespace MelveLin.engine
             if (conn == null || conn.State == ConnectionState.Closed || conn.State == ConnectionState.Broken || conn.ConnectionString == "")
             {
                 conn = dbAdapter.getDBConnection();
+                conn.Open();
                 try { DBName = conn.Database; } catch { }
             }
             return conn;
