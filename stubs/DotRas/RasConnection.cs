@@ -53,7 +53,6 @@ namespace DotRas
     public class RasDialer : IDisposable
     {
         public string EntryName { get; set; }
-        public string PhoneBookPath { get; set; }
 
         public RasHandle Dial()
         {

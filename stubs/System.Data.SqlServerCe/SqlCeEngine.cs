@@ -61,8 +61,6 @@ namespace System.Data.SqlServerCe
                 }
         }
 
-        public void Shrink() { Compact(null); }
-
         /// <summary>Rewrites the database without free space, in place or into the destination's file.</summary>
         public void Compact(string connectionString)
         {

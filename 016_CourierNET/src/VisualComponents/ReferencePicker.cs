@@ -118,10 +118,10 @@ namespace Courier.NET.VisualComponents
             node.InnerText = selectedKey;
             // Выводим текст (если отличается от Key)
             if (selectedKey != getValue())
-                XmlUtil.setAttrValueIfNull(node, "value", getValue());
+                node.setAttrValueIfNull("value", getValue());
 
             if (IsDocHeader)
-                XmlUtil.setAttrValue(node, "header", "true");
+                node.setAttrValue("header", "true");
 
             return node;
         }
@@ -419,7 +419,7 @@ namespace Courier.NET.VisualComponents
             {
                 // атрибут
                 if (ExternalXMLWriteEmpty || getValue() != "")
-                    XmlUtil.setAttrValue(parent, ExternalXMLField, getValue());
+                    parent.setAttrValue(ExternalXMLField, getValue());
                 return parent;
             }
             // не атрибут

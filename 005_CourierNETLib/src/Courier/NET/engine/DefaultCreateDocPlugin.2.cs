@@ -16,12 +16,11 @@ namespace Courier.NET.engine
         }
 
         /// <summary>
-        /// Группа пользователей для первичного документа: только в групповом режиме, который дает лицензия.
-        /// Без группового режима документ остается вне групп.
+        /// Группа пользователей для первичного документа. Групп пользователей в схеме БД нет
+        /// (нет ни таблицы групп, ни группы у документа), поэтому выбирать не из чего: документ остается вне групп.
         /// </summary>
         protected virtual void selectGroupForPrimaryDocument(bool askUser, bool autoSelectable)
         {
-            if (!engine.isUserGroupModeAllowed()) return;
         }
 
         /// <summary>
