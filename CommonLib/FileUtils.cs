@@ -6,7 +6,7 @@ namespace CommonLib
     public static class FileUtils
     {
         /// <summary>
-        /// Размер файла словами: 100 байт, 123.4КБ, 321.5МБ, 432.1ГБ (как MelveLin.util.TextUtils.verboseFileSize).
+        /// Размер файла словами: 100 байт, 123.4КБ, 321.5МБ, 432.1ГБ (MelveLin.util.TextUtils.verboseFileSize).
         /// </summary>
         public static string verboseFileSize(string fileName)
         {
@@ -15,11 +15,7 @@ namespace CommonLib
 
         public static string verboseFileSize(long num)
         {
-            long KB = 1024, MB = 1024 * KB, GB = 1024 * MB;
-            if (num < 10 * KB) return num + " байт";
-            else if (num < 10 * MB) return (num / 1024.0).ToString("0.#") + "КБ";
-            else if (num < 10 * GB) return (1.0 * num / MB).ToString("0.#") + "МБ";
-            else return (1.0 * num / GB).ToString("0.#") + "ГБ";
+            return MelveLin.util.TextUtils.verboseFileSize(num);
         }
 
         /// <summary>

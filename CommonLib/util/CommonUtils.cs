@@ -91,40 +91,22 @@ namespace CommonLib.util
             return d;
         }
 
-        static int weighted(int[] d, int[] w)
-        {
-            int sum = 0;
-            for (int i = 0; i < w.Length; i++) sum += d[i] * w[i];
-            return sum % 11 % 10;
-        }
-
         /// <summary>
         /// ИНН юрлица (10 знаков) или физлица (12 знаков); null - ИНН верен, иначе текст ошибки.
         /// </summary>
         public static string checkINN(string s)
         {
-            if (s != null && s.Length == 10) return checkINN_UL(s);
-            if (s != null && s.Length == 12) return checkINN_FL(s);
-            return "ИНН должен содержать 10 или 12 цифр";
+            return s != null && s.StartsWith("00") ? "ИНН не может начинаться с 00" : MelveLin.util.TextUtils.nullIfEmpty(MelveLin.util.TaxHelper.checkINN(s));
         }
 
         public static string checkINN_UL(string s)
         {
-            if (s == null || s.Length != 10 || !TextUtils.IsDigitString(s)) return "ИНН юридического лица должен содержать 10 цифр";
-            if (s.StartsWith("00")) return "ИНН не может начинаться с 00";
-            int[] d = digits(s);
-            if (weighted(d, new[] { 2, 4, 10, 3, 5, 9, 4, 6, 8 }) != d[9]) return "неверное контрольное число ИНН";
-            return null;
+            return s == null || s.Length != 10 ? "ИНН юридического лица должен содержать 10 цифр" : checkINN(s);
         }
 
         public static string checkINN_FL(string s)
         {
-            if (s == null || s.Length != 12 || !TextUtils.IsDigitString(s)) return "ИНН физического лица должен содержать 12 цифр";
-            if (s.StartsWith("00")) return "ИНН не может начинаться с 00";
-            int[] d = digits(s);
-            if (weighted(d, new[] { 7, 2, 4, 10, 3, 5, 9, 4, 6, 8 }) != d[10]
-                || weighted(d, new[] { 3, 7, 2, 4, 10, 3, 5, 9, 4, 6, 8 }) != d[11]) return "неверное контрольное число ИНН";
-            return null;
+            return s == null || s.Length != 12 ? "ИНН физического лица должен содержать 12 цифр" : checkINN(s);
         }
 
         /// <summary>
@@ -168,11 +150,7 @@ namespace CommonLib.util
         /// </summary>
         public static string checkKPP(string s)
         {
-            if (s == null || s.Length != 9 || !TextUtils.IsDigitString(s.Substring(0, 4)) || !TextUtils.IsDigitString(s.Substring(6)))
-                return "КПП должен иметь вид NNNNPPNNN";
-            foreach (char c in s.Substring(4, 2))
-                if (!(c >= '0' && c <= '9') && !(c >= 'A' && c <= 'Z')) return "КПП должен иметь вид NNNNPPNNN";
-            return null;
+            return MelveLin.util.TextUtils.nullIfEmpty(MelveLin.util.TaxHelper.checkKPP(s, false));
         }
 
         public static List<X509Certificate2> getCertificates(StoreName storeName, StoreLocation location)
