@@ -1064,7 +1064,8 @@ namespace Courier.NET.DB
             return res;
         }
 
-        public int attachFile(string filename, byte[] content, string attdoctype, bool setAttFlag)
+        /// <summary>Вложение из содержимого; по умолчанию - обычное приложение с отметкой "есть вложения" у документа.</summary>
+        public int attachFile(string filename, byte[] content, string attdoctype = "приложение", bool setAttFlag = true)
         {
             return attachFile(filename, content, attdoctype, null, setAttFlag);
         }
