@@ -144,5 +144,20 @@ namespace CourierNET.Tests
             }
             Assert.Equal("http://127.0.0.1:1/portal", AGenericDBRecord.get<CourierAbonent>("ABN_ID=@param1", abn.Id).getExtProperty("Url"));
         }
+
+        [Fact]
+        public void CloneTabs_FieldsOnPagesChecked()
+        {
+            using (Courier.NET.VisualComponents.CourierCloneTabControl tabs = new Courier.NET.VisualComponents.CourierCloneTabControl())
+            {
+                tabs.TabPages.Add(new System.Windows.Forms.TabPage());
+                Courier.NET.VisualComponents.CourierTextBox field = new Courier.NET.VisualComponents.CourierTextBox { Required = true, Description = "Номер" };
+                tabs.TabPages[0].Controls.Add(field);
+                string msg;
+                Assert.False(tabs.check(out msg));
+                field.Text = "1";
+                Assert.True(tabs.check(out msg));
+            }
+        }
     }
 }

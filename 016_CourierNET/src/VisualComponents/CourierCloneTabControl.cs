@@ -168,6 +168,15 @@ namespace Courier.NET.VisualComponents
         public bool check(out string errorMessage)
         {
             errorMessage = "";
+            // the fields on the pages (the check of the form does not go into this control)
+            List<VisualComponentUtils.ComponentWithError> errors = new List<VisualComponentUtils.ComponentWithError>();
+            foreach (TabPage page in TabPages)
+                errors.AddRange(VisualComponentUtils.checkGroup(page));
+            if (errors.Count > 0)
+            {
+                errorMessage = string.Join("\r\n", errors.Take(15).Select(e => e.errorMessage));
+                return false;
+            }
             if (CustomCheck != null) return CustomCheck(this, out errorMessage);
             return true;
         }
