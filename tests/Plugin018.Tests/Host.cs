@@ -46,7 +46,7 @@ namespace Plugin018.Tests
 
     /// <summary>
     /// Stands for the user at the screen: logs in (sa, empty password), answers message boxes with OK (or No when asked
-    /// with answerNo) and keeps the texts shown, so that a job that asks or reports runs through.
+    /// with answerNo), picks the first entry of the user choice, cancels other dialogs, and keeps the texts shown, so that a job that asks or reports runs through.
     /// </summary>
     sealed class User : IDisposable
     {
@@ -81,6 +81,12 @@ namespace Plugin018.Tests
                         ((GenericLoginForm)f).LoginBox.Text = "sa";
                         ((GenericLoginForm)f).PwdBox.Text = "";
                         f.DialogResult = DialogResult.OK;
+                    }
+                    else if (f.Modal && f.Visible)
+                    {
+                        // any other dialog (e.g. the update window the start may open) is closed
+                        Shown.Add("[" + f.Text + "]");
+                        f.DialogResult = DialogResult.Cancel;
                     }
                 }
             };
