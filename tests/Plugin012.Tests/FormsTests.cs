@@ -154,5 +154,23 @@ namespace Plugin012.Tests
                 page.Controls.Find("adrКодРегион", true)[0].Text = "77";
             }
         }
-    }
+    
+        [Fact]
+        public void ForeignAccountNoticeWritesTheAccountAndBankWithTheResidentSign()
+        {
+            dynamic f = Host.Form("CourierPluginCustomForms.form1120105_501", "UT229", "1120105", "5.01");
+            Host.Field(f, "courierLabeledEdit1").setValue("40702810000000000001");
+            Host.Field(f, "bankNameEdit1").setValue("Foreign Bank AG");
+            Host.Field(f, "codeSwiftEdit1").setValue("FBAGDEFF");
+            XmlDocument xml = Host.Xml(f);
+
+            Assert.Equal("1120105", Host.Attr(xml, "/Файл/Документ/@КНД"));
+            Assert.Equal("7701", Host.Attr(xml, "/Файл/Документ/@КодНО"));
+            Assert.Equal("1", Host.Attr(xml, "//СвНП/@ПризРез"));
+            Assert.Equal("40702810000000000001", Host.Attr(xml, "//УвСчетРазр/СвСчетИно/@НомСчет"));
+            Assert.Equal("Foreign Bank AG", Host.Attr(xml, "//УвСчетРазр/СвБанкИно/@НаимБанкИно"));
+            Assert.Equal("FBAGDEFF", Host.Attr(xml, "//УвСчетРазр/СвБанкИно/@CODE"));
+            Assert.Equal("5", Host.Attr(xml, "//Подписант/@ПрПодп"));
+        }
+}
 }
