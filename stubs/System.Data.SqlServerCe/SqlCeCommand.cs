@@ -94,7 +94,7 @@ namespace System.Data.SqlServerCe
             { "dayofyear", "%j" }, { "dy", "%j" }, { "hour", "%H" }, { "minute", "%M" }, { "second", "%S" }, { "weekday", "%w" } };
 
         /// <summary>
-        /// T-SQL (SQL CE dialect) → SQLite: GETDATE() [± days], @@IDENTITY, ISNULL, LEN, CONVERT, DATEPART, N'..',
+        /// T-SQL (SQL CE dialect) → SQLite: GETDATE() [± days or @parameter], @@IDENTITY, ISNULL, LEN, CONVERT, DATEPART, N'..',
         /// nvarchar(max), int IDENTITY(1,1), TOP n / TOP(n). String literals are left as they are.
         /// </summary>
         internal static string MapSql(string sql)
@@ -105,6 +105,7 @@ namespace System.Data.SqlServerCe
 
             code = Regex.Replace(code, @"\bN(?=\u0001)", "");
             code = Regex.Replace(code, @"\bgetdate\s*\(\s*\)\s*([+-])\s*(\d+)\b", "(strftime('%Y-%m-%d %H:%M:%f','now','localtime','$1$2 days'))", I);
+            code = Regex.Replace(code, @"\bgetdate\s*\(\s*\)\s*([+-])\s*(@\w+)", "(strftime('%Y-%m-%d %H:%M:%f','now','localtime','$1' || $2 || ' days'))", I);
             code = Regex.Replace(code, @"\bgetdate\s*\(\s*\)", Now, I);
             code = Regex.Replace(code, @"@@IDENTITY\b", "last_insert_rowid()", I);
             code = Regex.Replace(code, @"\bISNULL\s*\(", "IFNULL(", I);
