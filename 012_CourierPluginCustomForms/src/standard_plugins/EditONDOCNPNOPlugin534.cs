@@ -6,6 +6,7 @@ using CourierPluginNalogPFR.standard_plugins.nalog534.ut229;
 using Courier.NET.DB;
 using CourierPluginNalogPFR;
 using Courier.NET.engine;
+using Courier.NET.engine.docflow;
 using CourierPluginNalogPFR.standard_plugins.nalog534;
 using Courier.NET.VisualComponents;
 using Courier.NET.GUI;
