@@ -37,5 +37,19 @@ namespace Plugin012.Tests
             index.Text = "101000";
             Assert.True(index.check(out msg));
         }
-    }
+    
+        [Fact]
+        public void InventoryTakesOnlyFnsFilesNamedByTheirFileId()
+        {
+            dynamic f = Host.Form("CourierPluginCustomForms.Form1165034_503", "UT229", "1165034", "5.03");
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "NO_NDS_1.xml");
+            System.IO.File.WriteAllText(file, "<Файл ИдФайл=\"NO_NDS_2\"><Документ КНД=\"1151001\" /></Файл>", System.Text.Encoding.GetEncoding(1251));
+            using (User user = new User())
+            {
+                Assert.False(f.uc1165034_502_frm1.attachFile(file));
+                Assert.Contains("ИдФайл", user.All);
+            }
+            Assert.Equal("", f.uc1165034_502_frm1.docNameFRM.getValue());
+        }
+}
 }
