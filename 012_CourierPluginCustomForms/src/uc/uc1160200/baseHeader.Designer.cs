@@ -558,7 +558,7 @@ namespace CourierPluginCustomForms.uc.uc1160200
             this.OperCodesPicker.TabIndex = 13;
             this.OperCodesPicker.ToolTipText = null;
             this.OperCodesPicker.XmlTagName = "OperCodes";
-            this.OperCodesPicker.GenerateExternalXml += new Courier.NET.VisualComponents.CourierTextBox.GenerateXMLEventHandler(this.OperCodesPicker_GenerateExternalXml);
+            this.OperCodesPicker.GenerateExternalXml += new Courier.NET.VisualComponents.ReferenceMultiPicker.GenerateXMLEventHandler(this.OperCodesPicker_GenerateExternalXml);
             // 
             // corrSFNum
             // 
