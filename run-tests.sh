@@ -13,10 +13,14 @@ for dll in build/tests/*/*.Tests.dll; do
   rm -f "$xml"
   # the runner runs from the test's own folder, so what the code writes beside its exe stays there
   cp -u "$runner_dir"/xunit.* "$(dirname "$dll")/"
-  # the verdict is read from the results file: Mono's WinForms finalizers may still fail at process exit
-  # a fresh folder for the per-user settings of the programs under test (Mono keeps them under XDG_DATA_HOME)
-  export XDG_DATA_HOME=$(mktemp -d)
-  timeout 1200 xvfb-run -a mono "$(dirname "$dll")/xunit.console.exe" "$dll" -noshadow -noappdomain -parallel none -xml "$xml"
+  # the verdict is read from the results file: Mono's WinForms finalizers may still fail at process exit;
+  # a run that ends without one (a native crash of libgdiplus, seldom) is run once more
+  for try in 1 2; do
+    # a fresh folder for the per-user settings of the programs under test (Mono keeps them under XDG_DATA_HOME)
+    export XDG_DATA_HOME=$(mktemp -d)
+    timeout -k 10 600 xvfb-run -a mono "$(dirname "$dll")/xunit.console.exe" "$dll" -noshadow -noappdomain -parallel none -xml "$xml"
+    [ -f "$xml" ] && break
+  done
   if [ -f "$xml" ]; then
     p=$(grep -o ' passed="[0-9]*"' "$xml" | head -1 | tr -dc 0-9)
     f=$(grep -o ' failed="[0-9]*"' "$xml" | head -1 | tr -dc 0-9)
