@@ -9,6 +9,8 @@ using MelveLin.util;
 using Courier.NET.DB;
 using Courier.NET.engine;
 using Courier.NET.VisualComponents;
+using CourierPluginNalogPFR.standard_plugins.nalog534.fz229;
+using CourierPluginNalogPFR.standard_plugins.nalog534.Documents.FZ229;
 using CourierPluginNalogPFR.standard_plugins.nalog534.ut229;
 using IOPath = System.IO.Path;
 

@@ -61,14 +61,14 @@ namespace Courier.NET.VisualComponents
             foreach (string[] s in sections)
             {
                 TabPage page = new TabPage(s[0]) { ImageIndex = NO_LINES_IMG };
-                GroupBox box = new GroupBox { Dock = DockStyle.Fill, Text = s[0] };
-                CourierGridView grid = new CourierGridView { Dock = DockStyle.Fill, Name = s[1], XmlTagName = s[3], AllowUserToAddRows = false };
+                CourierGroupBox box = new CourierGroupBox { Dock = DockStyle.Fill, Text = s[0] };
+                CourierGridView grid = new CourierGridView { Dock = DockStyle.Fill, Name = s[1], XmlTagName = s[3], ExternalXMLField = s[1], AllowUserToAddRows = false };
                 box.Controls.Add(grid);
                 page.Controls.Add(box);
                 courierTabControl1.TabPages.Add(page);
             }
-            Controls.Add(courierTabControl1);
-            Controls.Add(FileNDSLabel);
+            documentPanel.Controls.Add(courierTabControl1);
+            documentPanel.Controls.Add(FileNDSLabel);
             courierTabControl1.BringToFront();
         }
 
@@ -100,7 +100,7 @@ namespace Courier.NET.VisualComponents
                 {
                     object[] args = { el, null };
                     object[] row = (object[])helper.GetMethod(sections[i][2]).Invoke(null, args);
-                    while (grid.Columns.Count < row.Length) grid.Columns.Add("c" + grid.Columns.Count, "");
+                    while (grid.Columns.Count < row.Length) grid.Columns.Add(grid.Columns.Count == 0 ? "НомерПор" : "c" + grid.Columns.Count, "");
                     grid.Rows.Add(row);
                 }
             }
