@@ -430,7 +430,9 @@ namespace Courier.NET.VisualComponents
             vertical = Vertical,
             Above = Vertical,
             TopLeft = Vertical,
-            TextOverLabelLeftAligned = Vertical
+            TextOverLabelLeftAligned = Vertical,
+            Запись_над_элементом = Vertical,
+            Запись_слева_от_элемента = Horizontal
         }
     }
 }

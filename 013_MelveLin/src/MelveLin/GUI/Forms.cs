@@ -264,7 +264,8 @@ namespace MelveLin.GUI
         public Button viewButton = new Button { Text = "Просмотр", Visible = false, Anchor = AnchorStyles.Top | AnchorStyles.Right };
         public Button SelectAllBtn = new Button { Text = "Все" };
         public Button DeselectAllBtn = new Button { Text = "Ни одного" };
-        public Action<object> showItem;
+        /// <summary>Просмотр выбранной строки (кнопка "Просмотр").</summary>
+        public Action<ListViewItem> showItem;
         /// <summary>Колонка сортировки (-1 - список не сортирован) и ее направление.</summary>
         protected int currSortByN = -1;
         protected bool currSortAsc = true;
@@ -298,7 +299,7 @@ namespace MelveLin.GUI
             linkLabel2.LinkClicked += (s, e) => setAllChecked(false);
             searchTextBox.TextChanged += (s, e) => findItem(searchTextBox.Text.Trim());
             list.ColumnClick += (s, e) => onDocListColumnClick(e.Column);
-            viewButton.Click += (s, e) => { if (showItem != null && list.SelectedItems.Count > 0) showItem(list.SelectedItems[0].Tag); };
+            viewButton.Click += (s, e) => { if (showItem != null && list.SelectedItems.Count > 0) showItem(list.SelectedItems[0]); };
             Load += (s, e) => init();
         }
 

@@ -294,6 +294,21 @@ namespace MelveLin.util
             return s.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;").Replace("'", "&apos;");
         }
 
+        /// <summary>То же с пространством имен нового элемента ("" - без пространства имен).</summary>
+        public static XmlNode RenameNode(this XmlNode node, string newName, string namespaceURI)
+        {
+            if (node.NodeType != XmlNodeType.Element)
+                return null;
+            XmlElement oldElement = (XmlElement)node;
+            XmlElement newElement = node.OwnerDocument.CreateElement(newName, namespaceURI);
+            newElement.InnerXml = oldElement.InnerXml;
+            while (oldElement.HasAttributes)
+                newElement.SetAttributeNode(oldElement.RemoveAttributeNode(oldElement.Attributes[0]));
+            if (oldElement.ParentNode != null)
+                oldElement.ParentNode.ReplaceChild(newElement, oldElement);
+            return newElement;
+        }
+
         public static XmlNode RenameNode(XmlNode node, string newName)
         {
             // Only elements can be renamed; any other node kind returns null and is left
