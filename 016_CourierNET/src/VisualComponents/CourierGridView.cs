@@ -173,11 +173,17 @@ namespace Courier.NET.VisualComponents
             }
             Controls.Add(panel1);
             AddBtn.Click += (s, e) => editRow(-1, null);
-            EditBtn.Click += (s, e) => { if (current >= 0) editRow(current, current); };
+            EditBtn.Click += EditBtn_Click;
             CopyBtn.Click += (s, e) => { if (current >= 0) editRow(-1, current); };
             DeleteBtn.Click += (s, e) => { if (current >= 0) GridView.Rows.RemoveAt(current); };
             UpBtn.Click += (s, e) => move(-1);
             DownBtn.Click += (s, e) => move(1);
+        }
+
+        /// <summary>Правка текущей строки (кнопка "Изменить"; формы вызывают ее и по двойному щелчку по строке).</summary>
+        public void EditBtn_Click(object sender, EventArgs e)
+        {
+            if (current >= 0) editRow(current, current);
         }
 
         private int current
