@@ -95,7 +95,7 @@ namespace System.Data.SqlServerCe
 
         /// <summary>
         /// T-SQL (SQL CE dialect) → SQLite: GETDATE() [± days or @parameter], @@IDENTITY, ISNULL, LEN, CONVERT, DATEPART, N'..',
-        /// nvarchar(max), int IDENTITY(1,1), TOP n / TOP(n). String literals are left as they are.
+        /// nvarchar(max), int IDENTITY(1,1), TOP n / TOP(n), (SELECT ...) ORDER BY. String literals are left as they are.
         /// </summary>
         internal static string MapSql(string sql)
         {
@@ -139,6 +139,20 @@ namespace System.Data.SqlServerCe
                     else if (c == ';' && depth == 0) break;
                 }
                 code = code.Insert(end, " LIMIT " + n);
+            }
+
+            // (SELECT ...) ORDER BY ... → SELECT * FROM (SELECT ...) ORDER BY ... (SQLite takes no bracketed statement)
+            Match open = Regex.Match(code, @"^\s*\(\s*SELECT\b", I);
+            if (open.Success)
+            {
+                int depth = 0, end = code.IndexOf('(');
+                for (; end < code.Length; end++)
+                {
+                    if (code[end] == '(') depth++;
+                    else if (code[end] == ')' && --depth == 0) break;
+                }
+                if (end < code.Length && Regex.IsMatch(code.Substring(end + 1), @"^\s*ORDER\s+BY\b", I))
+                    code = "SELECT * FROM " + code.TrimStart();
             }
 
             return Regex.Replace(code, "\u0001(\\d+)\u0002", m => literals[int.Parse(m.Groups[1].Value)]);
