@@ -184,6 +184,20 @@ namespace CommonWpfLib.components.gridsort
             return -1;
         }
 
+        /// <summary>
+        /// Удаляет столбец col таблицы (его ячейки во всех строках); следующие столбцы сдвигаются влево.
+        /// </summary>
+        public void deleteColumn(int col)
+        {
+            foreach (UIElement u in Children.Cast<UIElement>().ToList())
+            {
+                int c = GetColumn(u);
+                if (c == col) Children.Remove(u);
+                else if (c > col) SetColumn(u, c - 1);
+            }
+            ColumnDefinitions.RemoveAt(col);
+        }
+
         public void setColumnWidth(GridLength gl, int col)
         {
             ColumnDefinitions[col].Width = gl;
