@@ -51,7 +51,9 @@ namespace FNSNDSService
                     XmlDocument req = new XmlDocument();
                     req.Load(ctx.Request.InputStream);
                     byte[] answer = Encoding.UTF8.GetBytes(respond(req));
+                    ctx.Response.KeepAlive = false;
                     ctx.Response.ContentType = "text/xml; charset=utf-8";
+                    ctx.Response.ContentLength64 = answer.Length;
                     ctx.Response.OutputStream.Write(answer, 0, answer.Length);
                 }
                 catch (Exception) { ctx.Response.StatusCode = 500; }

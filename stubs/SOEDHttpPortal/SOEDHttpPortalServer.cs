@@ -165,6 +165,7 @@ namespace SOEDHttpPortal
                 {
                     byte[] content = File.ReadAllBytes(messageFile(dir));
                     int start = Math.Min(content.Length, int.Parse(q["start"] ?? "0"));
+                    ctx.Response.KeepAlive = false;
                     ctx.Response.StatusCode = 200;
                     ctx.Response.ContentType = "application/octet-stream";
                     ctx.Response.ContentLength64 = content.Length - start;
@@ -334,6 +335,7 @@ namespace SOEDHttpPortal
         private static void reply(HttpListenerContext ctx, int status, XmlDocument doc)
         {
             byte[] data = new UTF8Encoding(false).GetBytes(doc.OuterXml);
+            ctx.Response.KeepAlive = false;
             ctx.Response.StatusCode = status;
             ctx.Response.ContentType = "text/xml; charset=utf-8";
             ctx.Response.ContentLength64 = data.Length;

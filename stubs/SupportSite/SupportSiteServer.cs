@@ -39,6 +39,7 @@ namespace SupportSite
                 HttpListenerContext ctx;
                 try { ctx = listener.GetContext(); }
                 catch (Exception) { return; }
+                ctx.Response.KeepAlive = false;
                 try { serve(ctx.Request, ctx.Response); }
                 catch (Exception) { ctx.Response.StatusCode = 500; }
                 finally { ctx.Response.Close(); }

@@ -33,10 +33,11 @@ namespace CourierNET.Tests
             Assert.DoesNotContain("отпечаток: VALID01", warned);
         }
 
-        private static X509Certificate2 makeCert(string name)
+        // a fixed serial number: a random one may start with a zero byte, which Mono's CMS writer refuses
+        private static X509Certificate2 makeCert(string name, int serial)
         {
             string p12 = Path.Combine(Path.GetTempPath(), name + ".p12");
-            Process p = Process.Start(new ProcessStartInfo("makecert", "-r -n \"CN=" + name + "\" -sky exchange -p12 \"" + p12 + "\" pwd \"" + p12 + ".cer\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            Process p = Process.Start(new ProcessStartInfo("makecert", "-# " + serial + " -r -n \"CN=" + name + "\" -sky exchange -p12 \"" + p12 + "\" pwd \"" + p12 + ".cer\"") { UseShellExecute = false, RedirectStandardOutput = true });
             p.StandardOutput.ReadToEnd();
             p.WaitForExit();
             return new X509Certificate2(p12, "pwd", X509KeyStorageFlags.Exportable);
@@ -45,7 +46,7 @@ namespace CourierNET.Tests
         [Fact]
         public void Document_SignedChecked_TamperingRefused_EncryptedForRecipient()
         {
-            X509Certificate2 director = makeCert("courier_test_director"), inspector = makeCert("courier_test_inspector");
+            X509Certificate2 director = makeCert("courier_test_director", 1001), inspector = makeCert("courier_test_inspector", 1002);
             byte[] doc = File.ReadAllBytes(typeof(CryptUtils).Assembly.Location);
             SignedCms cms;
             byte[] sig = CryptUtils.sign(doc, director, out cms, true);
