@@ -63,6 +63,31 @@ namespace CourierNET.Tests
         }
 
         [Fact]
+        public void DocListColumns_WidthAndOrderKeptWhenTheFolderIsShownAgain()
+        {
+            CourierGUI gui = CourierGUI.Instance;
+            ListView list = MelveLin.GUI.GenericArmGUI.DocList;
+            gui.selectFolder("DRAFT");
+            int width = list.Columns[1].Width;
+            try
+            {
+                list.Columns[1].Width = 321;
+                list.Columns[4].DisplayIndex = 1;
+                gui.selectFolder("DOCMAIN");
+                gui.selectFolder("DRAFT");
+                Assert.Equal(321, list.Columns[1].Width);
+                Assert.Equal(1, list.Columns[4].DisplayIndex);
+                Assert.Equal(2, list.Columns[1].DisplayIndex);
+            }
+            finally
+            {
+                list.Columns[1].Width = width;
+                list.Columns[4].DisplayIndex = 4;
+                gui.selectFolder("DOCMAIN");
+            }
+        }
+
+        [Fact]
         public void MultiUserHistory_ShowsTheOrganisationsDocumentHistory()
         {
             DBHelper.execute("INSERT INTO DOCS (DOC_FILENAME, DOC_DESCRIPTION, DOC_CREATE_DATE, DOC_SENDER_ABN_ID, DOC_RECIPIENT_ABN_ID, DOC_STATE, DOC_TYPE_ID) "

@@ -694,6 +694,12 @@ namespace MelveLin.GUI
                 ColumnHeader h = list.Columns.Add(col.title, col.width, col.align);
                 h.Tag = col;
             }
+            // the column order the user set (saveListViewState, loadState) once all columns are there
+            foreach (ColumnHeader h in list.Columns)
+            {
+                int index = ((CourierDocListColumn)h.Tag).displayIndex;
+                if (index >= 0 && index < list.Columns.Count) h.DisplayIndex = index;
+            }
             list.EndUpdate();
         }
 
