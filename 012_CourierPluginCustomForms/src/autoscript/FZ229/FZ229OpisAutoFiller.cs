@@ -7,6 +7,7 @@ using CourierPluginNalogPFR.standard_plugins.nalog534.Documents;
 using System.IO;
 using System.Linq;
 using Courier.NET;
+using CourierPluginCustomForms.uc;
 
 namespace CourierPluginCustomForms.autoscript.FZ229
 {

@@ -44,6 +44,8 @@ namespace CourierPluginCustomForms.uc.uc1160200
         public CourierDatePicker sfCorrDate;
         public CourierLabeledEdit strNum;
         public CourierLabel TrebXmlLabel;
+        /// <summary>Форма, строку которой правит редактор (его владелец, Form1160200).</summary>
+        protected Form ParentEditForm { get { return Owner; } }
         public baseHeader()
         {
             DocType = "BaseHeaderSubEdit";

@@ -53,6 +53,11 @@ namespace CourierPluginCustomForms.uc.uc1160200 {
             }
         }
 
+        /// <summary>Пустая форма: значения полей сброшены, строки таблиц удалены.</summary>
+        private void resetForm() {
+            VisualComponentUtils.walk(this, c => { if (c is DataGridView) ((DataGridView)c).Rows.Clear(); else c.setValue(""); });
+        }
+
         protected override void onOKPressing() {
             base.onOKPressing();
             if (EditMode == FormEditMode.ADD) {

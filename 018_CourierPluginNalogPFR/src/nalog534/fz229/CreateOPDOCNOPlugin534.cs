@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -8,6 +9,7 @@ using Courier.NET.DB;
 using Courier.NET.VisualComponents;
 using CourierPluginCustomForms.uc;
 using CourierPluginNalogPFR;
+using CourierPluginNalogPFR.standard_plugins.nalog534.Documents.FZ229;
 using CourierPluginNalogPFR.standard_plugins.nalog534.ut229;
 using MelveLin.GUI;
 using MelveLin.util;
@@ -139,6 +141,27 @@ namespace CourierPluginNalogPFR.standard_plugins.nalog534.ut229
             string name = Path.GetFileNameWithoutExtension(trebFileName);
             CourierAttachment att = AGenericDBRecord.get<CourierAttachment>("ATT_FILENAME=@param1 OR ATT_FILENAME LIKE @param2", trebFileName, name + ".%");
             return att == null ? null : AGenericDBRecord.get<CourierDocument>("DOC_ID=@param1", att.DocId);
+        }
+
+        /// <summary>
+        /// Номера и даты требований - XML-вложений документа doc (ключ - имя файла без расширения в верхнем регистре):
+        /// дата - Документ/@ДатаДок, номер - первый атрибут Документа или его элементов с именем на "Ном".
+        /// </summary>
+        public static Dictionary<string, FZ229InfSoobDoc.InfSoobData> getTrebNumbersAndDates(CourierDocument doc)
+        {
+            Dictionary<string, FZ229InfSoobDoc.InfSoobData> result = new Dictionary<string, FZ229InfSoobDoc.InfSoobData>();
+            foreach (CourierAttachment att in doc.getAttachments().Where(a => a.FileName.ToUpper().EndsWith(".XML")))
+            {
+                XmlDocument xml = new XmlDocument();
+                using (Stream s = new MemoryStream(att.getFile())) xml.Load(s);
+                XmlElement d = xml.SelectSingleNode("/Файл/Документ") as XmlElement;
+                if (d == null) continue;
+                XmlAttribute num = d.SelectNodes("descendant-or-self::*/@*").Cast<XmlAttribute>().FirstOrDefault(a => a.Name.StartsWith("Ном"));
+                DateTime date;
+                DateTime.TryParseExact(d.GetAttribute("ДатаДок"), "dd.MM.yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out date);
+                result[Path.GetFileNameWithoutExtension(att.FileName).ToUpper()] = new FZ229InfSoobDoc.InfSoobData { DocNumber = num?.Value, DocDate = date };
+            }
+            return result;
         }
     }
 }

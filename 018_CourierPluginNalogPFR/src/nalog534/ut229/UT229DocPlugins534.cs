@@ -129,10 +129,12 @@ namespace CourierPluginNalogPFR.standard_plugins.nalog534.ut229
             CreateFNSDocPlugin.addWarrantIfNeed(document, false, TaxCode1, TaxCode2, null);
         }
 
-        protected override void beforeDocumentEdit(CourierDocumentBaseForm form)
+        /// <summary>Форма документа знает свой плагин создания (им она формирует транспортный XML) - и у наследников, чей beforeDocumentEdit не зовет базовый.</summary>
+        protected override CourierDocumentBaseForm loadDocEditForm(string doctype, string code, string version)
         {
-            base.beforeDocumentEdit(form);
+            CourierDocumentBaseForm form = base.loadDocEditForm(doctype, code, version);
             if (form is CourierExtDocForm) (form as CourierExtDocForm).docPlugin = this;
+            return form;
         }
 
         public override XmlDocument generateXMLForTransport(CourierDocumentBaseForm form)

@@ -1,0 +1,53 @@
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using System.Xml;
+using Courier.NET.DB;
+using Xunit;
+
+namespace Plugin012.Tests
+{
+    public class OpisAutoImportTests
+    {
+        [Fact]
+        public void AutomaticImportMakesAnInventoryOfEachFolderAnsweringTheRequirement()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "plugin012_opis_import");
+            if (Directory.Exists(dir)) Directory.Delete(dir, true);
+            string group = Directory.CreateDirectory(Path.Combine(dir, "Опись 1", "ScanDocs", "DocGroup_9998_1.01")).FullName;
+            File.WriteAllBytes(Path.Combine(group, "скан.pdf"), new byte[] { 7, 8, 9 });
+            CourierDocument treb = NdsRowEditorTests.Incoming("ON_DOCNPNO_7701234567770101001_7701_20261201_2.xml", "1184002",
+                "<?xml version=\"1.0\" encoding=\"windows-1251\"?><Файл><Документ КНД=\"1184002\"><СвОтпрДок><ОтпрНО КодНО=\"7701\" /></СвОтпрДок></Документ></Файл>",
+                "1165013_7701_7701234567770101001_00002.xml", "<?xml version=\"1.0\" encoding=\"windows-1251\"?><Файл><Документ КНД=\"1165013\" /></Файл>");
+
+            NdsRowEditorTests.Answering(() => Assert.True(Host.Engine.performAction("IMPORT_JE " + treb.Id)),
+                NdsRowEditorTests.On("DialogForm", d =>
+                {
+                    d.DialogResult = DialogResult.Cancel;
+                    Form o = Application.OpenForms.Cast<Form>().First(x => x.GetType().Name == "OpisAutoImportForm");
+                    o.BeginInvoke(new System.Action(() =>
+                    {
+                        Host.Field(o, "ImportDirEdit").Text = dir;
+                        Host.Field(o, "ImportOpisCheckbox").Checked = true;
+                        Host.Field(o, "OKBtn").PerformClick();
+                        o.Close();
+                    }));
+                }));
+
+            CourierDocument opis = AGenericDBRecord.get<CourierDocument>("DOC_ID>@param1", treb.Id);
+            Assert.Equal("1184002", opis.Code);
+            Assert.Equal("5.02", opis.version);
+            Assert.Equal(treb.Id, opis.relatedDocId);
+            XmlDocument xml = new XmlDocument();
+            string text = Encoding.GetEncoding(1251).GetString(opis.getDocContent());
+            xml.LoadXml(text.Substring(text.IndexOf('<')));
+            Assert.Equal("1165013_7701_7701234567770101001_00002", xml.SelectSingleNode("//ИдФайлОсн").InnerText);
+            Assert.Equal("7701", Host.Attr(xml, "//СвПолДок/ОтпрНО/@КодНО"));
+            Assert.Equal("9998", Host.Attr(xml, "//ДокНеФорм/@КодДок"));
+            Assert.Equal("1.01", Host.Attr(xml, "//ДокНеФорм/@ПорНомДок"));
+            Assert.Equal(new byte[] { 7, 8, 9 }, opis.getAttachments("приложение").Single().getFile());
+            Assert.False(Directory.Exists(Path.Combine(dir, "Опись 1")));
+        }
+    }
+}
