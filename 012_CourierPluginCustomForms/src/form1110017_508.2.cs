@@ -210,18 +210,6 @@ namespace CourierPluginCustomForms
             return string.IsNullOrWhiteSpace(errorMessage);
         }
 
-        /// <summary>
-        /// Member-state codes of the EAEU used for INN requirement and seller-country checks; order
-        /// does not matter, only membership via Contains.
-        /// </summary>
-        public static readonly string[] COUNTRY_CODES_SNG = {
-            "051", //АРМЕНИЯ
-            "417", //КИРГИЗИЯ
-            "643", //РОССИЯ
-            "112", //БЕЛАРУСЬ
-            "398", //КАЗАХСТАН
-        };
-
         private bool courierLabeledEditsellerCountryCode3_CustomCheck(object sender, out string errorMessage)
         {
             errorMessage = "";
@@ -298,7 +286,7 @@ namespace CourierPluginCustomForms
             {
                 if (tabPage.Controls.Count == 0)
                     continue;
-                uc.uc_1110017_508_svTovar ucForCheck = tabPage.Controls[0] as uc.uc_1110017_508_svTovar;
+                uc.uc_1110017_506_svTovar ucForCheck = tabPage.Controls[0] as uc.uc_1110017_506_svTovar;
                 if (ucForCheck == null)
                     continue;
                 // Both branches set MaxDate to the new document date, so every goods tab's take
@@ -328,7 +316,7 @@ namespace CourierPluginCustomForms
             {
                 if (tabPage.Controls.Count == 0)
                     continue;
-                uc.uc_1110017_508_svTovar ucForCheck = tabPage.Controls[0] as uc.uc_1110017_508_svTovar;
+                uc.uc_1110017_506_svTovar ucForCheck = tabPage.Controls[0] as uc.uc_1110017_506_svTovar;
                 if (ucForCheck == null)
                     continue;
                 // Every goods tab's excise rate becomes required as soon as the excise base has

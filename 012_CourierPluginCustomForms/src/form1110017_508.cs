@@ -91,14 +91,14 @@ namespace CourierPluginCustomForms
         public CourierPluginCustomForms.uc.uc_1110017_507_sv_contr_pr uc_1110017_506_sv_contr_pr1;
         private CourierCheckBox checkBox1_fillPartsvContr;
         private TabPage tabPage6;
-        public CourierPluginCustomForms.uc.uc_1110017_507_svTovar uc_1110017_506_svTovar1;
+        public CourierPluginCustomForms.uc.uc_1110017_506_svTovar uc_1110017_506_svTovar1;
         public CourierDatePicker docDateDP;
         public CourierCheckBox courierCBPriznakLizing;
         public CourierCheckBox courierCBpriznakSirya;
-        private CourierPluginCustomForms.uc.uc_1110017_507_svTovar uc_1110017_506_svTovar2;
+        private CourierPluginCustomForms.uc.uc_1110017_506_svTovar uc_1110017_506_svTovar2;
         private CourierPluginCustomForms.uc.uc_1110017_507_sv_contr_pr uc_1110017_506_sv_contr_pr2;
         private System.Windows.Forms.Panel panel3;
-        private CourierPluginCustomForms.uc.uc_1110017_507_svTovar uc_1110017_507_svTovar3;
+        private CourierPluginCustomForms.uc.uc_1110017_506_svTovar uc_1110017_507_svTovar3;
         private CourierPluginCustomForms.uc.uc_1110017_507_sv_contr_pr uc_1110017_507_sv_contr_pr3;
         private CourierLabel courierLabel6;
         private ReferencePicker courierLabeledEditByerCountryCode1;
@@ -156,7 +156,7 @@ namespace CourierPluginCustomForms
         private CourierCheckBox courierCheckBox1;
         private CourierCheckBox courierCheckBox2;
         private uc_1110017_508_sv_contr_pr uc_1110017_508_sv_contr_pr1;
-        private uc_1110017_508_svTovar uc_1110017_508_svTovar1;
+        private uc_1110017_506_svTovar uc_1110017_508_svTovar1;
         private uc1110017_Specification uc1110017_Specification3;
         private uc1110017_Specification uc1110017_Specification4;
         private uc1110017_Specification uc1110017_Specification5;
@@ -271,7 +271,7 @@ namespace CourierPluginCustomForms
             {
                 // Only the first tab's date is compared with today; the other tabs are held to the
                 // same month by the loop below.
-                var stovarUC = courierCloneTabControl1.TabPages[0].Controls[0] as uc_1110017_508_svTovar;
+                var stovarUC = courierCloneTabControl1.TabPages[0].Controls[0] as uc_1110017_506_svTovar;
                 // Проверка сроков: месяц и год принятия на учет сравниваются с текущими
                 if (stovarUC.courierDatePickerTakeDate.Value.Month == DateTime.Now.Month && stovarUC.courierDatePickerTakeDate.Value.Year == DateTime.Now.Year)
                 {
@@ -295,7 +295,7 @@ namespace CourierPluginCustomForms
 
                     for (int i = 0; i < courierCloneTabControl1.TabCount; i++)
                     {
-                        var stovarUCn = courierCloneTabControl1.TabPages[i].Controls[0] as uc_1110017_508_svTovar;
+                        var stovarUCn = courierCloneTabControl1.TabPages[i].Controls[0] as uc_1110017_506_svTovar;
 
                         var year = stovarUCn.courierDatePickerTakeDate.Value.Year;
                         var month = stovarUCn.courierDatePickerTakeDate.Value.Month;

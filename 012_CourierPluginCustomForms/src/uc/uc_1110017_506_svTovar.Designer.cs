@@ -757,10 +757,10 @@ namespace CourierPluginCustomForms.uc {
         private Courier.NET.VisualComponents.CourierGroupBox courierGroupBox1;
         private Courier.NET.VisualComponents.CourierLabeledEdit courierLabeledEdittnved;
         private Courier.NET.VisualComponents.CourierLabeledEdit courierLabeledEditndsSumm;
-        private Courier.NET.VisualComponents.CourierDatePicker courierDatePickerTakeDate;
+        public Courier.NET.VisualComponents.CourierDatePicker courierDatePickerTakeDate;
         private Courier.NET.VisualComponents.CourierLabel courierLabel1;
         private Courier.NET.VisualComponents.CourierLabeledEdit courierLabeledEditvaluteBase;
-        private Courier.NET.VisualComponents.CourierLabeledEdit courierLabeledEditnbAkchiz;
+        public Courier.NET.VisualComponents.CourierLabeledEdit courierLabeledEditnbAkchiz;
         private Courier.NET.VisualComponents.CourierLabeledEdit courierLabeledEditakchizTverdStavka;
         private Courier.NET.VisualComponents.CourierLabeledEdit courierLabeledEditndsTaxStavka;
         private Courier.NET.VisualComponents.CourierLabeledEdit courierLabeledEditsfNumber;

@@ -101,7 +101,7 @@ namespace CourierPluginCustomForms.uc {
             // Later checks override earlier ones. Whenever either checkbox is ticked, the quantity
             // ends up not required, even if the first check set it to true.
             if (form != null) {
-                form1110017_506 f = form as form1110017_506;
+                form1110017_508 f = form as form1110017_508;
                 if (!(f.courierCBPriznakLizing.Checked || f.courierCBpriznakSirya.Checked) || !string.IsNullOrWhiteSpace(courierLabeledEdittovarovCount.textBox.Text)) {
                     courierLabeledEdittovarEdIzm.Required = true;
                 }
@@ -238,8 +238,8 @@ namespace CourierPluginCustomForms.uc {
         private bool courierDatePickerSFDate_CustomCheck(object sender, out string errorMessage) {
             errorMessage = "";
             DateTime sfDate = courierDatePickerSFDate.Value;
-            form1110017_506 svTov= form as form1110017_506;
-            DateTime docDate = svTov.courierDatePickerDocDate.Value;
+            form1110017_508 svTov= form as form1110017_508;
+            DateTime docDate = svTov.docDateDP.Value;
             // Only the date parts are compared, so a date equal to the document date passes. For
             // example, 05.03 against a document dated 05.03 is accepted.
             if (sfDate.Date > docDate.Date) {
@@ -262,8 +262,8 @@ namespace CourierPluginCustomForms.uc {
                         // names no real day throws, and the exception message is shown as the row
                         // error.
                         DateTime dt = DateTime.Parse(e.FormattedValue.ToString());
-                        form1110017_506 svTov = form as form1110017_506;
-                        DateTime docDate = svTov.courierDatePickerDocDate.Value;
+                        form1110017_508 svTov = form as form1110017_508;
+                        DateTime docDate = svTov.docDateDP.Value;
                         // A document date equal to the day is allowed. Only later days are
                         // rejected.
                         if (dt.Date > docDate.Date) {
@@ -300,10 +300,10 @@ namespace CourierPluginCustomForms.uc {
 
         private bool courierDatePickerTakeDate_CustomCheck(object sender, out string errorMessage) {
             errorMessage = "";
-            form1110017_506 svPol = form as form1110017_506;
+            form1110017_508 svPol = form as form1110017_508;
             // The comparison uses the date part only, so the same day as the document date is
             // accepted.
-            if (courierDatePickerTakeDate.Value.Date > svPol.courierDatePickerDocDate.Value.Date)
+            if (courierDatePickerTakeDate.Value.Date > svPol.docDateDP.Value.Date)
                 errorMessage = "Дата контракта не может быть больше даты заявления!";
             return String.IsNullOrWhiteSpace(errorMessage);
         }
