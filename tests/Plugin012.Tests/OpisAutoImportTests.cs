@@ -35,10 +35,9 @@ namespace Plugin012.Tests
                     }));
                 }));
 
-            CourierDocument opis = AGenericDBRecord.get<CourierDocument>("DOC_ID>@param1", treb.Id);
+            CourierDocument opis = AGenericDBRecord.get<CourierDocument>("DOC_REL_DOC_ID=@param1 AND DOC_ID<>@param1", treb.Id);
             Assert.Equal("1184002", opis.Code);
             Assert.Equal("5.02", opis.version);
-            Assert.Equal(treb.Id, opis.relatedDocId);
             XmlDocument xml = new XmlDocument();
             string text = Encoding.GetEncoding(1251).GetString(opis.getDocContent());
             xml.LoadXml(text.Substring(text.IndexOf('<')));
