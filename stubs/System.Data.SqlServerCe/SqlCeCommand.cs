@@ -95,7 +95,7 @@ namespace System.Data.SqlServerCe
 
         /// <summary>
         /// T-SQL (SQL CE dialect) → SQLite: GETDATE() [± days or @parameter], @@IDENTITY, ISNULL, LEN, CONVERT, DATEPART, N'..',
-        /// nvarchar(max), int IDENTITY(1,1), TOP n / TOP(n), (SELECT ...) ORDER BY. String literals are left as they are.
+        /// nvarchar(max), text columns COLLATE CI, int IDENTITY(1,1), TOP n / TOP(n), (SELECT ...) ORDER BY. String literals are left as they are.
         /// </summary>
         internal static string MapSql(string sql)
         {
@@ -114,6 +114,9 @@ namespace System.Data.SqlServerCe
             code = Regex.Replace(code, @"\bDATEPART\s*\(\s*(\w+)\s*,\s*([^()]+?)\s*\)", m => dateParts.ContainsKey(m.Groups[1].Value)
                 ? "CAST(strftime('" + dateParts[m.Groups[1].Value] + "'," + m.Groups[2].Value + ") AS INTEGER)" : m.Value, I);
             code = Regex.Replace(code, @"\b((?:n?var)?char|varbinary)\s*\(\s*max\s*\)", "$1", I);
+
+            if (Regex.IsMatch(code, @"^\s*(?:CREATE|ALTER)\s+TABLE\b", I))
+                code = Regex.Replace(code, @"(?<=[\w\]]\s+)(?:n?(?:var)?char|n?text)\b(?:\s*\(\s*\d+\s*\))?", "$0 COLLATE CI", I);
 
             bool identity = false;
             code = Regex.Replace(code, @"\b(?:big)?int\b((?:\s+NOT\s+NULL)?)\s+IDENTITY\s*(?:\(\s*\d+\s*,\s*\d+\s*\))?",

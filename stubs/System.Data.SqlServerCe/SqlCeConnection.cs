@@ -2,6 +2,7 @@
 // database file, kept as an SQLite database (Mono.Data.Sqlite) under the same file name.
 using System.Data.Common;
 using System.IO;
+using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 
 namespace System.Data.SqlServerCe
@@ -10,6 +11,32 @@ namespace System.Data.SqlServerCe
     {
         private string connectionString = "";
         internal SqliteConnection inner;
+
+        // SQL CE compares text case-insensitively (its default collation), Cyrillic too; SQLite folds only ASCII in LIKE
+        // and nothing in =. Text columns get the collation CI (MapSql), LIKE the function below, on every connection.
+        static SqlCeConnection()
+        {
+            SqliteFunction.RegisterFunction(typeof(CaseInsensitiveCollation));
+            SqliteFunction.RegisterFunction(typeof(CaseInsensitiveLike));
+        }
+
+        [SqliteFunction(Name = "CI", FuncType = FunctionType.Collation)]
+        private sealed class CaseInsensitiveCollation : SqliteFunction
+        {
+            public override int Compare(string param1, string param2) { return string.Compare(param1, param2, StringComparison.OrdinalIgnoreCase); }
+        }
+
+        /// <summary>x LIKE pattern (SQLite calls like(pattern, x)): % any text, _ one character, case-insensitive.</summary>
+        [SqliteFunction(Name = "like", Arguments = 2, FuncType = FunctionType.Scalar)]
+        private sealed class CaseInsensitiveLike : SqliteFunction
+        {
+            public override object Invoke(object[] args)
+            {
+                if (args[0] is DBNull || args[1] is DBNull) return null;
+                string pattern = "^" + Regex.Escape(Convert.ToString(args[0])).Replace("%", ".*").Replace("_", ".") + "$";
+                return Regex.IsMatch(Convert.ToString(args[1]), pattern, RegexOptions.IgnoreCase | RegexOptions.CultureInvariant | RegexOptions.Singleline) ? 1L : 0L;
+            }
+        }
 
         public SqlCeConnection() { }
 

@@ -4,6 +4,8 @@ using System.Windows.Forms;
 using Courier.NET.DB;
 using Courier.NET.engine;
 using CourierPluginSverka.documents;
+using CourierPluginSverka.plugins;
+using CourierPluginSverka.util;
 using MelveLin.DB;
 using Xunit;
 
@@ -78,6 +80,49 @@ namespace Plugin017.Tests
                 inv.updateDocContentXML(headers.OwnerDocument);
                 Assert.True(engine.PluginsManager.getDocPlugin(inv).performAction("SVERKA_FIND_BOOK", ""));
                 Assert.Equal(book.Id, Courier.NET.GUI.CourierGUI.Instance.lastSelectedDocId);
+            }
+        }
+
+        [Fact]
+        public void PartnersExtract_MatchingOurs_IsProcessedIntoASuccessfulResult()
+        {
+            CourierEngine engine = Host.Engine;
+            using (Host.AsSverkaClient())
+            {
+                const string vendor = "7702000031_770201001";
+                CourierAbonent partner = new CourierAbonent(engine.getDBConnection()) { Name = "ООО Поставщик", type = "СверкаКонтрагент", code = "7702000031", email = "", subjectIdentifier = "SV7702000031770201001", extendedInfo = "<extInfo/>" };
+                partner.insert();
+                var keys = new System.Collections.Generic.HashSet<string> { vendor };
+                string[] rows = { vendor + ";1;10.04.2026;100.00;18.00", vendor + ";2;12.05.2026;50.00;9.00" };
+                VypiskaXmlDocument ours = ((KnigaSaxParser)RuleTests.Parse(keys, rows)).vypiski[vendor], theirs = ((KnigaSaxParser)RuleTests.Parse(keys, rows)).vypiski[vendor];
+                ours.generateXml();
+                theirs.generateXml();
+
+                // the invitation as the book's CREATE_INVITE_TO_SVERKA makes it: with our extract attached
+                var create = (CreateInvitationDocPlugin)engine.PluginsManager.getCreateDocPlugin("Сверка", "Приглашение", "1.0");
+                InvitationXmlDocument invitation = new InvitationXmlDocument { Sender = engine.LocalOrganization.getAbonentInfo(), Recipient = partner.getAbonentInfo(),
+                    Buyer = engine.LocalOrganization.getAbonentInfo(), Vendor = partner.getAbonentInfo(), periodEnd = ours.periodEnd, Role = "Покупатель" };
+                invitation.generateXml();
+                create.Recipient = create.Contragent = partner;
+                create.Taxpayer = engine.LocalOrganization;
+                create.invitation = invitation;
+                create.vypiska = ours;
+                CourierDocument inv = AGenericDBRecord.get<CourierDocument>("DOC_ID=@param1", create.createDoc());
+
+                CourierDocument extract = new CourierDocument(engine.getDBConnection(), engine);
+                extract.init("Сверка", "Выписка", "", theirs.idFile + ".xml", "Выписка", partner.Id, engine.LocalOrganization.Id, "PROCESSED");
+                extract.isIncoming = true;
+                extract.relatedDocId = extract.relatedOriginalDocId = inv.Id;
+                extract.insert();
+                engine.getFileStore().writeFile(extract.Id, extract.filename, theirs.getXmlContent());
+
+                using (new User())
+                    Assert.True(engine.PluginsManager.getDocPlugin(extract).performAction("SVERKA_PROCESS", ""));
+                Assert.Equal("EOD_OK", AGenericDBRecord.get<CourierDocument>("DOC_ID=@param1", inv.Id).extState);
+                CourierDocument result = AGenericDBRecord.get<CourierDocument>("DOC_FILENAME LIKE 'SVERKA_RESULT%' AND DOC_REL_DOC_ID=@param1", extract.Id);
+                SverkaResultXmlDocument parsed = new SverkaResultXmlDocument();
+                parsed.parse(result.getDocContent());
+                Assert.Empty(parsed.errors);
             }
         }
     }
