@@ -71,6 +71,26 @@ namespace Plugin017.Tests
             }
         }
 
+        [Fact]
+        public void CompareBooks_ShowsTheProtocolOfTheirDifferences_AndSavesIt()
+        {
+            using (Host.AsSverkaClient())
+            {
+                CourierDocument first = Import(BookFile(Vendor1 + ";1;10.01.2026;100.00;18.00"));
+                CourierDocument second = Import(BookFile(Vendor1 + ";1;10.01.2026;120.00;18.00"), "Нет");
+                using (new User("Да", "SelectBookForm", f =>
+                {
+                    Host.All<ListView>(f).Single().Items.Cast<ListViewItem>().Single(i => ((CourierDocument)i.Tag).Id == first.Id).Selected = true;
+                    f.DialogResult = DialogResult.OK;
+                }))
+                    Assert.True(Host.Engine.PluginsManager.getDocPlugin(second).performAction("SVERKA_COMPARE_BOOKS", ""));
+                CourierDocument protocol = AGenericDBRecord.get<CourierDocument>("DOC_FILENAME LIKE 'SVERKA_COMPAREBOOKS%' AND DOC_REL_DOC_ID=@param1", second.Id);
+                SverkaBooksCmpXmlDocument parsed = new SverkaBooksCmpXmlDocument();
+                parsed.parse(protocol.getDocContent());
+                Assert.Contains("120.00 против 100.00", parsed.getSverkaNode().SelectSingleNode("Книга/Расхождение").InnerText);
+            }
+        }
+
         /// <summary>An invitation to the vendor by this book, in the given state</summary>
         private static CourierDocument Invitation(CourierDocument book, string vendor, string name, string extState)
         {

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Xml;
 using System.Xml.Xsl;
@@ -99,7 +98,7 @@ namespace MelveLin.mns
 
 		private static void open(string path)
 		{
-			Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
+			MelveLin.engine.GenericArmEngine.viewInShell(path);
 		}
 	}
 }
