@@ -105,51 +105,56 @@ namespace Plugin017.Tests
         }
 
         [Fact]
-        public void ExchangeContainer_AgreementSignedByThePartner_IsAcceptedAndMovesTheInvitation()
+        public void ReceivedAgreementContainer_SignedByThePartner_ReachesItsPluginAndMovesTheInvitation()
         {
             CourierEngine engine = Host.Engine;
-            CourierAbonent org = engine.LocalOrganization;
-            CourierAbonent partner = new CourierAbonent(engine.getDBConnection()) { Name = "ООО Согласный", type = "СверкаКонтрагент", code = "7703000003", email = "", subjectIdentifier = "SV7703000003770301001", extendedInfo = "<extInfo/>" };
-            partner.insert();
-            X509Certificate2 cert = makeCert("CN=Петров Петр,O=Согласный");
-            partner.appendNewCert(cert, false, 1);
-            string exchangeId = Guid.NewGuid().ToString("N");
-            CourierDocument inv = new CourierDocument(engine.getDBConnection(), engine);
-            inv.init("Сверка", "Приглашение", "1.0", "SVERKA_INVITATION_accept.xml", "Приглашение", org.Id, partner.Id, "SENT");
-            inv.GUID = exchangeId;
-            inv.insert();
-
-            SverkaAgreementXmlDocument agreement = new SverkaAgreementXmlDocument { Sender = partner.getAbonentInfo(), Recipient = org.getAbonentInfo(), Comment = "Согласны" };
-            agreement.generateXml();
-            UniFormDocument main = new UniFormDocument { DocType = "уведомлениеОСогласии", DocTypeCode = "05", DocContent = agreement.getXmlContent(),
-                DocFileName = agreement.idFile + ".xml", OriginalDocFileName = agreement.idFile + ".xml" };
-            main.signDoc(cert, "подписант");
-            SverkaUniContainer container = new SverkaUniContainer { ExchangeId = exchangeId, ExchangeType = "СверкаСКонтрагентом", ExchangeTypeCode = "51",
-                TransactionType = "РезультатПриемаПриглашениеУС", TransactionTypeCode = "04",
-                Sender = new UniFormatAbonent(partner.subjectIdentifier, "абонент"), Recipient = new UniFormatAbonent(org.code, "абонент") };
-            container.addDocument(main);
-            string name = "SVERKA_" + partner.subjectIdentifier + "_" + org.subjectIdentifier + "_" + exchangeId + "_51_04_05.zip";
-            CourierDocument msg = new CourierDocument(engine.getDBConnection(), engine);
-            msg.init("Сверка", "Согласие", "", name, "", partner.Id, org.Id, "RECEIVED");
-            msg.isIncoming = true;
-            msg.insert();
-
-            var plugin = (DefaultExchangeDocPlugin)engine.PluginsManager.getExchangeDocPlugin(msg);
-            engine.checkCertChain = false; // Cryptography/CheckCertChain: the partner's certificate is self-signed for the run
-            try
+            const string partnerId = "SV7703000003770301001";
+            string root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "plugin017-portal-" + Guid.NewGuid().ToString("N"))).FullName;
+            var users = new Dictionary<string, string> { { Me + Domain, "pwd" }, { partnerId + Domain, "x" } };
+            using (SOEDHttpPortalServer portal = new SOEDHttpPortalServer(root, freePort(), users))
+            using (Host.AsSverkaClient())
             {
-                using (new User())
-                    Assert.True(plugin.processIncoming(new UniFormatContainer(name, container.createContainer())), plugin.errorMsgForIncoming);
+                engine.setSetting("SverkaParams", "SOEDHTTPPortalURL", portal.Url);
+                new CourierAbonent(engine.getDBConnection()) { Name = "Сервер Сверки", type = "СверкаСервер", code = "SVERKA", email = "sverka" + Domain, subjectIdentifier = "SVERKA", extendedInfo = "<extInfo/>" }.insert();
+                CourierAbonent org = engine.LocalOrganization;
+                CourierAbonent partner = new CourierAbonent(engine.getDBConnection()) { Name = "ООО Согласный", type = "СверкаКонтрагент", code = "7703000003", email = "", subjectIdentifier = partnerId, extendedInfo = "<extInfo/>" };
+                partner.insert();
+                CourierEngine.setContragentInfoUpdateTime(partner);
+                X509Certificate2 cert = makeCert("CN=Петров Петр,O=Согласный");
+                partner.appendNewCert(cert, false, 1);
+                string exchangeId = Guid.NewGuid().ToString("N");
+                CourierDocument inv = new CourierDocument(engine.getDBConnection(), engine);
+                inv.init("Сверка", "Приглашение", "1.0", "SVERKA_INVITATION_accept.xml", "Приглашение", org.Id, partner.Id, "SENT");
+                inv.GUID = exchangeId;
+                inv.insert();
+
+                SverkaAgreementXmlDocument agreement = new SverkaAgreementXmlDocument { Sender = partner.getAbonentInfo(), Recipient = org.getAbonentInfo(), Comment = "Согласны" };
+                agreement.generateXml();
+                UniFormDocument main = new UniFormDocument { DocType = "уведомлениеОСогласии", DocTypeCode = "05", DocContent = agreement.getXmlContent(),
+                    DocFileName = agreement.idFile + ".xml", OriginalDocFileName = agreement.idFile + ".xml" };
+                main.signDoc(cert, "подписант");
+                SverkaUniContainer container = new SverkaUniContainer { ExchangeId = exchangeId, ExchangeType = "СверкаСКонтрагентом", ExchangeTypeCode = "51",
+                    TransactionType = "РезультатПриемаПриглашениеУС", TransactionTypeCode = "04",
+                    Sender = new UniFormatAbonent(partnerId, "абонент"), Recipient = new UniFormatAbonent(org.code, "абонент") };
+                container.addDocument(main);
+                string name = "SVERKA_" + partnerId + "_" + Me + "_" + exchangeId + "_51_04_05.zip";
+                string warning;
+                new SOEDHttpPortalClient { Url = portal.Url, Email = partnerId + Domain, Password = "x" }
+                    .PostMessage(name, exchangeId, Me + Domain, container.createContainer(), out warning);
+
+                engine.checkCertChain = false; // Cryptography/CheckCertChain: the partner's certificate is self-signed for the run
+                try
+                {
+                    using (new User())
+                        Assert.True(engine.performAction("MAIL"));
+                }
+                finally
+                {
+                    engine.checkCertChain = true;
+                }
+                Assert.Equal("PROCESSED", CourierDocument.get<CourierDocument>("DOC_GUID=@param1 AND DOC_ID<>@param2", exchangeId, inv.Id).state);
+                Assert.Equal("ACCEPTED", CourierDocument.get<CourierDocument>("DOC_ID=@param1", inv.Id).extState);
             }
-            finally
-            {
-                engine.checkCertChain = true;
-            }
-            Assert.Equal("", plugin.errorMsgForIncoming);
-            Assert.Equal("PROCESSED", msg.state);
-            CourierDocument stored = new CourierDocument(engine.getDBConnection(), engine);
-            stored.getById(inv.Id);
-            Assert.Equal("ACCEPTED", stored.extState);
         }
     }
 }

@@ -840,11 +840,15 @@ namespace Courier.NET.standard_actions
         protected virtual void processIncomingMessage(CourierDocument doc , byte[] containerBytes)
         {
             UniFormatContainer cont = createIncomingContainer(doc.filename, containerBytes);
-            doc.docType = cont.ExchangeType;
-            doc.Code = cont.TransactionType;
-            doc.version = "";
-            // Version is set to empty before the type lookup, so the type is found by exchange
-            // type and transaction code alone.
+            // A document the action typed on receipt (initIncomingDocument) keeps its type; an UNKNOWN one takes its container's.
+            if (doc.docType == "UNKNOWN")
+            {
+                doc.docType = cont.ExchangeType;
+                doc.Code = cont.TransactionType;
+                // Version is set to empty before the type lookup, so the type is found by exchange
+                // type and transaction code alone.
+                doc.version = "";
+            }
             doc.typeId = doc.getDocType(doc.docType, doc.Code, doc.version);
             doc.GUID = cont.ExchangeId;
             RennefenLogger.info("Определен тип как " + doc.docType + " " + doc.Code + " " + doc.version);
