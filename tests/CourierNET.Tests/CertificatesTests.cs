@@ -1,10 +1,16 @@
+using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using Courier.NET;
+using Courier.NET.Services;
 using Courier.NET.VisualComponents;
+using ReissueCertService;
 using System.IO;
 using System.Security.Cryptography;
 using System.Security.Cryptography.Pkcs;
@@ -35,6 +41,8 @@ namespace CourierNET.Tests
             RennefenLogger.getUnseenWarnings();
             engine.warnAboutCertsExpiration();
             string warned = RennefenLogger.getUnseenWarnings();
+            // rows without the certificate itself, which other jobs (the choice of a certificate) read
+            DBHelper.execute("DELETE FROM CERTIFICATES WHERE CERT_SIGN_STAMP IN ('EXPIRING01', 'VALID01')");
             Assert.Contains("отпечаток: EXPIRING01", warned);
             Assert.DoesNotContain("отпечаток: VALID01", warned);
         }
@@ -67,16 +75,23 @@ namespace CourierNET.Tests
         }
 
         [Fact]
-        public void CertReissueRequest_MadeForTheChosenCertificate_KeyUtilityMissingReported()
+        public void CertReissue_RequestMadeForTheChosenCertificate_SentToTheCentre_IssuedCertificateReceived()
         {
             CourierEngine engine = CourierEngine.Instance;
-            X509Certificate2 cert = makeCert("courier_test_reissue", 1003, "CN=Ivanov Ivan, SN=Ivanov, G=Ivan, OID.1.2.643.3.131.1.1=500100732259, O=Test");
+            const string subject = "CN=Ivanov Ivan, SN=Ivanov, G=Ivan, OID.1.2.643.3.131.1.1=500100732259, O=Test";
+            X509Certificate2 cert = makeCert("courier_test_reissue", 1003, subject), issued = makeCert("courier_test_reissued", 1004, subject);
             DBHelper.execute("INSERT INTO CERTIFICATES (CERT_USER_ID, CERT_SIGN_STAMP, CERT_SIGN_RIGHTS, CERT_SIGN_FIO, CERT_START_DATE, CERT_END_DATE, CERT_FILE) VALUES (@param1, @param2, 3, 'Ivanov Ivan', @param3, @param4, @param5)",
                 engine.User.Id, cert.Thumbprint, cert.NotBefore, cert.NotAfter, cert.RawData);
             if (Directory.Exists(CertRequestForm.CertRequestDir)) Directory.Delete(CertRequestForm.CertRequestDir, true);
-            string[] request = null;
-            bool started = false;
-            RennefenLogger.LocalWarningsAndErrors = new System.Collections.Generic.List<RennefenLogger.LogEntry>();
+            string centre = Path.Combine(Path.GetTempPath(), "courier_test_ca");
+            if (Directory.Exists(centre)) Directory.Delete(centre, true);
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            List<string> states = new List<string>();
+            bool started = false, done = false;
+            RennefenLogger.LocalWarningsAndErrors = new List<RennefenLogger.LogEntry>();
             CourierStartFixture.Answer = f =>
             {
                 ChooseCertForm choose = f as ChooseCertForm;
@@ -87,7 +102,7 @@ namespace CourierNET.Tests
                 }
                 CertRequestForm form = f as CertRequestForm;
                 if (form == null) return DialogResult.OK;
-                if (started) return request == null ? DialogResult.None : DialogResult.Cancel;
+                if (started) return done ? DialogResult.Cancel : DialogResult.None;
                 started = true;
                 // the user's steps, from the form's own message loop (the dialogs they open are answered by the next ticks)
                 form.BeginInvoke(new MethodInvoker(() =>
@@ -96,30 +111,59 @@ namespace CourierNET.Tests
                     {
                         form.chooseCert.PerformClick();
                         foreach (string[] v in new[] { new[] { "CdFioField", "Иванов Иван" }, new[] { "CdEmail", "ivanov@example.com" }, new[] { "CdPhone", "+7 495 0000000" } })
-                            ((CourierLabeledEdit)typeof(CertRequestForm).GetField(v[0], BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).textBox.Text = v[1];
-                        ((CheckBox)typeof(CertRequestForm).GetField("AgreementCheckBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Checked = true;
-                        ((Button)typeof(CertRequestForm).GetField("addCer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).PerformClick();
-                        ListView list = (ListView)typeof(CertRequestForm).GetField("listView1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-                        request = list.Items.Cast<ListViewItem>().Select(i => i.SubItems[0].Text + "|" + i.SubItems[2].Text).ToArray();
+                            ((CourierLabeledEdit)field(form, v[0])).textBox.Text = v[1];
+                        ((CheckBox)field(form, "AgreementCheckBox")).Checked = true;
+                        ((Button)field(form, "addCer")).PerformClick();
+                        ListView list = (ListView)field(form, "listView1");
+                        states.Add(list.Items[0].SubItems[0].Text + "|" + list.Items[0].SubItems[2].Text);
+                        // what the key carrier's utility (not here) leaves: the new key's container and the signed request; the host then marks the request prepared
+                        File.WriteAllText(CertRequestForm.CertRequestDir + "/request_" + cert.Thumbprint + ".xml", "<reissueRequest><name>courier_test</name><extName>courier_test_ext</extName><signedRequest>"
+                            + Convert.ToBase64String(issued.GetPublicKey()) + "</signedRequest></reissueRequest>");
+                        CertRequestStore.changeCerStatus(CertRequestStore.PREPARED, cert.Thumbprint);
+                        Button exchange = (Button)field(form, "exhangeButton");
+                        exchange.PerformClick();
+                        states.Add(list.Items[0].SubItems[2].Text);
+                        exchange.PerformClick();
+                        states.Add(list.Items[0].SubItems[2].Text);
+                        File.WriteAllBytes(Path.Combine(centre, "issued", cert.Thumbprint + ".cer"), issued.RawData);
+                        exchange.PerformClick();
+                        states.Add(list.Items[0].SubItems[2].Text);
                     }
-                    finally { request = request ?? new string[0]; }
+                    finally { done = true; }
                 }));
                 return DialogResult.None;
             };
-            try
-            {
-                engine.performWebAction("#cc_request_cert");
-            }
-            finally { CourierStartFixture.Answer = null; }
+            string oldUrl = engine.getSetting("OnlineService", "ReissueCertServiceURL");
+            using (ReissueCertServer server = new ReissueCertServer(centre, port))
+                try
+                {
+                    engine.setSetting("OnlineService", "ReissueCertServiceURL", server.Url);
+                    engine.performWebAction("#cc_request_cert");
+                }
+                finally
+                {
+                    CourierStartFixture.Answer = null;
+                    engine.setSetting("OnlineService", "ReissueCertServiceURL", oldUrl);
+                }
             string log = RennefenLogger.getLocalWarningsAndErrorsLog(true);
-            // the request for the chosen certificate (its INN and serial), listed as created
+            // the request for the chosen certificate (its INN and serial); the new key comes from the key carrier's utility, which is not here
             XmlDocument xml = new XmlDocument();
-            xml.Load(Path.Combine(CertRequestForm.CertRequestDir, "cer_" + cert.Thumbprint + ".xml"));
+            xml.Load(CertRequestForm.CertRequestDir + "/cer_" + cert.Thumbprint + ".xml");
             Assert.Equal("500100732259", xml.SelectSingleNode("/generateReissueRequest/inn").InnerText);
             Assert.Equal(cert.SerialNumber, xml.SelectSingleNode("/generateReissueRequest/serial").InnerText);
-            Assert.Equal(new[] { "Ivanov Ivan|Создан" }, request);
-            // the new key and the signed request come from the key carrier's utility, which is not here
             Assert.Contains("Ошибка утилиты генерации сертификата", log);
+            // sent (the centre keeps it with the contacts), in processing, then the issued certificate received
+            Assert.Equal(new[] { "Ivanov Ivan|Создан", "Отправлен", "Отправлен", "Получен" }, states);
+            xml.Load(Directory.GetFiles(Path.Combine(centre, "requests")).Single());
+            Assert.Equal("Иванов Иван", xml.SelectSingleNode("/certificateReissueRequest/contactFio").InnerText);
+            Assert.Equal(issued.RawData, File.ReadAllBytes(CertRequestForm.CertRequestDir + "/answer_" + cert.Thumbprint + ".cer"));
+            // binding it to the new key is the utility's work again
+            Assert.Contains("Ошибка утилиты установки сертификата", log);
+        }
+
+        private static object field(object form, string name)
+        {
+            return form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
         }
     }
 }
