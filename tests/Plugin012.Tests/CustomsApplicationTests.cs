@@ -9,7 +9,7 @@ namespace Plugin012.Tests
     public class CustomsApplicationTests
     {
         [Fact]
-        public void CustomsApplicationIsCreatedWithItsTransportFileForTheTaxOffice()
+        public void CustomsApplicationIsCreatedAndEditedWithItsTransportFileForTheTaxOffice()
         {
             CourierDocument doc = Host.CreateDoc("TCZAYAV534", "1110017", "5.08", f =>
             {
@@ -30,6 +30,12 @@ namespace Plugin012.Tests
             Assert.Equal("7701234567", Host.Attr(xml, "//СвЗвл/СвКонтракт1/@ИдНомПокР1"));
             Assert.Equal("112", Host.Attr(xml, "//СвЗвл/СвКонтракт1/@КодСтранПродР1"));
             Assert.Equal("Станок токарный", Host.Attr(xml, "/Файл/Документ/СвЗвл/СвТовар/@НаимТов"));
+
+            Host.EditDoc(doc, f => Host.Field(f, "courierLabeledEditDocNumNp").setValue("18"));
+            doc.refresh();
+            xml.Load(new System.IO.MemoryStream(doc.getDocContent()));
+            Assert.Equal("18", Host.Attr(xml, "/Файл/Документ/СвЗвл/@НомерДокНП"));
+            Assert.Equal("112", Host.Attr(xml, "//СвЗвл/СвКонтракт1/@КодСтранПродР1"));
         }
 
         [Fact]
