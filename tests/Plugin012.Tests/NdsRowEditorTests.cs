@@ -80,14 +80,24 @@ namespace Plugin012.Tests
                 }));
 
             CourierDocument doc = AGenericDBRecord.get<CourierDocument>("DOC_ID=@param1", id.Value);
-            XmlDocument xml = new XmlDocument();
-            string text = Encoding.GetEncoding(1251).GetString(doc.getDocContent());
-            xml.LoadXml(text.Substring(text.IndexOf('<')));
             Assert.Equal("1165050_7701_7701234567770101001_0001.xml", doc.getXmlDocHeader(doc.getDocumentXmlNode(), "ФайлТреб"));
+            XmlDocument xml = Content(doc);
             Assert.Equal("7701", Host.Attr(xml, "/Файл/Документ/@КодНО"));
             Assert.Equal("15", Host.Attr(xml, "//РасхСтр/Расхожд/КнПокСтр/@НомСчФПрод"));
             Assert.Equal("1100.00", Host.Attr(xml, "//РасхСтр/Пояснен/КнПокСтр/@СтоимПокупВ"));
             Assert.Null(xml.SelectSingleNode("//Т1.1Стр"));
+
+            Host.EditDoc(doc, f => { });
+            doc.refresh();
+            Assert.Equal("1100.00", Host.Attr(Content(doc), "//РасхСтр/Пояснен/КнПокСтр/@СтоимПокупВ"));
+        }
+
+        private static XmlDocument Content(CourierDocument doc)
+        {
+            XmlDocument xml = new XmlDocument();
+            string text = Encoding.GetEncoding(1251).GetString(doc.getDocContent());
+            xml.LoadXml(text.Substring(text.IndexOf('<')));
+            return xml;
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Security;
 using System.Windows.Forms;
@@ -115,6 +116,51 @@ namespace Courier.NET.VisualComponents
                     object[] row = (object[])helper.GetMethod(sections[i][2]).Invoke(null, args);
                     while (grid.Columns.Count < row.Length) grid.Columns.Add(grid.Columns.Count == 0 ? "НомерПор" : "c" + grid.Columns.Count, "");
                     grid.Rows[grid.Rows.Add(row)].Tag = "<Строка><TrebXml>" + SecurityElement.Escape(el.OuterXml) + "</TrebXml></Строка>";
+                }
+            }
+            helper.GetMethod("updateTabHeaders").Invoke(null, new object[] { courierTabControl1 });
+        }
+
+        private System.Collections.Generic.IEnumerable<CourierGridView> grids
+        {
+            get { return courierTabControl1.TabPages.Cast<TabPage>().Select(p => (CourierGridView)p.Controls[0].Controls[0]); }
+        }
+
+        /// <summary>Строки таблиц сохраняются с XML их редакторов (атрибут Строка), вместо сохраненных прежде (правка документа сохраняет в тот же узел).</summary>
+        public override void saveToXML(XmlNode docNode)
+        {
+            foreach (CourierGridView grid in grids)
+                foreach (XmlNode old in docNode.SelectNodes(".//" + grid.XmlTagName)) old.ParentNode.RemoveChild(old);
+            base.saveToXML(docNode);
+            foreach (CourierGridView grid in grids)
+            {
+                XmlNodeList rows = docNode.SelectNodes(".//" + grid.XmlTagName + "/Row");
+                for (int i = 0; i < rows.Count; i++) XmlUtil.setAttrValue(rows[i], "Строка", (string)grid.Rows[i].Tag ?? "");
+            }
+        }
+
+        /// <summary>Колонки таблиц - по сохраненным строкам (их создает заполнение из требования), затем строки с XML редакторов и их состояния.</summary>
+        public override void loadFromXML(XmlNode docNode)
+        {
+            foreach (CourierGridView grid in grids)
+            {
+                XmlNode first = docNode.SelectSingleNode(".//" + grid.XmlTagName + "/Row");
+                if (first == null) continue;
+                foreach (XmlAttribute a in first.Attributes)
+                    if (a.Name != "Строка" && !grid.Columns.Contains(a.Name)) grid.Columns.Add(a.Name, "");
+            }
+            base.loadFromXML(docNode);
+            Type helper = Engine.PluginsManager.findType("CourierPluginCustomForms.util.Form1160200Helper");
+            var colors = (System.Collections.Generic.Dictionary<string, Color>)helper.GetField("StateColors").GetValue(null);
+            foreach (CourierGridView grid in grids)
+            {
+                XmlNodeList rows = docNode.SelectNodes(".//" + grid.XmlTagName + "/Row");
+                for (int i = 0; i < rows.Count && i < grid.Rows.Count; i++)
+                {
+                    string row = XmlUtil.getAttrValue(rows[i], "Строка");
+                    grid.Rows[i].Tag = row == "" ? null : row;
+                    string state = Convert.ToString(grid.Rows[i].Cells[grid.Columns.Count - 1].Value);
+                    if (colors.ContainsKey(state)) grid.Rows[i].DefaultCellStyle.BackColor = colors[state];
                 }
             }
             helper.GetMethod("updateTabHeaders").Invoke(null, new object[] { courierTabControl1 });
