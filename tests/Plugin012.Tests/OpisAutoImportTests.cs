@@ -48,5 +48,16 @@ namespace Plugin012.Tests
             Assert.Equal(new byte[] { 7, 8, 9 }, opis.getAttachments("приложение").Single().getFile());
             Assert.False(Directory.Exists(Path.Combine(dir, "Опись 1")));
         }
+
+        [Fact]
+        public void PdfDocumentOfTheInventoryIsNamedByItsKnd()
+        {
+            dynamic f = Host.Form("CourierPluginCustomForms.Form_1184002_502", "UT229", "1184002", "5.02");
+            object pdf = ((TabPage)f.pdfCloneTab.TabPages[0]).Controls[0];
+            Host.Field(pdf, "KodDocEdit").setValue("1114308");
+            Assert.Equal("Уведомление о выдаче банковских гарантий", ((Label)Host.Field(pdf, "DocTypeLabel")).Text);
+            Host.Field(pdf, "KodDocEdit").setValue("9998");
+            Assert.Equal("Неизвестный код", ((Label)Host.Field(pdf, "DocTypeLabel")).Text);
+        }
     }
 }
