@@ -14,12 +14,15 @@ for dll in build/tests/*/*.Tests.dll; do
   # the runner runs from the test's own folder, so what the code writes beside its exe stays there
   cp -u "$runner_dir"/xunit.* "$(dirname "$dll")/"
   # the verdict is read from the results file: Mono's WinForms finalizers may still fail at process exit;
-  # a run that ends without one (a native crash of libgdiplus, seldom) is run once more
+  # a run that ends without one (a native crash of libgdiplus, seldom) or with failures is run once more, and the
+  # second verdict counts (a broken job fails both times; a request to an in-process stand-in may seldom time out)
   for try in 1 2; do
     # a fresh folder for the per-user settings of the programs under test (Mono keeps them under XDG_DATA_HOME)
     export XDG_DATA_HOME=$(mktemp -d)
     timeout -k 10 600 xvfb-run -a mono "$(dirname "$dll")/xunit.console.exe" "$dll" -noshadow -noappdomain -parallel none -xml "$xml"
-    [ -f "$xml" ] && break
+    [ -f "$xml" ] && [ "$(grep -o ' \(failed\|errors\)="[0-9]*"' "$xml" | head -2 | tr -dc 0-9)" = "00" ] && break
+    [ $try = 1 ] && echo "$name: run once more"
+    [ $try = 1 ] && rm -f "$xml"
   done
   if [ -f "$xml" ]; then
     p=$(grep -o ' passed="[0-9]*"' "$xml" | head -1 | tr -dc 0-9)

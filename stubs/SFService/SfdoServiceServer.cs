@@ -55,7 +55,6 @@ namespace SFService
                 using (var s = File.OpenRead(storeFile)) store = (Store)new XmlSerializer(typeof(Store)).Deserialize(s);
             Url = "http://127.0.0.1:" + port + "/SfdoService";
             listener.Prefixes.Add(Url + "/");
-            listener.AuthenticationSchemes = AuthenticationSchemes.Basic;
             listener.Start();
             new Thread(acceptLoop) { IsBackground = true }.Start();
         }
@@ -92,8 +91,19 @@ namespace SFService
 
         private void serve(HttpListenerContext ctx)
         {
-            var id = ctx.User == null ? null : ctx.User.Identity as HttpListenerBasicIdentity;
-            Org org = id == null ? null : orgs.FirstOrDefault(o => o.Login == id.Name && o.Password == id.Password);
+            // HTTP Basic read here, so that the 401 asking for it also closes its connection (Mono's listener keeps its own
+            // 401 connections open, and a request sent on such a reused connection may hang)
+            string auth = ctx.Request.Headers["Authorization"];
+            if (auth == null || !auth.StartsWith("Basic "))
+            {
+                ctx.Response.KeepAlive = false;
+                ctx.Response.StatusCode = 401;
+                ctx.Response.AddHeader("WWW-Authenticate", "Basic realm=\"SfdoService\"");
+                ctx.Response.Close();
+                return;
+            }
+            string[] id = Encoding.UTF8.GetString(Convert.FromBase64String(auth.Substring(6))).Split(new[] { ':' }, 2);
+            Org org = orgs.FirstOrDefault(o => o.Login == id[0] && id.Length > 1 && o.Password == id[1]);
             string answer;
             int status = 200;
             try
