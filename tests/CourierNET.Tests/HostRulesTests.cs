@@ -68,5 +68,24 @@ namespace CourierNET.Tests
             Assert.False(p.offers(7, new List<CourierSignature> { new CourierSignature { CertThumbprint = "aa", Flags = 1 } }, director));
             Assert.Equal("Руководитель, Гл. бухгалтер", engine.SignRights.getSignRightsString(3));
         }
+
+        [Fact]
+        public void FieldCheck_NamedPatternsStandForTheirRegex()
+        {
+            Courier.NET.VisualComponents.CourierLabeledEdit field = new Courier.NET.VisualComponents.CourierLabeledEdit();
+            System.Func<string, string, bool> check = (pattern, value) =>
+            {
+                string message;
+                field.CheckPattern = pattern;
+                field.textBox.Text = value;
+                return Courier.NET.VisualComponents.VisualComponentUtils.checkField(field, out message, false);
+            };
+            Assert.True(check("{$inn}", "7701234567"));
+            Assert.False(check("{$inn}", "77012345"));
+            Assert.True(check("{kpp?}", "7701AB001"));
+            Assert.True(check("{$currency-}", "-1234.50"));
+            Assert.False(check("{$currency}", "-1234.50"));
+            Assert.True(check("^\\d{3}$", "123"));
+        }
     }
 }

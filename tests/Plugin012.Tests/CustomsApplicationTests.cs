@@ -36,6 +36,11 @@ namespace Plugin012.Tests
             xml.Load(new System.IO.MemoryStream(doc.getDocContent()));
             Assert.Equal("18", Host.Attr(xml, "/Файл/Документ/СвЗвл/@НомерДокНП"));
             Assert.Equal("112", Host.Attr(xml, "//СвЗвл/СвКонтракт1/@КодСтранПродР1"));
+            // the next edit loads what the last one saved
+            Host.EditDoc(doc, f => { });
+            doc.refresh();
+            xml.Load(new System.IO.MemoryStream(doc.getDocContent()));
+            Assert.Equal("18", Host.Attr(xml, "/Файл/Документ/СвЗвл/@НомерДокНП"));
         }
 
         [Fact]

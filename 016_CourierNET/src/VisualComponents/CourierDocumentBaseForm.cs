@@ -108,6 +108,8 @@ namespace Courier.NET.VisualComponents
         {
             if (node.ChildNodes.Count > 0 || node.Attributes.Count > 0) loadFromXML(node);
             if (ShowDialog() != DialogResult.OK) return false;
+            // the fields are written anew: those loaded from the node are dropped first (saving appends)
+            while (node.HasChildNodes) node.RemoveChild(node.FirstChild);
             saveToXML(node);
             return true;
         }

@@ -366,6 +366,16 @@ namespace Courier.NET.VisualComponents
         /// </summary>
         public static List<ICourierVisualComponent> ControlsWithErrors { get; set; }
 
+        /// <summary>Шаблоны проверки, которые формы задают именем (ИНН, КПП, сумма, сумма со знаком, дата).</summary>
+        private static readonly Dictionary<string, string> namedPatterns = new Dictionary<string, string>
+        {
+            { "{inn}", @"^(\d{10}|\d{12})$" },
+            { "{kpp}", @"^\d{4}[0-9A-Z]{2}\d{3}$" },
+            { "{currency}", @"^\d{1,17}([.,]\d{1,2})?$" },
+            { "{currency-}", @"^-?\d{1,17}([.,]\d{1,2})?$" },
+            { "{date}", @"^\d{2}\.\d{2}\.\d{4}$" }
+        };
+
         /// <summary>
         /// Проверка корректности введенного значения
         /// </summary>
@@ -398,8 +408,11 @@ namespace Courier.NET.VisualComponents
                 return true;
 
             // Regex.IsMatch finds a match anywhere in the value, so the pattern needs ^ and $ to
-            // cover the whole string.
-            if (!Regex.IsMatch(val, ctrl.CheckPattern))
+            // cover the whole string. A pattern named in braces ({$inn}, {kpp?}, {$currency-}, {date}) stands for its regex.
+            string pattern;
+            if (!namedPatterns.TryGetValue(ctrl.CheckPattern.Replace("$", "").Replace("?", ""), out pattern))
+                pattern = ctrl.CheckPattern;
+            if (!Regex.IsMatch(val, pattern))
             {
                 errorMessage = "Значение не удовлетворяет форматной маске!";
                 if (addToErrorList && ControlsWithErrors != null)
