@@ -13,7 +13,10 @@ namespace MelveLin.Tests
         [Fact]
         public void PostsInChunksAndReadsTheMailboxBack()
         {
-            int port = new Random().Next(20000, 40000);
+            var free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
             var listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/portal/");
             listener.Start();
@@ -48,6 +51,7 @@ namespace MelveLin.Tests
                             answer = "<ERROR ErrorType='ABN_NOT_FOUND'>нет такого</ERROR>";
                         }
                         raw = raw ?? Encoding.UTF8.GetBytes(answer);
+                        ctx.Response.KeepAlive = false;
                         ctx.Response.ContentType = "text/xml; charset=utf-8";
                         ctx.Response.OutputStream.Write(raw, 0, raw.Length);
                         ctx.Response.Close();
