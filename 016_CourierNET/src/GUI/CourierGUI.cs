@@ -1139,7 +1139,7 @@ namespace Courier.NET.GUI
                 filterParams.Add("sndId" + idpostfix, abnId);
                 filterParams.Add("rcptId" + idpostfix, abnId);
             }
-            else if ((currentFolder.Direction == GenericArmFolder.FolderDirections.Outgoing) ^ isLocal)
+            else if ((currentFolder.Direction == GenericArmFolder.FolderDirections.Outgoing) == isLocal)
             {
                 currentDocFilter += "DOC_SENDER_ABN_ID=@sndId" + idpostfix;
                 filterParams.Add("sndId" + idpostfix, abnId);
