@@ -53,6 +53,28 @@ namespace CourierNET.Tests
         }
 
         [Fact]
+        public void Unsign_RemovesTheSignatures_ReasonInHistory()
+        {
+            CourierDocument doc = newSelectedDocument("unsign.xml", "SIGNED", engine.LocalOrganization.Id, "SIGNED");
+            DBHelper.execute("INSERT INTO DOC_SIGNATURES (DS_DOC_ID, DS_CERT_THUMB, DS_FIO, DS_FLAGS, DS_FILE) VALUES (@param1, 'AA', 'Руководитель', 1, @param2)", doc.Id, new byte[] { 1 });
+            CourierStartFixture.Answer = form =>
+            {
+                TextBox reason = form.Controls.OfType<TextBox>().FirstOrDefault();
+                if (reason == null) return null;
+                reason.Text = "Ошибка в реквизитах";
+                return DialogResult.OK;
+            };
+            try
+            {
+                Assert.True(engine.performAction("UNSIGN"));
+            }
+            finally { CourierStartFixture.Answer = null; }
+            Assert.Equal("DRAFT", state(doc.Id));
+            Assert.Empty(doc.getSignatures());
+            Assert.Equal("Отзыв ЭП. Причина: Ошибка в реквизитах", DBHelper.executeScalar<string>("SELECT DH_COMMENT FROM DOC_HISTORY WHERE DH_DOC_ID=@param1 AND DH_TYPE='UNSIGN'", doc.Id));
+        }
+
+        [Fact]
         public void Attachments_RemovedFromTheList_PowerOfAttorneyKept_PurgeRemovesFileAndAttachments()
         {
             CourierDocument doc = newSelectedDocument("attach.xml", "DELETED", engine.LocalOrganization.Id, "DELETED");

@@ -53,6 +53,8 @@ namespace MelveLin.engine
         public string GoToFolder = "";
         public List<string> UpdateHotCountFolders = new List<string>();
         public List<object> Controls = new List<object>();
+        protected Dictionary<string, object> multiDocContext;
+        protected bool multiDocAbort;
 
         public bool ActionEnabled { get; set; }
         public bool ActionVisible { get; set; }
@@ -130,9 +132,13 @@ namespace MelveLin.engine
             GenericArmGUI gui = GenericArmGUI.getInstance();
             List<IGenericArmDocument> docs = gui == null ? new List<IGenericArmDocument>() : gui.getSelectedDocs();
             bool res = false;
+            // one context for the documents of this run (a certificate or a reason asked once); a plugin may abort the run
+            multiDocContext = new Dictionary<string, object>();
+            multiDocAbort = false;
             foreach (IGenericArmDocument doc in docs)
             {
                 res |= executeDocAction(doc, parameter, docs.Count);
+                if (multiDocAbort) break;
             }
             if (res && gui != null)
             {
@@ -146,7 +152,11 @@ namespace MelveLin.engine
         {
             if (doc == null) return false;
             IGenericArmDocumentPlugin plugin = actionList.engine.pluginsManager.getDocPlugin(doc);
-            return plugin != null && plugin.performAction(actionTagName, parameter);
+            Courier.NET.engine.IGenericDocPlugin batch = plugin as Courier.NET.engine.IGenericDocPlugin;
+            if (batch != null) batch.multiDocContext = multiDocContext;
+            bool res = plugin != null && plugin.performAction(actionTagName, parameter);
+            multiDocAbort = batch != null && batch.multiDocAbort;
+            return res;
         }
     }
 }
