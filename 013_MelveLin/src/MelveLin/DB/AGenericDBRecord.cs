@@ -278,7 +278,7 @@ namespace Courier.NET.DB
         {
             DbCommand cmd = DBHelper.createCommand(getInsertQuery(), getConnection());
             fillInsertParameters(cmd);
-            return cmd.ExecuteNonQuery() > 0;
+            return keepFields(cmd, cmd.ExecuteNonQuery() > 0);
         }
 
         public virtual bool update()
@@ -286,7 +286,15 @@ namespace Courier.NET.DB
             DbCommand cmd = DBHelper.createCommand(getUpdateQuery(), getConnection());
             fillInsertParameters(cmd);
             if (!cmd.Parameters.Contains("@" + getPKColumn())) DBHelper.addWithValue(cmd, getPKColumn(), id);
-            return cmd.ExecuteNonQuery() > 0;
+            return keepFields(cmd, cmd.ExecuteNonQuery() > 0);
+        }
+
+        /// <summary>Записанные значения - в поля записи (dbFields), как после чтения.</summary>
+        private bool keepFields(DbCommand cmd, bool written)
+        {
+            if (written && dbFields == null) dbFields = new Dictionary<string, object>();
+            if (written) foreach (DbParameter p in cmd.Parameters) dbFields[p.ParameterName.TrimStart('@')] = p.Value;
+            return written;
         }
 
         public virtual bool delete()
