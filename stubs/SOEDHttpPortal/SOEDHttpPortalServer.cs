@@ -2,7 +2,7 @@
 // MelveLin.network.SOEDHttpPortalClient makes: one mailbox per account (HTTP Basic e-mail/password; the participants'
 // directory - reginfo, contragent, contragentNames - is read without an account), messages kept
 // in <root>/<mailbox>/<id>/ (the file and meta.xml), uploads in parts, registration data (a signed package turned into the
-// REGINFO the host reads) in <root>/reginfo/.
+// REGINFO the host reads; it opens the participant's mailbox with the card's password) in <root>/reginfo/.
 // Start: mono SOEDHttpPortal.exe <root folder> <port> <email>=<password> ...
 using System;
 using System.Collections.Generic;
@@ -71,8 +71,9 @@ namespace SOEDHttpPortal
                 string account = authenticate(ctx.Request);
                 string path = ctx.Request.Url.AbsolutePath.Substring(new Uri(Url).AbsolutePath.Length).Trim('/');
                 string[] parts = path.Split('/');
-                // справочник участников (регистрационные данные, имена контрагентов) читается и без учетной записи
-                bool lookup = ctx.Request.HttpMethod == "GET" && (parts[0] == "reginfo" || parts[0] == "contragent" || parts[0] == "contragentNames");
+                // справочник участников (регистрационные данные, имена контрагентов) читается и без учетной записи; регистрация
+                // (подписанный пакет) учетную запись и заводит
+                bool lookup = parts[0] == "reginfo" || (ctx.Request.HttpMethod == "GET" && (parts[0] == "contragent" || parts[0] == "contragentNames"));
                 if (account == null && !lookup)
                 {
                     reply(ctx, 401, error("AUTH", "Неверный email или пароль"));
@@ -85,7 +86,7 @@ namespace SOEDHttpPortal
                     if (parts[0] == "messages")
                         messages(ctx, account, parts, q, body);
                     else if (parts[0] == "reginfo" && ctx.Request.HttpMethod == "POST")
-                        reply(ctx, 200, postRegInfo(account, body));
+                        reply(ctx, 200, postRegInfo(body));
                     else if (parts[0] == "reginfo")
                         reply(ctx, 200, findRegInfo(r => r.GetAttribute("ABN_SUBJECT_IDENTIFIER") == q["id"], q["certs"] == "true"));
                     else if (parts[0] == "contragent")
@@ -233,29 +234,29 @@ namespace SOEDHttpPortal
         /// <summary>
         /// Регистрационные данные абонента - подписанный пакет (PKCS#7) с XML "Абонент" (поля карточки ABN_*, ABN_EXT_INFO,
         /// Сертификаты/Сертификат) - записываются в реестр участников в виде REGINFO, который отдает справочник
-        /// (ABN_CODE, ABN_NAME, ABN_SUBJECT_IDENTIFIER, ABN_MAIL, ABN_KPP, ABN_INNUP, ABN_ISACCREP; CERTIFICATES/CERTIFICATE ASG_SIGN_STAMP)
+        /// (ABN_CODE, ABN_NAME, ABN_SUBJECT_IDENTIFIER, ABN_MAIL, ABN_KPP, ABN_INNUP, ABN_ISACCREP; CERTIFICATES/CERTIFICATE ASG_SIGN_STAMP,
+        /// ASG_SIGN_TYPE, ASG_CRYPT_FLAG)
         /// </summary>
-        private XmlDocument postRegInfo(string account, byte[] body)
+        private XmlDocument postRegInfo(byte[] body)
         {
-            string text = Encoding.UTF8.GetString(body).TrimStart('\uFEFF', ' ', '\r', '\n');
-            if (!text.StartsWith("<"))
+            if (!Encoding.UTF8.GetString(body).TrimStart('\uFEFF', ' ', '\r', '\n').StartsWith("<"))
             {
                 SignedCms cms = new SignedCms();
                 cms.Decode(body);
                 cms.CheckSignature(true);
-                text = Encoding.UTF8.GetString(cms.ContentInfo.Content).TrimStart('\uFEFF');
+                body = cms.ContentInfo.Content;
             }
             XmlDocument reg = new XmlDocument();
-            reg.LoadXml(text);
+            reg.Load(new MemoryStream(body)); // в кодировке, названной в заголовке XML (windows-1251 у хоста)
             if (reg.DocumentElement.Name != "REGINFO") reg = toRegInfo(reg.DocumentElement);
             Directory.CreateDirectory(Path.Combine(root, "reginfo"));
-            reg.Save(Path.Combine(root, "reginfo", account + ".xml"));
+            reg.Save(Path.Combine(root, "reginfo", Path.GetFileName(reg.DocumentElement.GetAttribute("ABN_SUBJECT_IDENTIFIER")).ToLowerInvariant() + ".xml"));
             XmlDocument ok = xml("OK");
             ok.DocumentElement.SetAttribute("success", "true");
             return ok;
         }
 
-        private static XmlDocument toRegInfo(XmlElement abn)
+        private XmlDocument toRegInfo(XmlElement abn)
         {
             XmlDocument ext = new XmlDocument();
             try { ext.LoadXml(abn.GetAttribute("ABN_EXT_INFO")); } catch (XmlException) { ext.LoadXml("<extInfo/>"); }
@@ -268,11 +269,14 @@ namespace SOEDHttpPortal
             reg.DocumentElement.SetAttribute("ABN_KPP", prop("КПП"));
             reg.DocumentElement.SetAttribute("ABN_INNUP", prop("ИННУП"));
             reg.DocumentElement.SetAttribute("ABN_ISACCREP", prop("РежимУП").Equals("true", StringComparison.OrdinalIgnoreCase) ? "1" : "0");
+            if (prop("Пароль") != "") users[abn.GetAttribute("ABN_EMAIL")] = prop("Пароль"); // почтовый ящик участника
             XmlElement certs = (XmlElement)reg.DocumentElement.AppendChild(reg.CreateElement("CERTIFICATES"));
             foreach (XmlElement c in abn.SelectNodes("Сертификаты/Сертификат"))
             {
                 XmlElement cert = (XmlElement)certs.AppendChild(reg.CreateElement("CERTIFICATE"));
                 cert.SetAttribute("ASG_SIGN_STAMP", c.GetAttribute("CERT_SIGN_STAMP"));
+                cert.SetAttribute("ASG_SIGN_TYPE", c.GetAttribute("CERT_SIGN_RIGHTS") == "" ? "0" : c.GetAttribute("CERT_SIGN_RIGHTS"));
+                cert.SetAttribute("ASG_CRYPT_FLAG", c.GetAttribute("CERT_CRYPT_FLAG") == "1" || c.GetAttribute("CERT_CRYPT_FLAG").Equals("true", StringComparison.OrdinalIgnoreCase) ? "1" : "0");
                 cert.InnerText = c.InnerText;
             }
             return reg;

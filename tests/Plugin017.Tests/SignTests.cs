@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -24,21 +25,9 @@ namespace Plugin017.Tests
         public void Sign_SignsTheInvitationAndItsExtract_WithTheUsersCertificateFromTheStore()
         {
             CourierEngine engine = Host.Engine;
-            // a fixed serial number: a random one may start with a zero byte, which Mono's CMS writer refuses
-            string p12 = Path.Combine(Path.GetTempPath(), "plugin017_signer.p12");
-            Process p = Process.Start(new ProcessStartInfo("makecert", "-# 1701 -r -n \"CN=plugin017 signer\" -sky exchange -p12 \"" + p12 + "\" pwd \"" + p12 + ".cer\"") { UseShellExecute = false, RedirectStandardOutput = true });
-            p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            X509Certificate2 cert = new X509Certificate2(p12, "pwd", X509KeyStorageFlags.Exportable);
-            // installed in the user's store with its key, as Mono's store keeps one: the key pair under the certificate's name in the store
-            var key = new RSACryptoServiceProvider(new CspParameters { KeyContainerName = Mono.Security.Cryptography.CryptoConvert.ToHex(new Mono.Security.X509.X509Certificate(cert.RawData).Hash) });
-            key.ImportParameters(((RSA)cert.PrivateKey).ExportParameters(true));
-            key.PersistKeyInCsp = true;
-            X509Store store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
-            store.Open(OpenFlags.ReadWrite);
-            store.Add(new X509Certificate2(cert.RawData));
-            try
+            using (StoreCert installed = new StoreCert(1701, "plugin017 signer"))
             {
+                X509Certificate2 cert = installed.Cert;
                 DBHelper.execute("INSERT INTO CERTIFICATES (CERT_USER_ID, CERT_SIGN_STAMP, CERT_SIGN_RIGHTS, CERT_SIGN_FIO, CERT_START_DATE, CERT_END_DATE, CERT_FILE) VALUES (@param1, @param2, 3, 'Подписант', @param3, @param4, @param5)",
                     engine.User.Id, cert.Thumbprint, cert.NotBefore, cert.NotAfter, cert.RawData);
                 CourierAbonent partner = new CourierAbonent(engine.getDBConnection()) { Name = "ООО Подписываемый", type = "СверкаКонтрагент", code = "7706000041", email = "", subjectIdentifier = "SV7706000041770601001", extendedInfo = "<extInfo/>" };
@@ -66,10 +55,45 @@ namespace Plugin017.Tests
                 Assert.Equal(new[] { false, true }, signatures.Select(s => s.AttId != null).OrderBy(a => a));
                 Assert.All(signatures, s => Assert.Equal(cert.Thumbprint, s.check(false).Thumbprint));
             }
-            finally
+        }
+
+        /// <summary>
+        /// An RSA certificate made for the run (makecert, a fixed serial number: a random one may start with a zero byte, which
+        /// Mono's CMS writer refuses), installed in the user's store with its key as Mono's store keeps one (the key pair under
+        /// the certificate's name in the store), and trusted as its own root, until disposed
+        /// </summary>
+        internal sealed class StoreCert : IDisposable
+        {
+            public readonly X509Certificate2 Cert;
+            private readonly RSACryptoServiceProvider key;
+
+            public StoreCert(int serial, string name)
             {
-                store.Remove(new X509Certificate2(cert.RawData));
-                store.Close();
+                string p12 = Path.Combine(Path.GetTempPath(), "plugin017_" + serial + ".p12");
+                Process p = Process.Start(new ProcessStartInfo("makecert", "-# " + serial + " -r -n \"CN=" + name + "\" -sky exchange -p12 \"" + p12 + "\" pwd \"" + p12 + ".cer\"") { UseShellExecute = false, RedirectStandardOutput = true });
+                p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                Cert = new X509Certificate2(p12, "pwd", X509KeyStorageFlags.Exportable);
+                key = new RSACryptoServiceProvider(new CspParameters { KeyContainerName = Mono.Security.Cryptography.CryptoConvert.ToHex(new Mono.Security.X509.X509Certificate(Cert.RawData).Hash) });
+                key.ImportParameters(((RSA)Cert.PrivateKey).ExportParameters(true));
+                key.PersistKeyInCsp = true;
+                foreach (StoreName where in new[] { StoreName.My, StoreName.Root })
+                    using (X509Store store = new X509Store(where, StoreLocation.CurrentUser))
+                    {
+                        store.Open(OpenFlags.ReadWrite);
+                        store.Remove(new X509Certificate2(Cert.RawData)); // Mono's store names a file by the certificate's name: one left by a stopped run would stay
+                        store.Add(new X509Certificate2(Cert.RawData));
+                    }
+            }
+
+            public void Dispose()
+            {
+                foreach (StoreName where in new[] { StoreName.My, StoreName.Root })
+                    using (X509Store store = new X509Store(where, StoreLocation.CurrentUser))
+                    {
+                        store.Open(OpenFlags.ReadWrite);
+                        store.Remove(new X509Certificate2(Cert.RawData));
+                    }
                 key.PersistKeyInCsp = false;
                 key.Clear();
             }
