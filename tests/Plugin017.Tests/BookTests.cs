@@ -175,5 +175,39 @@ namespace Plugin017.Tests
                 Assert.Equal(new[] { "150.00", "2" }, new[] { extract.Sum.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), extract.sdelkiList.Count.ToString() });
             }
         }
+
+        [Fact]
+        public void CompareBookWithExtracts_ReportsTheInvoiceChangedSinceTheInvitationsExtract_AndSavesTheProtocol()
+        {
+            CourierEngine engine = Host.Engine;
+            using (Host.AsSverkaClient())
+            {
+                CourierAbonent partner = new CourierAbonent(engine.getDBConnection()) { Name = "ООО Второй", type = "СверкаКонтрагент", code = "7703000012", email = "", subjectIdentifier = "SV7703000012770301001", extendedInfo = "<extInfo><КПП>770301001</КПП></extInfo>" };
+                partner.insert();
+                CourierEngine.setContragentInfoUpdateTime(partner);
+                CourierDocument book = Import(BookFile(Vendor2 + ";7;10.02.2027;100.00;18.00"));
+                using (new User(formType: "GenerateSverkaInvitationForm", act: f =>
+                {
+                    foreach (ListViewItem item in Host.All<ListView>(f).Single(l => l.CheckBoxes).Items) item.Checked = (string)item.Tag == Vendor2;
+                    f.DialogResult = DialogResult.OK;
+                }))
+                    Assert.True(engine.PluginsManager.getDocPlugin(book).performAction("CREATE_INVITE_TO_SVERKA", "1-2027"));
+                CourierDocument inv = AGenericDBRecord.get<CourierDocument>("DOC_RECIPIENT_ABN_ID=@param1 AND DOC_FILENAME LIKE 'SVERKA_INVITATION%'", partner.Id);
+                CourierDocument changed = Import(BookFile(Vendor2 + ";7;10.02.2027;130.00;18.00"), "Нет");
+
+                using (new User("Да", "SelectInvitationForm", f =>
+                {
+                    foreach (ListViewItem item in Host.All<ListView>(f).Single().Items) item.Selected = item.Checked = ((CourierDocument)item.Tag).Id == inv.Id;
+                    f.DialogResult = DialogResult.OK;
+                }))
+                    Assert.True(engine.PluginsManager.getDocPlugin(changed).performAction("SVERKA_COMPARE_BOOK_WITH_EXTRACTS", ""));
+                CourierDocument protocol = AGenericDBRecord.get<CourierDocument>("DOC_FILENAME LIKE 'SVERKA_COMPAREEXTRACTS%' AND DOC_REL_DOC_ID=@param1", changed.Id);
+                SverkaBookExtrCmpXmlDocument parsed = new SverkaBookExtrCmpXmlDocument();
+                parsed.parse(protocol.getDocContent());
+                XmlElement compared = (XmlElement)parsed.getSverkaNode().SelectSingleNode("Приглашение");
+                Assert.Equal("Найдены различия", compared.GetAttribute("Результат"));
+                Assert.Contains("130.00 против 100.00", compared.SelectSingleNode("СписокРасхождений").InnerText);
+            }
+        }
     }
 }
