@@ -71,6 +71,7 @@ namespace Plugin017.Tests
             }
             finally
             {
+                DBHelper.execute("DELETE FROM CERTIFICATES WHERE CERT_SIGN_STAMP=@param1", installed.Cert.Thumbprint);
                 org.code = code;
                 org.update();
             }

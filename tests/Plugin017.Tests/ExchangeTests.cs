@@ -156,5 +156,44 @@ namespace Plugin017.Tests
                 Assert.Equal("ACCEPTED", CourierDocument.get<CourierDocument>("DOC_ID=@param1", inv.Id).extState);
             }
         }
+
+        [Fact]
+        public void ReceivedErrorContainer_IsKeptAsAnErrorDocument_AndTheInvitationSentIsMarkedRejected()
+        {
+            CourierEngine engine = Host.Engine;
+            const string partnerId = "SV7703000004770301001";
+            string root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "plugin017-portal-" + Guid.NewGuid().ToString("N"))).FullName;
+            var users = new Dictionary<string, string> { { Me + Domain, "pwd" }, { partnerId + Domain, "x" } };
+            using (SOEDHttpPortalServer portal = new SOEDHttpPortalServer(root, freePort(), users))
+            using (Host.AsSverkaClient())
+            {
+                engine.setSetting("SverkaParams", "SOEDHTTPPortalURL", portal.Url);
+                new CourierAbonent(engine.getDBConnection()) { Name = "Сервер Сверки", type = "СверкаСервер", code = "SVERKA", email = "sverka" + Domain, subjectIdentifier = "SVERKA", extendedInfo = "<extInfo/>" }.insert();
+                CourierAbonent partner = new CourierAbonent(engine.getDBConnection()) { Name = "ООО Ошибочный", type = "СверкаКонтрагент", code = "7703000004", email = "", subjectIdentifier = partnerId, extendedInfo = "<extInfo/>" };
+                partner.insert();
+                CourierEngine.setContragentInfoUpdateTime(partner);
+                string exchangeId = Guid.NewGuid().ToString("N");
+                CourierDocument inv = new CourierDocument(engine.getDBConnection(), engine);
+                inv.init("Сверка", "Приглашение", "1.0", "SVERKA_INVITATION_error.xml", "Приглашение", engine.LocalOrganization.Id, partner.Id, "SENT");
+                inv.GUID = exchangeId;
+                inv.insert();
+
+                UniFormDocument main = new UniFormDocument { DocType = "сообщениеОбОшибке", DocTypeCode = "01", DocFileName = "error.xml", OriginalDocFileName = "error.xml",
+                    DocContent = Encoding.UTF8.GetBytes("<ошибка><описание>Неверный формат приглашения</описание><кодОшибки>0100</кодОшибки></ошибка>") };
+                SverkaUniContainer container = new SverkaUniContainer { ExchangeId = exchangeId, ExchangeType = "СообщениеОбОшибке", ExchangeTypeCode = "07",
+                    TransactionType = "СообщениеОбОшибке", TransactionTypeCode = "01",
+                    Sender = new UniFormatAbonent(partnerId, "абонент"), Recipient = new UniFormatAbonent(Me, "абонент") };
+                container.addDocument(main);
+                string warning;
+                new SOEDHttpPortalClient { Url = portal.Url, Email = partnerId + Domain, Password = "x" }
+                    .PostMessage("SVERKA_" + partnerId + "_" + Me + "_" + exchangeId + "_07_01_01.zip", exchangeId, Me + Domain, container.createContainer(), out warning);
+                using (new User())
+                    Assert.True(engine.performAction("MAIL"));
+
+                CourierDocument error = CourierDocument.get<CourierDocument>("DOC_GUID=@param1 AND DOC_ID<>@param2", exchangeId, inv.Id);
+                Assert.Equal(new[] { "Ошибка", "Неверный формат приглашения" }, new[] { error.Code, error.getXmlDocHeader(error.getDocumentXmlNode(), "описание") });
+                Assert.Contains(inv.getDocHistory(), h => h.alertLevel == "ERROR" && h.comment.Contains("отвергнут получателем"));
+            }
+        }
     }
 }
