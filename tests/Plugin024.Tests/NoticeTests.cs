@@ -9,6 +9,7 @@ using Courier.NET.VisualComponents;
 using CourierPluginBank.forms;
 using CourierPluginBank.util;
 using MelveLin.DB;
+using Plugin004.Tests;
 using Xunit;
 
 namespace Plugin024.Tests
