@@ -16,10 +16,24 @@ namespace Plugin025.Tests
 {
     /// <summary>
     /// The employer's exchange with the employment centre over the SOED portal (CZNHttpPortalExchangeAction, the MAIL action
-    /// of a КлиентЦЗН) against the portal stand-in on 127.0.0.1.
+    /// of a КлиентЦЗН, run by the host's MAIL tag) against the portal stand-in on 127.0.0.1.
     /// </summary>
     public class CZNPortalTests
     {
+        /// <summary>The host's MAIL tag run with the account as the local organisation.</summary>
+        internal static void Mail(CourierAbonent account)
+        {
+            CourierEngine engine = Host.Engine;
+            CourierAbonent org = engine.LocalOrganization;
+            engine.setLocalOrganization(account);
+            try
+            {
+                using (var user = new User())
+                    Assert.True(engine.performAction("MAIL"), user.All);
+            }
+            finally { engine.setLocalOrganization(org); }
+        }
+
         [Fact]
         public void LetterGoesOutThroughPortalAndAnswerComesBack()
         {
@@ -39,26 +53,17 @@ namespace Plugin025.Tests
                 letter.insert();
                 engine.getFileStore().writeFile(letter.Id, letter.filename + ".zip", new byte[] { 1, 2, 3 });
 
-                object action = Host.ExchangeAction("CourierPluginCZN.actions.CZNHttpPortalExchangeAction", account);
-                using (new User())
-                {
-                    Host.Call(action, "initExchangeEngine");
-                    Host.Call(action, "initAbonentAuthData");
-                    Host.Call(action, "transferOutcomingDocuments", new List<CourierDocument> { letter });
-                }
-                Assert.Equal("SENT", CourierDocument.get<CourierDocument>("DOC_ID=@param1", letter.Id).state);
-
-                // the centre finds the letter in its mailbox and answers
+                // the centre has answered already (the answer names the letter's exchange id)
                 var centre = new SOEDHttpPortalClient { Url = portal.Url, Email = "czn77@rennefen.ru", Password = "p2" };
-                HttpMsgInfo got = centre.GetMessageList(false).Single();
-                Assert.Equal("CZN_1027700000001_CZN77_" + letter.GUID + "_1_1.zip", got.Filename);
-                Assert.Equal(new byte[] { 1, 2, 3 }, centre.getMessage(got.Id, got.Filename, 0));
                 var answer = new RSUniContainer(new UniFormatAbonent("CZN77", "ЦЗН"), new UniFormatAbonent("1027700000001", "работодатель"), letter.GUID, "письмо", "письмо");
                 string warn;
                 centre.PostMessage("CZN_CZN77_1027700000001_" + letter.GUID + "_1_1.zip", letter.GUID, "1027700000001@rennefen.ru", answer.createContainer(), out warn);
 
-                using (new User())
-                    Assert.True((bool)Host.Call(action, "receiveMail"));
+                Mail(account);
+                Assert.Equal("SENT", CourierDocument.get<CourierDocument>("DOC_ID=@param1", letter.Id).state);
+                HttpMsgInfo got = centre.GetMessageList(false).Single();
+                Assert.Equal("CZN_1027700000001_CZN77_" + letter.GUID + "_1_1.zip", got.Filename);
+                Assert.Equal(new byte[] { 1, 2, 3 }, centre.getMessage(got.Id, got.Filename, 0));
                 CourierDocument reply = CourierDocument.get<CourierDocument>("DOC_INCOMING=1 AND DOC_FILENAME LIKE 'CZN_CZN77_%'");
                 Assert.Equal("ЦЗН: Письмо от CZN77", reply.description);
                 Assert.Equal("ЦЗН_письмо_IN", reply.docType);
@@ -70,7 +75,7 @@ namespace Plugin025.Tests
 
 namespace Plugin025.Tests
 {
-    /// <summary>The centre's side: CZNFileExchangeAction (the MAIL action of a ЦЗН) exchanging through the folders CZNParams/OutDir and InDir.</summary>
+    /// <summary>The centre's side: CZNFileExchangeAction (the MAIL action of a ЦЗН, run by the host's MAIL tag) exchanging through the folders CZNParams/OutDir and InDir.</summary>
     public class CZNFolderTests
     {
         [Fact]
@@ -88,19 +93,12 @@ namespace Plugin025.Tests
             letter.insert();
             engine.getFileStore().writeFile(letter.Id, letter.filename + ".zip", new byte[] { 9 });
 
-            object action = Host.ExchangeAction("CourierPluginCZN.actions.CZNFileExchangeAction", centre);
-            using (new User())
-            {
-                Host.Call(action, "initExchangeEngine");
-                Host.Call(action, "transferOutcomingDocuments", new List<CourierDocument> { letter });
-            }
-            Assert.Equal(new byte[] { 9 }, File.ReadAllBytes("czn/out/CZN_CZN09_1027700000009_" + letter.GUID + "_1_1.zip"));
-
             var answer = new RSUniContainer(new UniFormatAbonent("1027700000009", "работодатель"), new UniFormatAbonent("CZN09", "ЦЗН"), letter.GUID, "письмо", "письмо");
             Directory.CreateDirectory("czn/in");
             File.WriteAllBytes("czn/in/CZN_1027700000009_CZN09_" + letter.GUID + "_1_1.zip", answer.createContainer());
-            using (new User())
-                Assert.True((bool)Host.Call(action, "receiveMail"));
+
+            CZNPortalTests.Mail(centre);
+            Assert.Equal(new byte[] { 9 }, File.ReadAllBytes("czn/out/CZN_CZN09_1027700000009_" + letter.GUID + "_1_1.zip"));
             CourierDocument reply = CourierDocument.get<CourierDocument>("DOC_INCOMING=1 AND DOC_FILENAME LIKE 'CZN_1027700000009_%'");
             Assert.Equal("ЦЗН: Письмо от 1027700000009|" + employer.Id, reply.description + "|" + reply.senderAbnId);
             Assert.Empty(Directory.GetFiles("czn/in"));

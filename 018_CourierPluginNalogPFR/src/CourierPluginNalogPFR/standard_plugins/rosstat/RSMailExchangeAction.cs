@@ -105,19 +105,32 @@ namespace CourierPluginNalogPFR.standard_plugins.rosstat
         protected override bool openExchangeSession()
         {
             openRASConnection();
-            string h = host;
-            string port = engine.getSetting(getSettingsSection(), "CSCPPort", "7000");
-            int pos = h.LastIndexOf(':');
-            if (pos > 0)
-            {
-                port = h.Substring(pos + 1);
-                h = h.Substring(0, pos);
-            }
-            setCurrentState("Соединение с сервером " + h);
-            protocol = new CSCPProtocol();
-            protocol.Connect(h, port);
-            protocol.Login(login, password);
             return true;
+        }
+
+        /// <summary>
+        /// Сессия CSCP: соединение и вход на сервер при первом обращении обмена через CSCP (наследники, которые
+        /// отправляют и принимают иначе, ее не открывают).
+        /// </summary>
+        protected ICSCPProtocol cscp
+        {
+            get
+            {
+                if (protocol != null) return protocol;
+                string h = host;
+                string port = engine.getSetting(getSettingsSection(), "CSCPPort", "7000");
+                int pos = h.LastIndexOf(':');
+                if (pos > 0)
+                {
+                    port = h.Substring(pos + 1);
+                    h = h.Substring(0, pos);
+                }
+                setCurrentState("Соединение с сервером " + h);
+                protocol = new CSCPProtocol();
+                protocol.Connect(h, port);
+                protocol.Login(login, password);
+                return protocol;
+            }
         }
 
         protected override void closeExchangeSession()
@@ -149,7 +162,7 @@ namespace CourierPluginNalogPFR.standard_plugins.rosstat
                 if (content.Length == 0) throw new Exception("Попытка отправки пустого вложения!");
 
                 string attName = plugin.generateAttachmentName(doc);
-                protocol.SendFile(content, "/" + login + "/out/" + attName);
+                cscp.SendFile(content, "/" + login + "/out/" + attName);
                 updateSentDocumentState(doc, attName);
                 sentMsgSubjects.Add(RosstatReferences.getSubjectRS(attName, false) + " (" + doc.description + ")");
                 i++;
@@ -160,7 +173,7 @@ namespace CourierPluginNalogPFR.standard_plugins.rosstat
         protected override bool receiveMail()
         {
             setCurrentState("Получение списка входящих сообщений");
-            List<CSCPFileEntry> files = protocol.ListFiles("/" + login + "/in");
+            List<CSCPFileEntry> files = cscp.ListFiles("/" + login + "/in");
             if (checkMailboxOnly)
             {
                 long size = 0;
@@ -173,7 +186,7 @@ namespace CourierPluginNalogPFR.standard_plugins.rosstat
             {
                 updateCurrentState("Получение сообщения " + (i + 1) + " из " + files.Count, 0, 100 * i / files.Count);
                 currentMsgSize = f.size;
-                byte[] data = protocol.ReceiveFile(f.filename);
+                byte[] data = cscp.ReceiveFile(f.filename);
 
                 string subject = RosstatReferences.getSubjectRS(f.filename, true);
                 CourierAbonent sender = updateSenderInfo(findSender(f.filename));
