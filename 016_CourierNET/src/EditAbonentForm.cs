@@ -212,7 +212,6 @@ namespace Courier.NET
         public CourierCert addCertificate(System.Security.Cryptography.X509Certificates.X509Certificate2 cert, bool forCrypt, int signRights)
         {
             CourierCert c = Abonent.appendNewCert(cert, forCrypt, signRights);
-            fillForm();
             return c;
         }
 

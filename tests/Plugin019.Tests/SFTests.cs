@@ -102,7 +102,11 @@ namespace Plugin019.Tests
             using (var card = (System.Windows.Forms.Form)Host.Engine.PluginsManager.getAbonentEditFormPlugin(f.A))
             {
                 dynamic c = card;
-                c.Abonent = f.A;
+                // the card of an organisation not filled in yet: what the service fills stays on it
+                CourierAbonent blank = CourierAbonent.get<CourierAbonent>("ABN_ID=@param1", f.A.Id);
+                blank.code = blank.Name = blank.subjectIdentifier = "";
+                blank.extendedInfo = "<extInfo/>";
+                c.Abonent = blank;
                 c.LoginBox.Text = "a";
                 c.PasswordTextBox.Text = "pa";
                 using (new User())
@@ -120,7 +124,7 @@ namespace Plugin019.Tests
         public void WebExchange_ErrorAnswerOfServiceReachesCallerWithItsText()
         {
             dynamic a = f.Util("a", "pa");
-            byte[] xml = Encoding.UTF8.GetBytes("<Файл ИдФайл=\"ON_SFAKT_2AE-B-0002_2AE-C-0003_1\"><СвУчДокОбор ИдОтпр=\"2AE-C-0003\" ИдПол=\"2AE-B-0002\"/></Файл>");
+            byte[] xml = Encoding.UTF8.GetBytes("<Файл ИдФайл=\"ON_SFAKT_2AE-B-0002_2AE-C-0003_1\"><СвУчДокОбор ИдОтпр=\"2AE-C-0003\" ИдПок=\"2AE-B-0002\"/></Файл>");
             Exception ex = Assert.ThrowsAny<Exception>(() => a.createDoc(xml, new byte[] { 1 }, ""));
             Assert.Equal("Идентификатор отправителя 2AE-C-0003 не совпадает с идентификатором организации 2AE-A-0001", ex.Message);
         }
