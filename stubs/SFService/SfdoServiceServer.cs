@@ -271,7 +271,9 @@ namespace SFService
         }
 
         /// <summary>
-        /// Формализованный документ: имя файла - ИдФайл, получатель - ИдПол (СвУчДокОбор), отправитель должен быть пользователем.
+        /// Формализованный документ: имя файла - ИдФайл; отправитель (должен быть пользователем) и получатель - ИдОтпр и ИдПок
+        /// (СвУчДокОбор) счета-фактуры, у извещений и уведомлений (формат 1.01) - ИдУчастЭДО составителя (Документ/УчастЭДО) и
+        /// отправителя полученного им документа (Документ/ОтпрДок); они (DP_*) идут получателю сразу.
         /// </summary>
         private StoredDoc createFormalized(Org org, byte[] content, string parentId)
         {
@@ -286,17 +288,26 @@ namespace SFService
             }
             string idFile = xml.DocumentElement.GetAttribute("ИдФайл");
             var members = xml.DocumentElement["СвУчДокОбор"];
-            if (idFile == "" || members == null)
-                throw new Exception("В документе нет ИдФайл или СвУчДокОбор");
-            if (members.GetAttribute("ИдОтпр") != org.Id)
-                throw new Exception("Идентификатор отправителя " + members.GetAttribute("ИдОтпр") + " не совпадает с идентификатором организации " + org.Id);
-            string recipient = members.GetAttribute("ИдПол");
+            var body = xml.DocumentElement["Документ"];
+            XmlElement maker = body == null ? null : body["УчастЭДО"], docSender = body == null ? null : body["ОтпрДок"];
+            if (idFile == "" || (members == null && (maker == null || docSender == null)))
+                throw new Exception("В документе нет ИдФайл или сведений об участниках (СвУчДокОбор, УчастЭДО и ОтпрДок)");
+            string sender = members != null ? members.GetAttribute("ИдОтпр") : maker.GetAttribute("ИдУчастЭДО");
+            string recipient = members != null ? members.GetAttribute("ИдПок") : docSender.GetAttribute("ИдУчастЭДО");
+            if (sender != org.Id)
+                throw new Exception("Идентификатор отправителя " + sender + " не совпадает с идентификатором организации " + org.Id);
             if (!orgs.Any(x => x.Id == recipient))
                 throw new Exception("Не найдена организация-получатель " + recipient);
             string[] parts = idFile.Split('_');
             StoredDoc doc = newDoc(org, idFile, recipient, parts.Length > 1 ? parts[0] + "_" + parts[1] : idFile);
             if (!string.IsNullOrEmpty(parentId))
                 doc.Parent = findDoc(org, parentId).Id;
+            if (idFile.StartsWith("DP_"))
+            {
+                doc.State = "SENT";
+                doc.StateComment = "Отправлен";
+                addChange(doc.Id, doc.RecipientId, 0);
+            }
             return doc;
         }
 

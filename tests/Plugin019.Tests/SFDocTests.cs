@@ -77,5 +77,38 @@ namespace Plugin019.Tests
             // the receipt is signed with the user's own key; the test user has none, so the invoice stays PROCESSED
             Assert.Equal("PROCESSED", doc.state);
         }
+
+        [Fact]
+        public void InvoiceWithRecipientFoundByServiceReceiptAndClarificationReachThePartnerByMail()
+        {
+            CourierEngine engine = Host.Engine;
+            string syncId, file = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "ON_SFAKT_IDPOL_2AE-A-0001_20261202_2.xml");
+            dynamic b = f.Util("b", "pb");
+            b.receiveDocList("", false, out syncId);
+            System.IO.File.WriteAllBytes(file, Encoding.GetEncoding(1251).GetBytes(SFImportTests.Invoice("7701000001")));
+            using (var user = new User(d => d.DialogResult = DialogResult.OK))
+                Assert.True(engine.PluginsManager.getImportDocPlugin("СФ", "ON_SFAKT", "").import(file), user.All);
+            CourierDocument sent = CourierDocument.get<CourierDocument>("DOC_FILENAME='ON_SFAKT_2AE-B-0002_2AE-A-0001_20261202_2.xml'");
+            // the partner's invoice processed (its receipt written) and a clarification requested
+            CourierDocument doc = invoice(true, "RECEIVED", null);
+            byte[] zip = ZipUtils.zipToMemory(new System.Collections.Generic.List<MemoryFile> { new MemoryFile(doc.filename, engine.getFileStore().readFile(doc.Id, doc.filename, true)) }, 5);
+            using (new User(d => { d.Controls.OfType<TextBox>().First().Text = "Неверная сумма"; d.DialogResult = DialogResult.OK; }))
+            {
+                engine.PluginsManager.getExchangeDocPlugin(doc).processIncoming(zip);
+                Assert.True(engine.PluginsManager.getDocPlugin(CourierDocument.get<CourierDocument>("DOC_ID=@param1", doc.Id)).performAction("SF_REQUEST_REPEAT"));
+            }
+            var answers = CourierDocument.getAll<CourierDocument>("DOC_REL_DOC_ID=@param1 AND DOC_ID<>@param1", "DOC_ID", doc.Id);
+            // signed (the test user has no key of its own) and encrypted, as MAIL takes them
+            foreach (CourierDocument d in answers.Concat(new[] { sent }))
+            {
+                DBHelper.execute("INSERT INTO DOC_SIGNATURES (DS_DOC_ID, DS_CERT_THUMB, DS_FLAGS, DS_FILE) VALUES (@param1, 'A1', 1024, @param2)", d.Id, new byte[] { 5, 6 });
+                d.updateDocState("CRYPTED");
+            }
+
+            using (var user = new User())
+                Assert.True(engine.performAction("MAIL"), user.All);
+            var got = ((System.Collections.IEnumerable)b.receiveDocList(syncId, false, out syncId)).Cast<dynamic>().Select(c => (string)b.getDocInfo(c.docId).fileName + ".xml");
+            Assert.Equal(new[] { sent.filename }.Concat(answers.Select(d => d.filename)).OrderBy(n => n), got.OrderBy(n => n));
+        }
     }
 }

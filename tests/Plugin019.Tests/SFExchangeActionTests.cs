@@ -83,7 +83,7 @@ namespace Plugin019.Tests
         public void ErrorAnswerOfServiceGoesIntoDocumentHistory()
         {
             CourierAbonent b = CourierAbonent.get<CourierAbonent>("ABN_IDENTIFIER='2AE-B-0002' AND ABN_TYPE='КонтрагентСФ'") ?? Host.Abonent("КонтрагентСФ", "ООО Бета", "2AE-B-0002", "7702000002");
-            byte[] xml = Encoding.UTF8.GetBytes("<Файл ИдФайл=\"ON_SFAKT_2AE-B-0002_2AE-C-0003_1\"><СвУчДокОбор ИдОтпр=\"2AE-C-0003\" ИдПол=\"2AE-B-0002\"/></Файл>");
+            byte[] xml = Encoding.UTF8.GetBytes("<Файл ИдФайл=\"ON_SFAKT_2AE-B-0002_2AE-C-0003_1\"><СвУчДокОбор ИдОтпр=\"2AE-C-0003\" ИдПок=\"2AE-B-0002\"/></Файл>");
             CourierDocument doc = outgoing(b, "ON_SFAKT_2AE-B-0002_2AE-C-0003_1.xml", xml);
             using (var user = new User())
                 call(exchangeAction(f.A), "transferOutcomingDocuments", new List<CourierDocument> { doc });
