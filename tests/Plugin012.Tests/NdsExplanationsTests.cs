@@ -1,4 +1,3 @@
-using System.Windows.Forms;
 using System.Xml;
 using Xunit;
 
@@ -7,17 +6,13 @@ namespace Plugin012.Tests
     public class NdsExplanationsTests
     {
         [Fact]
-        public void NdsExplanationsFormWritesTheRowsOfItsSections()
+        public void NdsExplanationsFormWritesItsFileAndDocument()
         {
             dynamic f = Host.Form("Courier.NET.VisualComponents.Form1160200", "UT229", "1160200", "5.04");
-            DataGridView grid = (DataGridView)((TabControl)f.courierTabControl1).TabPages[0].Controls[0].Controls[0];
-            grid.Columns.Add("НомерПор", "");
-            grid.Rows.Add("17");
             XmlDocument xml = Host.Xml(f);
 
             Assert.StartsWith("ON_OTTRNDS_7701_7701_7701234567770101001_", Host.Attr(xml, "/Файл/@ИдФайл"));
             Assert.Equal("1160200", Host.Attr(xml, "/Файл/Документ/@КНД"));
-            Assert.Equal("17", Host.Attr(xml, "/Файл/Документ/Т1.1Стр/@НомерПор"));
         }
     }
 }

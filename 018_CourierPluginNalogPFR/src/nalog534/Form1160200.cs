@@ -193,7 +193,7 @@ namespace Courier.NET.VisualComponents
             helper.GetMethod("updateTabHeaders").Invoke(null, new object[] { courierTabControl1 });
         }
 
-        /// <summary>Строки раздела в файл: правленая строка - XML ее редактора, прочие - строкой требования (колонки - атрибуты).</summary>
+        /// <summary>Строки раздела в файл: правленая строка - XML ее редактора, прочие - атрибутами строки требования.</summary>
         private XmlNode writeRows(object sender, XmlNode parent)
         {
             CourierGridView grid = (CourierGridView)sender;
@@ -211,9 +211,11 @@ namespace Courier.NET.VisualComponents
                     editor.Dispose();
                     continue;
                 }
+                if (row.Tag == null) continue;
                 XmlElement n = XmlUtil.AppendNode(parent, grid.ExternalXMLField);
-                foreach (DataGridViewCell c in row.Cells)
-                    if (Convert.ToString(c.Value) != "") XmlUtil.setAttrValue(n, grid.Columns[c.ColumnIndex].Name, Convert.ToString(c.Value));
+                XmlDocument treb = new XmlDocument();
+                treb.LoadXml(XmlUtil.getSubNodeText(rowXml.DocumentElement, "TrebXml", ""));
+                foreach (XmlAttribute a in treb.DocumentElement.Attributes) XmlUtil.setAttrValue(n, a.Name, a.Value);
             }
             return parent;
         }
