@@ -188,6 +188,7 @@ namespace ValmeVex
 
                 string sss = engineLib.getConnStr();
 
+                createDbIfAbsent(sss);
                 sql = engineLib.getSql();
                 try
                 {
@@ -317,6 +318,21 @@ namespace ValmeVex
             return files1[0];
         }
 
+
+        /// <summary>
+        /// New installation: CU\uchet.sdf is absent, so an empty SQL CE database is made and the
+        /// database script (sql\cu_db_N.sql) applied to it; the version check then reads its version.
+        /// </summary>
+        private void createDbIfAbsent(string connStr)
+        {
+            string fn = Path.Combine(engineLib.getFull_CU_pathOnly(), engineLib.CU_DB_NAME_PURE);
+            var sqlFile = getFileSqlUpdate();
+            if (!connStr.ToLower().Contains(".sdf") || File.Exists(fn) || sqlFile == null) return;
+            engineLib.log("нет базы " + fn + ", создаем новую по " + sqlFile);
+            string cs = "Max Database Size=400; Data Source=" + fn;
+            DinamicSQL.create(cs);
+            engineLib.scriptExecute(new DinamicSQL(cs, MyDBType.SQL_CE), File.ReadAllText(sqlFile, Encoding.GetEncoding(1251)));
+        }
 
         private void fillPrimary()
         {

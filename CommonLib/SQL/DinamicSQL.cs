@@ -30,6 +30,14 @@ namespace CommonLib.SQL
                 new SqlCeEngine(connStr).Upgrade();
         }
 
+        /// <summary>
+        /// Новый пустой файл базы.
+        /// </summary>
+        public static void create(string connStr)
+        {
+            new SqlCeEngine(connStr).CreateDatabase();
+        }
+
         public static bool verify(string connStr)
         {
             return new SqlCeEngine(connStr).Verify(VerifyOption.Enhanced);

@@ -1,5 +1,4 @@
 using System;
-using System.Data.SqlServerCe;
 using System.IO;
 using System.Text;
 using CommonLib.SQL;
@@ -20,12 +19,13 @@ namespace ValmeVex.Tests
         }
 
         /// <summary>
-        /// A new SQL CE file with the script applied as engineLib.scriptExecute does (one command per line or ';').
+        /// A new SQL CE file with the script applied as the start makes it on a new installation (Window1.createDbIfAbsent:
+        /// DinamicSQL.create, then engineLib.scriptExecute, one command per line or ';'; engineLib needs WPF).
         /// </summary>
         static DinamicSQL newDb(string fn)
         {
             string cs = "Max Database Size=400; Data Source=" + Path.Combine(Path.GetTempPath(), "valmevex-" + Guid.NewGuid().ToString("N") + ".sdf");
-            new SqlCeEngine(cs).CreateDatabase();
+            DinamicSQL.create(cs);
             var sql = new DinamicSQL(cs, MyDBType.SQL_CE);
             foreach (string cmd in File.ReadAllText(fn, Encoding.GetEncoding(1251)).Split("\r\n;".ToCharArray(), StringSplitOptions.RemoveEmptyEntries))
                 if (!string.IsNullOrWhiteSpace(cmd)) sql.ExecuteNonQuery(cmd.Trim());
