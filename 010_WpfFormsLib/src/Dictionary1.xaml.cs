@@ -7,7 +7,8 @@ namespace WpfFormsLib
     public partial class Dictionary1 : ResourceDictionary
     {
         /// <summary>
-        /// The dictionary defines no resources, so construction has nothing to set up.
+        /// The resources are filled in by the loader (engineLib.getResource loads the dictionary by its URI),
+        /// so construction has nothing to set up.
         /// </summary>
         public Dictionary1()
         {
