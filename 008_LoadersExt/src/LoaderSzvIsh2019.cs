@@ -61,9 +61,9 @@ namespace LoadersExt
             nsmEx.AddNamespace("РВ", "http://пф.рф/ВС/типыРВ/2014-01-01");
             nsm = nsmEx;
 
-            // These paths have no prefix, so they match only elements that are in no namespace.
+            // The path takes the СЗВ-ИСХ prefix (getPrefixes), as every read of getNodeValue does.
             // The ИС: children below are looked up with their prefix.
-            XmlNodeList nodesDNP = docImporting1.DocumentElement.SelectNodes("ОДВ-1/ОснованияДНП", nsmEx);
+            XmlNodeList nodesDNP = docImporting1.DocumentElement.SelectNodes(getPrefixes("ОДВ-1/ОснованияДНП"), nsmEx);
             foreach (XmlNode nodeDNP in nodesDNP)
             {
                 OsnovanijaDNP odnp =new OsnovanijaDNP();
