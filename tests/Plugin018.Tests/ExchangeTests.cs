@@ -208,7 +208,7 @@ namespace Plugin018.Tests
                 Assert.False(mail.isAvailableInCurrentMode());
                 using (User user = new User())
                 {
-                    Assert.True(engine.performAction("MAIL"));
+                    Assert.False(engine.performAction("MAIL"));
                     Assert.Empty(user.Shown);
                 }
                 // no exchange is left marked as running

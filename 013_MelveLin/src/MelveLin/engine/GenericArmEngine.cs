@@ -303,6 +303,14 @@ namespace MelveLin.engine
                 tag = tag.Substring(0, sp);
             }
             GenericArmAction action = actionList.getAction(tag);
+            // what the menu greys (isAvailableInCurrentMode: a licence, the organisation's type) is refused on every route:
+            // page links, folder pages, calls from code; as quietly as the greyed item (the mail timer runs MAIL every few minutes)
+            if (action.getPlugin() != null && !action.isAvailableInCurrentMode())
+            {
+                RennefenLogger.info("Действие " + tag + " недоступно в текущем режиме");
+                GenericArmGUI.showState("Данное действие недоступно в текущем режиме работы (лицензия, тип организации)");
+                return false;
+            }
             RennefenLogger.info("Выполнение действия " + tag + (param == "" ? "" : " (" + param + ")"));
             try
             {
