@@ -1,7 +1,13 @@
 using System;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using Courier.NET;
 using Courier.NET.DB;
 using Courier.NET.engine;
+using MelveLin.GUI;
 using MelveLin.util;
+using MelveLin.VisualControls;
 using Xunit;
 
 namespace Plugin018.Tests
@@ -9,11 +15,12 @@ namespace Plugin018.Tests
     [Collection("host")]
     public class ArchiveTests
     {
-        private static CourierDocument newDoc(CourierEngine engine, string type, string state, DateTime created)
+        private static CourierDocument newDoc(CourierEngine engine, string type, string state, DateTime created, bool incoming = false)
         {
             CourierDocument doc = new CourierDocument(engine.getDBConnection(), engine);
             doc.init(type, "", "", type + "_" + Guid.NewGuid().ToString("N") + ".xml", "", engine.LocalOrganization.Id, engine.LocalOrganization.Id, state);
             doc.createDate = created;
+            doc.isIncoming = incoming;
             doc.insert();
             return doc;
         }
@@ -32,6 +39,50 @@ namespace Plugin018.Tests
             }
             Assert.True(DBHelper.executeScalar<bool>("SELECT DOC_ARCHIVED FROM DOCS WHERE DOC_ID=@param1", oldDoc.Id));
             Assert.False(DBHelper.executeScalar<bool>("SELECT DOC_ARCHIVED FROM DOCS WHERE DOC_ID=@param1", newOne.Id));
+        }
+    
+        private static int[] listed(string folder)
+        {
+            GenericArmGUI.getInstance().selectFolder(folder);
+            return GenericArmGUI.DocList.Items.Cast<ListViewItem>().Select(i => ((CourierDocument)i.Tag).Id).ToArray();
+        }
+
+        [Fact]
+        public void ArchivedDocumentsLeaveTheWorkingFoldersForTheArchiveWithItsFilter()
+        {
+            CourierEngine engine = Host.Engine;
+            CourierNETMainForm form = (CourierNETMainForm)GenericArmGUI.mainForm;
+            CourierDocument sent = newDoc(engine, "PLAINTEXT", "SENT", DateTime.Now);
+            Assert.Contains(sent.Id, listed("SENT"));
+            GenericArmGUI.DocList.SelectedItems.Clear();
+            GenericArmGUI.DocList.Items.Cast<ListViewItem>().Single(i => ((CourierDocument)i.Tag).Id == sent.Id).Selected = true;
+            using (new User())
+                Assert.True(engine.performAction("ARCHIVEDOC"));
+            Assert.DoesNotContain(sent.Id, listed("SENT"));
+            Assert.Contains(sent.Id, listed("ARCHIVE_OUT"));
+            Assert.Equal("ArchiveFilterPlugin", form.FilterBox.Controls[0].GetType().Name);
+
+            // received documents: their archive is searched by the attachments' names
+            CourierDocument received = newDoc(engine, "PLAINTEXT", "RECEIVED", DateTime.Now, true);
+            received.attachFile("answer_" + received.Id + ".pdf", Encoding.ASCII.GetBytes("pdf"));
+            DBHelper.execute("UPDATE DOCS SET DOC_ARCHIVED=1 WHERE DOC_ID=@param1", received.Id);
+            Assert.DoesNotContain(received.Id, listed("INBOX"));
+            Assert.Contains(received.Id, listed("ARCHIVE_IN"));
+            Control filter = form.FilterBox.Controls[0];
+            Assert.Equal("ArchiveAttFilterPlugin", filter.GetType().Name);
+            TextBox attachment = ((FragmentTextBox)filter.GetType().GetField("AttFileNameBox").GetValue(filter)).textBox;
+            form.FilterBox.Visible = true;
+            try
+            {
+                attachment.Text = "answer_" + received.Id + ".pdf";
+                GenericArmGUI.getInstance().refreshDocList();
+                Assert.Equal(new[] { received.Id }, GenericArmGUI.DocList.Items.Cast<ListViewItem>().Select(i => ((CourierDocument)i.Tag).Id));
+            }
+            finally
+            {
+                attachment.Text = "";
+                form.FilterBox.Visible = false;
+            }
         }
     }
 }
