@@ -1,7 +1,9 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using Courier.NET.DB;
+using MelveLin.GUI;
 using Xunit;
 
 namespace Plugin012.Tests
@@ -141,6 +143,18 @@ namespace Plugin012.Tests
             XmlDocument xml = new XmlDocument();
             xml.Load(new System.IO.MemoryStream(doc.getDocContent()));
             Assert.Equal("Офис", Host.Attr(xml, "//СведОП/@НаимОП"));
+        }
+
+        /// <summary>EDIT on the document selected in the list, as the menu runs it: the form, then the drafts folder (EDIT's goToFolder).</summary>
+        [Fact]
+        public void EditFromTheMenuReturnsToTheDraftsFolder()
+        {
+            CourierDocument doc = Host.CreateDoc("UT229", "1111052", "5.01", f => fillDivision(f, "Склад"));
+            GenericArmGUI gui = GenericArmGUI.getInstance();
+            gui.selectFolder("DRAFT_ALL");
+            GenericArmGUI.DocList.Items.Cast<ListViewItem>().Single(i => ((CourierDocument)i.Tag).Id == doc.Id).Selected = true;
+            Host.WithForm(f => fillDivision(f, "Офис"), () => Assert.True(Host.Engine.performAction("EDIT")));
+            Assert.Equal("DRAFT", gui.currentFolder.name);
         }
 
         private static void fillDivision(dynamic f, string name)

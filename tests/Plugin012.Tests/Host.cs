@@ -81,7 +81,7 @@ namespace Plugin012.Tests
             WithForm(fill, () => Assert.True(Engine.PluginsManager.getEditDocPlugin(doc).edit()));
         }
 
-        private static void WithForm(Action<dynamic> fill, Action run)
+        public static void WithForm(Action<dynamic> fill, Action run)
         {
             bool filled = false;
             using (User user = new User())
