@@ -573,9 +573,10 @@ public class LetterForm : GlassedPanelsForm
                 GenericArmGUI.getInstance().showErrorMessage("Пожалуйста, выберите код конечного НО-получателя (для режима одного окна)");
                 return;
             }
-            base.DialogResult = DialogResult.OK;
-            // Set before Close so FormClosing skips the confirmation prompt.
+            // Set before DialogResult and Close so FormClosing skips the confirmation prompt (Mono closes a
+            // modal form as soon as its DialogResult is set).
             IsOKCancelPressed = true;
+            base.DialogResult = DialogResult.OK;
             Close();
         }
     }
@@ -584,8 +585,8 @@ public class LetterForm : GlassedPanelsForm
     {
         if (onCancelPressed())
         {
-            base.DialogResult = DialogResult.Cancel;
             IsOKCancelPressed = true;
+            base.DialogResult = DialogResult.Cancel;
             Close();
         }
     }

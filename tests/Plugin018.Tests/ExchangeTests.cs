@@ -24,7 +24,7 @@ namespace Plugin018.Tests
     {
         private static readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "plugin018-tests", Guid.NewGuid().ToString("N"))).FullName;
 
-        private static int freePort()
+        internal static int freePort()
         {
             TcpListener l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
@@ -33,7 +33,7 @@ namespace Plugin018.Tests
             return port;
         }
 
-        private static CourierAbonent abonent(CourierEngine engine, string type, string code, string email, string ext = "<extInfo/>")
+        internal static CourierAbonent abonent(CourierEngine engine, string type, string code, string email, string ext = "<extInfo/>")
         {
             CourierAbonent a = new CourierAbonent(engine.getDBConnection()) { Name = type + " " + code, type = type, code = code, email = email, subjectIdentifier = code, extendedInfo = ext };
             a.insert();
