@@ -51,6 +51,7 @@ namespace Courier.NET
         public ListView certListView;
         public ListView abonentsListView;
         public ListView usersListView;
+        public Button addUserButton;
         public Button okButton;
         public Button cancelButton;
 
@@ -108,7 +109,10 @@ namespace Courier.NET
             usersListView = newList("Логин", "Имя", "Должность");
             panelCerts.Controls.Add(certListView);
             panelSubAbn.Controls.Add(abonentsListView);
+            addUserButton = new Button { Text = "Добавить пользователя...", Dock = DockStyle.Bottom, Height = 28 };
+            addUserButton.Click += (s, e) => addUser();
             panelUsers.Controls.Add(usersListView);
+            panelUsers.Controls.Add(addUserButton);
             certs.Controls.Add(panelCerts);
             tabPageSubAbonents.Controls.Add(panelSubAbn);
             tabPageUsers.Controls.Add(panelUsers);
@@ -161,9 +165,23 @@ namespace Courier.NET
             abonentsListView.Items.Clear();
             foreach (CourierAbonent a in AGenericDBRecord.getAll<CourierAbonent>("ABN_PARENT_ABN_ID=@param1 AND ABN_DELETED=0", "ABN_NAME", Abonent.Id))
                 abonentsListView.Items.Add(new ListViewItem(new[] { a.type, a.code, a.Name }) { Tag = a });
+            loadUsersListView();
+        }
+
+        /// <summary>Пользователи абонента - в список пользователей.</summary>
+        protected void loadUsersListView()
+        {
             usersListView.Items.Clear();
             foreach (CourierUser u in AGenericDBRecord.getAll<CourierUser>("USER_ABN_ID=@param1 AND USER_DELETED=0", "USER_LOGIN", Abonent.Id))
                 usersListView.Items.Add(new ListViewItem(new[] { u.login, u.name, u.position }) { Tag = u });
+        }
+
+        /// <summary>Новый пользователь абонента (логин, имя, должность, роль), затем его карточка.</summary>
+        protected void addUser()
+        {
+            using (CreateUserForm f = new CreateUserForm { Engine = Engine, Abonent = Abonent })
+                f.showCreateDialog();
+            loadUsersListView();
         }
 
         /// <summary>Действующие сертификаты абонента - в список сертификатов.</summary>

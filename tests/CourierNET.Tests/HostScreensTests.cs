@@ -103,14 +103,39 @@ namespace CourierNET.Tests
             finally { history.Close(); }
         }
     
-        [Fact]
-        public void Organisation_CreatedFromItsCommand_ThenSwitchedTo()
+        /// <summary>Private fields of a form (its text boxes and buttons) set or pressed as the user does.</summary>
+        private static T field<T>(Form f, string name)
         {
+            return (T)f.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f);
+        }
+
+        [Fact]
+        public void Organisation_CreatedFromItsCommand_UserAddedOnItsCard_ThenSwitchedTo()
+        {
+            bool added = false, filled = false;
             CourierStartFixture.Answer = f =>
             {
+                // the new organisation's card: its user list's "add", then closed
+                EditAbonentForm card = f as EditAbonentForm;
+                if (card != null && !added)
+                {
+                    added = true;
+                    card.AdditionalTabControl.SelectedTab = card.tabPageUsers;
+                    card.BeginInvoke((System.Action)card.addUserButton.PerformClick);
+                    return DialogResult.None;
+                }
+                if (card != null) return Application.OpenForms.OfType<CreateUserForm>().Any() ? DialogResult.None : DialogResult.Cancel;
+                if (f is CreateUserForm && !filled)
+                {
+                    filled = true;
+                    foreach (string[] v in new[] { new[] { "loginTextBox", "second" }, new[] { "nameTextBox", "Петров П.П." }, new[] { "positionTextBox", "Бухгалтер" } })
+                        field<TextBox>(f, v[0]).Text = v[1];
+                    f.BeginInvoke((System.Action)field<Button>(f, "okButton").PerformClick);
+                }
+                if (f is CreateUserForm) return DialogResult.None;
                 if (!(f is CreateAbonentForm)) return null;
                 foreach (string[] v in new[] { new[] { "codeBox", "7705556667" }, new[] { "nameBox", "ООО Вторая" } })
-                    ((TextBox)typeof(CreateAbonentForm).GetField(v[0], System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f)).Text = v[1];
+                    field<TextBox>(f, v[0]).Text = v[1];
                 ((CreateAbonentForm)f).okButton.PerformClick();
                 return f.DialogResult;
             };
@@ -119,10 +144,8 @@ namespace CourierNET.Tests
             {
                 engine.performWebAction("#cc_create_abonent_НП");
                 int secondId = DBHelper.executeScalar<int>("SELECT ABN_ID FROM ABONENTS WHERE ABN_CODE='7705556667'");
-                // the administrator's account in the new organisation
-                DBHelper.execute("INSERT INTO USERS (USER_LOGIN, USER_NAME, USER_POSITION, USER_ABN_ID, USER_ROLE_ID) SELECT USER_LOGIN, USER_NAME, USER_POSITION, @param1, USER_ROLE_ID FROM USERS WHERE USER_ID=@param2", secondId, engine.User.Id);
-                engine.performWebAction("#cc_switch_user_sa_" + secondId);
-                Assert.Equal("ООО Вторая", engine.LocalOrganization.Name);
+                engine.performWebAction("#cc_switch_user_second_" + secondId);
+                Assert.Equal("second|ООО Вторая", engine.User.login + "|" + engine.LocalOrganization.Name);
             }
             finally
             {
