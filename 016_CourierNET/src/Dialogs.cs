@@ -226,9 +226,11 @@ namespace Courier.NET
             ZipUtils.zip(zip, files, 9);
             CourierAbonent org = CourierEngine.Instance.LocalOrganization;
             string warning;
-            new MelveLin.network.SOEDHttpPortalClient { Url = org.getWebPortalUrl(), Email = org.email, Password = org.getPassword() }
+            // the portal's refusal (null, its reason in warning) is reported as a failure
+            if (new MelveLin.network.SOEDHttpPortalClient { Url = org.getWebPortalUrl(), Email = org.email, Password = org.getPassword() }
                 .PostMessage(Path.GetFileName(zip), Guid.NewGuid().ToString(), CourierEngine.Instance.getSetting("MailServer", "SOEDHTTPPortalSupportEmail"),
-                    File.ReadAllBytes(zip), out warning, 0, "Сообщение об ошибке " + org.code);
+                    File.ReadAllBytes(zip), out warning, 0, "Сообщение об ошибке " + org.code) == null)
+                throw new Exception(warning);
         }
     }
 

@@ -1,10 +1,12 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Windows.Forms;
 using Courier.NET;
 using Courier.NET.engine;
+using MelveLin.GUI;
 using SOEDHttpPortal;
 using Xunit;
 
@@ -22,7 +24,7 @@ namespace CourierNET.Tests
         }
 
         [Fact]
-        public void CrashReport_SentToTheSupportMailbox()
+        public void CrashReport_RefusedByThePortalSaysSo_SentToTheSupportMailbox()
         {
             CourierEngine engine = CourierEngine.Instance;
             TcpListener l = new TcpListener(IPAddress.Loopback, 0);
@@ -33,21 +35,33 @@ namespace CourierNET.Tests
             if (Directory.Exists(root)) Directory.Delete(root, true);
             string page = Path.Combine(f.Dir, "error_test.htm");
             File.WriteAllText(page, "<html><body>NullReferenceException</body></html>");
-            string oldEmail = engine.LocalOrganization.email;
+            string oldEmail = engine.LocalOrganization.email, shown = "";
+            bool sent, refusedSent;
             using (SOEDHttpPortalServer portal = new SOEDHttpPortalServer(root, port, new Dictionary<string, string> { { "org@portal.test", "secret" }, { "support@portal.test", "s" } }))
                 try
                 {
                     engine.setSetting("MailServer", "SOEDHTTPPortalURL", portal.Url);
                     engine.setSetting("MailServer", "SOEDHTTPPortalSupportEmail", "support@portal.test");
                     engine.LocalOrganization.email = "org@portal.test";
-                    engine.LocalOrganization.setExtInfoProperty("Пароль", "secret", true);
+                    bool clicked = false;
                     CourierStartFixture.Answer = d =>
                     {
+                        if (d is ErrorBox)
+                        {
+                            shown += d.Controls.OfType<Label>().First().Text;
+                            return DialogResult.OK;
+                        }
                         if (!(d is SendDiagInfoForm)) return null;
-                        ((SendDiagInfoForm)d).okButton.PerformClick();
-                        return DialogResult.OK;
+                        // pressed outside the responder's tick: the refusal shows a dialog of its own
+                        if (!clicked) d.BeginInvoke((System.Action)((SendDiagInfoForm)d).okButton.PerformClick);
+                        clicked = true;
+                        return DialogResult.None;
                     };
-                    Assert.True(engine.sendLetterToSupport(page, null));
+                    engine.LocalOrganization.setExtInfoProperty("Пароль", "wrong", true);
+                    refusedSent = engine.sendLetterToSupport(page, null);
+                    clicked = false;
+                    engine.LocalOrganization.setExtInfoProperty("Пароль", "secret", true);
+                    sent = engine.sendLetterToSupport(page, null);
                 }
                 finally
                 {
@@ -55,8 +69,11 @@ namespace CourierNET.Tests
                     engine.setSetting("MailServer", "SOEDHTTPPortalSupportEmail", "");
                     engine.LocalOrganization.email = oldEmail;
                 }
-            string[] sent = Directory.GetFiles(Path.Combine(root, "support@portal.test"), "diag_*.zip", SearchOption.AllDirectories);
-            Assert.Single(sent);
+            Assert.False(refusedSent);
+            Assert.Contains("Неверный email или пароль", shown);
+            Assert.True(sent);
+            string[] files = Directory.GetFiles(Path.Combine(root, "support@portal.test"), "diag_*.zip", SearchOption.AllDirectories);
+            Assert.Single(files);
         }
     }
 }
