@@ -1012,13 +1012,16 @@ namespace Courier.NET.engine
                         setErrorLabelForNewsUpdates("новости");
                         return;
                     }
+                    // only the date is read: the closed response gives its connection back (two to the update site)
+                    string newsEtag = newsHWRResp.LastModified.Ticks.ToString();
+                    newsHWRResp.Close();
                     if (CourierGUI.isShuttingDown || CourierGUI.isRestartingForUpdateApp) return;
 
                     // Last-Modified ticks act as the ETag. Unchanged news that has already been
                     // read causes an early return; unchanged but unread news is shown again.
                     if (Courier.NET.Properties.Settings.Default.NewsEtag != "")
                     {
-                        if (Courier.NET.Properties.Settings.Default.NewsEtag == newsHWRResp.LastModified.Ticks.ToString())
+                        if (Courier.NET.Properties.Settings.Default.NewsEtag == newsEtag)
                         {
                             if (!Courier.NET.Properties.Settings.Default.LastNewsViewed)
                             {
@@ -1030,7 +1033,7 @@ namespace Courier.NET.engine
 
                     // Запоминаем новости как НЕпросмотренные
                     Courier.NET.Properties.Settings.Default.LastNewsViewed = false;
-                    Courier.NET.Properties.Settings.Default.NewsEtag = newsHWRResp.LastModified.Ticks.ToString();
+                    Courier.NET.Properties.Settings.Default.NewsEtag = newsEtag;
                     Courier.NET.Properties.Settings.Default.Save();
 
                     getGUI().Invoke((MethodInvoker)(() =>
