@@ -122,6 +122,16 @@ namespace Plugin018.Tests
             }
         }
 
+        [Fact]
+        public void SpellCheck_MarksTheMisspeltWordOfTheLetter()
+        {
+            Dictionary<int, int> marked = null;
+            taxpayer(Host.Engine);
+            ExchangeTests.abonent(Host.Engine, "НО", "7702", "");
+            create(f => f.MsgTextBox.Text = "Прошу прастить задержку", f => (marked = f.MsgTextBox.UnderlinedSections).Count > 0);
+            Assert.Equal(new Dictionary<int, int> { { 6, 8 } }, marked);
+        }
+
         /// <summary>
         /// An RSA certificate made for the run (makecert; a fixed serial: Mono's CMS writer refuses one starting with a zero byte),
         /// in the user's store with its key where Mono keeps it, and trusted as its own root, until disposed.
