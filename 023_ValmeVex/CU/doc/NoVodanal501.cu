@@ -21,7 +21,7 @@
                <StackPanel>
                  <TextBlockFake Id="a131" text="Налоговая декларация по водному налогу" />
                  <TextBlockFake text="Дата документа" />
-                 <TextBoxFake Id="ДатаДок1" TagName="ДатаДок" AC="True" />
+                 <DateTimeFake Id="ДатаДок1" TagName="ДатаДок" AC="True" />
                  <GridSplittered2 Id="атрибы дока" TagName="Документ">
                    <cols><col w="*" /></cols>
                    <rows><row h="Auto" /></rows>
@@ -31,13 +31,13 @@
                          <TextBlockFake text="Номер корректировки" />
                          <TextBoxFake Id="НомКорр" TagName="НомКорр" />
                          <TextBlockFake text="Налоговый период (код)" />
-                         <TextBoxFake Id="Период" TagName="Период" Required="True" />
+                         <RefBoxFake Id="Период" TagName="Период" Required="True" />
                          <TextBlockFake text="Отчетный год" />
                          <TextBoxFake Id="ОтчетГод" TagName="ОтчетГод" AC="True" Required="True" />
                          <TextBlockFake text="Представляется в налоговый орган (код)" />
                          <TextBoxFake Id="КодНО" TagName="КодНО" AC="True" Required="True" />
                          <TextBlockFake text="по месту нахождения (учета) (код)" />
-                         <TextBoxFake Id="ПоМесту" TagName="ПоМесту" Required="True" />
+                         <RefBoxFake Id="ПоМесту" TagName="ПоМесту" Required="True" />
                        </WrapPanel>
                      </Border>
                    </elems>
@@ -56,7 +56,7 @@
                          <TextBlockFake text="ИНН" />
                          <TextBoxFake Id="инн_id" TagName="ИННЮЛ" Required="True" />
                          <TextBlockFake text="КПП" />
-                         <TextBoxFake Id="кпп_id" TagName="КПП" Required="True" />
+                         <RefBoxFake Id="кпп_id" TagName="КПП" Required="True" />
                        </WrapPanel>
                      </Border>
                    </elems>
@@ -99,7 +99,7 @@
                      <Border c="0" r="0" z="0">
                        <WrapPanel>
                          <TextBlockFake text="Достоверность и полноту сведений подтверждает (код)" />
-                         <TextBoxFake Id="ПрПодп" TagName="ПрПодп" RefText="pr_podp" Required="True" />
+                         <RefBoxFake Id="ПрПодп" TagName="ПрПодп" RefText="pr_podp" Required="True" />
                          <GridSplittered2 Id="ФИО" TagName="ФИО">
                            <cols><col w="*" /></cols>
                            <rows><row h="Auto" /></rows>
@@ -107,11 +107,11 @@
                              <Border c="0" r="0" z="0">
                                <WrapPanel>
                                  <TextBlockFake text="Фамилия" />
-                                 <TextBoxFake Id="Фамилия" TagName="Фамилия" />
+                                 <RefBoxFake Id="Фамилия" TagName="Фамилия" />
                                  <TextBlockFake text="Имя" />
-                                 <TextBoxFake Id="Имя" TagName="Имя" />
+                                 <RefBoxFake Id="Имя" TagName="Имя" />
                                  <TextBlockFake text="Отчество" />
-                                 <TextBoxFake Id="Отчество" TagName="Отчество" />
+                                 <RefBoxFake Id="Отчество" TagName="Отчество" />
                                </WrapPanel>
                              </Border>
                            </elems>
