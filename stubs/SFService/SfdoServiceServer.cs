@@ -272,8 +272,9 @@ namespace SFService
 
         /// <summary>
         /// Формализованный документ: имя файла - ИдФайл; отправитель (должен быть пользователем) и получатель - ИдОтпр и ИдПок
-        /// (СвУчДокОбор) счета-фактуры, у извещений и уведомлений (формат 1.01) - ИдУчастЭДО составителя (Документ/УчастЭДО) и
-        /// отправителя полученного им документа (Документ/ОтпрДок); они (DP_*) идут получателю сразу.
+        /// (в поздних форматах ИдПол) (СвУчДокОбор) счета-фактуры, у извещений и уведомлений (формат 1.01) - ИдУчастЭДО составителя
+        /// (Документ/УчастЭДО) и отправителя полученного им документа (Документ/ОтпрДок); они (DP_*) идут получателю сразу, их
+        /// родитель - полученный документ, названный в СведПолФайл/@ИмяПостФайла.
         /// </summary>
         private StoredDoc createFormalized(Org org, byte[] content, string parentId)
         {
@@ -293,13 +294,16 @@ namespace SFService
             if (idFile == "" || (members == null && (maker == null || docSender == null)))
                 throw new Exception("В документе нет ИдФайл или сведений об участниках (СвУчДокОбор, УчастЭДО и ОтпрДок)");
             string sender = members != null ? members.GetAttribute("ИдОтпр") : maker.GetAttribute("ИдУчастЭДО");
-            string recipient = members != null ? members.GetAttribute("ИдПок") : docSender.GetAttribute("ИдУчастЭДО");
+            string recipient = members != null ? members.GetAttribute(members.HasAttribute("ИдПок") ? "ИдПок" : "ИдПол") : docSender.GetAttribute("ИдУчастЭДО");
             if (sender != org.Id)
                 throw new Exception("Идентификатор отправителя " + sender + " не совпадает с идентификатором организации " + org.Id);
             if (!orgs.Any(x => x.Id == recipient))
                 throw new Exception("Не найдена организация-получатель " + recipient);
             string[] parts = idFile.Split('_');
             StoredDoc doc = newDoc(org, idFile, recipient, parts.Length > 1 ? parts[0] + "_" + parts[1] : idFile);
+            XmlNode answered = body == null ? null : body.SelectSingleNode("*/СведПолФайл/@ИмяПостФайла");
+            if (string.IsNullOrEmpty(parentId) && answered != null)
+                parentId = store.Docs.Where(d => d.FileName == answered.Value && d.RecipientId == org.Id).Select(d => d.Id).LastOrDefault();
             if (!string.IsNullOrEmpty(parentId))
                 doc.Parent = findDoc(org, parentId).Id;
             if (idFile.StartsWith("DP_"))

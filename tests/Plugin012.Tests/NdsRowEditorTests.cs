@@ -59,7 +59,8 @@ namespace Plugin012.Tests
             CourierDocument treb = Incoming("ON_INFSOOB_7701234567770101001_7701234567770101001_7701_20261201_1.xml", "1184001", "<Файл/>",
                 "1165050_7701_7701234567770101001_0001.xml",
                 "<?xml version=\"1.0\" encoding=\"windows-1251\"?><Файл><Документ КНД=\"1165050\" ДатаДок=\"01.12.2026\"><Т1.1Стр НомерПор=\"7\" НомСчФПрод=\"15\" ДатаСчФПрод=\"01.10.2026\" СтоимПокупВ=\"1200.00\" СумНДСВыч=\"200.00\">" +
-                "<СвПрод><СведЮЛ ИННЮЛ=\"7702000001\" КПП=\"770201001\"/></СвПрод></Т1.1Стр><Т1.1Стр НомерПор=\"8\" НомСчФПрод=\"16\" ДатаСчФПрод=\"02.10.2026\" СтоимПокупВ=\"600.00\" СумНДСВыч=\"100.00\"/></Документ></Файл>");
+                "<СвПрод><СведЮЛ ИННЮЛ=\"7702000001\" КПП=\"770201001\"/></СвПрод></Т1.1Стр><Т1.1Стр НомерПор=\"8\" НомСчФПрод=\"16\" ДатаСчФПрод=\"02.10.2026\" СтоимПокупВ=\"600.00\" СумНДСВыч=\"100.00\">" +
+                "<СвПрод><СведЮЛ ИННЮЛ=\"7702000003\" КПП=\"770201001\"/></СвПрод></Т1.1Стр></Документ></Файл>");
             DefaultCreateDocPlugin plugin = (DefaultCreateDocPlugin)Host.Engine.PluginsManager.getCreateDocPlugin("UT229", "1160200", "5.04");
             plugin.originalDocument = treb;
             int? id = null;
@@ -85,10 +86,11 @@ namespace Plugin012.Tests
             Assert.Equal("7701", Host.Attr(xml, "/Файл/Документ/@КодНО"));
             Assert.Equal("15", Host.Attr(xml, "//РасхСтр/Расхожд/КнПокСтр/@НомСчФПрод"));
             Assert.Equal("1100.00", Host.Attr(xml, "//РасхСтр/Пояснен/КнПокСтр/@СтоимПокупВ"));
-            // the row left as it was: the requirement row's attributes
+            // the row left as it was: the requirement row whole, its seller too
             XmlElement kept = (XmlElement)xml.SelectSingleNode("//Т1.1Стр");
             Assert.Equal("НомерПор=8 НомСчФПрод=16 ДатаСчФПрод=02.10.2026 СтоимПокупВ=600.00 СумНДСВыч=100.00",
                 string.Join(" ", kept.Attributes.Cast<XmlAttribute>().Select(a => a.Name + "=" + a.Value)));
+            Assert.Equal("7702000003", Host.Attr(xml, "//Т1.1Стр/СвПрод/СведЮЛ/@ИННЮЛ"));
 
             Host.EditDoc(doc, f => { });
             doc.refresh();

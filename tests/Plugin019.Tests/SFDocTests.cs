@@ -79,24 +79,25 @@ namespace Plugin019.Tests
         }
 
         [Fact]
-        public void InvoiceWithRecipientFoundByServiceReceiptAndClarificationReachThePartnerByMail()
+        public void InvoicesByMail_RecipientInIdPol_ReceiptAndClarificationLinkedToThePartnersInvoice()
         {
             CourierEngine engine = Host.Engine;
             string syncId, file = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "ON_SFAKT_IDPOL_2AE-A-0001_20261202_2.xml");
             dynamic b = f.Util("b", "pb");
-            b.receiveDocList("", false, out syncId);
             System.IO.File.WriteAllBytes(file, Encoding.GetEncoding(1251).GetBytes(SFImportTests.Invoice("7701000001")));
             using (var user = new User(d => d.DialogResult = DialogResult.OK))
                 Assert.True(engine.PluginsManager.getImportDocPlugin("СФ", "ON_SFAKT", "").import(file), user.All);
             CourierDocument sent = CourierDocument.get<CourierDocument>("DOC_FILENAME='ON_SFAKT_2AE-B-0002_2AE-A-0001_20261202_2.xml'");
-            // the partner's invoice processed (its receipt written) and a clarification requested
-            CourierDocument doc = invoice(true, "RECEIVED", null);
-            byte[] zip = ZipUtils.zipToMemory(new System.Collections.Generic.List<MemoryFile> { new MemoryFile(doc.filename, engine.getFileStore().readFile(doc.Id, doc.filename, true)) }, 5);
+            // the partner's invoice names its recipient in ИдПол (the later formats' name); MAIL receives and processes it (its receipt written)
+            string xml = SFImportTests.Invoice("7702000002").Replace("ИдОтпр=\"2AE-A-0001\" ИдПок=\"2AE-B-0002\"", "ИдОтпр=\"2AE-B-0002\" ИдПол=\"2AE-A-0001\"");
+            string guid = b.createDoc(Encoding.GetEncoding(1251).GetBytes(xml.Replace("2AE-B-0002_2AE-A-0001_20261201_1", "2AE-A-0001_2AE-B-0002_20261203_3")), new byte[] { 1 }, "");
+            b.sendDoc(guid);
+            using (var user = new User())
+                Assert.True(engine.performAction("MAIL"), user.All);
+            b.receiveDocList("", false, out syncId);
+            CourierDocument doc = CourierDocument.get<CourierDocument>("DOC_GUID=@param1", guid);
             using (new User(d => { d.Controls.OfType<TextBox>().First().Text = "Неверная сумма"; d.DialogResult = DialogResult.OK; }))
-            {
-                engine.PluginsManager.getExchangeDocPlugin(doc).processIncoming(zip);
-                Assert.True(engine.PluginsManager.getDocPlugin(CourierDocument.get<CourierDocument>("DOC_ID=@param1", doc.Id)).performAction("SF_REQUEST_REPEAT"));
-            }
+                Assert.True(engine.PluginsManager.getDocPlugin(doc).performAction("SF_REQUEST_REPEAT"));
             var answers = CourierDocument.getAll<CourierDocument>("DOC_REL_DOC_ID=@param1 AND DOC_ID<>@param1", "DOC_ID", doc.Id);
             // signed (the test user has no key of its own) and encrypted, as MAIL takes them
             foreach (CourierDocument d in answers.Concat(new[] { sent }))
@@ -107,8 +108,9 @@ namespace Plugin019.Tests
 
             using (var user = new User())
                 Assert.True(engine.performAction("MAIL"), user.All);
-            var got = ((System.Collections.IEnumerable)b.receiveDocList(syncId, false, out syncId)).Cast<dynamic>().Select(c => (string)b.getDocInfo(c.docId).fileName + ".xml");
-            Assert.Equal(new[] { sent.filename }.Concat(answers.Select(d => d.filename)).OrderBy(n => n), got.OrderBy(n => n));
+            // the partner gets the receipt and the clarification with its invoice as their parent
+            var got = ((System.Collections.IEnumerable)b.receiveDocList(syncId, false, out syncId)).Cast<dynamic>().Select(c => b.getDocInfo(c.docId)).Select(i => (string)(i.fileName + ".xml " + i.parent));
+            Assert.Equal(new[] { sent.filename + " " }.Concat(answers.Select(d => d.filename + " " + guid)).OrderBy(n => n), got.OrderBy(n => n));
         }
     }
 }

@@ -86,6 +86,10 @@ namespace Plugin025.Tests
             CourierAbonent centre = Host.Abonent("ЦЗН", "ЦЗН 9", "CZN09", "CZN09");
             CourierAbonent employer = Host.Abonent("КлиентЦЗН", "ООО Наниматель", "1027700000009", "7709000009");
             Host.Abonent("Сервер CSCP", "Сервер ЦЗН 9", "SRV9", "SRV9");
+            // the first MAIL reads the installation's folder (config/settings.xml: InDir="CZNInDir"), empty yet
+            engine.setSetting("CZNParams", "InDir", "CZNInDir");
+            CZNPortalTests.Mail(centre);
+            engine.setSetting("CZNParams", "InDir", "czn/in");
 
             var letter = new CourierDocument(engine.getDBConnection(), engine);
             letter.init("ЦЗН_письмо", "письмо", "", "l9.txt", "Приглашение", centre.Id, employer.Id, "CRYPTED");

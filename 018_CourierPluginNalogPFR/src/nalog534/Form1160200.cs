@@ -212,10 +212,9 @@ namespace Courier.NET.VisualComponents
                     continue;
                 }
                 if (row.Tag == null) continue;
-                XmlElement n = XmlUtil.AppendNode(parent, grid.ExternalXMLField);
                 XmlDocument treb = new XmlDocument();
                 treb.LoadXml(XmlUtil.getSubNodeText(rowXml.DocumentElement, "TrebXml", ""));
-                foreach (XmlAttribute a in treb.DocumentElement.Attributes) XmlUtil.setAttrValue(n, a.Name, a.Value);
+                parent.AppendChild(parent.OwnerDocument.ImportNode(treb.DocumentElement, true));
             }
             return parent;
         }
