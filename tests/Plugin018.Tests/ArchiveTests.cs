@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Courier.NET;
 using Courier.NET.DB;
 using Courier.NET.engine;
+using MelveLin.engine;
 using MelveLin.GUI;
 using MelveLin.util;
 using MelveLin.VisualControls;
@@ -15,7 +16,7 @@ namespace Plugin018.Tests
     [Collection("host")]
     public class ArchiveTests
     {
-        private static CourierDocument newDoc(CourierEngine engine, string type, string state, DateTime created, bool incoming = false)
+        internal static CourierDocument newDoc(CourierEngine engine, string type, string state, DateTime created, bool incoming = false)
         {
             CourierDocument doc = new CourierDocument(engine.getDBConnection(), engine);
             doc.init(type, "", "", type + "_" + Guid.NewGuid().ToString("N") + ".xml", "", engine.LocalOrganization.Id, engine.LocalOrganization.Id, state);
@@ -66,7 +67,7 @@ namespace Plugin018.Tests
             CourierDocument received = newDoc(engine, "PLAINTEXT", "RECEIVED", DateTime.Now, true);
             received.attachFile("answer_" + received.Id + ".pdf", Encoding.ASCII.GetBytes("pdf"));
             DBHelper.execute("UPDATE DOCS SET DOC_ARCHIVED=1 WHERE DOC_ID=@param1", received.Id);
-            Assert.DoesNotContain(received.Id, listed("INBOX"));
+            Assert.DoesNotContain(received.Id, listed("INCOMING"));
             Assert.Contains(received.Id, listed("ARCHIVE_IN"));
             Control filter = form.FilterBox.Controls[0];
             Assert.Equal("ArchiveAttFilterPlugin", filter.GetType().Name);
@@ -75,13 +76,42 @@ namespace Plugin018.Tests
             try
             {
                 attachment.Text = "answer_" + received.Id + ".pdf";
-                GenericArmGUI.getInstance().refreshDocList();
+                ((DefaultFilterPlugin)filter).searchButton.PerformClick();
                 Assert.Equal(new[] { received.Id }, GenericArmGUI.DocList.Items.Cast<ListViewItem>().Select(i => ((CourierDocument)i.Tag).Id));
             }
             finally
             {
                 attachment.Text = "";
                 form.FilterBox.Visible = false;
+            }
+        }
+
+        /// <summary>"Найти" of the archive filter lists the matching document, then none, and the panel stays usable.</summary>
+        [Fact]
+        public void ArchiveFilterSearchFindsTheMatchAndLeavesThePanelUsable()
+        {
+            CourierNETMainForm form = (CourierNETMainForm)GenericArmGUI.mainForm;
+            CourierDocument doc = newDoc(Host.Engine, "PLAINTEXT", "SENT", DateTime.Now);
+            DBHelper.execute("UPDATE DOCS SET DOC_ARCHIVED=1 WHERE DOC_ID=@param1", doc.Id);
+            form.FilterBox.Visible = true;
+            listed("ARCHIVE_OUT");
+            DefaultFilterPlugin filter = (DefaultFilterPlugin)form.FilterBox.Controls[0];
+            try
+            {
+                filter.FileNameEdit.Text = doc.filename;
+                filter.searchButton.PerformClick();
+                Assert.Equal(new[] { doc.Id }, GenericArmGUI.DocList.Items.Cast<ListViewItem>().Select(i => ((CourierDocument)i.Tag).Id));
+                filter.FileNameEdit.Text = "no_such_file";
+                filter.searchButton.PerformClick();
+                Assert.Empty(GenericArmGUI.DocList.Items);
+                Assert.True(filter.Enabled);
+                Assert.True(GenericArmGUI.DocList.Height > 0);
+                Control[] fields = filter.Controls.Cast<Control>().Where(c => c.Visible).ToArray();
+                Assert.DoesNotContain(fields, a => fields.Any(b => b != a && b.Bounds.IntersectsWith(a.Bounds)));
+            }
+            finally
+            {
+                filter.FileNameEdit.Text = "";
             }
         }
     }

@@ -1,7 +1,13 @@
+using System;
 using System.IO;
+using System.Linq;
 using System.Text;
+using System.Windows.Forms;
+using Courier.NET;
+using Courier.NET.DB;
 using Courier.NET.engine;
 using MelveLin.engine;
+using MelveLin.GUI;
 using MelveLin.util;
 using Xunit;
 
@@ -36,6 +42,53 @@ namespace Plugin018.Tests
                 Assert.DoesNotContain("отсутствия в имеющихся плагинах", user.All);
                 Assert.DoesNotContain("###", page());
             }
+        }
+
+        /// <summary>The daily page's day links open Входящие / Отправленные with that day's documents only.</summary>
+        [Fact]
+        public void DayLinksOfTheDailyPageListThatDaysDocuments()
+        {
+            CourierEngine engine = Host.Engine;
+            DateTime day = DateTime.Today.AddDays(-10).AddHours(12);
+            Func<bool, DateTime, CourierDocument> moved = (incoming, date) =>
+            {
+                CourierDocument d = ArchiveTests.newDoc(engine, "PLAINTEXT", incoming ? "RECEIVED" : "SENT", date, incoming);
+                DBHelper.execute("UPDATE DOCS SET DOC_TRANSFER_DATE=@param1 WHERE DOC_ID=@param2", date, d.Id);
+                return d;
+            };
+            CourierDocument received = moved(true, day), sent = moved(false, day);
+            moved(true, day.AddDays(-1));
+            moved(false, day.AddDays(-1));
+            ((CourierNETMainForm)GenericArmGUI.mainForm).FilterBox.Visible = true;
+            string period = " PERIOD " + day.ToString("dd.MM.yyyy") + " " + day.ToString("dd.MM.yyyy") + " INIT";
+            using (User user = new User())
+                Assert.True(engine.performAction("DAILY_BLOG"), user.All);
+            foreach (CourierDocument doc in new[] { received, sent })
+            {
+                string link = "#cc_select_folder_" + (doc.isIncoming ? "INCOMING" : "SENT") + period;
+                Assert.Contains(link, page());
+                using (User user = new User())
+                {
+                    Assert.True(engine.performWebAction(link));
+                    Assert.Equal("", user.All);
+                }
+                Assert.Equal(new[] { doc.Id }, GenericArmGUI.DocList.Items.Cast<ListViewItem>().Select(i => ((CourierDocument)i.Tag).Id));
+                ((IFilterPlugin)GenericArmGUI.getInstance().currentFolder.filterPlugin).resetFilter();
+            }
+        }
+
+        /// <summary>After "Установить обновления" fails (no CourierUpdater.exe) folders open again.</summary>
+        [Fact]
+        public void FoldersOpenAfterAFailedUpdateInstall()
+        {
+            GenericArmGUI.getInstance().selectFolder("SENT");
+            using (User user = new User())
+            {
+                Assert.True(Host.Engine.performAction("UPDATE INSTALL"));
+                Assert.Contains("Не удалось запустить утилиту обновления!", user.All);
+            }
+            GenericArmGUI.getInstance().selectFolder("DRAFT");
+            Assert.Equal("DRAFT", GenericArmGUI.getInstance().currentFolder.name);
         }
     }
 }

@@ -897,6 +897,8 @@ namespace Courier.NET.GUI
                                 form1.FilterBox.Height = filterGUI.Height + 20;
                                 form1.FilterBox.Controls.Add(filterGUI);
                                 filterGUI.Dock = DockStyle.Top;
+                                // the list below the panel keeps its least height
+                                form1.splitContainer2.SplitterDistance = Math.Max(form1.splitContainer2.SplitterDistance, form1.FilterBox.Height + form1.splitContainer2.Panel1MinSize);
                             }
                             if (periodSpecifiedInCaption)
                             {
@@ -1152,7 +1154,7 @@ namespace Courier.NET.GUI
             return currentDocFilter;
         }
 
-        public void refreshDocList1()
+        public override void refreshDocList1()
         {
             // Filling runs with the abort flag cleared and the caller's previous value is put back
             // afterwards, so a refresh from outside selectFolder is never cut short by an earlier
@@ -1235,7 +1237,7 @@ namespace Courier.NET.GUI
 					if (abortCurrentListFilling)
 					{
 						showState("");
-                        return;
+                        throw new Exception("SILENT");
                     }
 					
 					showState("Получение списка документов...", -1);

@@ -1625,6 +1625,8 @@ namespace Courier.NET.engine
             }
             catch (Exception ex)
             {
+                // no restart follows: folders open again
+                CourierGUI.isRestartingForUpdateApp = false;
                 Instance.getGUI().showErrorMessage("Не удалось запустить утилиту обновления!", ex);
                 return;
             }

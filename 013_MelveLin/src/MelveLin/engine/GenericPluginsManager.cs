@@ -45,6 +45,8 @@ namespace MelveLin.engine
             try
             {
                 loadAssembly(GetType().Assembly);
+                // плагины самой библиотеки (DefaultFilterPlugin)
+                loadAssembly(typeof(GenericPluginsManager).Assembly);
                 if (Directory.Exists(getPluginsDir()))
                 {
                     foreach (string dll in Directory.GetFiles(getPluginsDir(), "*.dll").OrderBy(s => s))

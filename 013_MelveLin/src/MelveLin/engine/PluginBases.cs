@@ -59,6 +59,7 @@ namespace MelveLin.engine
     /// <summary>
     /// Панель фильтра папки: период, имя файла, описание.
     /// </summary>
+    [FilterPlugin]
     public class DefaultFilterPlugin : UserControl, IFilterPlugin
     {
         public Dictionary<string, object> parameters = new Dictionary<string, object>();
@@ -69,17 +70,17 @@ namespace MelveLin.engine
         public ComboBox predefinedPeriodsCB = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(306, 4), Width = 120 };
         public Label filenamelabel = new Label { Text = "Файл", AutoSize = true, Location = new Point(4, 34) };
         public TextBox FileNameEdit = new TextBox { Location = new Point(70, 30), Width = 230 };
-        public Label label4 = new Label { Text = "Описание", AutoSize = true, Location = new Point(4, 60) };
-        public TextBox DescBox = new TextBox { Location = new Point(70, 56), Width = 230 };
-        public Button searchButton = new Button { Text = "Найти", Location = new Point(306, 54), Width = 120 };
+        public Label label4 = new Label { Text = "Описание", AutoSize = true, Location = new Point(306, 34) };
+        public TextBox DescBox = new TextBox { Location = new Point(370, 30), Width = 230 };
+        public Button searchButton = new Button { Text = "Найти", Location = new Point(606, 28), Width = 120 };
         /// <summary>Меню фильтра: очистка полей.</summary>
-        public Button MenuBtn = new Button { Text = "...", Location = new Point(432, 54), Width = 28 };
+        public Button MenuBtn = new Button { Text = "...", Location = new Point(732, 28), Width = 28 };
 
         public DefaultFilterPlugin()
         {
-            Height = 84;
+            Height = 58;
             Controls.AddRange(new Control[] { label1, dateFromPicker, label2, dateToPicker, predefinedPeriodsCB, filenamelabel, FileNameEdit, label4, DescBox, searchButton, MenuBtn });
-            searchButton.Click += (s, e) => { GenericArmGUI g = GenericArmGUI.getInstance(); if (g != null) g.refreshDocList(); };
+            searchButton.Click += (s, e) => { GenericArmGUI g = GenericArmGUI.getInstance(); if (g != null) g.refreshDocList1(); };
             ContextMenuStrip menu = new ContextMenuStrip();
             menu.Items.Add("Очистить фильтр", null, (s, e) => { resetFilter(); searchButton.PerformClick(); });
             MenuBtn.Click += (s, e) => menu.Show(MenuBtn, new Point(0, MenuBtn.Height));
