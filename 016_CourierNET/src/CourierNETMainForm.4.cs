@@ -358,7 +358,7 @@ namespace Courier.NET
         private void createTestDoc(string docType, string code, string version)
         {
             gui.engine.PluginsManager.getCreateDocPlugin(docType, code, version).createDoc(docType, code, version);
-            gui.refreshDocList();
+            gui.refreshDocList1();
         }
 
         private void тест1110009503ToolStripMenuItem_Click(object sender, EventArgs e) { createTestDoc("UT229", "1110009", "5.03"); }

@@ -59,7 +59,8 @@ namespace Plugin018.Tests
             GenericArmGUI.DocList.Items.Cast<ListViewItem>().Single(i => ((CourierDocument)i.Tag).Id == sent.Id).Selected = true;
             using (new User())
                 Assert.True(engine.performAction("ARCHIVEDOC"));
-            Assert.DoesNotContain(sent.Id, listed("SENT"));
+            // the action's own refresh of the list shown
+            Assert.DoesNotContain(sent.Id, GenericArmGUI.DocList.Items.Cast<ListViewItem>().Select(i => ((CourierDocument)i.Tag).Id));
             Assert.Contains(sent.Id, listed("ARCHIVE_OUT"));
             Assert.Equal("ArchiveFilterPlugin", form.FilterBox.Controls[0].GetType().Name);
 

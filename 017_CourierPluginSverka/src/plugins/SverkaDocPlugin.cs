@@ -169,7 +169,7 @@ namespace CourierPluginSverka.plugins
             if (wizard.Run())
             {
                 engine.getGUI().MainFoldersTree.refreshHotCount(new string[] { });
-                engine.getGUI().refreshDocList();
+                engine.getGUI().refreshDocList1();
             }
         }
 

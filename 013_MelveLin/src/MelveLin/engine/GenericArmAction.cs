@@ -143,7 +143,7 @@ namespace MelveLin.engine
             if (res && gui != null)
             {
                 if (!string.IsNullOrEmpty(GoToFolder)) gui.selectGUIFolder(GoToFolder);
-                else gui.refreshDocList();
+                else gui.refreshDocList1();
             }
             return res;
         }

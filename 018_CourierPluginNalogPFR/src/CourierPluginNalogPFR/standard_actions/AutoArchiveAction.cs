@@ -47,7 +47,7 @@ namespace CourierPluginNalogPFR.standard_actions
                 GenericArmGUI.getInstance().showMessage("Перенесено в архив " + TextUtils.verboseDocNum(n));
                 // The list is refreshed so that the newly archived documents drop out of the main
                 // folders.
-                GenericArmGUI.getInstance().refreshDocList();
+                GenericArmGUI.getInstance().refreshDocList1();
 		        return true;
 		    }
 		    return false;

@@ -77,7 +77,7 @@ namespace CourierPluginCZN.plugins.letter
                 if (wizard.Run())
                 {    
                     this.engine.getGUI().MainFoldersTree.refreshHotCount();
-                    this.engine.getGUI().refreshDocList();
+                    this.engine.getGUI().refreshDocList1();
                 }
             }
             return id;
