@@ -60,6 +60,13 @@ namespace Courier.NET
         public CourierEngine Engine { get; set; }
         public CourierAbonent Abonent { get; set; }
 
+        /// <summary>Карточка открывается на вкладке дополнительных сведений (письмо НП - при незаполненном адресе).</summary>
+        public bool ExtOrgInfoShow
+        {
+            get { return AdditionalTabControl.SelectedTab == tabPageExtra; }
+            set { AdditionalTabControl.SelectedTab = value ? tabPageExtra : certs; }
+        }
+
         /// <summary>Тип абонентов, которые редактирует карточка ("" - любой).</summary>
         public virtual string AbnType { get; set; } = "";
 
@@ -76,9 +83,11 @@ namespace Courier.NET
             StartPosition = FormStartPosition.CenterParent;
             ClientSize = new Size(640, 520);
             tabControl1 = new TabControl { Dock = DockStyle.Fill };
-            tabPageMain = new TabPage("Основные сведения");
+            // the main page and the button panel have their size in the card before their anchored controls are added: an anchored
+            // control keeps the distances to the edges its parent has when it is added (default sizes pushed them out of the card)
+            tabPageMain = new TabPage("Основные сведения") { Size = new Size(632, 447) };
             tabControl1.TabPages.Add(tabPageMain);
-            panel1 = new Panel { Dock = DockStyle.Bottom, Height = 47 };
+            panel1 = new Panel { Dock = DockStyle.Bottom, Size = new Size(640, 47) };
             okButton = new Button { Text = "Сохранить", Size = new Size(100, 28), Location = new Point(420, 9), Anchor = AnchorStyles.Top | AnchorStyles.Right };
             cancelButton = new Button { Text = "Отмена", DialogResult = DialogResult.Cancel, Size = new Size(100, 28), Location = new Point(528, 9), Anchor = AnchorStyles.Top | AnchorStyles.Right };
             panel1.Controls.Add(okButton);
@@ -116,6 +125,26 @@ namespace Courier.NET
             certs.Controls.Add(panelCerts);
             tabPageSubAbonents.Controls.Add(panelSubAbn);
             tabPageUsers.Controls.Add(panelUsers);
+            // дополнительные сведения организации - в ExtInfo абонента, где их читают письмо НП и генераторы форматов
+            string[] extra = { "Индекс", "Address/Index", "Код региона", "Address/RegionCode", "Тип района", "Address/DistrictType", "Район", "Address/District",
+                "Город", "Address/City", "Тип нас. пункта", "Address/LocalityType", "Населенный пункт", "Address/Locality", "Тип улицы", "Address/StreetType",
+                "Улица", "Address/Street", "Дом", "Address/House", "Корпус", "Address/Corp", "Квартира", "Address/Apartment",
+                "Фамилия руководителя", "LastName1", "Имя руководителя", "FirstName1", "Отчество руководителя", "MiddleName1",
+                "Фамилия гл. бухгалтера", "LastNameBuh", "Имя гл. бухгалтера", "FirstNameBuh", "Отчество гл. бухгалтера", "MiddleNameBuh",
+                "ОГРН", "OGRN", "ОКПО", "OKPO", "Телефон", "PhoneNumber", "Доп. e-mail", "additionalEmail" };
+            tabPageExtra.AutoScroll = true;
+            for (int i = 0; i < extra.Length / 2; i++)
+            {
+                Point p = new Point(i < 12 ? 6 : 296, i % 12 * 26 + 6);
+                // the city is a key of the Cities reference
+                Control field = extra[2 * i + 1] == "Address/City" ? (Control)new ReferencePicker { ReferenceCategory = "Cities", UseKeyAsValueText = true } : new CourierTextBox();
+                ((ICourierVisualComponent)field).XmlTagName = "ExtInfo/" + extra[2 * i + 1];
+                field.Location = new Point(p.X + 150, p.Y);
+                field.Width = 130;
+                if (field is ReferencePicker) ((ReferencePicker)field).init(null);
+                tabPageExtra.Controls.Add(new Label { Text = extra[2 * i], AutoSize = true, Location = new Point(p.X, p.Y + 3) });
+                tabPageExtra.Controls.Add(field);
+            }
             AdditionalTabControl.TabPages.AddRange(new[] { certs, tabPageSubAbonents, tabPageUsers, tabPageExtra });
             tabPageMain.Controls.Add(AdditionalTabControl);
 

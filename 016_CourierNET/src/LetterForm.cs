@@ -475,9 +475,9 @@ public class LetterForm : GlassedPanelsForm
         if (abonentInfo.inn.Length != 10)
         {
             AbonentInfo.FIO fio = new AbonentInfo.FIO();
-            fio.lastName = ab.getExtProperty("LastName1");
-            fio.firstName = ab.getExtProperty("FirstName1");
-            fio.middleName = ab.getExtProperty("MiddleName1");
+            fio.lastName = ab.getExtProperty("ExtInfo/LastName1");
+            fio.firstName = ab.getExtProperty("ExtInfo/FirstName1");
+            fio.middleName = ab.getExtProperty("ExtInfo/MiddleName1");
             abonentInfo.fio = fio;
         }
         abonentInfo.address = new AbonentInfo.Address();

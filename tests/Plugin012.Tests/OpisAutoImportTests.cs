@@ -4,6 +4,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.Xml;
 using Courier.NET.DB;
+using MelveLin.GUI;
 using Xunit;
 
 namespace Plugin012.Tests
@@ -47,6 +48,30 @@ namespace Plugin012.Tests
             Assert.Equal("1.01", Host.Attr(xml, "//ДокНеФорм/@ПорНомДок"));
             Assert.Equal(new byte[] { 7, 8, 9 }, opis.getAttachments("приложение").Single().getFile());
             Assert.False(Directory.Exists(Path.Combine(dir, "Опись 1")));
+        }
+
+        /// <summary>Сервис - "Импорт файлов JE" (IMPORT_JE, no id) with a requirement selected in the list: its import opens for it.</summary>
+        [Fact]
+        public void ImportFromTheServiceMenuOpensForTheRequirementSelectedInTheList()
+        {
+            CourierDocument treb = NdsRowEditorTests.Incoming("ON_DOCNPNO_7701234567770101001_7701_20261201_3.xml", "1184002",
+                "<?xml version=\"1.0\" encoding=\"windows-1251\"?><Файл><Документ КНД=\"1184002\"><СвОтпрДок><ОтпрНО КодНО=\"7701\" /></СвОтпрДок></Документ></Файл>");
+            treb.isIncoming = true;
+            treb.extState = "UNREAD";
+            treb.update();
+            GenericArmGUI.getInstance().selectFolder("UNREAD_MESSAGES");
+            foreach (ListViewItem i in GenericArmGUI.DocList.Items)
+                i.Selected = ((CourierDocument)i.Tag).Id == treb.Id;
+            int? opened = null;
+            NdsRowEditorTests.Answering(() => Assert.True(Host.Engine.performAction("IMPORT_JE")),
+                NdsRowEditorTests.On("DialogForm", d =>
+                {
+                    d.DialogResult = DialogResult.Cancel;
+                    dynamic o = Application.OpenForms.Cast<Form>().First(x => x.GetType().Name == "OpisAutoImportForm");
+                    opened = o.trebDoc.Id;
+                    o.Close();
+                }));
+            Assert.Equal(treb.Id, opened);
         }
 
         [Fact]

@@ -2,8 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using MelveLin.GUI;
 using MelveLin.util;
 using System.Text;
+using Courier.NET;
 using Courier.NET.DB;
 using Courier.NET.engine;
 using Xunit;
@@ -44,6 +46,27 @@ namespace Plugin012.Tests
             }
         }
     
+
+        /// <summary>"Типичные действия" of a checked bank guarantee notice (1114319) in the drafts: its inventory among them.</summary>
+        [Fact]
+        public void CheckedBankGuaranteeOffersItsInventoryAmongTheTypicalActions()
+        {
+            CourierEngine engine = Host.Engine;
+            CourierDocument doc = new CourierDocument(engine.getDBConnection(), engine);
+            doc.init("UT229", "1114319", "5.01", "UT_BANKGAR_" + Guid.NewGuid().ToString("N") + ".xml", "Банковская гарантия", engine.LocalOrganization.Id, engine.LocalOrganization.Id, "CHECKED");
+            doc.insert();
+            GenericArmGUI.getInstance().selectFolder("DRAFT");
+            try
+            {
+                foreach (ListViewItem i in GenericArmGUI.DocList.Items)
+                    i.Selected = ((CourierDocument)i.Tag).Id == doc.Id;
+                CourierNETMainForm main = (CourierNETMainForm)GenericArmGUI.mainForm;
+                main.AdvActionsBtn.PerformClick();
+                Assert.Contains(main.previewHeadersPanel.Items.Cast<ToolStripItem>(), b => "CREATE_OPIS_FOR_BANK_GARANT".Equals(b.Tag));
+            }
+            // the list would select it again in the folders of the other tests
+            finally { DBHelper.execute("UPDATE DOCS SET DOC_PURGED=1 WHERE DOC_ID=@param1", doc.Id); }
+        }
 
         [Fact]
         public void NoticeIsClonedForTheInterDistrictInspectionTheUserNames()

@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using Courier.NET;
 using Courier.NET.DB;
 using Courier.NET.engine;
+using Courier.NET.VisualComponents;
 using MelveLin.GUI;
 using MelveLin.util;
 using SOEDHttpPortal;
@@ -130,6 +131,74 @@ namespace Plugin018.Tests
             ExchangeTests.abonent(Host.Engine, "НО", "7702", "");
             create(f => f.MsgTextBox.Text = "Прошу прастить задержку", f => (marked = f.MsgTextBox.UnderlinedSections).Count > 0);
             Assert.Equal(new Dictionary<int, int> { { 6, 8 } }, marked);
+        }
+
+        [Fact]
+        public void Letter_WithoutTheAddress_OpensTheCardOnItsExtraTab_WhoseEntriesTheSavedLetterCarries()
+        {
+            CourierEngine engine = Host.Engine;
+            taxpayer(engine);
+            engine.LocalOrganization.extendedInfo = "<extInfo><КПП>770101001</КПП></extInfo>";
+            engine.LocalOrganization.update();
+            CourierAbonent office = ExchangeTests.abonent(engine, "НО", "7703", "");
+            var typed = new Dictionary<string, string> { { "ExtInfo/Address/RegionCode", "77" }, { "ExtInfo/Address/StreetType", "ул" }, { "ExtInfo/Address/Street", "Тверская" },
+                { "ExtInfo/LastName1", "Петров" }, { "ExtInfo/FirstName1", "Петр" }, { "ExtInfo/MiddleName1", "Петрович" } };
+            string tab = null;
+            bool reachable = false;
+            int step = 0;
+            int? id = null;
+            using (Timer t = new Timer { Interval = 150 })
+            {
+                // the letter's OK, the question answered OK, the card filled and saved, then the letter's OK again
+                t.Tick += delegate
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance) != null).ToList())
+                        box.Controls.OfType<Button>().First().PerformClick();
+                    LetterForm letter = Application.OpenForms.OfType<LetterForm>().FirstOrDefault(f => f.Visible);
+                    EditAbonentForm card = Application.OpenForms.OfType<EditAbonentForm>().FirstOrDefault(f => f.Visible);
+                    Button ok = letter == null ? null : (Button)typeof(LetterForm).GetField("OKBtn", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(letter);
+                    if (step == 0 && letter != null)
+                    {
+                        step = 1;
+                        letter.RcptBox.SelectedIndex = letter.RcptBox.Items.Cast<TextAndTagItem>().ToList().FindIndex(i => ((CourierAbonent)i.tag).Id == office.Id);
+                        letter.MsgTextBox.Text = "Прошу провести сверку";
+                        letter.BeginInvoke((Action)ok.PerformClick);
+                    }
+                    else if (step == 1 && card != null)
+                    {
+                        step = 2;
+                        tab = card.AdditionalTabControl.SelectedTab.Text;
+                        foreach (CourierTextBox b in card.tabPageExtra.Controls.OfType<CourierTextBox>().Where(b => typed.ContainsKey(b.XmlTagName)))
+                            b.Text = typed[b.XmlTagName];
+                        card.AdditionalTabControl.SelectedTab = card.tabPageUsers;
+                        reachable = new Control[] { card.okButton, card.cancelButton, card.addUserButton }
+                            .All(b => card.ClientRectangle.Contains(card.RectangleToClient(b.RectangleToScreen(b.ClientRectangle))));
+                        card.BeginInvoke((Action)card.okButton.PerformClick);
+                    }
+                    else if (step == 2 && card == null && letter != null)
+                    {
+                        step = 3;
+                        letter.BeginInvoke((Action)ok.PerformClick);
+                    }
+                    else if (step == 3 && card != null)
+                    {
+                        // asked once more: the card saved nothing; the card and the letter are closed
+                        step = 4;
+                        card.DialogResult = DialogResult.Cancel;
+                    }
+                    else if (step == 4 && card == null && letter != null)
+                        letter.BeginInvoke((Action)(() => letter.DialogResult = DialogResult.Cancel));
+                };
+                t.Start();
+                id = engine.PluginsManager.getCreateDocPlugin("NALOGLetter", "", "").createDoc("NALOGLetter", "", "");
+            }
+            Assert.Equal("Дополнительно", tab);
+            Assert.True(reachable);
+            Assert.Equal("77", AGenericDBRecord.get<CourierAbonent>("ABN_ID=@param1", engine.LocalOrganization.Id).getExtProperty("ExtInfo/Address/RegionCode"));
+            string text = Encoding.GetEncoding(1251).GetString(engine.getFileStore().readFile(id.Value, get(id.Value).filename, false));
+            Assert.Contains("КодРегион=\"77\"", text);
+            Assert.Contains("Улица=\"ул Тверская\"", text);
+            Assert.Contains("<ФИО Фамилия=\"Петров\" Имя=\"Петр\" Отчество=\"Петрович\"", text);
         }
 
         /// <summary>

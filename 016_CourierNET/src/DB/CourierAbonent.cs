@@ -444,9 +444,8 @@ namespace Courier.NET.DB
                     else
                     {
 
-                        // A name containing "/" is treated as a path relative to the root. If the
-                        // parent path does not exist, the full name, slashes included, is passed
-                        // to CreateElement, which throws, and false is returned.
+                        // A name containing "/" is treated as a path relative to the root; the
+                        // parent elements that do not exist yet (e.g. ExtInfo/Address) are created.
                         if (propName.Contains("/"))
                         {
                             string[] xpathPath = propName.Split('/');
@@ -454,7 +453,10 @@ namespace Courier.NET.DB
                             string fullPath = EXT_INFO_ROOT_NODE;
                             for(int i=0; i<xpathPath.Length-1; i++)
                             {
+                                XmlNode parent = extInfo.SelectSingleNode(fullPath);
                                 fullPath += '/' + xpathPath[i];
+                                if (extInfo.SelectSingleNode(fullPath) == null)
+                                    parent.AppendChild(extInfo.CreateElement(xpathPath[i]));
                             }
                             XmlNode parentNode = extInfo.SelectSingleNode(fullPath);
                             if (parentNode != null)

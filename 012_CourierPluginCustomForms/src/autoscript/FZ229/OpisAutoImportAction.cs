@@ -11,13 +11,13 @@ namespace CourierPluginCustomForms.autoscript.FZ229
     public class OpisAutoImportAction : IActionPluginExt
     {
         /// <summary>
-        /// Loads the demand named by parameter and opens the inventory import dialog for it.
+        /// Loads the demand named by parameter (or selected) and opens the inventory import dialog for it.
         /// </summary>
         public bool execute(GenericArmEngine engine, string parameter) {
-            // The parameter must be the demand's numeric document id; int.Parse throws on null or
-            // non-numeric text.
-            int docId = int.Parse(parameter);
-            CourierDocument trebDoc = AGenericDBRecord.getById<CourierDocument>(docId);
+            // The parameter is the demand's numeric document id; without one (the Сервис menu item)
+            // the demand selected in the document list is taken.
+            CourierDocument trebDoc = string.IsNullOrEmpty(parameter) ? MelveLin.GUI.GenericArmGUI.getInstance().getSelectedDocument() as CourierDocument
+                : AGenericDBRecord.getById<CourierDocument>(int.Parse(parameter));
             string curFormatVer;
             // The returned plugin is told which demand it answers.
             ICreateDocPlugin opisPlugin = FZ229DocPlugin534.getCreateOpisPlugin(trebDoc, out curFormatVer);
