@@ -684,7 +684,7 @@ namespace MelveLin.GUI
             fillDocList(documents);
         }
 
-        /// <summary>Обновление списка по запросу извне (кнопка фильтра): не прерывается прошлым выбором папки.</summary>
+        /// <summary>Обновление списка по запросу извне (кнопка фильтра, действие над документом): не прерывается прошлым выбором папки.</summary>
         public virtual void refreshDocList1() { refreshDocList(); }
 
         public void updateListViewColumns(List<CourierDocListColumn> columns, ListView list)
