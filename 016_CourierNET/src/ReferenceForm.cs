@@ -54,7 +54,7 @@ namespace Courier.NET
             toolStrip1 = new ToolStrip { Dock = DockStyle.Top };
             FastSearchBox = new TextBox { Dock = DockStyle.Top };
             toolStrip1.Items.Add(new ToolStripLabel("Поиск:"));
-            Panel bottom = new Panel { Dock = DockStyle.Bottom, Height = 44 };
+            Panel bottom = new Panel { Dock = DockStyle.Bottom, Size = new Size(ClientSize.Width, 44) };
             linkLabel1 = new LinkLabel { Text = "Добавить", AutoSize = true, Location = new Point(10, 14) };
             linkLabel2 = new LinkLabel { Text = "Изменить", AutoSize = true, Location = new Point(90, 14) };
             okButton = new Button { Text = "Выбрать", DialogResult = DialogResult.OK, Size = new Size(90, 28), Anchor = AnchorStyles.Top | AnchorStyles.Right, Location = new Point(440, 8) };

@@ -23,11 +23,13 @@ namespace CourierNET.Tests
             DBHelper.execute("INSERT INTO REFERENCE (REF_CATEGORY, REF_KEY, REF_VALUE, REF_VAL2) VALUES ('Физлица', '500100732259', 'Иванов И.И.', 'Директор')");
             DBHelper.execute("INSERT INTO REFERENCE (REF_CATEGORY, REF_KEY, REF_VALUE, REF_VAL2) VALUES ('Физлица', '771234567890', 'Петров П.П.', 'Бухгалтер')");
             int shown = 0;
+            bool buttonsInside = false;
             CourierStartFixture.Answer = f =>
             {
                 ReferenceForm r = f as ReferenceForm;
                 if (r == null) return null;
                 shown = r.refListView.Items.Count;
+                buttonsInside = r.okButton.Right <= r.ClientSize.Width && r.cancelButton.Right <= r.ClientSize.Width;
                 r.refListView.Items.Cast<ListViewItem>().Single(i => ((CourierRefEntry)i.Tag).Key == "771234567890").Selected = true;
                 return DialogResult.OK;
             };
@@ -35,6 +37,7 @@ namespace CourierNET.Tests
             {
                 CourierRefEntry e = CourierGUI.Instance.getReferenceEntry("Физлица");
                 Assert.Equal(2, shown);
+                Assert.True(buttonsInside);
                 Assert.Equal("Петров П.П.", e.getColumnValue("ФИО"));
             }
             finally { CourierStartFixture.Answer = null; }

@@ -44,28 +44,31 @@ namespace Plugin018.Tests
             }
         }
 
-        /// <summary>The daily page's day links open Входящие / Отправленные with that day's documents only.</summary>
+        /// <summary>The daily page's day links select Входящие / Отправленные with the documents the page shows under that day
+        /// (sent that day, one drafted earlier among them); the folder can then be left and selected again in the tree.</summary>
         [Fact]
         public void DayLinksOfTheDailyPageListThatDaysDocuments()
         {
             CourierEngine engine = Host.Engine;
             DateTime day = DateTime.Today.AddDays(-10).AddHours(12);
-            Func<bool, DateTime, CourierDocument> moved = (incoming, date) =>
+            Func<bool, DateTime, DateTime, CourierDocument> moved = (incoming, created, date) =>
             {
-                CourierDocument d = ArchiveTests.newDoc(engine, "PLAINTEXT", incoming ? "RECEIVED" : "SENT", date, incoming);
+                CourierDocument d = ArchiveTests.newDoc(engine, "PLAINTEXT", incoming ? "RECEIVED" : "SENT", created, incoming);
                 DBHelper.execute("UPDATE DOCS SET DOC_TRANSFER_DATE=@param1 WHERE DOC_ID=@param2", date, d.Id);
                 return d;
             };
-            CourierDocument received = moved(true, day), sent = moved(false, day);
-            moved(true, day.AddDays(-1));
-            moved(false, day.AddDays(-1));
-            ((CourierNETMainForm)GenericArmGUI.mainForm).FilterBox.Visible = true;
+            CourierDocument received = moved(true, day, day), sent = moved(false, day.AddDays(-2), day);
+            moved(true, day.AddDays(-1), day.AddDays(-1));
+            moved(false, day, day.AddDays(1));
+            CourierNETMainForm form = (CourierNETMainForm)GenericArmGUI.mainForm;
+            form.FilterBox.Visible = true;
+            GenericArmGUI.getInstance().selectGUIFolder("DRAFT");
             string period = " PERIOD " + day.ToString("dd.MM.yyyy") + " " + day.ToString("dd.MM.yyyy") + " INIT";
             using (User user = new User())
                 Assert.True(engine.performAction("DAILY_BLOG"), user.All);
             foreach (CourierDocument doc in new[] { received, sent })
             {
-                string link = "#cc_select_folder_" + (doc.isIncoming ? "INCOMING" : "SENT") + period;
+                string folder = doc.isIncoming ? "INCOMING" : "SENT", link = "#cc_select_folder_" + folder + period;
                 Assert.Contains(link, page());
                 using (User user = new User())
                 {
@@ -73,7 +76,13 @@ namespace Plugin018.Tests
                     Assert.Equal("", user.All);
                 }
                 Assert.Equal(new[] { doc.Id }, GenericArmGUI.DocList.Items.Cast<ListViewItem>().Select(i => ((CourierDocument)i.Tag).Id));
+                Assert.Equal(folder, form.MainTreeView.SelectedNode.Tag);
+                Assert.Equal("ПАПКА \"" + (doc.isIncoming ? "Входящие" : "Отправленные") + "\"", form.FilterBox.Text);
                 ((IFilterPlugin)GenericArmGUI.getInstance().currentFolder.filterPlugin).resetFilter();
+                form.MainTreeView.SelectedNode = GenericArmGUI.getInstance().findFolderNode("DRAFT");
+                form.MainTreeView.SelectedNode = GenericArmGUI.getInstance().findFolderNode(folder);
+                Assert.Equal(folder, GenericArmGUI.getInstance().currentFolder.name);
+                Assert.Contains(doc.Id, GenericArmGUI.DocList.Items.Cast<ListViewItem>().Select(i => ((CourierDocument)i.Tag).Id));
             }
         }
 

@@ -193,7 +193,7 @@ namespace Courier.NET.VisualComponents
             helper.GetMethod("updateTabHeaders").Invoke(null, new object[] { courierTabControl1 });
         }
 
-        /// <summary>Строки раздела в файл: правленая строка - XML ее редактора, прочие - атрибутами строки требования.</summary>
+        /// <summary>Строки раздела в файл: правленая строка - XML ее редактора, прочие - строкой требования целиком.</summary>
         private XmlNode writeRows(object sender, XmlNode parent)
         {
             CourierGridView grid = (CourierGridView)sender;

@@ -650,12 +650,18 @@ namespace MelveLin.GUI
             refreshDocList();
         }
 
-        /// <summary>Выбор узла папки в дереве (по имени папки в Tag узла).</summary>
+        /// <summary>Выбор узла папки в дереве (по имени папки в Tag узла); параметры после имени
+        /// ("SENT PERIOD ...") передаются выбору папки через folderParameters.</summary>
         public virtual void selectGUIFolder(string name, int? recentDocId = null)
         {
             if (recentDocId != null) lastSelectedDocId = (int)recentDocId;
-            TreeNode node = findFolderNode(name);
-            if (node != null && iArmMainForm != null) iArmMainForm.getMainTreeView().SelectedNode = node;
+            string[] parts = name.Split(new[] { ' ' }, 2);
+            TreeNode node = findFolderNode(parts[0]);
+            if (node != null && iArmMainForm != null && iArmMainForm.getMainTreeView().SelectedNode != node)
+            {
+                folderParameters = parts.Length > 1 ? parts[1] : "";
+                iArmMainForm.getMainTreeView().SelectedNode = node;
+            }
             else selectFolder(name);
         }
 

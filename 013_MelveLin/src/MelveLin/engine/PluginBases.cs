@@ -63,6 +63,8 @@ namespace MelveLin.engine
     public class DefaultFilterPlugin : UserControl, IFilterPlugin
     {
         public Dictionary<string, object> parameters = new Dictionary<string, object>();
+        /// <summary>Дата, к которой применяется период: дата передачи (по ней ежедневная страница группирует документы и задает период ссылкам дней).</summary>
+        protected string periodDateColumn = "DOC_TRANSFER_DATE";
         public Label label1 = new Label { Text = "Период с", AutoSize = true, Location = new Point(4, 8) };
         public DateTimePicker dateFromPicker = new DateTimePicker { Format = DateTimePickerFormat.Short, Location = new Point(70, 4), Width = 100, ShowCheckBox = true, Checked = false };
         public Label label2 = new Label { Text = "по", AutoSize = true, Location = new Point(176, 8) };
@@ -101,8 +103,8 @@ namespace MelveLin.engine
         {
             parameters = new Dictionary<string, object>();
             List<string> cond = new List<string>();
-            if (dateFromPicker.Checked) { cond.Add("DOC_CREATE_DATE>=@fltFrom"); parameters["fltFrom"] = dateFromPicker.Value.Date; }
-            if (dateToPicker.Checked) { cond.Add("DOC_CREATE_DATE<@fltTo"); parameters["fltTo"] = dateToPicker.Value.Date.AddDays(1); }
+            if (dateFromPicker.Checked) { cond.Add(periodDateColumn + ">=@fltFrom"); parameters["fltFrom"] = dateFromPicker.Value.Date; }
+            if (dateToPicker.Checked) { cond.Add(periodDateColumn + "<@fltTo"); parameters["fltTo"] = dateToPicker.Value.Date.AddDays(1); }
             if (FileNameEdit.Text.Trim() != "") { cond.Add("DOC_FILENAME LIKE @fltFile"); parameters["fltFile"] = "%" + FileNameEdit.Text.Trim() + "%"; }
             if (DescBox.Text.Trim() != "") { cond.Add("DOC_DESCRIPTION LIKE @fltDesc"); parameters["fltDesc"] = "%" + DescBox.Text.Trim() + "%"; }
             return string.Join(" AND ", cond);

@@ -19,6 +19,8 @@ namespace CourierPluginNalogPFR.standard_plugins
         /// </summary>
         public ArchiveFilterPlugin()
         {
+            // the archive lists drafts too, so its period applies to the creation date shown in the list
+            periodDateColumn = "DOC_CREATE_DATE";
             // During plugin loading the instance stays without controls; anything that touches
             // StateBox later will fail on such an instance.
             if (GenericPluginsManager.pluginsLoadingInProgress) return;
