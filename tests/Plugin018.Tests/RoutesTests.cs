@@ -45,7 +45,7 @@ namespace Plugin018.Tests
         }
 
         /// <summary>The daily page's day links select Входящие / Отправленные with the documents the page shows under that day
-        /// (sent that day, one drafted earlier among them); the folder can then be left and selected again in the tree.</summary>
+        /// (sent that day, one drafted earlier among them, whatever text the folder's filter was left with); the folder can then be left and selected again in the tree.</summary>
         [Fact]
         public void DayLinksOfTheDailyPageListThatDaysDocuments()
         {
@@ -69,6 +69,11 @@ namespace Plugin018.Tests
             foreach (CourierDocument doc in new[] { received, sent })
             {
                 string folder = doc.isIncoming ? "INCOMING" : "SENT", link = "#cc_select_folder_" + folder + period;
+                // text left in the folder's filter from an earlier search: the link's INIT clears it
+                form.MainTreeView.SelectedNode = GenericArmGUI.getInstance().findFolderNode(folder);
+                DefaultFilterPlugin filter = (DefaultFilterPlugin)GenericArmGUI.getInstance().currentFolder.filterPlugin;
+                (doc.isIncoming ? filter.DescBox : filter.FileNameEdit).Text = "нет такого";
+                form.MainTreeView.SelectedNode = GenericArmGUI.getInstance().findFolderNode("DRAFT");
                 Assert.Contains(link, page());
                 using (User user = new User())
                 {
@@ -78,6 +83,7 @@ namespace Plugin018.Tests
                 Assert.Equal(new[] { doc.Id }, GenericArmGUI.DocList.Items.Cast<ListViewItem>().Select(i => ((CourierDocument)i.Tag).Id));
                 Assert.Equal(folder, form.MainTreeView.SelectedNode.Tag);
                 Assert.Equal("ПАПКА \"" + (doc.isIncoming ? "Входящие" : "Отправленные") + "\"", form.FilterBox.Text);
+                Assert.Equal("", filter.FileNameEdit.Text + filter.DescBox.Text);
                 ((IFilterPlugin)GenericArmGUI.getInstance().currentFolder.filterPlugin).resetFilter();
                 form.MainTreeView.SelectedNode = GenericArmGUI.getInstance().findFolderNode("DRAFT");
                 form.MainTreeView.SelectedNode = GenericArmGUI.getInstance().findFolderNode(folder);

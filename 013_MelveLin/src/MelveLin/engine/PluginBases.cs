@@ -97,7 +97,8 @@ namespace MelveLin.engine
             if (box != null) box.BackColor = box.Text == "" ? Color.White : Color.Yellow;
         }
 
-        public virtual void init() { }
+        /// <summary>Сброс фильтра перед периодом, заданным извне (INIT в параметрах папки): период остается единственным условием.</summary>
+        public virtual void init() { resetFilter(); }
 
         public virtual string getSQLFilterExpression()
         {
