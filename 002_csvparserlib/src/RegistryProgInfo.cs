@@ -93,7 +93,7 @@ namespace csv_parser_lib
             // appears twice.
             foreach (var s in sarr)
             {
-                processTokens(s, extLog,
+                processTokens(s.ToLower(), extLog,
                     (n, v) =>
                     {
                         // Returning true keeps iterating, so all matches are collected.
