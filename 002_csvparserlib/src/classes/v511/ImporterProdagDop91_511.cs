@@ -99,7 +99,7 @@ namespace csv_parser_lib.classes.v511
             // without one stops with an exception.
             if (listItogoSegments.Count == 0)
                 throw new System.Exception("В документе не найдено строчки с исходными значениями Итого, расчет сумм невозможен!");
-            this.itogo = stoimProd20 = stoimProd18 = stoimProd10 = stoimProd0 = sumNds20 = sumNds18 = sumNds10 = 0;
+            this.itogo = stoimProd20 = stoimProd18 = stoimProd10 = stoimProd7 = stoimProd5 = stoimProd0 = sumNds20 = sumNds18 = sumNds10 = sumNds7 = sumNds5 = 0;
             // The first total row sets the sums, and these are then copied into the underscored
             // fields that are written as the sheet totals.
             calcLocal(listItogoSegments[0]);
