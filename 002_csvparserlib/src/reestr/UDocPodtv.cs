@@ -22,10 +22,11 @@ namespace csv_parser_lib.reestr
             vidDok = getShort(sarr[6].Trim());
             nomDok = sarr[7].Trim();
             string sdat = sarr[8].Trim();
-            // For a range such as "01.02.2021-05.02.2021" only the first 10 characters are kept,
-            // so the left date needs exactly that length.
-            if(sdat.Contains("-")) {//только левую часть даты если указаны 2 даты через дефис
-                sdat = sdat.Substring(0, 10);
+            // For a range such as "01.02.2021-05.02.2021" only the left date is kept: the part before
+            // the first hyphen, or the first 10 characters when that part alone is not a date.
+            if(sdat.Contains("-") && !DateTime.TryParse(sdat, out _)) {//только левую часть даты если указаны 2 даты через дефис
+                string left = sdat.Split('-')[0].Trim();
+                sdat = (sdat.Length >= 10 && !DateTime.TryParse(left, out _)) ? sdat.Substring(0, 10) : left;
             }
             // Swaps the first two parts, so "03/09/2021" becomes "09/03/2021" before parsing with
             // the current culture.
