@@ -409,6 +409,7 @@ namespace LoadersMain
 					StazhPeriod nb = new StazhPeriod();
 					nb.per_s = getNodeValue(nBase, @"ИС:Период/УТ:С");
 					nb.per_po = getNodeValue(nBase, @"ИС:Период/УТ:По");
+					nb.categoria_zl = getNodeValue(nBase, @"КатегорияЗЛ");
 
 					var listBase2 = getNodes(nBase, "ИС:ЛьготныйСтаж");
 					foreach (XmlNode nBase2 in listBase2)
