@@ -428,11 +428,13 @@ namespace CommonWpfLib.XSD
         private void cbMaxLen_Click(object sender, RoutedEventArgs e)
         {
             tbMaxLen.IsEnabled = ((sender as CheckBox).IsChecked ?? false);
+            refreshRes();
         }
 
         private void cbLen_Click(object sender, RoutedEventArgs e)
         {
             tbLen.IsEnabled = ((sender as CheckBox).IsChecked ?? false);
+            refreshRes();
         }
 
         private void tbLen_TextChanged(object sender, TextChangedEventArgs e)
@@ -462,6 +464,7 @@ namespace CommonWpfLib.XSD
         private void cbReal_Click(object sender, RoutedEventArgs e)
         {
             tbReal.IsEnabled = ((sender as CheckBox).IsChecked ?? false);
+            refreshRes();
         }
 
         public static void setRestrKpp(TextBox t)
