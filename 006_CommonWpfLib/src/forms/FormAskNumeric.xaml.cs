@@ -78,7 +78,9 @@ namespace CommonWpfLib.forms
                 string r = checkText != null ? checkText(textBox1.Text) : null;
                 if (String.IsNullOrWhiteSpace(r))
                 {
-                    this.DialogResult = true;
+                    int n;
+                    if (checkText != null || int.TryParse(textBox1.Text.Trim(), out n))
+                        this.DialogResult = true;
                 }
                 else
                 {
