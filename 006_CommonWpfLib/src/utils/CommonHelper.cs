@@ -424,7 +424,7 @@ namespace CommonWpfLib.utils
             }
             foreach (Inline i in list) {
                 ii = i as Inline;
-                dst.Inlines.Add(ii);
+                dst.Inlines.Add(getInlineFromXaml(XamlWriter.Save(ii)));
             }
         }
         
