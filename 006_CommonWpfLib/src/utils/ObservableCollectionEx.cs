@@ -52,15 +52,21 @@ namespace CommonWpfLib.utils
 
         /// <summary>
         /// Moves each item to its sorted position in order, so earlier positions are settled before
-        /// later ones; uses IndexOf, so duplicate items resolve to their first occurrence.
+        /// later ones; each item is searched for from its target position onward, so duplicates are each placed.
         /// </summary>
         private void InternalSort(IEnumerable<T> sortedItems)
         {
             var sortedItemsList = sortedItems.ToList();
 
-            foreach (var item in sortedItemsList)
+            for (int i = 0; i < sortedItemsList.Count; i++)
             {
-                Move(IndexOf(item), sortedItemsList.IndexOf(item));
+                var item = sortedItemsList[i];
+                int oldIndex = i;
+                while (!EqualityComparer<T>.Default.Equals(Items[oldIndex], item))
+                {
+                    oldIndex++;
+                }
+                Move(oldIndex, i);
             }
         }
     }
