@@ -76,6 +76,7 @@ namespace CommonWpfLib.utils.html
                     // The tag is the text from the last "<" to this ">", e.g. "<td colspan=2>"
                     // gives tag "<td" and attributes "colspan=2".
                     int iLast = s2.LastIndexOf("<");
+                    if (iLast < 0) continue;
                     string quickOpen = s2.Substring(iLast);
 
                     string tagTypeStr = "";
@@ -194,19 +195,24 @@ namespace CommonWpfLib.utils.html
                         if (!string.IsNullOrWhiteSpace(properStr))
                         {
 
-                            // Attributes are parsed by wrapping them in a dummy XML element, so
-                            // they must be well-formed XML (quoted values); otherwise LoadXml
-                            // throws.
+                            // Attributes are parsed by wrapping them in a dummy XML element; if
+                            // they are not well-formed XML (quoted values), the spans stay 1.
                             string xmlnew = "<a " + properStr + " />";
                             XmlDocument xd = new XmlDocument();
-                            xd.LoadXml(xmlnew);
-                            XmlAttribute xa = xd.DocumentElement.Attributes["colspan"];
-                            if (xa != null)
-                                colSpan = int.Parse(xa.Value);
+                            try
+                            {
+                                xd.LoadXml(xmlnew);
+                                XmlAttribute xa = xd.DocumentElement.Attributes["colspan"];
+                                if (xa != null)
+                                    colSpan = int.Parse(xa.Value);
 
-                            xa = xd.DocumentElement.Attributes["rowspan"];
-                            if (xa != null)
-                                rowSpan = int.Parse(xa.Value);
+                                xa = xd.DocumentElement.Attributes["rowspan"];
+                                if (xa != null)
+                                    rowSpan = int.Parse(xa.Value);
+                            }
+                            catch (XmlException)
+                            {
+                            }
 
 
 
