@@ -47,11 +47,11 @@ namespace CommonWpfLib.xsl
                 var sv = ti.Content as ScrollViewer;
                 var sp = sv.Content as StackPanel;
                 // Each page built by getNewPAge holds a header StackPanel at index 0 and the
-                // content panel at index 1; its first child is taken as the grid, so this cast
-                // yields null if the page begins with a span or text.
+                // content panel at index 1; the first grid among its children is taken, and a
+                // page without a grid adds nothing.
                 var sp1 = sp.Children[1] as StackPanel;
-                var g = sp1.Children[0] as GridXsl;
-                res.Add(g);
+                var g = sp1.Children.OfType<GridXsl>().FirstOrDefault();
+                if (g != null) res.Add(g);
             }
             return res;
         }
@@ -156,7 +156,8 @@ namespace CommonWpfLib.xsl
                 grid.Margin = new Thickness(10);
 
                 // A table met before any "p" would have no panel, so a page is created for it
-                // here; spans and other nodes get no such fallback and need a panel already.
+                // here; loose spans among children get the same fallback below, while a span node
+                // read directly needs a panel already.
                 if (currentPanel == null) currentPanel = getNewPAge();
                 currentPanel.Children.Add(grid);
             }
@@ -183,6 +184,7 @@ namespace CommonWpfLib.xsl
                 {
                     if (nn1 is WrapPanel)
                     {
+                        if (currentPanel == null) currentPanel = getNewPAge();
                         currentPanel.Children.Add(nn1 as WrapPanel);
                     }
                     else
