@@ -143,13 +143,18 @@ namespace CSCPClient
                     try
                     {
                         cfile = new CSCPFile(connect, tmpPath, appendMode);
-                        filelength = cfile.length();
-                        if (filelength > 0) cfile.seek(filelength);
+                        long existingLength = cfile.length();
+                        if (existingLength > 0)
+                        {
+                            cfile.seek(existingLength);
+                            filelength = existingLength;
+                        }
                     }
                     catch (Exception) { }
                     if (filelength <= 0) filelength = 0;
 
-                    cfile = new CSCPFile(connect, tmpPath, ovverideMode);
+                    if (filelength == 0)
+                        cfile = new CSCPFile(connect, tmpPath, ovverideMode);
                     // Only bytes from the existing server length onward are written; if that
                     // length already covers the array, nothing is sent but the move still happens.
                     sendFileByParts(file, cfile, (int)filelength);
@@ -261,8 +266,8 @@ namespace CSCPClient
                 string repairedFile = errDir + Path.DirectorySeparatorChar + fi.Name;
 
                 // Saved partial data is copied into the start of the buffer and then removed. The
-                // loop still starts from currentFileProgress, set from the offset parameter, not
-                // from the partial length.
+                // loop then continues from the partial length, or from the offset parameter when
+                // there is no partial data.
                 if (File.Exists(repairedFile))
                 {
                     byte[] partialData = File.ReadAllBytes(repairedFile);
@@ -270,6 +275,9 @@ namespace CSCPClient
                     Array.Copy(partialData, readed, offset);
                     File.Delete(repairedFile);
                 }
+
+                currentFileProgress = offset;
+                if (offset > 0) currentFileObj.seek(offset);
 
 
                 while (currentFileLength > currentFileProgress)
@@ -340,10 +348,18 @@ namespace CSCPClient
             foreach (CSCPDirIterator.Entry e in files)
             {
                 CSCPFile cfile = new CSCPFile(connect, e.getName(), filemode);
-                byte[] buf = new byte[cfile.length()];
-                // Entries are read in a single read call, not in packets, so no progress is
-                // reported here.
-                cfile.read(buf);
+                byte[] buf;
+                try
+                {
+                    buf = new byte[cfile.length()];
+                    // Entries are read in a single read call, not in packets, so no progress is
+                    // reported here.
+                    cfile.read(buf);
+                }
+                finally
+                {
+                    cfile.close();
+                }
 
                 if (!Directory.Exists(saveDirectory)) Directory.CreateDirectory(saveDirectory);
                 File.WriteAllBytes(GetLocalPath(saveDirectory, e.getName()), buf);
