@@ -3063,7 +3063,7 @@ namespace WpfFormsLib
         {
           List<string> lst = new List<string>(sarr);
           lst.RemoveAt(lst.Count - 1);
-          PanelMul pm = getPanelByXpath(this, lst, proc);
+          PanelMul pm = getPanelByXpath(this, lst, proc, passExcluded);
           if (pm == null)
             return null;
           pm.refreshOwnDescedants(proc);
@@ -3137,7 +3137,7 @@ namespace WpfFormsLib
         return null;
       lst.RemoveAt(0);
       if (lst.Count > 0)
-        return getPanelByXpath(pm, lst, proc1);
+        return getPanelByXpath(pm, lst, proc1, passExcluded);
       return pm;
     }
 
