@@ -31,6 +31,7 @@ namespace WpfFormsEditor.classes
             // for example a label with line breaks.
             if (needInlines())
             {
+                x1.Inlines.Clear();
                 foreach (Inline i in Inlines)
                 {
                     // A fresh inline of the same type is created because one Inline can belong to
