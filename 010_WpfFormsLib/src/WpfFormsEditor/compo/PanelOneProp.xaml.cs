@@ -148,11 +148,17 @@ namespace WpfFormsEditor.compo
     /// <summary> Возвращает значение. </summary>
     public object getValue1()
       {
-      // An int property returns null here although it is edited in a TextBox.
+      // An int property returns null here when its text is not a number.
       if ( pi.PropertyType == typeof( bool ) )
         return ( f as CheckBox ).IsChecked == true;
       else if ( pi.PropertyType == typeof( string ) )
         return ( f as TextBox ).Text;
+      else if ( pi.PropertyType == typeof( int ) )
+        {
+        int n;
+        if ( int.TryParse( ( f as TextBox ).Text, out n ) )
+          return n;
+        }
       return null;
       }
     public void setBool( Boolean s )
@@ -183,7 +189,7 @@ namespace WpfFormsEditor.compo
         {
         ( f as CheckBox ).IsChecked = (Boolean)v;
         }
-      else if ( pi.PropertyType == typeof( string ) )
+      else if ( pi.PropertyType == typeof( string ) || pi.PropertyType == typeof( int ) )
         {
         ( f as TextBox ).Text = v.ToString();
         ( f as TextBox ).Foreground = Brushes.Black;
