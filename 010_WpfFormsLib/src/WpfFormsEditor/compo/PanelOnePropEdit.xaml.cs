@@ -190,10 +190,15 @@ namespace WpfFormsEditor.compo
     private Double getBigDouble( string s )
       {
       var s2 = CommonUtils.getStringWithCultureSeparator( s );
-      // Unlike TryParse, this throws on text that does not parse, so one bad box among the others
-      // throws from the handler.
+      // Unlike TryParse, this throws on text that does not parse, so the handler checks all four
+      // boxes first.
       var d = Double.Parse( s2 );
       return d;
+      }
+    private Boolean isDouble( string s )
+      {
+      Double d;
+      return Double.TryParse( CommonUtils.getStringWithCultureSeparator( s ), out d );
       }
     void tbThickness_TextChanged( object s, TextChangedEventArgs e )
       {
@@ -212,6 +217,12 @@ namespace WpfFormsEditor.compo
           var tb1 = p.Children[ 1 ] as TextBox;
           var tb2 = p.Children[ 2 ] as TextBox;
           var tb3 = p.Children[ 3 ] as TextBox;
+
+          if ( !isDouble( tb0.Text ) || !isDouble( tb1.Text ) || !isDouble( tb2.Text ) || !isDouble( tb3.Text ) )
+            {
+            check( false, piMain, null );
+            return;
+            }
 
           // All four boxes are parsed, then the edited side is overwritten with its TryParse
           // result.
