@@ -1150,7 +1150,7 @@ namespace WpfFormsLib.classes
             {
                 var ss = getArrayOfGendir();
                 // Each Ruko* getter repeats the staff lookup; the parts are trimmed, so a null
-                // part from the arrays would throw.
+                // surname or name from the arrays would throw.
                 return ss == null ? "" : ss[0].Trim();
             }
         }
@@ -1170,7 +1170,7 @@ namespace WpfFormsLib.classes
             get
             {
                 var ss = getArrayOfGendir();
-                return ss == null ? "" : ss[2].Trim();
+                return ss == null || ss[2] == null ? "" : ss[2].Trim();
             }
         }
         /// <summary>
