@@ -177,9 +177,9 @@ namespace WpfFormsLib.classes
             if (Required)
             {
                 string s = getText();
-                // When ValueInsteadEmpty holds non-blank text, an empty required field passes this
-                // check.
-                if (string.IsNullOrWhiteSpace(s)) return "обязательное поле";
+                // A required field with no date fails this check, whatever ValueInsteadEmpty
+                // holds.
+                if (!SelectedDate.HasValue || string.IsNullOrWhiteSpace(s)) return "обязательное поле";
             }
             return null;
         }
