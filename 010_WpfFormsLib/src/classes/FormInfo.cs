@@ -344,19 +344,19 @@ namespace WpfFormsLib.classes
 			if (list.Count == 0) return null;
 			string curr = PeriodOnForm.getFull();
 
-	        // Year and period number are glued together as digits. For example, year 2020 with
-	        // period 3 gives 20203. This orders periods correctly only while Num stays a single
-	        // digit; 2020 with 12 gives 202012, which compares above 20203 of the next year.
-	        int currY =int.Parse(PeriodOnForm.Year.ToString()+PeriodOnForm.Period.Num.ToString());
+	        // An earlier period is one from an earlier year, or from the same year with a lower
+	        // period number.
+	        int currY =int.Parse(PeriodOnForm.Year.ToString());
+	        int currN = PeriodOnForm.Period.Num;
             FormInfo fi = this;
 
 			var list1 = list.Where(a => 
                 a.PerCat == PeriodOnForm.Period.Cat.ToString()
                 && a.Period != curr && a.PeriodYear <= PeriodOnForm.Year 
-                && int.Parse( a.PeriodYear.ToString()+a.PeriodNum.ToString())<currY)
+                && (int.Parse( a.PeriodYear.ToString())<currY || a.PeriodNum<currN))
 
                 
-                .OrderByDescending(a=>a.PeriodYear.ToString()+a.PeriodNum.ToString()).ToList();
+                .OrderByDescending(a=>a.PeriodYear).ThenByDescending(a=>a.PeriodNum).ToList();
 
 			if (list1.Count == 0) 
 				return null;
@@ -564,9 +564,9 @@ namespace WpfFormsLib.classes
 		public List<FormHistoryInfo> readHistory()
 		{
 			string s = getScriptOfHistory();
-			// A Corr of 0 (the primary form) adds no correction filter, so history rows for all
-			// corrections of this period come back.
-			if (Corr>0)
+			// Only history rows of the current correction come back, including 0 (the primary
+			// form).
+			if (Corr>=0)
 			{
 				s += " and fh_corr=" + Corr;
 			}
