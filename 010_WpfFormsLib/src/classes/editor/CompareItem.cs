@@ -104,13 +104,13 @@ namespace WpfFormsLib.classes.editor {
 
         public List<bool> compare2(CondiHelper condi, byte prec, List<string> logger) {
             List<bool> map = compareHalf2(condi, prec, logger, m3, obj, sgn);
-            
+            if (isDouble) map.AddRange(compareHalf2(condi, prec, logger, m3_2, obj2, sgn2));
             return map;
         }
 
         /// <summary>
         /// Empty or blank values on the right become "0", unless the left is also empty, in which
-        /// case both stay "". An empty left becomes "0" unless the right is exactly "".
+        /// case both stay "". An empty left becomes "0" unless the right ends up as "".
         /// </summary>
         public void normalizeStrings(string v,object secVal,out string s1, out object s2) {
             s1 = v;
@@ -118,7 +118,7 @@ namespace WpfFormsLib.classes.editor {
             if (secVal is string && string.IsNullOrWhiteSpace((string)secVal)) {
                 if (v == "") s2 = ""; else s2 = "0";
             }
-            bool isIt0 = secVal is string && (string)secVal == "";
+            bool isIt0 = s2 is string && (string)s2 == "";
             if (v == "" && !isIt0) {
                 s1 = "0";
             }
