@@ -509,6 +509,8 @@ namespace WpfFormsLib.classes.editor
                 return;
             }
             addTable(currStack, "table_handed");
+            setHandlerToWrapper(currStack.Children[currStack.Children.Count - 1] as GridWrapper);
+            setMody(true);
 
         }
 
