@@ -403,7 +403,7 @@ namespace WpfFormsLib.classes.editor
                 }
                 panelRefs1.init(docRefs);
             }
-            catch(Exception e) { }
+            catch(Exception e) { engineLib.runEx(e); }
             
         }
 
@@ -430,7 +430,7 @@ namespace WpfFormsLib.classes.editor
                 // Set before Load, so the name is recorded even if parsing then fails.
                 lastLoaded = currFilename;
                 doc.Load(currFilename);
-                if (doc.DocumentElement.SelectSingleNode("editor2") != null)
+                if (doc.DocumentElement.SelectSingleNode("editor2") != null && File.Exists(@"d:\git\comitauchet\EditorFix\bin\Debug\EditorFix.exe"))
                 {
                     var p = new Process();
                     p.StartInfo.FileName = @"d:\git\comitauchet\EditorFix\bin\Debug\EditorFix.exe";
