@@ -586,11 +586,10 @@ namespace WpfFormsLib.classes.editor
                         // The temp copy keeps the original file name, because the processor lookup
                         // further down goes by the name without its extension.
                         fn = System.IO.Path.Combine(v,file);
-                        // The refs writer is picked from the temp path, and isRSfile checks the
-                        // parent folder name. For a copy in the temp folder that name is the temp
-                        // folder's own, so the writer picked here can differ from the one for the
-                        // real path.
-                        var r = getRefWriter(fn);
+                        // The refs writer is picked from the real path, because isRSfile checks
+                        // the parent folder name, and for a copy in the temp folder that name is
+                        // the temp folder's own.
+                        var r = getRefWriter(currFilename);
                         savePure(fn,r);
                     }
 
@@ -1141,6 +1140,12 @@ namespace WpfFormsLib.classes.editor
                     // The list is empty here, so n always starts at 1.
                     int n = list.Count + 1;
 
+                    processElements(ui =>
+                    {
+                        var e5 = ui as IElement;
+                        if (e5 != null && !string.IsNullOrWhiteSpace(e5.Id)) list.Add(e5.Id);
+                    });
+
                     int idsAdded = 0;
 
 
@@ -1158,15 +1163,13 @@ namespace WpfFormsLib.classes.editor
 
                                 var s = s1 + n;
 
-                                // The list holds type names added further down, not the generated
-                                // ids, so this lookup only matches when an id happens to equal a
-                                // type name. Existing Ids are not in the list, so a generated id
-                                // can repeat an Id that is already set.
+                                // The list holds the Ids already set and those generated so far,
+                                // so a generated id never repeats one of them.
                                 if (list.Contains(s)) s = getNewName(s, list);
 
                                 e4.Id = s;
                                 idsAdded++;
-                                list.Add(ui.GetType().Name);
+                                list.Add(s);
                             }
                             n++;
                         }
