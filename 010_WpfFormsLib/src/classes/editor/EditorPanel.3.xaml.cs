@@ -312,7 +312,7 @@ namespace WpfFormsLib.classes.editor
         /// prior selection there.
         /// </summary>
         private void btnEditInline_Click(object sender, RoutedEventArgs e)
-        { int index = (int)tbInlineNew.Tag; listBoxInlines.Items[index] = tbInlineNew.Text; updateInlines(); }
+        { int index = (int)tbInlineNew.Tag; if (index < 0 || index >= listBoxInlines.Items.Count) return; listBoxInlines.Items[index] = tbInlineNew.Text; updateInlines(); }
 
         private void btnDeleteInline_Click(object sender, RoutedEventArgs e)
         { if (listBoxInlines.SelectedItems.Count == 0) return; listBoxInlines.Items.Remove(listBoxInlines.SelectedItems[0]); updateInlines(); }
@@ -567,7 +567,9 @@ namespace WpfFormsLib.classes.editor
             var el = getMainElementOfTab(t);
             if (el is StackPanel)
             {
+                if ((el as StackPanel).Children.Count == 0) return null;
                 GridWrapper gw=(el as StackPanel).Children[0] as GridWrapper;
+                if (gw == null) return null;
                 return gw.getTable();
             }
             else return null;
