@@ -149,7 +149,7 @@ namespace WpfFormsLib.classes.editor {
             });
             
             // Lookup needs the schema map, which may not have been loaded yet.
-            reloadMapAtribsIfNeeded();
+            if (!reloadMapAtribsIfNeeded()) return;
             
             if (mapAtribs.ContainsKey(s)) {
                 tbAtrFounded.Foreground = Brushes.Green;
