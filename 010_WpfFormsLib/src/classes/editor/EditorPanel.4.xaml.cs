@@ -115,7 +115,7 @@ namespace WpfFormsLib.classes.editor
                 AttribFakeGeneric a=f2 as AttribFakeGeneric;
                 // Only elements without a restriction and with a real TagName are handled; the
                 // placeholder name "attr1" is skipped.
-                if(string.IsNullOrWhiteSpace(a.restr)&&!string.IsNullOrWhiteSpace(a.TagName)&&a.TagName!="attr1")
+                if(a!=null&&string.IsNullOrWhiteSpace(a.restr)&&!string.IsNullOrWhiteSpace(a.TagName)&&a.TagName!="attr1")
                 {
                     listSelectedFakes.Clear();
                     listSelectedFakes.Add(a);
@@ -697,8 +697,9 @@ namespace WpfFormsLib.classes.editor
                 string cb=getStringBlockFromClipboard();
                 cb=cb.Substring(1);
                 UIElement u1=getElementFromClipboardBlock(cb);
-                st1.Children.Clear();
                 GridSplittered2 g=u1 as GridSplittered2;
+                if(g==null) return;
+                st1.Children.Clear();
                 GridWrapper gw=new GridWrapper(g);
                 st1.Children.Add(gw);
                 setStylesToAllElements();
