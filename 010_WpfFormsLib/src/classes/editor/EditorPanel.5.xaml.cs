@@ -492,7 +492,7 @@ namespace WpfFormsLib.classes.editor
 			BorderSplit bs = b as BorderSplit;
 			// Only cells holding a single element get a tooltip; others are skipped and yield
 			// null.
-			if (bs.Panel.Children.Count > 1) return null;
+			if (bs.Panel.Children.Count != 1) return null;
 			IFakeAttrib qq = bs.Panel.Children[0] as IFakeAttrib;
 			setStyleToElementAndApply(qq, STYLE_WIDE_FULL_TIP);
 			Grid g = new Grid();
@@ -582,6 +582,11 @@ namespace WpfFormsLib.classes.editor
 
             TabItem tt = tab1.SelectedItem as TabItem;
             TabControlFake tabFake = tt.Content as TabControlFake;
+            if (tabFake == null)
+            {
+                engineLib.tell("на текущей вкладке нет вложенного табконтрола!");
+                return;
+            }
             tabFake.ReplaceRootFromClipboard(gw);
 
             setMody(true);
