@@ -161,9 +161,8 @@ namespace WpfFormsLib.classes.editor {
 			TreeViewItem tvi = (sender as MenuItem).Tag as TreeViewItem;
 			(tvi.Parent as ItemsControl).Items.Remove(tvi);
 			panel1.killTabItems();
-			// After the delete, the selection moves to the first top-level section; tree1 must
-			// keep at least one item.
-			selChange(tree1.Items[0] as TreeViewItem);
+			// After the delete, the selection moves to the first top-level section, if any remains.
+			if (tree1.Items.Count > 0) selChange(tree1.Items[0] as TreeViewItem);
 			panel1.setMody(true);
 		}
 
@@ -336,7 +335,7 @@ namespace WpfFormsLib.classes.editor {
 			tree1.Items.Clear();
 			loadOneTab(tree1, listElems, nRoot);
 			
-			(tree1.Items[0] as TreeViewItem).IsSelected = true;
+			if (tree1.Items.Count > 0) (tree1.Items[0] as TreeViewItem).IsSelected = true;
 		}
 
 		private void save_Click(object sender, RoutedEventArgs e) {
