@@ -31,7 +31,7 @@ namespace WpfFormsLib.classes.editor
             // The checker is stored in Tag so the change handler writes into the checker this box
             // was made for.
             t.Tag = ch;
-            if (txt != null) t.Text = txt;
+            if (txt != null) { t.Text = txt; ch.formula = txt; }
             // Every keystroke copies the text into the checker formula and marks the document
             // modified.
             t.TextChanged += (se, eve) => {
