@@ -42,9 +42,11 @@ namespace WpfFormsLib.classes.editor {
                     var f1 = d.FullName + "/script.txt";
                     if (File.Exists(f1)) {
                         var arr2 = File.ReadAllLines(f1, ENC_1251);
-                        // Only the first line of each script.txt is kept; an empty file makes
-                        // arr2[0] throw and stops the whole gather.
-                        list.Add(arr2[0]);
+                        // Only the first line of each script.txt is kept; an empty file is
+                        // skipped.
+                        if (arr2.Length > 0) {
+                            list.Add(arr2[0]);
+                        }
                     }
                 }
             }
