@@ -264,7 +264,7 @@ namespace WpfFormsLib.classes.editor
                 string fn = Path.GetFileName(currFilename);
                 path = Path.Combine(dir1, fn);
 
-                var r1 = getRefWriter(path);
+                var r1 = getRefWriter(currFilename);
 
                 savePure(path, r1);
             }
@@ -313,7 +313,7 @@ namespace WpfFormsLib.classes.editor
             // of these.
             if (fii1.ProcInfo == null)
             {
-                ffg = getProc1(path);
+                ffg = getProc1(currFilename);
             }
             else
                 ffg = fii1.createProcessor();
@@ -993,6 +993,11 @@ namespace WpfFormsLib.classes.editor
             List<string> listIdent = new List<string>();
             int i = listIdent.Count + 1;
             int added = 0;
+            processElements((UIElement u0) =>
+            {
+                var e0 = u0 as IElement;
+                if (e0 != null && !string.IsNullOrWhiteSpace(e0.Id)) listIdent.Add(e0.Id);
+            });
             processElements((UIElement ui) =>
             {
                 if (ui is IElement)
@@ -1013,7 +1018,7 @@ namespace WpfFormsLib.classes.editor
                         n1.Id = ss;
                         added++;
 
-                        listIdent.Add(ui.GetType().Name);
+                        listIdent.Add(ss);
                     }
                     // The counter also advances for elements that already have an Id. So the third
                     // element gets number 3 even if the first two keep their own Ids.
