@@ -869,6 +869,7 @@ namespace WpfFormsLib.classes.editor {
 
 
             } catch (Exception ex) {
+                lastLoaded = null;
                 engineLib.runEx(ex);
             }
         }
