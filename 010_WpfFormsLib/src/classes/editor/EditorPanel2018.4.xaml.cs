@@ -120,9 +120,11 @@ namespace WpfFormsLib.classes.editor {
         private void addFromClipboard(GridSplittered2 gs) {
             String stk = Clipboard.GetText();
             if (!String.IsNullOrWhiteSpace(stk)) {
-                TextBlockFake tb = getTextBlockFake();
-                tb.Text = stk;
-                gs.SelectedBorders.ForEach(b => (b as BorderSplit).InsertElem(tb));
+                gs.SelectedBorders.ForEach(b => {
+                    TextBlockFake tb = getTextBlockFake();
+                    tb.Text = stk;
+                    (b as BorderSplit).InsertElem(tb);
+                });
                 setMody(true);
             }
         }
@@ -137,10 +139,12 @@ namespace WpfFormsLib.classes.editor {
             pinl.OnButtonClick += b => {
                 pop.IsOpen = false;
                 if (listSelectedFakes.Count == 0) {
-                    TextBlockFake tb = getTextBlockFake();
-                    pinl.setNewInlines(tb);
-                    // The same TextBlockFake instance is passed to every selected border.
-                    gs.SelectedBorders.ForEach(bb => (bb as BorderSplit).InsertElem(tb));
+                    // Each selected border receives its own TextBlockFake instance.
+                    gs.SelectedBorders.ForEach(bb => {
+                        TextBlockFake tb = getTextBlockFake();
+                        pinl.setNewInlines(tb);
+                        (bb as BorderSplit).InsertElem(tb);
+                    });
                     setMody(true);
                 } else {
                     pinl.setNewInlines(listSelectedFakes[0] as TextBlockFake);
@@ -347,13 +351,13 @@ namespace WpfFormsLib.classes.editor {
             List<IFake> listTmp = new List<IFake>();
             processSelectedFakesWithCry(fakeOld => {
                 AttribFakeGeneric fp = changeIfake(typeNew, fakeOld);
-                listTmp.Add(fp);
+                if (fp != null) listTmp.Add(fp);
             });
             // The selection is rebuilt from the replacement elements, because the old ones have
-            // been removed from the tree. listTmp[0] assumes at least one element was processed.
+            // been removed from the tree. listTmp[0] is used only when at least one element was replaced.
             listSelectedFakes.Clear();
             listSelectedFakes.AddRange(listTmp);
-            emulateClick(listTmp[0]);
+            if (listTmp.Count > 0) emulateClick(listTmp[0]);
             setMody(true);
         }
 
@@ -748,6 +752,8 @@ namespace WpfFormsLib.classes.editor {
                 Panel p1 = elementToWrap[i].Parent as Panel;
                 // Each element is detached from its current parent before being added, because a
                 // WPF element can have only one logical parent and Add throws otherwise.
+                int j = p1.Children.IndexOf(elementToWrap[i]);
+                if (p1 == p && j >= 0 && j < indx) indx--;
                 if (p1.Children.Contains(elementToWrap[i])) p1.Children.Remove(elementToWrap[i]);
                 p2.Children.Add(elementToWrap[i]);
             }
@@ -757,8 +763,8 @@ namespace WpfFormsLib.classes.editor {
             GridWrapper sp11 = getNewGridWrapper(sp1);
             setHandlerToWrapper(sp11);
             // indx is the slot the first wrapped element held in the original panel, so the
-            // wrapper takes that element's place. If the other wrapped elements sat before it in
-            // the same panel, their removal shifts that slot.
+            // wrapper takes that element's place. It is lowered for each other wrapped element
+            // removed from before it in the same panel.
             p3.Children.Insert(indx, sp11);
             setMody(true);
             return sp11;
