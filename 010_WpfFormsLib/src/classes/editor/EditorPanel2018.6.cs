@@ -374,7 +374,8 @@ namespace WpfFormsLib.classes.editor
         }
         private ShematronItemEdit getShematronItemEditByNumber(int s) {
             // mapShema is null after shematronClear or when loading without tags. Calling this
-            // before rules exist throws.
+            // before rules exist returns null.
+            if (mapShema == null) return null;
             foreach (var kvp in mapShema) {
                 foreach (var sh in kvp.Value) {
                     if (sh.Number == s) {
@@ -396,9 +397,10 @@ namespace WpfFormsLib.classes.editor
                     var arr = g.Test.Split(',');
                     foreach (var s1 in arr) {
                         // Test holds comma-separated rule numbers. A number that is not an integer
-                        // makes int.Parse throw, and a number with no matching rule returns null,
-                        // so si.Number then throws.
+                        // makes int.Parse throw, and a number with no matching rule returns null
+                        // and is skipped.
                         var si = getShematronItemEditByNumber(int.Parse(s1.Trim()));
+                        if (si == null) continue;
 
                         sb.Append(cnt.ToString() + string.Format("({0})", si.Number) + "." + " Узел:\r\n");
                         sb.Append(si.Temp); sb.Append("\r\nУсловие:\r\n");
@@ -705,8 +707,10 @@ namespace WpfFormsLib.classes.editor
             // The displayed tab is removed before the node so a deleted section's content is not
             // left on screen.
             killTabItems();
-            (treeViewItem.Parent as ItemsControl).Items.Remove(treeViewItem);
+            var parentOfDeleted = treeViewItem.Parent as ItemsControl;
+            parentOfDeleted.Items.Remove(treeViewItem);
             var parentItem = this.currentItemsControl;
+            if (parentItem == treeViewItem) currentItemsControl = parentOfDeleted;
             // Deleting the last section starts a fresh page, so the tree is never left without a
             // document. The tree becomes the insertion target again.
             if (tree1.Items.Count == 0) {
