@@ -59,13 +59,20 @@ namespace WpfFormsLib.classes.editor {
             foreach (XmlNode nn in nodes) {
                 List<XmlNode> parentPath = XmlUtils.GetFullParentPath1(nn);
                 XmlNode[] parentPath1 = parentPath.Where(nn1 => nn1.Name == "xs:element").ToArray();
-                string[] parentPath2 = parentPath1.Select(nn1 => nn1.Attributes["name"].Value).ToArray();
+                string[] parentPath2 = parentPath1.Select(nn1 => getElementName(nn1)).ToArray();
                 var s = String.Join("/", parentPath2);
                 var nn2 = new WpfFormsLib.classes.editor.NodeInfo(nn, parentPath1);
                 if (!map.ContainsKey(s))
                     map.Add(s, nn2);
             }
             return map;
+        }
+
+        private static string getElementName(XmlNode n) {
+            var a = n.Attributes["name"] ?? n.Attributes["ref"];
+            if (a == null) return "";
+            var v = a.Value;
+            return v.Substring(v.IndexOf(':') + 1);
         }
 
 
@@ -116,7 +123,7 @@ namespace WpfFormsLib.classes.editor {
                 // Matching is by suffix, so a form path that is only the tail of a deeper schema
                 // path still finds it; the first key that matches in dictionary order wins, and
                 // later matches are ignored.
-                if (gridPathInSchema.EndsWith(gridPathInFrm)) {
+                if (gridPathInSchema == gridPathInFrm || gridPathInSchema.EndsWith("/" + gridPathInFrm)) {
                     string part = gs.DependParent;
                     var n = mapNodes[gridPathInSchema];
 
