@@ -341,12 +341,13 @@ namespace WpfFormsLib.classes.editor {
             winFormula.Owner = getWindowOfThisPanel();
             CommonHelper.setLoadPosition(winFormula);
             GridSplittered2 g = this.currGrid;
+            WinEditFormula2018 wf = winFormula;
             // The formula window is modeless. The grid is captured in g, so the result is written
             // to the grid that was current when the window opened, even if the selection changes
             // meanwhile.
             winFormula.onClose += (ww) => {
                 if (ww.OkResult) {
-                    string text = winFormula.getText();
+                    string text = wf.getText();
                     tb.Text = text;
                     object o = g;
                     // Sets the property named propName on the grid by name, so propName must match
