@@ -316,6 +316,10 @@ namespace WpfFormsLib.classes.editor {
 			int ind = (int)panel1.Tag;
 			try {
 				currGrid.checkers.RemoveAt(ind);
+				// The panels are rebuilt, so each one holds its new index into checkers.
+				this.stackGridCheckers.Children.Clear();
+				for (int j = 0; j < currGrid.checkers.Count; j++)
+					this.stackGridCheckers.Children.Add(new component.PanelCheckerEdit(currGrid.checkers[j], j, this));
 			} catch (Exception) { };
 
 			this.stackGridCheckers.Children.Remove(panel1);
