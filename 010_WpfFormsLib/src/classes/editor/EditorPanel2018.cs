@@ -441,6 +441,8 @@ namespace WpfFormsLib.classes.editor
                 return;
             }
             addTable(currStack, "table_handed");
+            setHandlerToWrapper(currStack.Children[currStack.Children.Count - 1] as GridWrapper);
+            setMody(true);
         }
 
         private void btnSpanDown_Click(object sender, RoutedEventArgs e)
@@ -505,6 +507,7 @@ namespace WpfFormsLib.classes.editor
                     tb1.Text = s2;
                     return tb1;
                 });
+                if (tb1.Parent == null) return;
                 selectOneFakeAndClick(tb1);
                 // The panel XML is captured after the insert, so the undo command holds the cell's
                 // state with the new text block.
@@ -596,6 +599,7 @@ namespace WpfFormsLib.classes.editor
                     return txtText1;
                 });
 
+                if (txtText1.Parent == null) return;
                 BorderSplit bs = getBorderSplitFromFake(txtText1);
                 Type type = bs.Panel.GetType();
                 String xml = GridSplittered2.writePanelToString(bs.Panel);
@@ -645,6 +649,7 @@ namespace WpfFormsLib.classes.editor
             });
 
             Panel p = w1.Parent as Panel;
+            if (p == null) return;
             Type type = p.GetType();
             // Three cases: a cell already holding other elements or a StackPanel takes the new
             // wrapper directly. A cell with any other single-child panel first has that panel
@@ -876,7 +881,16 @@ namespace WpfFormsLib.classes.editor
 
         private void btnSetMargins_Click(object sender, RoutedEventArgs e)
         {
-            Thickness th = getMarginsFromString();
+            Thickness th;
+            try
+            {
+                th = getMarginsFromString();
+            }
+            catch (Exception ex)
+            {
+                runEx(ex);
+                return;
+            }
 
             processSelectedFakes((IFake f) =>
             {
