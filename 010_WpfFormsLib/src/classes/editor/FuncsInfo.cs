@@ -60,7 +60,7 @@ namespace WpfFormsLib.classes.editor
                 addInner(s);
                 this.addFunc("");
             }
-            else if (s.StartsWith("[") && s.EndsWith("]"))
+            else if (s.StartsWith("[") && s.EndsWith("]") && isSingleRef(s))
             {
                 addInner(s);
                 this.addFunc("");
@@ -140,6 +140,20 @@ namespace WpfFormsLib.classes.editor
         public override string ToString()
         {
             return String.Format("{0}, Funcs: {1}, Inners:{2}, sgns: {3}", this.GetType().Name, funcs.Count, inners.Count, sgns1);
+        }
+
+        private static bool isSingleRef(string s)
+        {
+            // A reference such as "[1][7][3]" may hold signs inside its brackets; only a sign
+            // outside them joins two references.
+            int depth = 0;
+            for (int i = 0; i < s.Length; i++)
+            {
+                if (s[i] == '[') depth++;
+                else if (s[i] == ']') depth--;
+                else if (depth == 0 && SGNS_BASE.IndexOf(s[i]) != -1) return false;
+            }
+            return true;
         }
 
         public String Funcs1
