@@ -110,17 +110,23 @@ namespace WpfFormsLib.classes.editor
             if (listRows1[intsNormal[0]].NodeRow == null) return;
             foreach (int i in intsIncorrect)
             {
-                XmlNodeList cols = listRows1[intsNormal[0]].NodeRow.SelectNodes("col");
+                XmlNode rowNormal = listRows1[intsNormal[0]].NodeRow;
+                string[] cols = sarr[2].Split(',');
                 XmlNode rowIncorrect = listRows1[i].NodeRow;
-                for (int j = 0; j < cols.Count; j++)
+                int pos = 0;
+                for (int j = 0; j < cols.Length; j++)
                 {
-                    XmlAttribute att = cols[j].Attributes["code"];
-                    XmlNode odin = rowIncorrect.SelectSingleNode(string.Format("col[@code='{0}']", att.Value));
+                    string code = cols[j];
+                    if (code.Replace("0", "").Length > 0) code = code.TrimStart(new char[] { '0' });
+                    string xpathCol = string.Format("col[@code='{0}']", code);
+                    if (rowNormal.SelectSingleNode(xpathCol) == null) continue;
+                    XmlNode odin = rowIncorrect.SelectSingleNode(xpathCol);
                     if (odin == null)
                     {
                         MatrRow mr = listRows1[i];
-                        listRows1[i].insertSpace(j);
+                        listRows1[i].insertSpace(pos);
                     }
+                    pos++;
                 }
             }
             string s = listRows1[intsIncorrect[0]].NodeRow.OuterXml;
@@ -412,7 +418,7 @@ namespace WpfFormsLib.classes.editor
                 (s1, s2, d1, d2) =>
                 {
                     double diff = d1 - d2 + fault1;
-                    return d1 >= d2;
+                    return procFault(d1, d2, fault1, (dd1, dd2) => dd1 >= dd2);
                 });
             return res;
         }
@@ -496,6 +502,11 @@ namespace WpfFormsLib.classes.editor
             {
                 list1 = getHorValues(0);
                 list2 = m2.getHorValues(0);
+            }
+            else if (Dimension == Dimensions.Dim2)
+            {
+                list1 = listRows.SelectMany(a => a).ToList();
+                list2 = m2.listRows.SelectMany(a => a).ToList();
             }
             else
             {
