@@ -421,8 +421,7 @@ namespace WpfFormsLib.classes.editor
 				throw new NotImplementedException("Не реализовано создание ячеек по описанию рядов: " + ChainRows);
 
 			
-			// Every MatrRow gets this same row1 instance, so a change to one row's list shows up
-			// in all of them.
+			// Every MatrRow gets its own copy of row1, so each row's list changes independently.
 			var row1 = new List<string>();
 			for (int i = 0; i < listrows0.Length; i++)
 				row1.Add("");
@@ -431,7 +430,7 @@ namespace WpfFormsLib.classes.editor
 			
 			for (int r = 0; r < listcols0.Length; r++)
 			{				
-				listRows1.Add(new MatrRow(listcols0[r].ToString(), row1));
+				listRows1.Add(new MatrRow(listcols0[r].ToString(), new List<string>(row1)));
 			}
 
 			createSimpleListRows();//создание матрицы
