@@ -34,9 +34,8 @@ namespace WpfFormsLib.classes.editor
 		{
 			var s = getAtr(n, "maxOccurs");
 
-			// maxOccurs counts as multiple only when it is present and not "0", so a value of "1"
-			// also counts as multiple.
-			bool b1 = (s != null && s != "0");
+			// maxOccurs counts as multiple only when it is present and neither "0" nor "1".
+			bool b1 = (s != null && s != "0" && s != "1");
 			return b1;
 		}
 
