@@ -205,7 +205,7 @@ namespace WpfFormsLib.classes.editor
             {
                 // "and" and "or" are replaced before "np" is substituted, so the period text is
                 // never touched by those replacements.
-                s = s.Replace("=", "==");
+                s = s.Replace("=", "==").Replace("<==", "<=").Replace(">==", ">=");
                 if (s.Contains("and"))
                 {
                     s = s.Replace("and", " && ");
@@ -1226,7 +1226,7 @@ namespace WpfFormsLib.classes.editor
             if (inner is object[])
             {
                 object[] os = inner as object[];
-                m = os[0] as Matr;
+                m = this.getMatrFromMatrOrDouble(inner);
             }
             else if (inner is Matr)
             {
@@ -1729,8 +1729,8 @@ namespace WpfFormsLib.classes.editor
             int lvl1 = 11;
             while (list1.Count > 1)
             {
-                // Every '*' is evaluated before any '/'. After both are gone, evaluation runs left
-                // to right.
+                // '*' and '/' are evaluated left to right before '+' and '-'. After both are gone,
+                // evaluation runs left to right.
                 int ind = this.getInd(signs);
                 object o1 = list1[ind];
                 object o2 = list1[ind + 1];
@@ -1792,9 +1792,7 @@ namespace WpfFormsLib.classes.editor
 
         private int getInd(string s)
         {
-            int i1 = s.IndexOf("*");
-            if (i1 != -1) return i1;
-            i1 = s.IndexOf("/");
+            int i1 = s.IndexOfAny("*/".ToCharArray());
             if (i1 != -1) return i1;
             return 0;
         }
