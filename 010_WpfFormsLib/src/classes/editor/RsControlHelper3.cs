@@ -200,9 +200,9 @@ namespace WpfFormsLib.classes.editor
 
             while (segs.Count > 1)
             {
-                // "*" is applied first, then "/". Otherwise the leftmost sign is applied, so "+"
+                // The leftmost "*" or "/" is applied first. Otherwise the leftmost sign is applied, so "+"
                 // and "-" are evaluated left to right after all multiplications and divisions.
-                int left_num = sgns.IndexOf("*");
+                int left_num = sgns.IndexOfAny(new char[] { '*', '/' });
                 if (left_num == -1)
                     left_num = sgns.IndexOf("/");
                 if (left_num == -1)
@@ -216,10 +216,12 @@ namespace WpfFormsLib.classes.editor
                 if (!left.StartsWith(MATR) && !right.StartsWith(MATR))
                     throw new Exception(string.Format("В формуле не должно быть операций между простыми числами ({0}{1}{2})", left, sgns[0], right));
                 // With a number on the left, the operands are swapped so that the matrix receives
-                // the result, and the matrix's own segment is the one kept. The swap leaves the
-                // sign unchanged, so for "-" and "/" the operation runs as matrix op number.
+                // the result, and the matrix's own segment is the one kept. For "-" and "/" the
+                // operation is still computed as number op matrix.
+                bool swapped = false;
                 if (isDouble(left) && right.StartsWith(MATR))
                 {
+                    swapped = true;
                     left = segs[right_num].Trim();
                     right = segs[left_num].Trim();
                     start_order = left_num;
@@ -251,6 +253,8 @@ namespace WpfFormsLib.classes.editor
                 else if (sgns[left_num] == '-')
                 {
                     m1.minus(o2);
+                    if (swapped)
+                        m1.mulWith(-1.0);
                 }
                 else if (sgns[left_num] == '*')
                 {
@@ -258,7 +262,10 @@ namespace WpfFormsLib.classes.editor
                 }
                 else if (sgns[left_num] == '/')
                 {
-                    m1.divWith(o2);
+                    if (swapped)
+                        m1.operateWith(o2, "1", (d1, d2) => d1 == 0 ? 0 : d2 / d1);
+                    else
+                        m1.divWith(o2);
                 }
                 else throw new NotImplementedException("не реализована операция по знаку " + sgns[left_num]);
 
