@@ -150,9 +150,10 @@ namespace WpfFormsLib.classes.editor
             form = readAtr("form", n);
             idp = readAtr("idp", n);
             date = readAtr("date", n);
-            // Reads "title", while writeAll stores the title under "name", so a file written here
-            // reloads with an empty title.
+            // Reads "title", falling back to "name", under which writeAll stores the title.
             title = readAtr("title", n);
+            if (title == "")
+                title = readAtr("name", n);
             obj = readAtr("obj", n);
 
             listYears.Clear();
@@ -209,7 +210,7 @@ namespace WpfFormsLib.classes.editor
                     if (o != null)
                     {
                         var se = o.ToString();
-                        se = XmlEscape(se);
+                        se = XmlEscape(se).Replace("'", "&apos;");
                         sb.AppendFormat(" {0}='{1}' ", s, se);
                     }
 
