@@ -1,6 +1,7 @@
 using CommonLib;
 using CommonWpfLib;
 using System;
+using System.Globalization;
 using System.Windows;
 using System.Xml;
 using System.Xml.Serialization;
@@ -70,9 +71,9 @@ namespace WpfFormsLib.classes.editor
             object o;
             try
             {
-                // Swaps '.' for ',' before parsing, so the result depends on the current culture's
-                // decimal separator.
-                o = g1.ConvertFromString(s.Replace(".", ","));
+                // Swaps ',' for '.' and parses with the invariant culture, so either separator works
+                // on any machine.
+                o = g1.ConvertFromString(null, CultureInfo.InvariantCulture, s.Replace(",", "."));
             }
             catch (Exception)
             {
