@@ -116,10 +116,11 @@ namespace WpfFormsLib.classes.editor
 			bool f0 = isContainMacros(s, out retMacro);
 			bool changeFlag = false;
 			// Loops until no marker remains, so macros nested inside expanded text are expanded
-			// too; a macro whose text contains its own marker never ends the loop. A marker whose
+			// too; expansion stops at a macro whose text leads back to its own marker. A marker whose
 			// item has null Text is replaced by an empty string.
 			while (f0)
 			{
+				if (isRecursiveMacro(retMacro, new HashSet<string>())) break;
 				string z = getText(retMacro);
 				s = s.Replace("#" + retMacro + "#", z);
 				changeFlag = true;
@@ -134,6 +135,18 @@ namespace WpfFormsLib.classes.editor
 				panel1.OkButtonEnable = false;
 			}
 
+		}
+
+		private bool isRecursiveMacro(string macro, HashSet<string> path)
+		{
+			if (!path.Add(macro)) return true;
+			string text = getText(macro) ?? "";
+			foreach (JavaItem ji in list)
+			{
+				if (text.Contains("#" + ji.Name + "#") && isRecursiveMacro(ji.Name, path)) return true;
+			}
+			path.Remove(macro);
+			return false;
 		}
 
 		private string getText(string macro)
