@@ -249,10 +249,11 @@ namespace WpfFormsLib.classes.editor.commands
         }
 
         /// <summary>
-        /// If run returned early, elems2 can be null, and undo then throws.
+        /// If run returned early, elems2 can be null, and undo then does nothing.
         /// </summary>
         public void undo()
         {
+            if (elems2 == null) return;
             for (int i = 0; i < elems2.Length; i++)
             {
                 g.Children.Add(elems2[i]);
