@@ -38,7 +38,7 @@ namespace WpfFormsLib.classes.editor.commands
             }
 
             elems = GridExGenericBase.findElements(grid, row, col);
-            if (elems.Length == 0) return;
+            if (elems.Length == 0) { elems2 = new UIElement[0]; return; }
 
             // The span is read from the first element found; every element at the cell is then
             // given the same new span.
