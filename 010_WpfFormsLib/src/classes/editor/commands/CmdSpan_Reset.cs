@@ -59,13 +59,14 @@ namespace WpfFormsLib.classes.editor.commands
                 }
             }
 
-            // Freed columns are filled only along the cell's own row.
+            // Freed columns are filled along every row the cell spanned.
             if (cs > 1)
             {
+                for (int r = 0; r < rs; r++)
                 for (int a = 0; a < cs - 1; a++) //досоздаем столбцы
                 {
                     GridSplitter gs1, gs2;
-                    Border border2 = g.insertBorderWithDefaultContentPublic(row, col + 1 + a, out gs1, out gs2);
+                    Border border2 = g.insertBorderWithDefaultContentPublic(row + r, col + 1 + a, out gs1, out gs2);
                     Triada tr = new Triada();
                     tr.border = border2;
                     tr.gs1 = gs1;
