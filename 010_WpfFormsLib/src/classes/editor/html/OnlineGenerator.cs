@@ -24,6 +24,7 @@ namespace WpfFormsLib.classes.editor.html {
 
         static Dictionary<string, List<string>> mapPatts;
         static Dictionary<string, string> mapCustomRefs;
+        static EditorPanel2018 angularEditor;
 
         
 
@@ -241,6 +242,7 @@ namespace WpfFormsLib.classes.editor.html {
                 // state is static, two exports must not run at the same time.
                 mapPatts = new Dictionary<string, List<string>>();
                 mapCustomRefs = new Dictionary<string, string>();
+                angularEditor = editor;
 
                 foreach (EditorPanel2018.AnguTableInfo g in list) {
                     writeTableAngular(g, sb, 0);
@@ -935,7 +937,7 @@ export class bbbComponent extends DocumentBuilderBase implements OnInit {";
             if (!string.IsNullOrWhiteSpace(f.restr)) {
                 string max, min, len;
                 List<string> patterns;
-                readSomeRestricts(f.restr, null, out max, out min, out len, out patterns);
+                readSomeRestricts(f.restr, angularEditor, out max, out min, out len, out patterns);
                 bool req = false;
                 if (max != null) {
                     retstr += " maxLength='" +  max + "' ";
@@ -979,8 +981,8 @@ export class bbbComponent extends DocumentBuilderBase implements OnInit {";
             string len1 = null;
             List<string> patterns1 = null; 
 
-            // A restriction starting with '#' names a macro that the editor expands. The editor
-            // can be null on the Angular path, so a '#' restriction there dereferences null.
+            // A restriction starting with '#' names a macro that the editor expands. The Angular
+            // path passes the editor that createAngular stored for the current export.
             if (restr.StartsWith("#")) {
                 restr = editor1.getRestrictByMacros(restr.Substring(1));
             }
