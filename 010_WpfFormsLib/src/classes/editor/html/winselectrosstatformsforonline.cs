@@ -25,7 +25,7 @@ namespace WpfFormsLib.classes.editor.html
         {
             InitializeComponent();
 
-            string s1 = @"d:\git\comitauchet\ValmeVex\bin\Debug\CU\ref_rs.xml";
+            string s1 = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"CU\ref_rs.xml");
 
             XmlDocument d1=new XmlDocument();
             d1.Load(s1);
