@@ -50,6 +50,7 @@ namespace WpfFormsLib.classes.editor.shema {
 		private const string XS_CHOICE = "xs:choice";
 		private const string XS_GROUP = "xs:group";
 		Dictionary<string, NodeExtender> map = new Dictionary<string, NodeExtender>();
+		HashSet<string> importedFiles = new HashSet<string>();
 		public List<AtrInfo> listAtribs = new List<AtrInfo>();
 
 		List<string> listInnerTypes = new List<string>("xs:gYear,xs:string,xs:date,xs:dateTime,xs:normalizedString"
@@ -99,7 +100,9 @@ namespace WpfFormsLib.classes.editor.shema {
 			var nsm = getNamespaceManager(doc);
 			var nodeList = doc.DocumentElement.SelectNodes("xs:import", nsm);
 			foreach (XmlNode node in nodeList) {
-				var attribute = node.Attributes["schemaLocation"].Value;
+				var locationAttr = node.Attributes["schemaLocation"];
+				if (locationAttr == null) continue;
+				var attribute = locationAttr.Value;
 				var tempDir = Path.GetDirectoryName(filename);
 				var target = Path.Combine(tempDir, attribute);
 				var fullname = Path.GetFullPath(target);
@@ -112,9 +115,9 @@ namespace WpfFormsLib.classes.editor.shema {
 				// types are keyed as "prefix:name" exactly as the importing file refers to them.
 				var prefix = getPrefixByNamespace(doc, ns, filename);
 				addTypes(doc1, fullname, prefix);
-				// Imports are followed recursively but with no visited set, so two schemas
-				// importing each other would recurse without end.
-				addTypesImport(doc1, fullname);
+				// Imports are followed recursively, each imported file only once, so two schemas
+				// importing each other do not recurse without end.
+				if (importedFiles.Add(fullname)) addTypesImport(doc1, fullname);
 			}
 		}
 
@@ -280,6 +283,10 @@ namespace WpfFormsLib.classes.editor.shema {
 					nodeComplex = nodeExtender.node;
 					filename = nodeExtender.filename;
 					pref = nodeExtender.prefix;
+					if (nodeComplex.LocalName == "element") {
+						runElement(nodeComplex, nsm, pathList, pref);
+						return;
+					}
 				} else if (baseAttr != null) {
 					var name = baseAttr.Value;
 					if (!name.Contains(":") && pref != null) name = pref + ":" + name;
@@ -342,7 +349,7 @@ namespace WpfFormsLib.classes.editor.shema {
 				foreach (XmlNode child in s) {
 					var pathlist = pathList.Select(a => a.nodeName).ToList();
 					// Attributes are recorded with an "@" step, e.g. "Файл/Документ/@КНД".
-					var path = string.Join("/", pathlist) + "/@" + child.Attributes["name"].Value;
+					var path = string.Join("/", pathlist) + "/@" + (child.Attributes["name"] ?? child.Attributes["ref"]).Value;
 					var atrinfo = new AtrInfo(child, path);
 
 					listAtribs.Add(atrinfo);
@@ -357,7 +364,7 @@ namespace WpfFormsLib.classes.editor.shema {
 					if (choice != null) {
 						XmlNodeList nodeList = choice.SelectNodes(XS_ELEMENT, nsm);
 						foreach (XmlNode node in nodeList) {
-							var name = node.Attributes["name"].Value;
+							var name = node.Attributes["name"]?.Value;
 
 							runElement(node, nsm, pathList, prefix);
 						}
@@ -378,8 +385,9 @@ namespace WpfFormsLib.classes.editor.shema {
 							// The extension is visited twice: runElement follows its base type,
 							// then runComplex reads attributes and content declared in the
 							// extension itself.
-							runElement(node2, nsm, pathList, prefix);
-							runComplex(nodeElement, node2, pathList, nsm, fn, prefix);
+							if (node2 != null) runElement(node2, nsm, pathList, prefix);
+							else node2 = node3.SelectSingleNode("xs:restriction", nsm);
+							if (node2 != null) runComplex(nodeElement, node2, pathList, nsm, fn, prefix);
 						}
 					}
 				}
@@ -394,7 +402,7 @@ namespace WpfFormsLib.classes.editor.shema {
 					if (choice != null) {
 						var nodeList2 = choice.SelectNodes(XS_ELEMENT, nsm);
 						foreach (XmlNode node in nodeList2) {
-							var name = node.Attributes["name"].Value;
+							var name = node.Attributes["name"]?.Value;
 
 							runElement(node, nsm, pathList, prefix);
 						}
