@@ -46,6 +46,8 @@ namespace WpfFormsLib.classes.editor.shema
 		/// </summary>
 		Dictionary<string, NodeExtender> map = new Dictionary<string, NodeExtender>();
 		public List<AtrInfo> listAtribs = new List<AtrInfo>();
+		HashSet<string> importedFiles = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+		HashSet<XmlNode> typesInProgress = new HashSet<XmlNode>();
 		List<string> enabled = "#comment,xs:attribute,xs:annotation,simpleContent,xs:simpleContent,xs:simpleType".Split(',').ToList();
 
 		public ShemaManager(string shemaPath, Action<string> write1)
@@ -109,7 +111,9 @@ namespace WpfFormsLib.classes.editor.shema
 
 			foreach (XmlNode node in myNodeList)
 			{
-				var shemaLoc = node.Attributes["schemaLocation"].Value;
+				var shemaLocAttr = node.Attributes["schemaLocation"];
+				if (shemaLocAttr == null) continue;
+				var shemaLoc = shemaLocAttr.Value;
 				var dir = Path.GetDirectoryName(filename);
 				var path1 = Path.Combine(dir, shemaLoc);
 				var path2 = Path.GetFullPath(path1);
@@ -126,9 +130,11 @@ namespace WpfFormsLib.classes.editor.shema
 				var pre = getPrefixByNamespace(doc, ns, filename);
 				var testaszx = map;
 				addTypes(doc1, path2, pre);
+				addImportIncludes(doc1, path2, pre);
 				// Nested imports are resolved relative to the imported file and use that file's
 				// own prefix declarations.
-				addTypesImport(doc1, path2);
+				if (importedFiles.Add(path2))
+					addTypesImport(doc1, path2);
 			}
 		}
 
@@ -170,6 +176,20 @@ namespace WpfFormsLib.classes.editor.shema
 			}
 
 
+		}
+
+		private void addImportIncludes(XmlDocument doc, string filename, string pre)
+		{
+			var myNodeList = doc.DocumentElement.SelectNodes("xs:include", getNamespaceManager(doc));
+			foreach (XmlNode node in myNodeList)
+			{
+				var path = Path.Combine(Path.GetDirectoryName(filename), node.Attributes["schemaLocation"].Value);
+				var doc1 = new XmlDocument();
+				doc1.XmlResolver = null;
+				doc1.Load(path);
+				addTypes(doc1, path, pre);
+				addImportIncludes(doc1, path, pre);
+			}
 		}
 
 		private void addTypes(XmlDocument doc, string fn, string pre)
@@ -397,7 +417,9 @@ namespace WpfFormsLib.classes.editor.shema
 			}
 			else
 			{
+				if (!typesInProgress.Add(node)) return;
 				runComplex(nodeElement, node, pathList, nsm, fn, pref);
+				typesInProgress.Remove(node);
 			}
 		}
 
@@ -511,7 +533,7 @@ namespace WpfFormsLib.classes.editor.shema
 						// /ConsignmentNote/BuyerTitle/BuyerTitleItemInfo/BuyerTitleItemInfo[@StringNumber='0']/@StringNumber
 						var list1 = pathList.Select(a => a.nodeName).ToList();
 						// An attribute path is the element path plus "/@name", e.g. "A/B/@Code".
-						var ss1 = string.Join("/", list1) + "/@" + xmlNode.Attributes["name"].Value;
+						var ss1 = string.Join("/", list1) + "/@" + (xmlNode.Attributes["name"] ?? xmlNode.Attributes["ref"]).Value;
 						AtrInfo aInfo = new AtrInfo(xmlNode, ss1, nodeElement, fn, nsm);
 						listAtribs.Add(aInfo);
 
@@ -574,12 +596,14 @@ namespace WpfFormsLib.classes.editor.shema
 							else
 							{
 								var es = complexContent.SelectSingleNode("xs:extension", nsm);
-								var base1 = es.Attributes["base"];
+								var base1 = es?.Attributes["base"];
 								// The extension is walked twice. runElement follows base through
 								// the map, so the base type's fields are listed first. runComplex
-								// then walks the extension's own attributes and sequence.
-								runElement(es, nsm, pathList, prefix);
-								runComplex(nodeElement, es, pathList, nsm, fn, prefix);
+								// then walks the extension's own attributes and sequence. A
+								// restriction restates its content, so only its own is walked.
+								if (es != null) runElement(es, nsm, pathList, prefix);
+								else es = complexContent.SelectSingleNode("xs:restriction", nsm);
+								if (es != null) runComplex(nodeElement, es, pathList, nsm, fn, prefix);
 
 								//добавить обработку дочернего complexTypa через extension
 							}
@@ -604,7 +628,7 @@ namespace WpfFormsLib.classes.editor.shema
 							XmlNodeList nodes5 = choi.SelectNodes(XS_ELEMENT, nsm);
 							foreach (XmlNode xmlNode in nodes5)
 							{
-								var ss = xmlNode.Attributes["name"].Value;
+								var ss = xmlNode.Attributes["name"]?.Value;
 								runElement(xmlNode, nsm, pathList, prefix);
 							}
 						}
