@@ -165,8 +165,8 @@ namespace WpfFormsLib.classes.editor.shematron
 
 		/// <summary>
 		/// Each reference found is swapped for a #TEXTn# placeholder, which holds neither '/' nor
-		/// '@', so the loop ends once every reference is taken out. String.Replace swaps every copy
-		/// of the same reference at once. Afterwards each placeholder becomes the bracketed
+		/// '@', so the loop ends once every reference is taken out. Only the occurrence found is
+		/// swapped; other copies are taken in later passes. Afterwards each placeholder becomes the bracketed
 		/// reference, e.g. "../A=1" under a root-level path becomes "[/titul/A]=1".
 		/// </summary>
 		public static string convertLinksOne(string test, string curPa, string rootPr, IEditorPanel editor){
@@ -183,14 +183,15 @@ namespace WpfFormsLib.classes.editor.shematron
 					expr = getExpressionAround(test, pos0, "/", out x1, out x2);
 				}
 				string inner2 = test.Substring(x1, x2 - x1 + 1);
+				int start = pos0 - expr.IndexOf(test[pos0]);
 				
 					if (expr.Contains("../")){
 						var getGlobalPath1 = getGlobalPath(expr, curPa, rootPr, editor);
 						lst.Add(getGlobalPath1);
-						test = test.Replace(expr, $"#TEXT{lst.Count - 1}#");
+						test = test.Substring(0, start) + $"#TEXT{lst.Count - 1}#" + test.Substring(start + expr.Length);
 					} else{
 						lst.Add(expr);
-						test = test.Replace(expr, $"#TEXT{lst.Count - 1}#");
+						test = test.Substring(0, start) + $"#TEXT{lst.Count - 1}#" + test.Substring(start + expr.Length);
 					}
 			}
 			for (int i = 0; i < lst.Count; i++){
