@@ -160,7 +160,7 @@ namespace WpfFormsLib.classes.editor.win {
 			byte[] buf = new byte[size];
 			// A file shorter than size leaves the rest of the buffer as zero bytes, which also
 			// decode into the text.
-			using (BinaryReader br = new BinaryReader(new FileStream(file, FileMode.Open))) {
+			using (BinaryReader br = new BinaryReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))) {
 				br.Read(buf, 0, size);
 			}
 			// Bytes are decoded as Windows code page 1251 regardless of the declared XML encoding.
