@@ -205,6 +205,8 @@ namespace WpfFormsLib.classes.editor.win
             s.Filter = "*.xml|*.xml";
             if (s.ShowDialog() == true)
             {
+              try
+              {
                 XmlDocument doc = new XmlDocument();
                 // With no resolver, external DTDs and entities in the chosen file are not fetched.
                 doc.XmlResolver = null;
@@ -236,6 +238,11 @@ namespace WpfFormsLib.classes.editor.win
                 listView1.ItemsSource = list2;
 
                 runFiltering();
+              }
+              catch (Exception e2)
+              {
+                engineLib.runEx(e2);
+              }
             }
         }
 
