@@ -21,8 +21,8 @@ namespace WpfFormsLib.classes.evaluator {
     public class Evaluator2022 {
 
         /// <summary>
-        /// The builder is a field and is never cleared, so a second call on the same instance
-        /// appends a second Evaluate class and compilation fails on duplicates.
+        /// The builder is a field and is cleared at the start of each call, so every call
+        /// compiles a single Evaluate class.
         /// </summary>
         StringBuilder sb = new StringBuilder();
 
@@ -34,6 +34,7 @@ namespace WpfFormsLib.classes.evaluator {
             compilerparams.ReferencedAssemblies.Add(typeof(Evaluator2022).Assembly.Location);
             compilerparams.GenerateExecutable = false;
             compilerparams.GenerateInMemory = true;
+            sb.Clear();
             sb.AppendLine("using System;");
             sb.AppendLine("using System.Collections.Generic;");
             sb.AppendLine("using WpfFormsLib.classes.nabivalka.panelext;");
