@@ -1441,7 +1441,7 @@ namespace WpfFormsLib.classes.fake {
       StackPanel sp1 = new StackPanel();
       bs.SetAnotherPanel(sp1);
       GridWrapper gw = getParentalWrapper();
-      for (int i = 0; i < map.Count; i++) {
+      foreach (int i in map.Keys.OrderBy(k => k).ToList()) {
         List<UIElement> list1 = map[i];
         GridSplittered2 gs = new GridSplittered2();
         gs.createColumns(cnt);
