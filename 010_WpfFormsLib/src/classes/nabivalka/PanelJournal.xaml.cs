@@ -43,8 +43,9 @@ namespace WpfFormsLib.classes.nabivalka {
 				if (peronfj != null && peronfj!=peronf) continue;
 
 				string sfirstpart = sarr[0].Split(' ').Last();
-				// Throws FormatException if the last word of the first part is not an integer.
-				int corrf = int.Parse(sfirstpart); //старое воплощение: x["CORR"].ToString(); - то поля БД которой не существовало и узнать её можно было только разбором строки (CORR когда=0 писалось в столбец а потом появился столбец в log_ - пришлось вот так вот состряпать)
+				// Rows whose last word of the first part is not an integer are skipped.
+				int corrf;
+				if (!int.TryParse(sfirstpart, out corrf)) continue; //старое воплощение: x["CORR"].ToString(); - то поля БД которой не существовало и узнать её можно было только разбором строки (CORR когда=0 писалось в столбец а потом появился столбец в log_ - пришлось вот так вот состряпать)
 				if (corrf != corr) continue;
 
 
