@@ -28,7 +28,12 @@ namespace WpfFormsLib.classes.nabivalka.abn
 
         public string Headers { 
             get { return hdr; }
-            set { hdr = value; } 
+            set
+            {
+                hdr = value;
+                if (hdr != null)
+                    (grid2.Children[0] as CommonWpfLib.components.gridsort.GridSort).addValues(hdr.Split(','), true);
+            } 
         }
 
         private void Button_Click(object sender, RoutedEventArgs e)
