@@ -117,8 +117,8 @@ namespace WpfFormsLib.classes.nabivalka.abn
 
 
 		/// <summary>
-		/// Sets every public property to "1", "2", … in reflection order; a non-string property
-		/// such as the bool ones would make SetValue throw.
+		/// Sets every public writable string property to "1", "2", … in reflection order; other
+		/// properties, such as the bool ones, are skipped.
 		/// </summary>
 		public void fillTest()
 		{
@@ -126,6 +126,7 @@ namespace WpfFormsLib.classes.nabivalka.abn
 			int i = 1;
 			foreach (var p in props)
 			{
+				if (!p.CanWrite || p.PropertyType != typeof(string)) continue;
 				p.SetValue(this, i.ToString(), null);
 				i++;
 			}
