@@ -86,7 +86,7 @@ namespace WpfFormsLib.classes.nabivalka.abn
             RadioButton rb;
             if (i==0)
                 rb = abnUL_1;
-            else if (i == 0)
+            else if (i == 1)
                 rb = abnUL_2;
             else
                 rb = abnFL;
@@ -598,6 +598,7 @@ namespace WpfFormsLib.classes.nabivalka.abn
             panelUl1.Phone = abn.Phone;
             tbTaxcode1.Text = abn.Taxcode1;
             tbTaxcode1Name.Text = abn.Taxcode1Name;
+            tbTaxcode2.Text = abn.Taxcode2;
             tbTaxcode2Name.Text = abn.Taxcode2Name;
 
             pfrcode.Text = abn.PfrCodeTO;
