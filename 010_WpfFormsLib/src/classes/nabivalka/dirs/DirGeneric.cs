@@ -153,11 +153,15 @@ namespace WpfFormsLib.classes.nabivalka.dirs
         public virtual List<PanelCheck> getPanels()
         {
             List<PanelCheck> list = new List<PanelCheck>();
-            // One panel per attributed property, in the order reflection returns the properties,
+            // One panel per DirAttrib property, in the order reflection returns the properties,
             // and the panel's Tag keeps the property so that getXml can write it back under the
             // property name.
             processAtributedProps(delegate (PropertyInfo pi1, DirAttrib dAtr)
             {
+                if (dAtr == null)
+                {
+                    return;
+                }
                 PanelCheck panel = new PanelCheck();
                 if (dAtr.pl != null)
                 {
