@@ -218,7 +218,7 @@ namespace WpfFormsLib.classes.nabivalka.panelext
                 formula = formula.Replace("/*ALLOW_EMPTY*/", "");
                 allowEmpty = true;
             }
-            // Both #abnul and #abnfl give isUl() as "true" or "false".
+            // #abnul gives isUl() and #abnfl its negation, as "true" or "false".
             if (formula == "#abnul")
             {
                 open = this.abn.isUl().ToString().ToLower();
@@ -226,7 +226,7 @@ namespace WpfFormsLib.classes.nabivalka.panelext
             }
             if (formula == "#abnfl")
             {
-                open = this.abn.isUl().ToString().ToLower();
+                open = (!this.abn.isUl()).ToString().ToLower();
                 return null;
             }
             // VALUE_REAL goes first; replacing VALUE first would leave "_REAL" behind.
@@ -914,10 +914,11 @@ namespace WpfFormsLib.classes.nabivalka.panelext
 
             if (formula1.Contains(F_SEQ))
             {
-                while (formula1.Contains(F_SEQ))
+                while (pe == null && formula1.Contains(F_SEQ))
                 {
                     formula1 = replaceSequence(formula1, out pe);
                 }
+                if (pe != null) return formula1;
                 
             }
 
@@ -1357,7 +1358,9 @@ namespace WpfFormsLib.classes.nabivalka.panelext
             string inner = formula1.Substring(i, index - i + 1);
 
             List<string> l1 = getMultiValues(inner, out pe);
+            if (pe != null) return formula1;
             string v1 = String.Join(",", l1);
+            v1 = v1.Replace("\"", QUOT).Replace("'", APOS).Replace("\\", SLASH).Replace("[", BR_1).Replace("]", BR_2);
 
             StringBuilder preStr = new StringBuilder(formula1.Substring(0, i));
             StringBuilder postStr = new StringBuilder(formula1.Substring(index + 1));
