@@ -55,17 +55,20 @@ namespace WpfFormsLib.classes.nabivalka.panelext
                     path = PanelAtrib.getPath1( src as PanelLight);
                     }
                 else path = (src as PanelAtrib).getPath();
-                // This path assumes getParentLast returns non-null. An attribute with no parent
-                // panel would fail here instead of reporting the error.
+                // The error is tied to a section only when getParentLast returns non-null. An
+                // attribute with no parent panel still gets the error reported.
                 PanelHierar panelParentOrHim = getParentLast(src);
                     err = new PanelError()
                 {
                     Text = "не найден атрибут " + s,
-                    Path = path,
-                    TreeViewItem = panelParentOrHim.ParentTreeViewItem,
-                    RazdelName = panelParentOrHim.DisplayName
+                    Path = path
                     
                 };
+                if (panelParentOrHim != null)
+                {
+                    err.TreeViewItem = panelParentOrHim.ParentTreeViewItem;
+                    err.RazdelName = panelParentOrHim.DisplayName;
+                }
                 return null;
             }
             return res;
