@@ -53,9 +53,9 @@ namespace WpfFormsLib.classes.nabivalka.panelext
         }
         public void addExpression2018forCalcExt(PanelAtrib atrib)
         {
-            // The value is escaped because it lands inside a C# string literal. The formula and
+            // The value and formula are escaped because they land inside a C# string literal. The
             // guid fields are inserted as they are.
-            string res = string.Format("fields.Add(new Field() {{ Formula=\"{0}\", Guid=\"{1}\" , Value=\"{2}\" , Included=\"{3}\" }});", atrib.FormulaGuided, atrib.GuidForCalc, escapeLiteral(atrib.Value), atrib.GuidsIncluded);
+            string res = string.Format("fields.Add(new Field() {{ Formula=\"{0}\", Guid=\"{1}\" , Value=\"{2}\" , Included=\"{3}\" }});", escapeLiteral(atrib.FormulaGuided), atrib.GuidForCalc, escapeLiteral(atrib.Value), atrib.GuidsIncluded);
             listGuided.Add(res);
             // cnt is bumped here to keep f-numbers in step, even though no method is registered.
             cnt++;
