@@ -155,9 +155,9 @@ namespace WpfFormsLib.classes.nabivalka.panelext
             mem.Close();
 
             // The bytes are decoded with the same encoding used for writing, so the returned text
-            // matches the XML declaration's encoding. A BOM written by that encoding is decoded
-            // along with the text.
-            string myData = enc.GetString(bb);
+            // matches the XML declaration's encoding. A leading BOM written by that encoding is
+            // removed from the text.
+            string myData = enc.GetString(bb).TrimStart('\uFEFF');
             return myData;
         }
 
