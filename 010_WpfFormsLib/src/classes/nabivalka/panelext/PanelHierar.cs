@@ -147,15 +147,15 @@ namespace WpfFormsLib.classes.nabivalka.panelext {
         }
 
         /// <summary>
-        /// Direct children are added, then every subtree, and each subtree again lists itself.
-        /// Nodes below the first level therefore appear more than once.
+        /// Direct children are added, then every subtree without its own root.
+        /// Each node therefore appears once.
         /// </summary>
         public List<PanelHierar> getAllPanelsDeep() {
             List<PanelHierar> lst = new List<PanelHierar>();
             lst.Add(this);
             lst.AddRange(this.listChildHierarhs);
             foreach (PanelHierar p in this.listChildHierarhs) {
-                lst.AddRange(p.getAllPanelsDeep());
+                lst.AddRange(p.getAllPanelsDeep().Skip(1));
             }
             return lst;
         }
