@@ -635,11 +635,13 @@ namespace WpfFormsLib.classes.nabivalka.panelext {
 
       // Folds nalpualter pairs into one signed attribute before writing, so the pair must be
       // merged before the attribute loop below.
-      setNalPuAlter(listAtribs);
+      var lstWrite = new List<PanelAtrib>(listAtribs);
+      var nalPuSaved = getCouples(lstWrite).Select(c => Tuple.Create(c[0], c[0].TagNamePure, c[0].Value)).ToList();
+      setNalPuAlter(lstWrite);
       string tt1 = null;
       // Attributes fall into three kinds: inner-wrap ones become child elements later, an
       // INNER_TEXT one becomes the element text, and the rest become XML attributes.
-      foreach (var p in listAtribs) {
+      foreach (var p in lstWrite) {
         if (p.IsInnerWrap) {
           lstCustom.Add(p);
         } else if (p.Descr != null && p.isDescrContains("INNER_TEXT")) {
@@ -860,6 +862,7 @@ namespace WpfFormsLib.classes.nabivalka.panelext {
           // Panels already written between inner-wrap children were flagged early_z, and are
           // skipped here so they are not written twice.
           if (!isDatabase && p.early_z) {
+            p.early_z = false;
             continue;
           }
 
@@ -869,6 +872,10 @@ namespace WpfFormsLib.classes.nabivalka.panelext {
           w.WriteEndElement();
 
         bRet = true;
+      }
+      foreach (var sv in nalPuSaved) {
+        sv.Item1.TagName = sv.Item2;
+        sv.Item1.Value = sv.Item3;
       }
       return bRet;
     }
@@ -1648,7 +1655,7 @@ namespace WpfFormsLib.classes.nabivalka.panelext {
           var tt = isContainMacros(pr, check1, out qq1);
           while (tt) {
             var ww1 = pr.mapJava[qq1];
-            check1 = check1.Replace(sharper + qq1 + sharper, ww1);
+            check1 = check1.Replace("#" + qq1 + "#", ww1);
             tt = isContainMacros(pr, check1, out qq1);
           }
           if (check1.Contains(sharper)) {
@@ -2093,7 +2100,7 @@ namespace WpfFormsLib.classes.nabivalka.panelext {
           pa2 = listAtribs[x];
         }
       }
-      if (pa1 == null && pa2 == null) return;
+      if (pa1 == null || pa2 == null) return;
       var sbef = pa1.Id.Substring("nalpualter2_".Length);
       var attrbef = nDoc1.Attributes[sbef];
       if (attrbef == null) return;
@@ -2602,6 +2609,10 @@ namespace WpfFormsLib.classes.nabivalka.panelext {
         var pp = getPanelByXpath(this, lst);
         if (pp == null) return null;
         var pparent = pp.Parent;
+        if (pparent == null) {
+          var htop = pp.ParentHierar.Parent;
+          return htop.listChildHierarhs.Where(a => a.Light.TagName == pp.TagName).Select(a => a.Light).ToList();
+        }
         // A panel path gives back all same-tag siblings of the panel that was found.
         var lst1 = pparent.getPanelsOwnByTagName(pp.TagName);
         return lst1;
