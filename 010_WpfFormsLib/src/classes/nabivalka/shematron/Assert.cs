@@ -29,6 +29,8 @@ namespace WpfFormsLib.classes.nabivalka.shematron
         public Error getError(XmlDocument docToCheck)
         {
             XmlNode nMainList = docToCheck.SelectSingleNode(xpath);
+            if (nMainList == null)
+                return null;
             //аналог count(GrKap1/СведЮЛ/@ИННЮЛ))>1
             int xx = count(nMainList, "@ИННЮЛ");
 
