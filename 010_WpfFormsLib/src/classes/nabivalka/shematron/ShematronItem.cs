@@ -31,7 +31,7 @@ namespace WpfFormsLib.classes.nabivalka.shematron
             ShematronExtender se = new ShematronExtender();
             arguments.AddExtensionObject("http://schematron-ext.example/schematron-extensions", se);
 
-            string fnXsltStr = getXsltText();
+            string fnXsltStr = getXsltText().Replace("###PATH###", path).Replace("###TEST###", test);
             // The text is parsed from a StringReader, so it is already characters and the
             // windows-1251 declaration does not change how it is decoded.
             using (StringReader sr = new StringReader(fnXsltStr))
