@@ -160,6 +160,7 @@ namespace WpfFormsLib.classes.nabivalka.shematron {
         /// </summary>
         public string count(PanelMul p, string s, FormProcGeneric proc) {
             object pan = getValueByLink(s, proc, p);
+            if (pan == null) return "0";
             if (pan is string) {
                 string st1 = pan as string;
                 if (string.IsNullOrWhiteSpace(st1)) return "0";
