@@ -186,6 +186,7 @@ namespace WpfFormsLib.classes.nabivalka.shematron {
 
         public string count(PanelLight p, string s, FormProcGeneric proc) {
             object pan = getValueByLink(s, proc, p);
+            if (pan == null) return "0";
             if (pan is string) {
                 string st1 = pan as string;
                 if (string.IsNullOrWhiteSpace(st1)) return "0";
@@ -418,6 +419,10 @@ namespace WpfFormsLib.classes.nabivalka.shematron {
                 List<PanelMul> lst = varx as List<PanelMul>;
                 string s1 = isPanelsHasData(lst) ? "true" : "false";
                 s = s.Replace(st, s1);
+            } else if (varx is List<PanelLight>) {
+                List<PanelLight> lst = varx as List<PanelLight>;
+                string s1 = lst.Any(pl => !String.IsNullOrWhiteSpace(pl.getFullText())) ? "true" : "false";
+                s = s.Replace(st, s1);
             } else throw new NotImplementedException(String.Format("путь {0} вернул тип {1}", st, varx.GetType().Name));
             return s;
         }
@@ -440,9 +445,10 @@ namespace WpfFormsLib.classes.nabivalka.shematron {
 
         public object getValueByLink(string sub, FormProcGeneric proc, PanelLight pan) {
             if (sub.StartsWith("[/")) {
-                // An absolute path must resolve to a PanelAtrib, whose value is returned; any
-                // other result throws.
+                // An absolute path must resolve to a PanelAtrib, whose value is returned; a missing
+                // element gives null and any other result throws.
                 object elem1 = pan.findObjectByXPath(sub, proc);
+                if (elem1 == null) return null;
                 if (elem1 is PanelAtrib) {
                     return (elem1 as PanelAtrib).Value;
                 }
