@@ -105,6 +105,8 @@ namespace WpfFormsLib.classes.nabivalka
             // The period list is rebuilt for every year change. Each form contributes its own
             // periods, so one period can appear once per form.
             listBox1.Items.Clear();
+            piSelected = null;
+            panelOK.OkButtonEnable = false;
             //По каждой форме
             foreach (WpfFormsLib.classes.procInfos.ProcInfo pp in simProc)
             {
