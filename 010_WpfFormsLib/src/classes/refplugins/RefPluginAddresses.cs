@@ -11,8 +11,7 @@ namespace WpfFormsLib.classes.refplugins
     public class RefPluginAddress : RefPluginGeneric
     {
         /// <summary>
-        /// Filled as a side effect of getList and never cleared here, so each getList call appends
-        /// another copy of every address after the earlier ones.
+        /// Filled as a side effect of getList, which rebuilds it from scratch on each call.
         /// </summary>
         private List<object> listObjects = new List<object>();
         public class MyClazz {
@@ -34,6 +33,7 @@ namespace WpfFormsLib.classes.refplugins
             Abonent a = proc.getAbn();
             List<AddrItem> l = a.getAddresses();
             List<string[]> res = new List<string[]>();
+            listObjects.Clear();
             foreach (AddrItem mol in l)
             {
                 
