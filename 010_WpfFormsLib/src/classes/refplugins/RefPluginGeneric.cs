@@ -210,12 +210,12 @@ namespace WpfFormsLib.classes.refplugins
                 }
                 else
                 {
-                    // This overwrites Params itself by removing the prefix, so a second call on
-                    // the same plugin no longer sees OBJECT_MODE and returns at the check above.
-                    Params= Params.Trim().Substring(OBJECT_MODE.Length).Trim();
-                    if (Params.StartsWith("?"))
-                        Params = Params.Substring(1).Trim();
-                    string[] xps = Params.Split(',');
+                    // The prefix is removed from a local copy, so Params keeps OBJECT_MODE for
+                    // later calls on the same plugin.
+                    string pars = Params.Trim().Substring(OBJECT_MODE.Length).Trim();
+                    if (pars.StartsWith("?"))
+                        pars = pars.Substring(1).Trim();
+                    string[] xps = pars.Split(',');
                     List<DependencyObject> ancs = CommonWpfLib.utils.CommonHelper.getAncestors(refButton);
                     foreach (var xp in xps)
                     {
