@@ -57,8 +57,8 @@ namespace WpfFormsLib.classes.refplugins
                     descr = descr.Remove(ind1);
                     string [] dpart = dates.Split('|');
                     dateFrom = dpart[0];
-                    // A "#DATE#" section without a "|" would throw here.
-                    dateTo = dpart[1];
+                    // A "#DATE#" section without a "|" leaves the end date empty.
+                    dateTo = dpart.Length > 1 ? dpart[1] : "";
 
                 }
                 string[] itemArr = new string[]{  code, descr, dateFrom, dateTo };
