@@ -294,14 +294,13 @@ function nomore(p1,p2)
                 }
                 
 
-                // A null result counts as a list of panels, and the loop inside
-                // getCountOfNonEmptyPanels then runs on null.
+                // A null result counts as an empty list of panels, so the count is 0.
                 if (o == null || o is List<PanelMul>)
                 {
 
                     List<PanelMul> list = o as List<PanelMul>;
 
-                    string ss = getCountOfNonEmptyPanels(list);
+                    string ss = list == null ? "0" : getCountOfNonEmptyPanels(list);
 
                     string b = formula.Substring(0, startIndex);
                     string e = formula.Substring(endIndex + 1);
@@ -1263,7 +1262,8 @@ function nomore(p1,p2)
 
         /// <summary>
         /// Placeholder substitution: EMPTY and FULL become always-true or always-false comparisons,
-        /// and VALUE becomes the field text, or 0 when the field is empty. Their order matters,
+        /// and VALUE becomes the field text (with a dot as the decimal separator for decimal
+        /// fields), or 0 when the field is empty. Their order matters,
         /// because FULL is replaced after EMPTY. A token that contains another token would be
         /// rewritten twice.
         /// </summary>
@@ -1271,7 +1271,7 @@ function nomore(p1,p2)
         {
             formula = formula.Replace("EMPTY", tb.IsEmpty ? "1==1" : "1>1");
             formula = formula.Replace("FULL", tb.IsEmpty ? "1>1" : "1==1");
-            formula = formula.Replace("VALUE", tb.IsEmpty ? "0" : tb.getText());
+            formula = formula.Replace("VALUE", tb.IsEmpty ? "0" : ((tb is TextBox1 && (tb as TextBox1).IsNonEmptyDEcimalBase) ? tb.getText().Replace(",", ".") : tb.getText()));
         }
 
         public override ErrorItem check()
