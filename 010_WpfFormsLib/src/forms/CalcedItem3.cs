@@ -145,6 +145,7 @@ namespace WpfFormsLib.forms
                     DatePicker1 t2 = null;
                     // Only the first referenced field is used, even when the formula names
                     // several.
+                    if (mapTextBoxes != null)
                     foreach (IEditableAtrib tb3 in mapTextBoxes.Values)
                     {
                         t2 = tb3 as DatePicker1;
@@ -152,8 +153,8 @@ namespace WpfFormsLib.forms
                     }
 
 
-                    // t2 stays null when mapTextBoxes is empty, and this line then throws.
-                    if (!t1.SelectedDate.HasValue || !t2.SelectedDate.HasValue)
+                    // t2 stays null when mapTextBoxes is empty or unset, and no error is then reported.
+                    if (t2 == null || !t1.SelectedDate.HasValue || !t2.SelectedDate.HasValue)
                         return null;
 
                     DateTime d1 = t1.SelectedDate.Value;
