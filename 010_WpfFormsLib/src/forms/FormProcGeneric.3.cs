@@ -98,12 +98,9 @@ namespace WpfFormsLib.forms
 
                                 if (listTab2.Count > 0 || tabCont.Required) w.WriteEndElement();
 
-                                // The union element was opened for every tab in listTab2, so the
-                                // outer loop skips the following tabs of that run. Those tabs are
-                                // only the ones that pass IsGoodToWrite; if some tabs in the run
-                                // are not good to write, the skip is based on the filtered count
-                                // rather than the full run length.
-                                if (listTab2.Count > 0) i += listTab2.Count - 1;
+                                // The whole run was handled above, so the outer loop skips the
+                                // following tabs of that run, whether or not they were written.
+                                i += listRs.Count - 1;
                             }
                             else
                                 tabCont.write(w, this, sbResLog);
