@@ -377,9 +377,9 @@ namespace WpfFormsLib.forms
                 else if (fe is TabControl1)
                 {
                     TabControl1 tc1 = fe as TabControl1;
-                    // return, not continue: the first tab control marked IsPassAutoXmlLoad also
-                    // ends loading for every section that follows it.
-                    if (tc1.IsPassAutoXmlLoad) return;
+                    // A tab control marked IsPassAutoXmlLoad is skipped; the sections after it
+                    // are still loaded.
+                    if (tc1.IsPassAutoXmlLoad) continue;
 
                     if (tc1.IsHasUnion && tc1.Union == "НалУдНА")
                     {
@@ -490,15 +490,14 @@ namespace WpfFormsLib.forms
                 if (attr1 is TextBox1)
                 {
                     TextBox1 tb = attr1 as TextBox1;
-                    // For a decimal field the comma is swapped for a dot. The text is then
-                    // replaced by processAtrValue, so that swap does not reach the output here;
-                    // any normalisation has to be done inside processAtrValue.
+                    // The text comes from processAtrValue; for a decimal field the comma is then
+                    // swapped for a dot.
+                    txt = processAtrValue(tb);
+
                     if (tb.IsNonEmptyDEcimalBase)
                     {
                         txt = txt.Replace(",", ".");
                     }
-
-                    txt = processAtrValue(tb);
                 }
                 else if (attr1 is DatePicker1)
                 {
