@@ -602,10 +602,13 @@ namespace WpfFormsLib.forms
             }
             list3.Sort((a, b) =>
             {
-                // Ordering is decided by the first argument alone: attributes are placed before
-                // blocks, and the relative order within each group is not guaranteed. The comparer
-                // never returns 0, so it is not a consistent comparison for List.Sort.
-                if (a is ITagableAttrib)
+                // Attributes are placed before blocks, and the relative order within each group is
+                // not guaranteed. Items of the same group compare as equal.
+                bool aIsAttrib = a is ITagableAttrib;
+                bool bIsAttrib = b is ITagableAttrib;
+                if (aIsAttrib == bIsAttrib)
+                    return 0;
+                if (aIsAttrib)
                     return -1;
                 return 1;
 
