@@ -247,7 +247,7 @@ namespace WpfFormsLib.forms
 
         public bool isEncodingForXsd = false;
 
-        private Dictionary<string, string> mapHints = new Dictionary<string, string>();
+        private Dictionary<string, string> mapHints = engineLib.mapHints;
 
         protected List<TextBox1> listAutoCalced = new List<TextBox1>();
 
