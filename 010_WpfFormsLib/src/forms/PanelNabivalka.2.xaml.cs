@@ -846,6 +846,8 @@ namespace WpfFormsLib.forms
 		public void ExcludeCurrentTabItem()
 		{
 			cbPassPage.IsChecked = true;
+			if (proc is IProc2018)
+				cbPassPage1.IsChecked = true;
 			cbPassPage_Click(null, null);
 		}
 
