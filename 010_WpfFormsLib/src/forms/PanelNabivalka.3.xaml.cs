@@ -779,15 +779,13 @@ namespace WpfFormsLib.forms
 		{
 			block_id = block_id1;
 			sql = sql1;
-			// A block id of -1 means no blocking row is tracked. In that case no polling timer is
-			// started, and any timer already running is left as it is.
-			if (block_id == -1) return;
-
-
 			if(timerDB!=null)
 			{
 				timerDB.Stop();
 			}
+			// A block id of -1 means no blocking row is tracked. In that case no polling timer is
+			// started, and any timer already running has been stopped above.
+			if (block_id == -1) return;
 			// The poll runs every 10 seconds on a thread-pool thread, not the UI thread. A timer
 			// left over from an earlier call is stopped before the new one replaces it, so only
 			// one poll is active per panel.
@@ -862,9 +860,9 @@ namespace WpfFormsLib.forms
 
 		private void selectShema_click(Object sender, RoutedEventArgs e)
 		{
-			// This key is only the processor type name. runXsdValidator looks schemas up by type
-			// name plus form file name, so a schema chosen here is stored under a different key.
-			askXsdSchema(proc.GetType().Name);
+			// The key is the processor type name plus form file name, the same key that
+			// runXsdValidator looks schemas up by.
+			askXsdSchema(proc.GetType().Name + "_" + Path.GetFileName(proc.FormInfo.FilePath));
 		}
 
 		private void show_log_Click(object sender, RoutedEventArgs e)
