@@ -355,8 +355,9 @@ namespace WpfFormsLib.forms
             {
                 var ti = sv.Parent as TabItem;
                 var pMain = proc.getMainElementOfTabItem(ti) as PanelMul;
-                pMain.IsRazdel = true;
-                if (pMain.MaxCount > 0)
+                if (pMain != null)
+                    pMain.IsRazdel = true;
+                if (pMain != null && pMain.MaxCount > 0)
                 {
                     var razdels = proc.getRazdelsByTagName(tab1, pMain.TagName);
                     // Checked only when MaxCount is positive; a MaxCount of 0 or less means there
