@@ -372,11 +372,10 @@ namespace WpfFormsLib.forms
             Border BottomTempl;
 
             XmlAttribute tagNameAttrib = nodeGrid2.Attributes["TagName"];
-            // Without a TagName, the result is a plain Border; addClearSpravka then gets null from
-            // its PanelMul cast.
+            // Without a TagName, the result is a PanelMul that is not given the grid node.
             if (tagNameAttrib == null)
             {
-                BottomTempl = new Border();
+                BottomTempl = new PanelMul();
             }
             else
             {
