@@ -142,7 +142,7 @@ namespace WpfFormsLib.forms
         {
             char [] ii = " 0".ToCharArray();
             String[] sar = vld.Split('=');
-            String[] sar1 = sar[1].Trim('#').Split(',');
+            String[] sar1 = sar[1].Trim().Trim('#').Split(',');
 
             String razdSS = sar1[0].TrimStart(ii);
             rowName = sar1[1].TrimStart(ii);
