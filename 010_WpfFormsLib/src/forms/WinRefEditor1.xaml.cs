@@ -53,9 +53,8 @@ namespace WpfFormsLib.forms {
 
 		public static string getText1(string name, string values) {
 			StringBuilder sb = new StringBuilder();
-			// The name goes into a single-quoted attribute without escaping, so a quote in it
-			// breaks the XML.
-			sb.AppendFormat("<ref name='{0}' >", name);
+			// The name goes into a single-quoted attribute and is escaped, quotes included.
+			sb.AppendFormat("<ref name='{0}' >", System.Security.SecurityElement.Escape(name));
 			// Splitting on both CR and LF with empty entries removed makes "\r\n" and bare "\n"
 			// endings give the same lines; blank lines are dropped and values are trimmed and
 			// XML-escaped.
