@@ -209,9 +209,10 @@ border: 1px solid black;
                         if (span2 > 1)
                             paragraph += String.Format(" rowspan='{0}' ", span2);
 
-                        // j counts elements, not grid columns, so spans or single textboxes shift
-                        // which width is used, and j can run past the width list.
-                        double width=wides[j];
+                        // The width is taken from the cell's own grid column; a column with no
+                        // definition gets no width.
+                        int col = Grid.GetColumn(b1);
+                        double width = col < wides.Count ? wides[col] : 0;
                         string styles = "";
                         if (width!=0)
                             styles =String.Format("width: {0}%",width.ToString().Replace(",","."));
