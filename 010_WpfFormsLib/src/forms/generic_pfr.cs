@@ -46,7 +46,7 @@ namespace WpfFormsLib.forms
         public override void beginInfo(XmlTextWriter w)
         {
             // Each of these elements is opened and closed at once, so it is written empty.
-            start(w, "Имя файла");end(w);
+            start(w, "Имя_файла");end(w);
             
             start(w, "Заголовок_файла");end(w);
 
