@@ -865,11 +865,11 @@ namespace WpfFormsLib.forms {
                         string ss;
                         if (engineLib.IsDevMode) ss = ex.Message; else ss = ex.Message;
                         string se = string.Format("Ошибка обработки контроля [{0}] ({1}): {2}. " +
-                            "Рекомендуется отключить контроль", c.Id, c.NameRule, ss);
-                        Hyperlink hl1 = getHyperToDisclose(c);
+                            "Рекомендуется отключить контроль", c != null ? c.Id : getAtr(nn, "id"), c != null ? c.NameRule : getAtr(nn, "name"), ss);
+                        Hyperlink hl1 = c != null ? getHyperToDisclose(c) : null;
                         Hyperlink hl2 = getHyperDontUse();
                         
-                        ErrorItem er = ErrorItem.create(null, se, hl1, " ", hl2);
+                        ErrorItem er = c != null ? ErrorItem.create(null, se, hl1, " ", hl2) : ErrorItem.create(null, se, hl2);
                         er.Foreground = Brushes.Red;
 
                         listErrors.Add(er);
