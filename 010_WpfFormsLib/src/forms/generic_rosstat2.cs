@@ -315,12 +315,12 @@ namespace WpfFormsLib.forms
                     t1.RefText = "custom:RefPluginEmplo";
                 }
                 // The identifying field defaults to "okpo" unless the template's obj attribute
-                // names another. Its value is read from abn without a null check, unlike the phone
+                // names another. Its value is read from abn only when abn is set, like the phone
                 // field.
                 if(field.Equals(el))
                 {
                     t1.RefText = "custom:RefPluginObosobRS";
-                    t1.Text = abn.Okpo;
+                    if (abn != null) t1.Text = abn.Okpo;
                 }
 
                 if (field.Equals("leader_fio"))
@@ -674,7 +674,7 @@ namespace WpfFormsLib.forms
                     }
                     else
                     {
-                        fe1 = getTextBox(r, j, true, null);
+                        fe1 = getTextBox(r, j, false, null);
                     }
                 }
                 
