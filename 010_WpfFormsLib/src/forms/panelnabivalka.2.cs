@@ -347,7 +347,8 @@ namespace WpfFormsLib.forms
                     p2.mapJava[keyMacro] = script;
 
                     var xml21 = "java/item";
-                    var ch20 = node2.OwnerDocument.DocumentElement.SelectSingleNode(xml21);
+                    var ch20 = node2.OwnerDocument.DocumentElement.SelectNodes(xml21).Cast<XmlNode>()
+                        .FirstOrDefault(n => n.Attributes["name"].Value == keyMacro);
                     ch20.InnerText = script;
                     node2.OwnerDocument.Save(fnLoaded);
 
