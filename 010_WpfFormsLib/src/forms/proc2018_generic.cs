@@ -1302,6 +1302,7 @@ namespace WpfFormsLib.forms {
         }
 
         public void razdelExclude(bool pressed) {
+            saveCurrentSpravka();
             var p = getCurPanelLight();
             p.Excluded = pressed;
             setIcon();
