@@ -502,9 +502,9 @@ namespace WpfFormsLib.forms {
                 }
                 string s11 = rb.RefText.Trim();
                 qt = s11;
-                // Contains("") is always true, so the branch that calls base.clearMultyFields
-                // never runs.
-                if (s11.Contains("")) {
+                // Reference texts without "(" have no field list and go to
+                // base.clearMultyFields.
+                if (s11.Contains("(")) {
                     string s314 = s11.Substring(s11.IndexOf("("));
                     s314 = s314.Substring(1, s314.Length - 2).Trim();
                     if (s314.StartsWith("OBJECT_MODE")) {
