@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Xml;
@@ -633,9 +634,8 @@ namespace WpfFormsLib.forms {
                 return null;
             }
 
-            // Every "=" becomes "==", so a rule written with "!=", ">=" or "<=" turns into a
-            // different operator.
-            expr = expr.Replace("=", "==");
+            // A lone "=" becomes "=="; "!=", ">=", "<=" and "==" stay as written.
+            expr = Regex.Replace(expr, "(?<![=!<>])=(?!=)", "==");
             var ruleValue = engine.Execute(expr).GetCompletionValue();
             // The rule is a check that must hold; only a false result gives an error.
             if (ruleValue.AsBoolean()) {
