@@ -700,9 +700,9 @@ namespace WpfFormsLib.forms
             ce = null;
             processCells(c =>
             {
-                // Column names are compared after trimming spaces and zeros, so "05" matches "5";
+                // Column names are compared after trimming spaces and leading zeros, so "05" matches "5";
                 // the first match wins.
-                if (c.ColName.Trim(" 0".ToCharArray()) == colName && ce == null)
+                if (c.ColName.Trim().TrimStart('0') == colName && ce == null)
                 {
                     ce = c;
                 }
