@@ -236,7 +236,7 @@ namespace WpfFormsLib.forms
                 List<PanelHierar> hh = getEnumeratedHierarhs();
                 // The first existing certificate serves as the template for new ones, so at least
                 // one certificate section must exist or this throws.
-                PanelHierar pSpr = hh[0];
+                PanelHierar pSpr = hh.First(h => h.Light.TagName == getTagNameOfSpravkaRazdel());
                 PanelHierar pParent = pSpr.Parent;
                 XmlNode xSpr = pSpr.getNodeElem();
 
