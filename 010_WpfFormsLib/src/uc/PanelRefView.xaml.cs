@@ -86,17 +86,17 @@ namespace WpfFormsLib.uc {
         /// <summary>
         /// Rebuilds the document from name to text pairs, one item per non-empty line. Splitting on
         /// CR and LF separately drops blank lines, so "a\r\n\r\nb" gives two items. Keys and lines
-        /// are inserted as raw markup, so markup characters in them reach the parser unescaped.
+        /// are escaped before they are inserted as markup.
         /// </summary>
         public void setRefsToXmlDocument(Dictionary<string, string> mapRefs) {
             resetDocument();
             foreach(var kv in mapRefs) {
                 StringBuilder sb = new StringBuilder();
-                sb.AppendFormat(@"<ref name=""{0}"">", kv.Key);
+                sb.AppendFormat(@"<ref name=""{0}"">", System.Security.SecurityElement.Escape(kv.Key));
                 var items = kv.Value.Split("\r\n".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                 foreach(var item in items) {
                     sb.Append("<item>");
-                    sb.Append(item);
+                    sb.Append(System.Security.SecurityElement.Escape(item));
                     sb.Append("</item>");
                 }
                 sb.Append("</ref>");
@@ -278,7 +278,7 @@ namespace WpfFormsLib.uc {
         /// <summary>
         /// Replaces the whole ref table. Statements are built first, then every row is deleted and
         /// the statements run one by one. An entry "1-abc" gives key 1 and value abc. Text after a
-        /// second dash is dropped, and an entry with no dash gets the value "no value".
+        /// second dash stays in the value, and an entry with no dash gets the value "no value".
         /// </summary>
         public int updateToDb(CommonLib.SQL.DinamicSQLGeneric sql) {
 
@@ -288,7 +288,7 @@ namespace WpfFormsLib.uc {
                 var items = n.SelectNodes("item");
                 foreach(XmlNode sub in items) {
                     var chars = getCharsToSplit();
-                    string[] pair = sub.InnerText.Split(chars.ToCharArray());
+                    string[] pair = sub.InnerText.Split(chars.ToCharArray(), 2);
                     string key = pair[0];
                     string val = pair.Length > 1 ? pair[1] : "no value";
                     inserts.Add(getInsert(name, key, val));
