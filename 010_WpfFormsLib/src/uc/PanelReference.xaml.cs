@@ -69,7 +69,7 @@ namespace WpfFormsLib.uc
 
         private void init(string s) {
             string[] res = getLinesFromOneStringRef(s);
-            init(res);
+            init(res ?? new string[0]);
         }
 
         private void init(string[] sarr) {
