@@ -322,7 +322,7 @@ namespace WpfFormsLib.uc
         /// </summary>
         private void deletePressed(KeyEventArgs e, Action<Object, RoutedEventArgs> deleter)
         {
-            if (e.Key == Key.Delete)
+            if (e.Key == Key.Delete && !(e.OriginalSource is TextBoxBase))
             {
                 deleter.Invoke(null, null);
                 e.Handled = true;
