@@ -33,8 +33,11 @@ namespace com.rennefen.mns.xsltutil
 			global::java.lang.Thread thread = global::java.lang.Thread.currentThread();
 			// Both maps are keyed by the Thread object. Entries stay until exitContext runs on the
 			// same thread.
-			contexts.put((object)thread, (object)context);
-			scopes.put((object)thread, (object)scope);
+			lock (contexts)
+			{
+				contexts.put((object)thread, (object)context);
+				scopes.put((object)thread, (object)scope);
+			}
 			return context;
 		}
 
@@ -54,10 +57,10 @@ namespace com.rennefen.mns.xsltutil
 				scriptable.put("s2", scriptable, (object)str3);
 				scriptable.put("s3", scriptable, (object)str4);
 				org.mozilla.javascript.Context currentContext = getCurrentContext();
-				// Unlike exec, eval returns the value of the last evaluated expression. A null
-				// result becomes an empty string.
+				// Unlike exec, eval returns the value of the last evaluated expression. A null or
+				// undefined result becomes an empty string.
 				object obj = currentContext.evaluateString(scriptable, str1, "script", 1, null);
-				string text = (obj == null) ? "" : global::java.lang.Object.instancehelper_toString(obj);
+				string text = (obj == null || obj == global::org.mozilla.javascript.Undefined.instance) ? "" : global::java.lang.Object.instancehelper_toString(obj);
 				result = text;
 				return result;
 			}
@@ -101,10 +104,13 @@ namespace com.rennefen.mns.xsltutil
 				return scope;
 			}
 			global::java.lang.Thread thread = global::java.lang.Thread.currentThread();
-			// In multithreaded mode this returns null for a thread that has not yet called
-			// enterContext or getCurrentContext. A caller that puts variables first would then
-			// fail, so the context must be entered before the scope is used.
-			return (global::org.mozilla.javascript.Scriptable)scopes.get((object)thread);
+			// In multithreaded mode the context is entered first for a thread that has not yet
+			// called enterContext or getCurrentContext, so a scope is registered before it is used.
+			getCurrentContext();
+			lock (contexts)
+			{
+				return (global::org.mozilla.javascript.Scriptable)scopes.get((object)thread);
+			}
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -117,7 +123,11 @@ namespace com.rennefen.mns.xsltutil
 				return cx;
 			}
 			global::java.lang.Thread thread = global::java.lang.Thread.currentThread();
-			global::org.mozilla.javascript.Context context = (global::org.mozilla.javascript.Context)contexts.get((object)thread);
+			global::org.mozilla.javascript.Context context;
+			lock (contexts)
+			{
+				context = (global::org.mozilla.javascript.Context)contexts.get((object)thread);
+			}
 			if (context == null)
 			{
 				// This registers both a new context and a new scope for the current thread, so
@@ -222,9 +232,10 @@ namespace com.rennefen.mns.xsltutil
 				try
 				{
 					object obj2 = script.exec(getCurrentContext(), scriptable);
-					// A non-null value from the script body takes precedence over the "result"
-					// variable. The variable is read only when the script itself yields null.
-					if (obj2 != null)
+					// A value from the script body other than null or undefined takes precedence over
+					// the "result" variable. The variable is read only when the script itself yields
+					// null or undefined.
+					if (obj2 != null && obj2 != global::org.mozilla.javascript.Undefined.instance)
 					{
 						result = global::java.lang.Object.instancehelper_toString(obj2);
 						return result;
@@ -276,8 +287,11 @@ namespace com.rennefen.mns.xsltutil
 				// map entries are removed using the current thread as the key.
 				global::org.mozilla.javascript.Context.exit();
 				global::java.lang.Thread thread = global::java.lang.Thread.currentThread();
-				contexts.remove((object)thread);
-				scopes.remove((object)thread);
+				lock (contexts)
+				{
+					contexts.remove((object)thread);
+					scopes.remove((object)thread);
+				}
 				return;
 			}
 			catch (global::System.Exception ex)
@@ -663,14 +677,20 @@ namespace com.rennefen.mns.xsltutil
 				bool flag = str == null || global::java.lang.String.instancehelper_isEmpty(str);
 				if (flag)
 				{
-					return nf2.format(0.0);
+					lock (nf2)
+					{
+						return nf2.format(0.0);
+					}
 				}
 				double d = (double)global::java.lang.Double.parseDouble(str);
 				try
 				{
-					// nf2 is shared by all callers. The java.text formatters are not documented as
-					// safe for concurrent use.
-					result = nf2.format(d);
+					// nf2 is shared by all callers and is used under its lock, as the java.text
+					// formatters are not documented as safe for concurrent use.
+					lock (nf2)
+					{
+						result = nf2.format(d);
+					}
 					return result;
 				}
 				catch (global::System.Exception formatException)
@@ -704,12 +724,18 @@ namespace com.rennefen.mns.xsltutil
 				bool flag = str == null || global::java.lang.String.instancehelper_isEmpty(str);
 				if (flag)
 				{
-					return nf3.format(0.0);
+					lock (nf3)
+					{
+						return nf3.format(0.0);
+					}
 				}
 				double d = (double)global::java.lang.Double.parseDouble(str);
 				try
 				{
-					result = nf3.format(d);
+					lock (nf3)
+					{
+						result = nf3.format(d);
+					}
 					return result;
 				}
 				catch (global::System.Exception formatException)

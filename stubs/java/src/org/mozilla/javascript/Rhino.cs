@@ -74,6 +74,14 @@ namespace org.mozilla.javascript
 		}
 	}
 
+	/// <summary>The value of a script whose completion is undefined.</summary>
+	public sealed class Undefined : java.lang.Object
+	{
+		public static readonly object instance = new Undefined();
+
+		private Undefined() { }
+	}
+
 	internal sealed class CompiledScript : java.lang.Object, Script
 	{
 		private readonly Jint.Parser.Ast.Program program;
@@ -87,7 +95,8 @@ namespace org.mozilla.javascript
 				throw new ArgumentException("scope is not a standard-objects scope");
 			try
 			{
-				return NativeScope.toJava(ns.engine.Execute(program).GetCompletionValue());
+				JsValue v = ns.engine.Execute(program).GetCompletionValue();
+				return v.IsUndefined() ? Undefined.instance : NativeScope.toJava(v);
 			}
 			catch (java.lang.Throwable)
 			{
