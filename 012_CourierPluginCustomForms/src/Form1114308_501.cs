@@ -128,14 +128,14 @@ namespace CourierPluginCustomForms
 
         /// <summary>
         /// Setting label.Text inside this handler raises TextChanged again. The textUpdated flag
-        /// toggles on each call so a call caused by this handler's own assignment does not run the
-        /// cleanup again.
+        /// is set while the cleanup runs so a call caused by this handler's own assignment does not
+        /// run the cleanup again.
         /// </summary>
         private void InfoLabel_TextChanged(object sender, EventArgs e)
         {
             if (textUpdated)
             {
-                textUpdated = !textUpdated;
+                return;
             }
             else
             {
@@ -154,6 +154,7 @@ namespace CourierPluginCustomForms
                 // A leading comma is left behind when the first template parts are empty.
                 if (label.Text.StartsWith(","))
                     label.Text = label.Text.Substring(1);
+                textUpdated = false;
             }
         }
 
