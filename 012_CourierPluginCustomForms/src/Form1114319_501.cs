@@ -1270,7 +1270,7 @@ namespace CourierPluginCustomForms
             this.courierLabeledEdit23.ToolTipText = "ИНН физического лица, зарегистрированного в качестве индивидуального предпринимате" +
     "ля";
             this.courierLabeledEdit23.TrimTextValue = true;
-            this.courierLabeledEdit23.XmlTagName = "innFl";
+            this.courierLabeledEdit23.XmlTagName = "ogrnIp";
             // 
             // courierGroupBox5
             // 
@@ -1889,7 +1889,7 @@ namespace CourierPluginCustomForms
             this.courierCheckBox2.Text = "Заполнить сведения о филиале";
             this.courierCheckBox2.ToolTipText = null;
             this.courierCheckBox2.UseVisualStyleBackColor = true;
-            this.courierCheckBox2.XmlTagName = "НПФЛТип";
+            this.courierCheckBox2.XmlTagName = "СведФилТип";
             this.courierCheckBox2.CheckedChanged += new System.EventHandler(this.courierCheckBox2_CheckedChanged);
             // 
             // courierGroupBox12
