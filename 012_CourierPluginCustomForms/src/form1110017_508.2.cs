@@ -289,8 +289,8 @@ namespace CourierPluginCustomForms
                 uc.uc_1110017_506_svTovar ucForCheck = tabPage.Controls[0] as uc.uc_1110017_506_svTovar;
                 if (ucForCheck == null)
                     continue;
-                // Both branches set MaxDate to the new document date, so every goods tab's take
-                // date is capped by it whether or not it falls below that picker's MinDate. Tabs
+                // MaxDate is set to the new document date, or to that picker's MinDate when the
+                // document date falls below it, so every goods tab's take date is capped. Tabs
                 // with no controls, or whose first control is not a svTovar user control, are
                 // skipped.
                 if ((sender as CourierDatePicker).Value >= ucForCheck.courierDatePickerTakeDate.MinDate)
@@ -299,7 +299,7 @@ namespace CourierPluginCustomForms
                 }
                 else
                 {
-                    ucForCheck.courierDatePickerTakeDate.MaxDate = (sender as CourierDatePicker).Value;
+                    ucForCheck.courierDatePickerTakeDate.MaxDate = ucForCheck.courierDatePickerTakeDate.MinDate;
                 }
             }
         }
