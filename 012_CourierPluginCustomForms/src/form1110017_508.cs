@@ -400,9 +400,10 @@ namespace CourierPluginCustomForms
         private void courierLabeledEditinnSeller1_TextChanged(object sender, EventArgs e)
         {
             // An empty seller tax number sets the earlier-declaration checkbox, and any text
-            // clears it, possibly overriding what the country-code handler set.
-            activateSvedContr3CheckBox.Checked =
-                    string.IsNullOrWhiteSpace(courierLabeledEditinnSeller1.textBox.Text);
+            // clears it, unless the country-code handler has forced and locked it.
+            if (activateSvedContr3CheckBox.Enabled)
+                activateSvedContr3CheckBox.Checked =
+                        string.IsNullOrWhiteSpace(courierLabeledEditinnSeller1.textBox.Text);
         }
 
         protected void setRequiredToChildren(Control parentCtrl, bool isRequired)
