@@ -283,7 +283,7 @@ namespace CourierPluginCustomForms
             this.courierCloneTabControl2.TabNumPrefix = null;
             this.courierCloneTabControl2.ToolTipText = null;
             this.courierCloneTabControl2.TotalNumField = null;
-            this.courierCloneTabControl2.XmlTagName = "courierCloneTabControl1_";
+            this.courierCloneTabControl2.XmlTagName = "courierCloneTabControl2_";
             // 
             // tabPage6
             // 
