@@ -49,8 +49,8 @@ namespace CourierPluginCustomForms.generators
             if( fioNode != null )
             {
                 XmlNode fioflNode = XmlUtil.AppendNode( npflNode, "ФИОФЛ", null );
-                for( int i = 0; i < fioNode.Attributes.Count; i++ )
-                    fioflNode.Attributes.Append( fioNode.Attributes[ i ] );
+                while( fioNode.Attributes.Count > 0 )
+                    fioflNode.Attributes.Append( fioNode.Attributes[ 0 ] );
                 fioNode.RemoveAll();
                 npflNode.RemoveChild( fioNode );
             }
@@ -64,8 +64,8 @@ namespace CourierPluginCustomForms.generators
                         
             XmlNode svflNode = XmlUtil.AppendNode( npflNode, "СведФЛ1", null );
             XmlUtil.setAttrValue( svflNode, "ИННФЛ", aed.InnFl );
-            // This only takes effect when ИННФЛ was left unset by the line above.
-            XmlUtil.setAttrValueIfNull( svflNode, "ИННФЛ", npAbn.getExtProperty( "ExtInfo/ДатаРождения" ).Trim() );
+            // The birth date goes into its own attribute.
+            XmlUtil.setAttrValueIfNull( svflNode, "ДатаРожд", npAbn.getExtProperty( "ExtInfo/ДатаРождения" ).Trim() );
             
             XmlNode udlNode = XmlUtil.AppendNode( svflNode, "УдЛичн", null );
             XmlUtil.setAttrValueIfNull( udlNode, "КодВидДок", npAbn.getExtProperty( "ExtInfo/УЛ/КодВидДок" ) );
