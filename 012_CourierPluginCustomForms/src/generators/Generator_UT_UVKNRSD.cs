@@ -98,6 +98,7 @@ namespace CourierPluginCustomForms.generators
                 // The issuer code and issuer name are joined with no separator.
                 XmlUtil.setAttrValueIfNull(udLich, "ВыдДок", npAbn.getExtProperty("ExtInfo/УЛ/КодВыдДок") + npAbn.getExtProperty("ExtInfo/УЛ/ВыдДок"));
                 XmlUtil.setAttrValueIfNull(udLich, "ДатаДок", npAbn.getExtProperty("ExtInfo/УЛ/ДатаВыдачи").Trim());
+                ul.AppendChild(udLich);
                 // The address nodes are created here but not attached to np.
                 XmlNode adrRF = ul.OwnerDocument.CreateElement("СвАдрРФ");
                 XmlUtil.setAttrValueIfNull(adrRF, "ПрАдр", "1");
