@@ -93,9 +93,8 @@ namespace CourierPluginCustomForms.generators
             }else {
                 //удалили нод если нет значения
                 fake = xml.GetElementsByTagName("СвПредДок")[0];
-                // Any other option removes СвПредДок, which needs the base to have emitted one;
-                // with none, the index lookup fails.
-                fake.ParentNode.RemoveChild(fake);
+                // Any other option removes СвПредДок when the base emitted one.
+                if (fake != null) fake.ParentNode.RemoveChild(fake);
             }
             return xml;
         }
