@@ -88,6 +88,7 @@ namespace CourierPluginCustomForms.standard_plugins
         protected override void updateAttachments(CourierExtDocForm form)
         {
             form1184002_501 form1 = form as form1184002_501;
+            attFiles.Clear();
             // All three file kinds go into one list, so a name clash across kinds is matched by
             // whichever was added first.
             foreach (MemoryFile nfdf in form1.getAllFormalFiles())
