@@ -18,8 +18,8 @@ namespace CourierPluginCustomForms.standard_plugins
     public class EditONUVNPDUS502Plugin : EditUT229Plugin534
     {
         /// <summary>
-        /// Field, so it keeps every file seen across calls to updateAttachments, not just the
-        /// current one.
+        /// Field, reset on each call to updateAttachments so it holds only the current form's
+        /// files.
         /// </summary>
         private List<MemoryFile> attFiles = new List<MemoryFile>();
 
@@ -48,6 +48,7 @@ namespace CourierPluginCustomForms.standard_plugins
         protected override void updateAttachments(CourierExtDocForm form)
         {
             Form_1125045_502 form1 = form as Form_1125045_502;
+            attFiles.Clear();
             foreach (MemoryFile nfdf in form1.getAllNonFormalFiles())
             {
                 attFiles.Add(nfdf);
@@ -60,8 +61,8 @@ namespace CourierPluginCustomForms.standard_plugins
             {
                 if (alreadyAttaches.Contains(att.FileName))
                 {
-                    // FirstOrDefault takes the first entry with this name, which may be one kept
-                    // from an earlier call rather than the current form's.
+                    // FirstOrDefault takes the first entry with this name from the current form's
+                    // files.
                     if ((alreadyAttaches.Contains(att.FileName) && attFiles.Where(f => f.FileName.Equals(att.FileName)).FirstOrDefault().Content == null))
                     {
                         att.delete();
