@@ -60,8 +60,8 @@ namespace CourierPluginCustomForms.standard_plugins
         protected override void updateAttachments(CourierExtDocForm form)
         {
             Form1165034_502 form1 = form as Form1165034_502;
-            // attFiles is a field and is never cleared, so a second call on the same plugin
-            // instance adds the form's files again on top of the first call's.
+            // attFiles is a field, so it is cleared before the form's current files are collected.
+            attFiles.Clear();
             foreach (MemoryFile memoryFile in form1.getAllFormalFiles())
                 attFiles.Add(memoryFile);
             foreach (MemoryFile nonFormalFile in form1.getAllNonFormalFiles())
