@@ -57,10 +57,10 @@ namespace CourierPluginCustomForms.standard_plugins
                     return false;
                 else
                     result = base.performAction(actionName, parameter, targets);
-                if (result)
+                if (result && document.relatedOriginalDocId != null)
                 {
-                    // relatedOriginalDocId.Value throws when the id is null; the null check below
-                    // only covers the case where no record is found.
+                    // Only a reply with a related original id is looked up; the null check below
+                    // covers the case where no record is found.
                     CourierDocument origDoc = CourierDocument.getById<CourierDocument>(document.relatedOriginalDocId.Value);
                     if (origDoc != null)
                     {
