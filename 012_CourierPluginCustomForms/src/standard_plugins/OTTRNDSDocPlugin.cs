@@ -88,8 +88,9 @@ namespace CourierPluginCustomForms.standard_plugins
             CourierDocument origDoc = null;
             if (isNDSMode)
             {
-                // In VAT mode this throws when relatedOriginalDocId is null.
-                origDoc = CourierDocument.get<CourierDocument>("DOC_ID=@param1", document.relatedOriginalDocId.Value);
+                // The original document is looked up only when relatedOriginalDocId is set.
+                if (document.relatedOriginalDocId.HasValue)
+                    origDoc = CourierDocument.get<CourierDocument>("DOC_ID=@param1", document.relatedOriginalDocId.Value);
                 if (origDoc != null)
                     MelveLin.util.ComitaLogger.info("Файл инф. сообщения: " + origDoc.filename);
                 document_plugin.origNDSFileName = document.getXmlDocHeader(document.getDocumentXmlNode(), "ФайлНДС");
