@@ -58,15 +58,19 @@ namespace CourierPluginCustomForms.uc.uc1160200 {
 
             // In the check patterns above, each line after the first checks one column in order.
             // The value line accepts an empty cell, or up to 17 digits with an optional part of
-            // exactly two decimals: "1234.50" passes, while "1234.5" and "1234.500" fail. This
-            // call runs only when ParentForm is a Form1160200.
-            fixForDocVersion();
+            // exactly two decimals: "1234.50" passes, while "1234.5" and "1234.500" fail. The
+            // version fix runs from init, once the editor's owner Form1160200 is set.
 
             this.Text = "Сведения из журнала учета выставленных счетов-фактур";
         }
 
+        public override void init(CourierEngine engine) {
+            base.init(engine);
+            fixForDocVersion();
+        }
+
         private void fixForDocVersion() {
-            Form1160200 form = ParentForm as Form1160200;
+            Form1160200 form = ParentEditForm as Form1160200;
             if (form == null)
                 return;
 
