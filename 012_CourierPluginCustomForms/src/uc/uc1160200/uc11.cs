@@ -20,13 +20,18 @@ namespace CourierPluginCustomForms.uc.uc1160200
             InitializeComponent();
             toolBar.Visible = false;
             knigaRowTemplate = "1151001-0000110_5.04_Row.xsl";
-            fixForDocVersion();
             this.Text = "Сведения из журнала учета полученных счетов-фактур";
+        }
+
+        public override void init(Courier.NET.engine.CourierEngine engine)
+        {
+            base.init(engine);
+            fixForDocVersion();
         }
 
         private void fixForDocVersion()
         {
-            Form1160200 form = ParentForm as Form1160200;
+            Form1160200 form = ParentEditForm as Form1160200;
             // Returns early when the section is not hosted in a Form1160200, leaving both KPP
             // boxes enabled.
             if (form == null)
