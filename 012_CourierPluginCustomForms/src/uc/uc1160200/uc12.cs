@@ -34,14 +34,18 @@ namespace CourierPluginCustomForms.uc.uc1160200
 
       knigaRowTemplate = "1151001-0000120_5.04_Row.xsl";
 
-      fixForDocVersion();
-
       this.Text = "Сведения из счетов-фактур, выставленных лицами, указанными в п. 5 ст. 173 НК РФ";
+    }
+
+    public override void init(CourierEngine engine)
+    {
+      base.init(engine);
+      fixForDocVersion();
     }
 
     private void fixForDocVersion()
     {
-      Form1160200 f = this.ParentForm as Form1160200;
+      Form1160200 f = this.ParentEditForm as Form1160200;
       // Returns quietly when the form has no Form1160200 parent, leaving the КПП field enabled.
       if (f == null)
         return;
