@@ -76,7 +76,11 @@ namespace CourierPluginCustomForms.uc.uc1160200
             SvProdGrid.CheckPattern = "{inn?}\r\n{kpp?}";
 
             Text = "Сведения из книги покупок Раздел 8";
+        }
 
+        public override void init(CourierEngine engine)
+        {
+            base.init(engine);
             fixForDocVersion();
         }
 
@@ -87,7 +91,7 @@ namespace CourierPluginCustomForms.uc.uc1160200
         /// </summary>
         private void fixForDocVersion()
         {
-            Form1160200 f = ParentForm as Form1160200;
+            Form1160200 f = ParentEditForm as Form1160200;
 
             if (f == null)
                 return;
