@@ -69,7 +69,7 @@ namespace CourierPluginCustomForms.uc
                 // PDF viewer and PDF tab title, any other value the XML path.
                 DocTypeLabel.setValue(fname.ToLower().EndsWith(".pdf")?"2":"1");
             }
-            else { return base.parseAndCheckFile(fname); }
+            else { DocTypeLabel.setValue("1"); return base.parseAndCheckFile(fname); }
             // PDFs are accepted without the base parser's checks.
             return true;
         }
