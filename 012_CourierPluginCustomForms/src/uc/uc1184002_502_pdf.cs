@@ -156,9 +156,9 @@ namespace CourierPluginCustomForms.uc
 
         protected virtual string attachSignFile(string fname, string internName, bool isFileToGenerateSgn)
         {
-            // Looks for "<internal name without extension>_SGN_*.sgn" in the folder of the chosen
+            // Looks for "<chosen file name without extension>_SGN_*.sgn" in the folder of the chosen
             // file. If several match, the first one returned is used.
-            string signName = Path.GetFileNameWithoutExtension(internName) + "_SGN_*.sgn";
+            string signName = Path.GetFileNameWithoutExtension(fname) + "_SGN_*.sgn";
             string fpath = Path.GetDirectoryName(fname);
             DirectoryInfo di = new DirectoryInfo(fpath);
             FileInfo[] filesSgn = di.GetFiles(signName);
@@ -278,7 +278,7 @@ namespace CourierPluginCustomForms.uc
             internName = generateFileName(OrigDocName.Text, form as Form1165034_502, this);
             docNamePDF.setValue(internName);
 
-            if (SignContent != null)
+            if (SignContent == null)
             {
                 List<CourierAttachment> attachs = form.Document.getAttachments();
                 CourierAttachment ca = attachs.Where(a => Path.GetFileNameWithoutExtension(a.FileName).Equals(Path.GetFileNameWithoutExtension(ecpNamePDF.getValue()), StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault();
@@ -286,7 +286,8 @@ namespace CourierPluginCustomForms.uc
                     SignContent = ca.getFile();
             }
             // The signature name is rebuilt from the new document name so the two stay paired.
-            ecpNamePDF.setValue(generateSignFileName(internName));
+            if (!string.IsNullOrEmpty(ecpNamePDF.getValue()))
+                ecpNamePDF.setValue(generateSignFileName(internName));
 
         }
 
