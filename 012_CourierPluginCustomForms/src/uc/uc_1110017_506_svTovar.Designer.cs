@@ -429,7 +429,7 @@ namespace CourierPluginCustomForms.uc {
             // 
             // courierLabeledEditndsTaxStavka
             // 
-            this.courierLabeledEditndsTaxStavka.CheckPattern = "^(([\\+,-]{1})?\\d+\\.?\\d+)$";
+            this.courierLabeledEditndsTaxStavka.CheckPattern = "^(([\\+,-]{1})?\\d+(\\.\\d+)?)$";
             this.courierLabeledEditndsTaxStavka.Description = "СтНДС";
             this.courierLabeledEditndsTaxStavka.DontCheckEmpty = false;
             this.courierLabeledEditndsTaxStavka.ExternalXMLField = "СтНДС";
