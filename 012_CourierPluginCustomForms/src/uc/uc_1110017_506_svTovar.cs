@@ -72,7 +72,7 @@ namespace CourierPluginCustomForms.uc {
             // value.
             if (courierLabeledEditakchizFree.textBox.Text != "4"
                 || courierLabeledEditndsTaxFreePriznak.textBox.Text == "2"
-                || (courierLabeledEditndsTaxFreePriznak.textBox.Text == "1" && courierLabeledEditndsTaxStavka.textBox.Text.Equals("10%"))) {
+                || (courierLabeledEditndsTaxFreePriznak.textBox.Text == "1" && courierLabeledEditndsTaxStavka.textBox.Text.Equals("10"))) {
                 courierLabeledEdittnved.Required = true;
             }
             else if (courierLabeledEditakchizFree.textBox.Text == "4"
