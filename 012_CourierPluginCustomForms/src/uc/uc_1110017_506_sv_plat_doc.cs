@@ -14,7 +14,7 @@ namespace CourierPluginCustomForms.uc
         /// <summary>
         /// Amounts are limited to at most two digits after the separator, e.g. "1500.25".
         /// </summary>
-        public const string DOUBLE_REGEX = @"^([\d+]*(.[\d+]{0,2}))$";
+        public const string DOUBLE_REGEX = @"^(\d*([.,]\d{0,2})?)$";
         public static string getNumberRegex(string lenght)
         {
             // A null length accepts any run of digits. "1,4" becomes ^\d{1,4}$ (one to four
