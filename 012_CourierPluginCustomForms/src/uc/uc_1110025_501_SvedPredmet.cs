@@ -25,8 +25,12 @@ namespace CourierPluginCustomForms.uc
             // Every page is updated, including tabs cloned earlier.
             for ( int i = 0; i < courierCloneTabControl_SvedPredmet.TabPages.Count; i++ )
             {
-                (courierCloneTabControl_SvedPredmet.TabPages[i].Controls[0] as uc_1110025_501_SvedTovar_Inside)
-                    .setComponentsStates( dealTypeCB.SelectedIndex == 0 );
+                if ( courierCloneTabControl_SvedPredmet.TabPages[i].Controls.Count == 0 )
+                    continue;
+                uc_1110025_501_SvedTovar_Inside inner =
+                    courierCloneTabControl_SvedPredmet.TabPages[i].Controls[0] as uc_1110025_501_SvedTovar_Inside;
+                if ( inner != null )
+                    inner.setComponentsStates( dealTypeCB.SelectedIndex == 0 );
             }
         }
 
