@@ -399,7 +399,7 @@ namespace CourierPluginCustomForms.uc
             // 
             this.partOfEngage.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right));
-            this.partOfEngage.CheckPattern = "^(\\d{1,5}.\\d{1,3})$";
+            this.partOfEngage.CheckPattern = "^(\\d{1,5}(\\.\\d{1,3})?)$";
             this.partOfEngage.Description = "Доля участия, %";
             this.partOfEngage.DontCheckEmpty = false;
             this.partOfEngage.ExternalXMLField = "ДоляУч";
