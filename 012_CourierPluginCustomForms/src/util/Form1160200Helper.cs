@@ -366,9 +366,9 @@ namespace CourierPluginCustomForms.util {
 			CourierGridView grid = sender as CourierGridView;
 			int cnt = 0;
 			foreach (DataGridViewRow r in grid.SelectedRows) {
-				// The loop stops at the first unprocessed row, so cnt is only ever 0 or 1. Calling
-				// ToString throws if a selected row's state cell is null.
-				string val = r.Cells[r.DataGridView.Columns.Count - 1].Value.ToString();
+				// The loop stops at the first unprocessed row, so cnt is only ever 0 or 1. A null
+				// state cell reads as an empty string.
+				string val = Convert.ToString(r.Cells[r.DataGridView.Columns.Count - 1].Value);
 				if (val == STATE_NON_PROCESSED) {
 					cnt++;
 					break;
@@ -410,7 +410,7 @@ namespace CourierPluginCustomForms.util {
 			int skipped = 0;
 
 			foreach (DataGridViewRow r in ctrl.GridView.SelectedRows) {
-				string val = r.Cells[r.DataGridView.Columns.Count - 1].Value.ToString();
+				string val = Convert.ToString(r.Cells[r.DataGridView.Columns.Count - 1].Value);
 				// Only unprocessed rows change state. Rows that already have any state are counted
 				// as skipped and left unchanged.
 				if (val != STATE_NON_PROCESSED) {
