@@ -650,17 +650,17 @@ namespace MelveLin.util
 			//Выводим блок с информацией о Crypto Pro CSP
 			appendHTMLLine(result, "<b>-------Конфигурация Crypto Pro CSP-------</b>");
 			GUIUtils.showProgressForm("Получение сведений о Crypto Pro...", -1);
-			appendHTMLLine(result, GetCryptoProInfo().ToString());
+			result.AppendLine(GetCryptoProInfo().ToString());
 			
 			//информация о RTE eToken
 			appendHTMLLine(result, "<b>-------Конфигурация RTE EToken-------</b>");
 			GUIUtils.showProgressForm("Получение сведений о RTE eToken...", -1);
-			appendHTMLLine(result, GetETokenInfo().ToString());
+			result.AppendLine(GetETokenInfo().ToString());
 			
 			//Информация о конфигурации eToken для Crypto Pro
 			appendHTMLLine(result, "<b>-------Конфигурация eToken для Crypto Pro CSP-------</b>");
 			GUIUtils.showProgressForm("Получение сведений о eToken для Crypto Pro...", -1);
-			appendHTMLLine(result, GetCSPETokenInfo().ToString());
+			result.AppendLine(GetCSPETokenInfo().ToString());
 			
 			return result;
 		}
@@ -706,9 +706,9 @@ namespace MelveLin.util
 				string path = dir+"cpcspi.dll";
 				if (!File.Exists(path))
 					path = dir+"cpcrypt.dll";
-				else if (!File.Exists(path))
+				if (!File.Exists(path))
 					path = dir+"cpcsp.dll";
-				else if (!File.Exists(path))
+				if (!File.Exists(path))
 					dir = "";
 
 				return dir;
@@ -768,7 +768,7 @@ namespace MelveLin.util
 				appendHTMLLine(result, GetFileInfo(pathSystem32+"eTVerConv.dll"));
 				// This is empty only if none of the listed files exist, because null lines are not
 				// appended.
-				if (string.IsNullOrEmpty(result.ToString())) result.Append("EToken не установлен...");
+				if (string.IsNullOrEmpty(result.ToString())) appendHTMLLine(result, "EToken не установлен...");
 			}
 			catch (Exception e) {
 				appendHTMLLine(result,  "Ошибка получения данных: "+e.Message);
@@ -795,9 +795,9 @@ namespace MelveLin.util
 						}
 						
 					} else
-						result.Append("Не установлен...");
+						appendHTMLLine(result, "Не установлен...");
 				} else
-					result.Append("Не установлен...");
+					appendHTMLLine(result, "Не установлен...");
 			}
 			catch (Exception e) {
 				appendHTMLLine(result,  "Ошибка получения данных EToken: "+e.Message);
