@@ -49,8 +49,8 @@ namespace MelveLin.util
                 // rather than written.
                 if (!isInsideFolder(outFolder, outPath)) continue;
 
-                // Subfolders inside the archive are not created, so an entry in a subfolder that
-                // is missing on disk makes this throw.
+                // Subfolders inside the archive are created on disk before the entry is written.
+                Directory.CreateDirectory(Path.GetDirectoryName(outPath));
                 FileStream streamWriter = new FileStream(outPath,
                                                 FileMode.Create, FileAccess.Write);
                 res.Add(entryFileName);
@@ -153,8 +153,8 @@ namespace MelveLin.util
             catch (OutOfMemoryException)
             {
                 RennefenLogger.warn("Не хватило памяти для распаковки - пытаемся лить через файл...");
-                // Entries already read before the failure stay in res and are read again below, so
-                // the list can hold duplicates.
+                // Entries already read before the failure are dropped and read again below.
+                res.Clear();
                 GC.Collect();
 
                 // All callers share one temporary file name, so the lock keeps two fallbacks from
