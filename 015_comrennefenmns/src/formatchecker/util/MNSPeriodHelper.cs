@@ -123,6 +123,15 @@ namespace com.rennefen.mns.formatchecker.util
               month = number - 70;
             switch (number)
             {
+              case 22:
+                month = 4;
+                break;
+              case 23:
+                month = 7;
+                break;
+              case 24:
+                month = 10;
+                break;
               case 26:
                 month = 4;
                 break;
