@@ -50,11 +50,11 @@ namespace com.rennefen.mns.formatchecker.v300
 			// failure of the additional checks.
 			int fNumCorrInt = Integer.parseInt(fNumCorr);
 			
-			// Only the combination of ИдДок type "2" with ПризПериодОтч 3 is flagged. All other
-			// mismatches pass.
+			// Only ИдДок type "1" with ПризПериодОтч 1 and type "2" with ПризПериодОтч 3 pass.
+			// All other combinations are flagged.
 			if (!fPerType.Equals("1") || perType != 1)
 			{
-				if (fPerType.Equals("2") && perType == 3)
+				if (!(fPerType.Equals("2") && perType == 3))
 				{
 					logError(new StringBuilder().append("Некорректное сочетание ПризПериодОтч ").append(perType).append(" и фрагмента (символ 26) ИдДок ").append(fPerType).toString());
 				}
