@@ -432,7 +432,7 @@ namespace com.rennefen.mns.xmlchecker
 					{
 						periodCode = "34";
 					}
-					this.logger.addDiagMsg("Формально определенные периоды: Год=" + dh.periodYear + "г, Период отчетности: " + dh.getPeriod() + ", Код по справочнику XML=" + periodCode + ", внутренний номер периода: " + dh.getPeriodNum() + ", внутренний тип периода: " + dh.getPeriodType() + ", Номер корректировки: " + dh.corrNum);
+					this.getLogger().addDiagMsg("Формально определенные периоды: Год=" + dh.periodYear + "г, Период отчетности: " + dh.getPeriod() + ", Код по справочнику XML=" + periodCode + ", внутренний номер периода: " + dh.getPeriodNum() + ", внутренний тип периода: " + dh.getPeriodType() + ", Номер корректировки: " + dh.corrNum);
 					if (this.isPeriodCheckedByCurrrentDate)
 					{
 						GenericMNSFormChecker.checkFormatPeriodCommon(new Date(new Date().getTime() - 1L), new Date(), dh.corrNum, ds, this.mnsFormatCache);
