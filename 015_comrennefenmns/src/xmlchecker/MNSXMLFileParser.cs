@@ -24,6 +24,9 @@ public class MNSXMLFileParser {
     doc = MNSXMLFileParserFactory.createMNSXMLFileParser(filename, content,
             mnsFormatCache, xsdCache, logger);
 
+    if (doc == null) {
+      return null;
+    }
     doc.parse();
     schemaFileName = doc.getSchemaFileName();
     return doc;
