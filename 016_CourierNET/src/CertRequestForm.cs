@@ -413,10 +413,11 @@ namespace Courier.NET {
 
             try {
                 using( Process p = Process.Start( startInfo ) ) {
-                    // Standard output is read only after exit; a utility that fills the redirected
-                    // pipe buffer would block before exiting and this call would wait forever.
+                    // Standard output is read to the end before waiting for exit, so a utility that
+                    // fills the redirected pipe buffer is drained instead of blocking.
+                    string utilLog = p.StandardOutput.ReadToEnd();
                     p.WaitForExit();
-                    ComitaLogger.info( "===================ЛОГ УТИЛИТЫ==================\r\n" + p.StandardOutput.ReadToEnd() );
+                    ComitaLogger.info( "===================ЛОГ УТИЛИТЫ==================\r\n" + utilLog );
                     // On a non-zero exit the utility may have left an XML answer with an
                     // errorMessage element; when it exists its text is shown and false is
                     // returned. A missing or unreadable answer falls through to the generic
@@ -473,8 +474,9 @@ namespace Courier.NET {
 
             try {
                 using( Process p = Process.Start( startInfo ) ) {
+                    string utilLog = p.StandardOutput.ReadToEnd();
                     p.WaitForExit();
-                    ComitaLogger.info( "===================ЛОГ УТИЛИТЫ==================\r\n" + p.StandardOutput.ReadToEnd() );
+                    ComitaLogger.info( "===================ЛОГ УТИЛИТЫ==================\r\n" + utilLog );
                     if( p.ExitCode != 0 ) {
                         try {
                             if( File.Exists( CertRequestDir + "\\" + filenameout ) ) {
