@@ -997,8 +997,8 @@ namespace Courier.NET.DB
             CourierAbonent res = CourierAbonent.addOrUpdateAbonent(regInfoXml, abnTypeKO, out isCertInfoNeeded);
 
 
-            // The response with certificates is fetched and checked for ERROR, but it is not
-            // parsed here, so res still comes from the first pass.
+            // The response with certificates is fetched, checked for ERROR and parsed again, so
+            // res comes from the second pass.
             if (isCertInfoNeeded)
             {
                 RennefenLogger.info("Запрашиваем и сертификаты...");
@@ -1008,6 +1008,7 @@ namespace Courier.NET.DB
                     CourierGUI.Instance.showWarningMessage("Не удалось получить информацию о контрагенте с сервера: " + regInfoXml.DocumentElement.InnerText);
                     return null;
                 }
+                res = CourierAbonent.addOrUpdateAbonent(regInfoXml, abnTypeKO, out isCertInfoNeeded);
             }
             return res;
         }
