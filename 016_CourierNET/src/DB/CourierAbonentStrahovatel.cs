@@ -40,7 +40,7 @@ namespace Courier.NET.DB {
 			// Если мы конкретно взаимодействуем с УПФР (т.е. актор - не УДЦ, а отдел УП) - выбираем
 			// почтовый сервер по коду участка!
 			if (localOrg.code.StartsWith("041")) {
-				udcCode = "UDC";
+				udcCode = localOrg.getExtProperty("КодУчасткаПФР");
 			}
 			// Выбираем почтовый сервер для УПФР/УДЦ с этим кодом участка
 			CourierAbonent mailServer = CourierAbonent.get<CourierAbonent>("ABN_TYPE='УДЦ' AND ABN_CODE=@param1 AND ABN_DELETED=0 AND ABN_BLOCKED=0 ", udcCode);
