@@ -64,7 +64,7 @@ namespace Courier.NET.DB {
 		#region Совместимость с IGenericDocBlocking
 
 		/// <value>Получить ИД блокстанции</value>
-		public int Id { get; set; }
+		public int Id { get { return (int) base.id; } set { base.id = value; } }
 		/// <value>Получить ИД документа</value>
 		public int docId { get; set; }
 		/// <value>Получить ИД пользователя, заблокировавшего документ</value>
