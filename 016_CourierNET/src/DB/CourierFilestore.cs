@@ -234,7 +234,7 @@ namespace Courier.NET.DB
                 try
                 {
                     System.Threading.Monitor.Enter(ziplock, ref lockTaken);
-                    var filename = "/tmp/unzip.bin";
+                    var filename = Path.GetTempFileName();
                     using (FileStream output = new FileStream(filename, FileMode.Create, FileAccess.ReadWrite))
                     {
                         var gstream = new GZipStream(new MemoryStream(content), CompressionMode.Decompress);
@@ -358,11 +358,14 @@ namespace Courier.NET.DB
         private void writeFileToDB(int docId, String filename, byte[] content,bool compressed)
         {
 
-            deleteFile(docId, filename); //удалим, если уже существует
+            //если уже существует - заменяем содержимое одним запросом
+            var exists = getAssociatedFilenames(docId).Any(f => f.Equals(filename, StringComparison.OrdinalIgnoreCase));
 
             DbCommand com;
 
-            com = DBHelper.createCommand("INSERT INTO FILESTORE (FILE_DOC_ID, FILE_FILENAME, FILE_CONTENT, FILE_COMPRESSED) VALUES (@docId,@filename,@content, @compressed)", engine.getDBConnection());
+            com = DBHelper.createCommand(exists
+                ? "UPDATE FILESTORE SET FILE_CONTENT=@content, FILE_COMPRESSED=@compressed WHERE FILE_DOC_ID=@docId AND FILE_FILENAME=@filename"
+                : "INSERT INTO FILESTORE (FILE_DOC_ID, FILE_FILENAME, FILE_CONTENT, FILE_COMPRESSED) VALUES (@docId,@filename,@content, @compressed)", engine.getDBConnection());
 
             if (content.LongLength > 1024 * 1024 * 10)
             {
