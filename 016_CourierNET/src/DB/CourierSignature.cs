@@ -152,6 +152,8 @@ namespace Courier.NET.DB
                 }
             }
 
+            if (cert == null) throw new Exception("Не удалось проверить подпись документа");
+
             if (checkCertValidity)
             {
                 //проверяем сертификат - строит цепочку и проверяет, не отозван ли
