@@ -226,9 +226,9 @@ namespace Courier.NET.DB
             {
                 using (FileStream fsSrc = new FileStream(srcFilePath, FileMode.Open, System.IO.FileAccess.Read))
                 {
-                    // OpenOrCreate does not truncate. The target is either a new path or a tmp
-                    // file, so stale bytes could only come from a longer tmp file left behind.
-                    using (FileStream fsDest = new FileStream(tempFile, FileMode.OpenOrCreate, System.IO.FileAccess.Write))
+                    // Create truncates any existing target, so no bytes remain from a longer tmp
+                    // file left behind.
+                    using (FileStream fsDest = new FileStream(tempFile, FileMode.Create, System.IO.FileAccess.Write))
                     {
                         byte[] bytesChunk = new byte[MIN_LENGTH_TO_COMPRESS];
                         long totalRead = 0;
@@ -287,6 +287,8 @@ namespace Courier.NET.DB
             string newFilename = Application.StartupPath + "\\tmp\\" + Path.GetFileName(filename);
             using (Stream str = this.readStream(docId, filename, failOnNotFound))
             {
+                if (null == str)
+                    return null;
                 using (FileStream fs = new FileStream(newFilename, System.IO.FileMode.Create, System.IO.FileAccess.Write))
                 {
                     ZipUtils.copyStream(str, fs);   
