@@ -56,6 +56,20 @@ namespace CsvParser.Tests
         }
 
         [Fact]
+        public void SecondRecalcKeepsTotalsOf7And5Percent()
+        {
+            string dir = Books.Dir();
+            var nds = new ImporterProdag91_512(null, true);
+            nds.versForm = "5.12";
+            nds.runCsv(Books.Csv(dir, "book", Books.Rows(nds, nds.ColCount, 3)), new ProgressBar());
+            nds.recalcAndShowFirstStringValues("3", "5", new WebBrowser());
+            nds.recalcAndShowFirstStringValues("3", "5", new WebBrowser());
+            var totals = (XmlElement)Books.Load(nds.Export(3, 5, 0, "7701", "7702", "7701234567", "770101001", null, dir)).SelectSingleNode("//*[@ИтСтПродКПр7]");
+            Assert.Equal(totals.GetAttribute("ИтСтПродКПр10"), totals.GetAttribute("ИтСтПродКПр7"));
+            Assert.Equal(totals.GetAttribute("ИтСтПродКПр10"), totals.GetAttribute("ИтСтПродКПр5"));
+        }
+
+        [Fact]
         public void RowWithUnknownOperationCodeIsAFormatError()
         {
             string dir = Books.Dir();
