@@ -107,5 +107,26 @@ namespace CsvParser.Tests
             Assert.Equal(2, doc.SelectNodes("//ДокПОбНЛ").Count);
             Assert.Equal("Иванов", ((XmlElement)doc.SelectSingleNode("//СведФЛ/ФИО")).GetAttribute("Фамилия"));
         }
+
+        [Fact]
+        public void RegistryKeepsRowsWithDateRangeOrDash()
+        {
+            string dir = Books.Dir();
+            string fn = Path.Combine(dir, "reestr.csv");
+            File.WriteAllLines(fn, new[] {
+                "Реестр документов",
+                "1,2,3,4,5,6,7,8,9,10",
+                "1010811 освобождение,1010811,\"1,000.00\",ООО Ромашка,7701234567,770101001,Договор,15,1.2.2021-5.2.2021,\"1,000.00\"",
+                ",,,ООО Ромашка,7701234567,770101001,Счет-фактура,16,-,500.00",
+                "Всего по коду:,,\"1,000.00\",,,,,,,\"1,500.00\"" }, System.Text.Encoding.GetEncoding(1251));
+
+            var rk = new ReestrKonverter(fn);
+            Assert.Empty(rk.bad);
+            string xml = rk.export(new FormInfo { taxcode1 = "7701", taxcode2 = "7702", inn = "7701234567", kpp = "770101001", naimorg = "ООО Тест",
+                year = "2021", period = "21", filetreb = "ON_TREB", prizn = "1", podpfam = "Петров", podpima = "Петр", nomcorr = "0" }, dir);
+            XmlNodeList docs = Books.Load(xml).SelectNodes("//ДокПОбНЛ");
+            Assert.Equal(2, docs.Count);
+            Assert.Equal(DateTime.Parse("1.2.2021").ToShortDateString(), ((XmlElement)docs[0]).GetAttribute("ДатаДок"));
+        }
     }
 }
