@@ -14,11 +14,11 @@ namespace Mns.Tests
 
         static string Data(string name) => Path.Combine(Path.GetDirectoryName(typeof(MnsFileParserTests).Assembly.Location), "data", name);
 
-        static System.Collections.Generic.List<IMNSFormatError> Check(string text)
+        static System.Collections.Generic.List<IMNSFormatError> Check(string text, string name = Name)
         {
             string dir = Path.Combine(Path.GetTempPath(), "mns-" + Path.GetRandomFileName());
             Directory.CreateDirectory(dir);
-            string file = Path.Combine(dir, Name);
+            string file = Path.Combine(dir, name);
             File.WriteAllBytes(file, Encoding.GetEncoding(1251).GetBytes(text));
             var parser = new MNSFileParser(Path.Combine(Path.GetDirectoryName(typeof(MnsFileParserTests).Assembly.Location), "XDesc"));
             parser.checkXMLFile(file, null);
@@ -51,6 +51,13 @@ namespace Mns.Tests
             var e = Assert.Single(errors);
             Assert.Equal(9, e.getErrorLine());
             Assert.Contains("7707083894", e.getErrorDesc());
+        }
+
+        [Fact]
+        public void UnknownFileTypeIsReported()
+        {
+            var e = Assert.Single(Check("<?xml version=\"1.0\" encoding=\"windows-1251\"?>\n<Отчет ВерсФорм=\"1.00\"/>", "report.xml"));
+            Assert.Equal("Не удалось определить тип файла и загрузить соответствующую ему XSD-схему.", e.getErrorDesc());
         }
     }
 }
