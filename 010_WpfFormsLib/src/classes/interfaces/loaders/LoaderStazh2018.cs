@@ -349,6 +349,7 @@ namespace WpfFormsLib.classes.interfaces.loaders
           StazhPeriod sp2 = new StazhPeriod();
           sp2.per_s = getNodeValue(sp, "ИС:Период/УТ:С");
           sp2.per_po = getNodeValue(sp, "ИС:Период/УТ:По");
+          sp2.categoria_zl = getNodeValue(sp, "КатегорияЗЛ");
 
           XmlNodeList lgots = getNodes(sp, "ИС:ЛьготныйСтаж");
           foreach (XmlNode l in lgots)
@@ -404,9 +405,6 @@ namespace WpfFormsLib.classes.interfaces.loaders
     }
     private class StazhPeriod
     {
-      /// <summary>
-      /// categoria_zl is never assigned here, so КатегорияЗЛ is always written empty.
-      /// </summary>
       public string per_s, per_po, categoria_zl;
       public List<LgotStazh> listLgot = new List<LgotStazh>();
     }
