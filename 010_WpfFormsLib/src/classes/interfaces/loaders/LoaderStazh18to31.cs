@@ -313,6 +313,7 @@ namespace WpfFormsLib.classes.interfaces.loaders
                     
                     sp.per_s = getNodeValue(nStazhPer, "ИС:Период/УТ:С");
                     sp.per_po = getNodeValue(nStazhPer, "ИС:Период/УТ:По");
+                    sp.categoria_zl = getNodeValue(nStazhPer, "КатегорияЗЛ");
 
                     XmlNodeList lLgotStazh = getNodes(nStazhPer, "ИС:ЛьготныйСтаж");
                     foreach (XmlNode nLgot in lLgotStazh)
