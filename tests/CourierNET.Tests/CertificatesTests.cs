@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using Courier.NET;
+using Courier.NET.DB;
 using Courier.NET.Services;
 using Courier.NET.VisualComponents;
 using ReissueCertService;
@@ -16,7 +17,9 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.Pkcs;
 using System.Security.Cryptography.X509Certificates;
 using Courier.NET.engine;
+using MelveLin.network;
 using MelveLin.util;
+using SOEDHttpPortal;
 using Xunit;
 
 namespace CourierNET.Tests
@@ -72,6 +75,29 @@ namespace CourierNET.Tests
 
             byte[] envelope = CryptUtils.encrypt(doc, new X509Certificate2Collection(inspector));
             Assert.Equal(doc, CryptUtils.decrypt(envelope, new X509Certificate2Collection(inspector)));
+        }
+
+        [Fact]
+        public void Contragent_FoundOnThePortal_ItsCertificateInstalled()
+        {
+            X509Certificate2 cert = makeCert("courier_test_contragent", 1005);
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            string root = Path.Combine(Path.GetTempPath(), "courier_test_contragent_portal");
+            if (Directory.Exists(root)) Directory.Delete(root, true);
+            Directory.CreateDirectory(Path.Combine(root, "reginfo"));
+            File.WriteAllText(Path.Combine(root, "reginfo", "sv7709000041.xml"), "<REGINFO ABN_CODE=\"7709000041\" ABN_NAME=\"ООО Контрагент\" ABN_SUBJECT_IDENTIFIER=\"SV7709000041\" ABN_MAIL=\"\" ABN_KPP=\"770901001\"><CERTIFICATES>"
+                + "<CERTIFICATE ASG_SIGN_STAMP=\"" + cert.Thumbprint + "\" ASG_SIGN_TYPE=\"1\" ASG_CRYPT_FLAG=\"1\">" + Convert.ToBase64String(cert.RawData) + "</CERTIFICATE></CERTIFICATES></REGINFO>");
+            CourierAbonent contragent;
+            bool fatal;
+            // the directory's first answer carries the certificates' thumbprints only, the second one their bodies
+            using (SOEDHttpPortalServer portal = new SOEDHttpPortalServer(root, port, new Dictionary<string, string>()))
+                contragent = CourierAbonent.addOrUpdateContragent(new SOEDHttpPortalClient { Url = portal.Url }, "7709000041", "770901001", "УчастникСверки", "СверкаКонтрагент", out fatal);
+            CourierCert installed = contragent.getCertificateByThumbprint(cert.Thumbprint);
+            Assert.NotNull(installed);
+            Assert.True(installed.IsForEncryption);
         }
 
         [Fact]
