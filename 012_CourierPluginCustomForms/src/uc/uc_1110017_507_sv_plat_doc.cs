@@ -25,10 +25,10 @@ namespace CourierPluginCustomForms.uc
         /// </summary>
         public const String DATE_REGEX = @"^(\d{0,31}\.\d{1,12}\.\d{4})$";
         /// <summary>
-        /// Loose amount shape: the unescaped dot matches any single character, so "12.50", "12,5"
-        /// and "1250" all pass; at most two characters may follow that separator.
+        /// Amount shape: digits with an optional "." or "," separator, so "12.50", "12,5" and
+        /// "1250" all pass; at most two digits may follow that separator.
         /// </summary>
-        public const String DOUBLE_REGEX = @"^([\d+]*(.[\d+]{0,2}))$";
+        public const String DOUBLE_REGEX = @"^(\d*([.,]\d{0,2})?)$";
 
         private CourierGroupBox courierGroupBox7;
         private CourierLabeledEdit courierLabeledEditSnumDoc;
