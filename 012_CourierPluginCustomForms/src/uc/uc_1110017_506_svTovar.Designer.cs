@@ -265,7 +265,7 @@ namespace CourierPluginCustomForms.uc {
             // 
             // courierLabeledEditstoimostTovarov
             // 
-            this.courierLabeledEditstoimostTovarov.CheckPattern = "^([\\d+]*(.[\\d+]{0,2}))$";
+            this.courierLabeledEditstoimostTovarov.CheckPattern = "^(\\d*([.,]\\d{0,2})?)$";
             this.courierLabeledEditstoimostTovarov.Description = "СтоимТов";
             this.courierLabeledEditstoimostTovarov.DontCheckEmpty = false;
             this.courierLabeledEditstoimostTovarov.ExternalXMLField = "СтоимТов";
@@ -404,7 +404,7 @@ namespace CourierPluginCustomForms.uc {
             // 
             // courierLabeledEditakchizTverdStavka
             // 
-            this.courierLabeledEditakchizTverdStavka.CheckPattern = "^([\\d+]*(.[\\d+]{0,2}))$";
+            this.courierLabeledEditakchizTverdStavka.CheckPattern = "^(\\d*([.,]\\d{0,2})?)$";
             this.courierLabeledEditakchizTverdStavka.Description = "СтАкцизТверд";
             this.courierLabeledEditakchizTverdStavka.DontCheckEmpty = false;
             this.courierLabeledEditakchizTverdStavka.ExternalXMLField = "СтАкцизТверд";
@@ -478,7 +478,7 @@ namespace CourierPluginCustomForms.uc {
             // 
             // courierLabeledEditvaluteCourse
             // 
-            this.courierLabeledEditvaluteCourse.CheckPattern = "^([\\d+]*(.[\\d+]{0,4}))$";
+            this.courierLabeledEditvaluteCourse.CheckPattern = "^(\\d*([.,]\\d{0,4})?)$";
             this.courierLabeledEditvaluteCourse.Description = "КурсВал";
             this.courierLabeledEditvaluteCourse.DontCheckEmpty = false;
             this.courierLabeledEditvaluteCourse.ExternalXMLField = "КурсВал";
@@ -527,7 +527,7 @@ namespace CourierPluginCustomForms.uc {
             // 
             // courierLabeledEditndsTaxBase
             // 
-            this.courierLabeledEditndsTaxBase.CheckPattern = "^([1-9][0-9]*(.[\\d+]{0,2}))$";
+            this.courierLabeledEditndsTaxBase.CheckPattern = "^([1-9][0-9]*([.,]\\d{0,2})?)$";
             this.courierLabeledEditndsTaxBase.Description = "НБНДС";
             this.courierLabeledEditndsTaxBase.DontCheckEmpty = false;
             this.courierLabeledEditndsTaxBase.ExternalXMLField = "НБНДС";
@@ -600,7 +600,7 @@ namespace CourierPluginCustomForms.uc {
             // 
             // courierLabeledEditndsSumm
             // 
-            this.courierLabeledEditndsSumm.CheckPattern = "^([\\d+]*(.[\\d+]{0,2}))$";
+            this.courierLabeledEditndsSumm.CheckPattern = "^(\\d*([.,]\\d{0,2})?)$";
             this.courierLabeledEditndsSumm.Description = "СумНДС";
             this.courierLabeledEditndsSumm.DontCheckEmpty = false;
             this.courierLabeledEditndsSumm.ExternalXMLField = "СумНДС";
@@ -715,7 +715,7 @@ namespace CourierPluginCustomForms.uc {
             // 
             // courierLabeledEditnbAkchiz
             // 
-            this.courierLabeledEditnbAkchiz.CheckPattern = "^([\\d+]*(.[\\d+]{0,2}))$";
+            this.courierLabeledEditnbAkchiz.CheckPattern = "^(\\d*([.,]\\d{0,2})?)$";
             this.courierLabeledEditnbAkchiz.Description = "НБАкциз";
             this.courierLabeledEditnbAkchiz.DontCheckEmpty = false;
             this.courierLabeledEditnbAkchiz.ExternalXMLField = "НБАкциз";
