@@ -217,7 +217,7 @@ namespace CourierPluginCustomForms.uc
             // 
             // partOfEngage
             // 
-            this.partOfEngage.CheckPattern = "^(\\d{1,8}.\\d{1,5})$";
+            this.partOfEngage.CheckPattern = "^(\\d{1,8}(\\.\\d{1,5})?)$";
             this.partOfEngage.Description = "Доля косвенного участия – итого, %";
             this.partOfEngage.DontCheckEmpty = false;
             this.partOfEngage.ExternalXMLField = "ДоляУчКосвИт";
