@@ -188,7 +188,7 @@ namespace CourierPluginCustomForms.uc
             // 
             // partOfEngage
             // 
-            this.partOfEngage.CheckPattern = "^(\\d{1,8}.\\d{1,5})$";
+            this.partOfEngage.CheckPattern = "^(\\d{1,8}(\\.\\d{1,5})?)$";
             this.partOfEngage.Description = "Доля косвенного участия в последовательности – итого, %";
             this.partOfEngage.Dock = System.Windows.Forms.DockStyle.Top;
             this.partOfEngage.DontCheckEmpty = false;
