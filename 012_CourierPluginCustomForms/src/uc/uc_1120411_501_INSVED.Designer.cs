@@ -152,7 +152,7 @@ namespace CourierPluginCustomForms.uc
             // 
             // partOfEngage
             // 
-            this.partOfEngage.CheckPattern = "^(\\d{1,5}.\\d{1,3})$";
+            this.partOfEngage.CheckPattern = "^(\\d{1,5}(\\.\\d{1,3})?)$";
             this.partOfEngage.Description = "Доля участия, %";
             this.partOfEngage.DontCheckEmpty = false;
             this.partOfEngage.ExternalXMLField = "ДоляУч";
