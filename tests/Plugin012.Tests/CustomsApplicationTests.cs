@@ -55,5 +55,14 @@ namespace Plugin012.Tests
                 Assert.Contains("сведениях о ранее предствленном заявлении", user.All);
             }
         }
+
+        [Fact]
+        public void SellerTaxNumberLeavesTheEarlierApplicationOfASellerOutsideTheUnionOn()
+        {
+            dynamic f = Host.Form("CourierPluginCustomForms.form1110017_508", "TCZAYAV534", "1110017", "5.08");
+            Host.Field(f, "courierLabeledEditSellerCountryCode").setValue("156");
+            Host.Field(f, "courierLabeledEditinnSeller1").setValue("91310000123456789X");
+            Assert.True(Host.Field(f, "activateSvedContr3CheckBox").Checked);
+        }
     }
 }
