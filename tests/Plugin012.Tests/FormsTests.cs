@@ -131,6 +131,27 @@ namespace Plugin012.Tests
             Assert.Equal("1500000.00", Host.Attr(xml, "//УведПравОсв/@СумГар"));
         }
 
+        /// <summary>A bank guarantee (1114319) saved and opened again: ОГРНИП and ИНН ФЛ, the taxpayer and branch signs, each in its own field.</summary>
+        [Fact]
+        public void BankGuaranteeReopensWithEachFieldsOwnValue()
+        {
+            dynamic f = Host.Form("CourierPluginCustomForms.Form1114319_501", "UT229", "1114319", "5.01");
+            Host.Field(f, "courierLabeledEdit23").setValue("304770000000001");
+            Host.Field(f, "INNFLEdit").setValue("770100000001");
+            Host.Field(f, "NPFLCheckBox").Checked = true;
+            Host.Field(f, "courierCheckBox2").Checked = false;
+            XmlDocument saved = new XmlDocument();
+            saved.LoadXml("<Документ/>");
+            f.saveToXML(saved.DocumentElement);
+
+            dynamic g = Host.Form("CourierPluginCustomForms.Form1114319_501", "UT229", "1114319", "5.01");
+            g.loadFromXML(saved.DocumentElement);
+            Assert.Equal("304770000000001", Host.Field(g, "courierLabeledEdit23").getValue());
+            Assert.Equal("770100000001", Host.Field(g, "INNFLEdit").getValue());
+            Assert.True(Host.Field(g, "NPFLCheckBox").Checked);
+            Assert.False(Host.Field(g, "courierCheckBox2").Checked);
+        }
+
         [Fact]
         public void EditedDocumentGetsANewTransportFile()
         {
