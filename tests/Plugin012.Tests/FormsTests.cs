@@ -93,6 +93,25 @@ namespace Plugin012.Tests
             Assert.Equal("Фонд Альфа", Host.Attr(xml, "//СвИСБезОЮЛ/СведИС/@НаимИС"));
             Assert.Equal("196", Host.Attr(xml, "//СвИСБезОЮЛ/СведИС/@СтрРег"));
         }
+
+        /// <summary>The notice (1120411) saved and opened again: the foreign and the Russian organisation each on its own tabs.</summary>
+        [Fact]
+        public void ForeignParticipationNoticeReopensWithTheForeignAndRussianOrganisationsApart()
+        {
+            dynamic f = Host.Form("CourierPluginCustomForms.form1120411_501", "UT229", "1120411", "5.01");
+            Host.Field(Host.Field(f, "uc_1120411_501_INSVED1"), "orgNameLat").setValue("Alpha Ltd");
+            Host.Field(Host.Field(f, "uc_1120411_501_RUSSVED1"), "orgName").setValue("ООО Бета");
+            XmlDocument saved = new XmlDocument();
+            saved.LoadXml("<Документ/>");
+            f.saveToXML(saved.DocumentElement);
+
+            dynamic g = Host.Form("CourierPluginCustomForms.form1120411_501", "UT229", "1120411", "5.01");
+            g.loadFromXML(saved.DocumentElement);
+            dynamic foreign = ((TabControl)Host.Field(g, "courierCloneTabControl1")).TabPages[0].Controls.Find("orgNameLat", true)[0];
+            dynamic russian = ((TabControl)Host.Field(g, "courierCloneTabControl2")).TabPages[0].Controls.Find("orgName", true)[0];
+            Assert.Equal("Alpha Ltd", foreign.getValue());
+            Assert.Equal("ООО Бета", russian.getValue());
+        }
     
 
         [Fact]
