@@ -67,8 +67,8 @@ namespace WpfFormsLib.classes.editor
 		/** должно быть вычисление поля reqStr*/
 		private void createStringWithReq(XmlNode[] parentElements)
 		{
-			// Every parent element must have a name attribute, or this throws.
-			string[] strs = parentElements.Select(e => e.Attributes["name"].Value + getLetter(e) ).ToArray();
+			// An element declared by reference shows its ref value in place of a name.
+			string[] strs = parentElements.Select(e => (getAtr(e, "name") ?? getAtr(e, "ref")) + getLetter(e) ).ToArray();
 			reqStr = string.Join("/", strs);			
 		}
 
