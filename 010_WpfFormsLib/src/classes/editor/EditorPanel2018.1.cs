@@ -99,7 +99,7 @@ namespace WpfFormsLib.classes.editor
             winFormula.onClose += (ww) => {
                 if (ww.OkResult)
                 {
-                    string txt = winFormula.getText();
+                    string txt = ww.getText();
                     textBoxForEdit.Text = txt;
                     setMody(true);
                 }
