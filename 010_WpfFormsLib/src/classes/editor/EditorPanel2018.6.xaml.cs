@@ -703,7 +703,7 @@ namespace WpfFormsLib.classes.editor {
                     CommonWpfLib.utils.CommonHelper.setLoadPosition(winFormula);
                     winFormula.onClose += (ww) => {
                         if (ww.OkResult) {
-                            string f = winFormula.getText();
+                            string f = ww.getText();
                             if (isSetAc) {
                                 atr.AC = true;
                                 atr.CanAC = true;
