@@ -708,7 +708,7 @@ namespace WpfFormsLib.classes.editor {
 
         /// <summary>
         /// The form's ref nodes are imported into docRefs, which is reset first. Any exception is
-        /// swallowed, leaving the lists as far as they got.
+        /// reported, leaving the lists as far as they got.
         /// </summary>
         private void readRefs(XmlDocument docOfForm) {
             try {
@@ -724,7 +724,8 @@ namespace WpfFormsLib.classes.editor {
                 refreshListRefNames();
                 panelRefs1.init(docRefs);
                
-            } catch (Exception) {
+            } catch (Exception ex) {
+                engineLib.runEx(ex);
             }
         }
 
