@@ -536,7 +536,9 @@ namespace WpfFormsLib.classes.editor
             FrameworkElement fe = getMainElementOfTab(t);
             if (fe is StackPanel)
             {
+                if ((fe as StackPanel).Children.Count == 0) return null;
                 GridWrapper gw = (fe as StackPanel).Children[0] as GridWrapper;
+                if (gw == null) return null;
                 return gw.getTable();
             }
             else
