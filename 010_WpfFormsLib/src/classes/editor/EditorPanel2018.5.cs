@@ -575,9 +575,8 @@ namespace WpfFormsLib.classes.editor
         WpfFormsLib.classes.fake.boxes.HelperFake addToolTipOne(Border b)
         {
             BorderSplit b1 = (b as BorderSplit);
-            // Cells with more than one child are skipped. A cell with no children would fail on
-            // Children[0].
-            if (b1.Panel.Children.Count > 1) return null;
+            // Only cells holding a single element get a tooltip; others are skipped.
+            if (b1.Panel.Children.Count != 1) return null;
             setStyleToElementAndApply(b1.Panel.Children[0] as WpfFormsLib.classes.fake.IFakeAttrib, STYLE_WIDE_FULL_TIP);
             Grid grid1 = new Grid();
             // The border's content is swapped for a new grid before the helper is added to the
@@ -773,6 +772,11 @@ namespace WpfFormsLib.classes.editor
             TabItem ti = tab1.SelectedItem as TabItem;
             // The selected top-level tab must hold a TabControlFake directly.
             TabControlFake tcf = ti.Content as TabControlFake;
+            if (tcf == null)
+            {
+                engineLib.tell("на текущей вкладке нет вложенного табконтрола!");
+                return;
+            }
             tcf.ReplaceRootFromClipboard(wr);
 
             setMody(true);
