@@ -177,7 +177,7 @@ namespace WpfFormsLib.classes.editor
                 AttribFakeGeneric ee = ifa as AttribFakeGeneric;
                 // Only fakes without a restriction and with a real tag name are handled; the
                 // placeholder tag "attr1" is skipped.
-                if (String.IsNullOrWhiteSpace(ee.restr) && (!String.IsNullOrWhiteSpace(ee.TagName)) && ee.TagName != "attr1")
+                if (ee != null && String.IsNullOrWhiteSpace(ee.restr) && (!String.IsNullOrWhiteSpace(ee.TagName)) && ee.TagName != "attr1")
                 {
                     // setRestrictByTagName works on listSelectedFakes, so the selection is
                     // narrowed to this one fake before each call and is left holding the last fake
@@ -830,10 +830,11 @@ namespace WpfFormsLib.classes.editor
                     st1 = st1.Substring(n1 + PANEL_NAME_DIV.Length);
                 }
                 UIElement u1 = getElementFromClipboardBlock(st1);
-                // The page is cleared only after the clipboard element has been built, so a parse
+                GridSplittered2 gs = u1 as GridSplittered2;
+                if (gs == null) return;
+                // The page is cleared only after the clipboard table has been built, so a parse
                 // failure above leaves the current page untouched.
                 st.Children.Clear();
-                GridSplittered2 gs = u1 as GridSplittered2;
 
                 
                 GridWrapper gridWrapper1 = getNewGridWrapper(gs);
