@@ -408,8 +408,8 @@ namespace WpfFormsLib.classes.editor {
             if (xlinkChosen == null)
                 return;
             WpfFormsLib.classes.fake.boxes.TemplateFake tFake1 = null;
-            // tFake1 is assigned inside the callback. The code after processInsert assumes the
-            // callback has run and that the fake has been placed under a BorderSplit.
+            // tFake1 is assigned inside the callback. It stays without a parent when the insert is
+            // refused, and nothing more is done then.
             processInsert(() => {
                 tFake1 = new WpfFormsLib.classes.fake.boxes.TemplateFake();
                 processNewIFakes(tFake1);
@@ -418,6 +418,7 @@ namespace WpfFormsLib.classes.editor {
                 return tFake1;
 
             });
+            if (tFake1.Parent == null) return;
             BorderSplit bs = getBorderSplitFromFake(tFake1);
             Type t = bs.Panel.GetType();
 
