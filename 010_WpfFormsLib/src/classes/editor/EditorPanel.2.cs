@@ -770,7 +770,16 @@ namespace WpfFormsLib.classes.editor
         }
         void btnSetMargins_Click(object sender, RoutedEventArgs e)
         {
-            Thickness m = getMarginsFromString();
+            Thickness m;
+            try
+            {
+                m = getMarginsFromString();
+            }
+            catch (Exception ex)
+            {
+                runEx(ex);
+                return;
+            }
             processSelectedFakes((f) =>
             {
                 (f as FrameworkElement).Margin = m;
