@@ -427,7 +427,7 @@ namespace WpfFormsLib.classes.editor
 
                 log2Screen("загружаем: " + FileUtils.verboseFileSize(currFilename));
                 log2Screen("" + currFilename);
-                // Set before Load, so the name is recorded even if parsing then fails.
+                // Set before Load; the catch below clears it again if the load fails.
                 lastLoaded = currFilename;
                 doc.Load(currFilename);
                 if (doc.DocumentElement.SelectSingleNode("editor2") != null && File.Exists(@"d:\git\comitauchet\EditorFix\bin\Debug\EditorFix.exe"))
@@ -553,6 +553,7 @@ namespace WpfFormsLib.classes.editor
             }
             catch (Exception exc)
             {
+                lastLoaded = null;
                 engineLib.runEx(exc);
             }
         }
