@@ -627,7 +627,7 @@ namespace WpfFormsLib.classes.editor
                     // checked, the free one when there is a root tab, and the plain one otherwise.
                     if (fi1.ProcInfo == null)
                     {
-                        proc1 = getProc1(fn);
+                        proc1 = getProc1(currFilename);
                     }
                     else proc1 = fi1.createProcessor();
 
