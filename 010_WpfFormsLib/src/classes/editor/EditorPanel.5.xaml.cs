@@ -774,15 +774,22 @@ namespace WpfFormsLib.classes.editor
             {
                 List<XmlNode> li = XmlUtils.GetFullParentPath1(xn);
                 XmlNode[] li2 = li.Where(nn => nn.Name == "xs:element").ToArray();
-                // Every ancestor xs:element must carry a name attribute; an element without one,
-                // such as a ref-only element, throws a NullReferenceException here.
-                string[] li3 = li2.Select(nn => nn.Attributes["name"].Value).ToArray();
+                // An element declared by reference is named by its ref, without the prefix.
+                string[] li3 = li2.Select(nn => getElementName(nn)).ToArray();
                 string sss = (String.Join("/", li3));
                 NodeInfo ni = new NodeInfo(xn, li2);
                 // For duplicate paths the first element in document order wins.
                 if (!map.ContainsKey(sss)) map.Add(sss, ni);
             }
             return map;
+        }
+
+        private static string getElementName(XmlNode n)
+        {
+            var a = n.Attributes["name"] ?? n.Attributes["ref"];
+            if (a == null) return "";
+            var v = a.Value;
+            return v.Substring(v.IndexOf(':') + 1);
         }
         /// <summary>
         /// Fills schema-derived properties into every tagged table after a confirmation. The schema
@@ -825,8 +832,8 @@ namespace WpfFormsLib.classes.editor
 
 
         /// <summary>
-        /// Finds the first schema path that ends with the grid's relative path. Matching is by
-        /// plain string suffix, so "A/B" also matches "XA/B". The iteration order of the dictionary
+        /// Finds the first schema path that equals the grid's relative path or ends with it after a
+        /// "/", so "A/B" matches "X/A/B" but not "XA/B". The iteration order of the dictionary
         /// decides which hit is used when several paths match.
         /// </summary>
         PairXpath getPropsOfOneTableFromXsd(GridSplittered2 gs, Dictionary<string, GridSplittered2> mapNamesRef)
@@ -841,7 +848,7 @@ namespace WpfFormsLib.classes.editor
             PairXpath PP = null;
             foreach (string s in mapNodes.Keys)
             {
-                if (s.EndsWith(xPath))
+                if (s == xPath || s.EndsWith("/" + xPath))
                 {
                     string dependParent = gs.DependParent;
                     NodeInfo ni = mapNodes[s];
