@@ -721,9 +721,12 @@ namespace WpfFormsLib.classes.editor
             if (!string.IsNullOrWhiteSpace(s))
             {
 
-                TextBlockFake tb = getTextBlockFake();
-                tb.Text = s;
-                gs.SelectedBorders.ForEach(b => (b as BorderSplit).InsertElem(tb));
+                gs.SelectedBorders.ForEach(b =>
+                {
+                    TextBlockFake tb = getTextBlockFake();
+                    tb.Text = s;
+                    (b as BorderSplit).InsertElem(tb);
+                });
                 setMody(true);
             }
         }
@@ -745,9 +748,12 @@ namespace WpfFormsLib.classes.editor
                 // opened.
                 if (listSelectedFakes.Count == 0)//new
                 {
-                    TextBlockFake tb = getTextBlockFake();
-                    pinl.setNewInlines(tb);
-                    gs.SelectedBorders.ForEach(bb => (bb as BorderSplit).InsertElem(tb));
+                    gs.SelectedBorders.ForEach(bb =>
+                    {
+                        TextBlockFake tb = getTextBlockFake();
+                        pinl.setNewInlines(tb);
+                        (bb as BorderSplit).InsertElem(tb);
+                    });
                     setMody(true);
                 }
                 else//modyf
@@ -1001,10 +1007,10 @@ namespace WpfFormsLib.classes.editor
             processSelectedFakesWithCry(ff =>
             {
                 AttribFakeGeneric aNew = changeIfake(t, ff);
-                listTmp.Add(aNew);
+                if (aNew != null) listTmp.Add(aNew);
             });
             // The old elements have been taken out of the tree, so the selection is replaced with
-            // the new ones. It holds null for any element that could not be converted.
+            // the new ones.
             listSelectedFakes.Clear();
             listSelectedFakes.AddRange(listTmp);
             setMody(true);
