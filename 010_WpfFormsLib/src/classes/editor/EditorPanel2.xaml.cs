@@ -159,6 +159,7 @@ namespace WpfFormsLib.classes.editor {
 		void delete_Click(object sender, RoutedEventArgs e) {
 			if (!engineLib.ask("Удалить раздел?")) return;
 			TreeViewItem tvi = (sender as MenuItem).Tag as TreeViewItem;
+			if (cur == tvi) cur = tvi.Parent as ItemsControl;
 			(tvi.Parent as ItemsControl).Items.Remove(tvi);
 			panel1.killTabItems();
 			// After the delete, the selection moves to the first top-level section, if any remains.
