@@ -462,6 +462,7 @@ namespace WpfFormsLib.classes.editor
             {
                 TextBlockFake tbf1 = getTextBlockFake();
                 processInsert(() => tbf1);
+                if (tbf1.Parent == null) return;
                 // Rapid edit is forced on just for this call, so the new label opens straight into
                 // editing. The user's own setting is then restored.
                 var m = cbRapidEdit.IsChecked;
@@ -526,6 +527,7 @@ namespace WpfFormsLib.classes.editor
             {
                 TextBlockFake tbf1 = getTextBlockFake();
                 processInsert(() => tbf1);
+                if (tbf1.Parent == null) return;
                 var m = cbRapidEdit.IsChecked;
                 cbRapidEdit.IsChecked = true;
                 TextBlock_MouseDown_super(tbf1, null);
