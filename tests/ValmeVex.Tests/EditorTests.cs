@@ -2,13 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml;
+using WpfFormsLib.classes.editor;
 using WpfFormsLib.classes.editor.shema;
 using Xunit;
 
 namespace ValmeVex.Tests
 {
     /// <summary>
-    /// The form designer's logic that runs without WPF: the schema walk (EditorPanel2018's ShemaManager).
+    /// The form designer's logic that runs without WPF: the schema walk (EditorPanel2018's ShemaManager) and the header
+    /// of a form template (RsHelper, as EditorPanel2018 saves and opens it).
     /// </summary>
     public class EditorTests
     {
@@ -47,6 +50,21 @@ namespace ValmeVex.Tests
                 "<xs:complexType name='Узел'><xs:sequence><xs:element name='Имя' type='xs:string'/>" +
                 "<xs:element name='Узел' type='Узел' minOccurs='0'/></xs:sequence></xs:complexType></xs:schema>");
             Assert.Contains("Файл/Имя", paths(new ShemaManager(a, null)));
+        }
+
+        [Fact]
+        public void TheTitleOfASavedTemplateHeaderComesBack()
+        {
+            var sw = new StringWriter();
+            using (var w = new XmlTextWriter(sw))
+            {
+                w.WriteStartElement("root117");
+                new RsHelper { okud = "0601009", title = "Сведения о численности" }.writeAll(w);
+                w.WriteEndElement();
+            }
+            var doc = new XmlDocument();
+            doc.LoadXml(sw.ToString());
+            Assert.Equal("Сведения о численности", new RsHelper(doc).title);
         }
     }
 }
