@@ -51,6 +51,7 @@ namespace WpfFormsLib.classes.editor.shema {
 		private const string XS_GROUP = "xs:group";
 		Dictionary<string, NodeExtender> map = new Dictionary<string, NodeExtender>();
 		HashSet<string> importedFiles = new HashSet<string>();
+		HashSet<XmlNode> typesInProgress = new HashSet<XmlNode>();
 		public List<AtrInfo> listAtribs = new List<AtrInfo>();
 
 		List<string> listInnerTypes = new List<string>("xs:gYear,xs:string,xs:date,xs:dateTime,xs:normalizedString"
@@ -115,9 +116,21 @@ namespace WpfFormsLib.classes.editor.shema {
 				// types are keyed as "prefix:name" exactly as the importing file refers to them.
 				var prefix = getPrefixByNamespace(doc, ns, filename);
 				addTypes(doc1, fullname, prefix);
+				addImportIncludes(doc1, fullname, prefix);
 				// Imports are followed recursively, each imported file only once, so two schemas
 				// importing each other do not recurse without end.
 				if (importedFiles.Add(fullname)) addTypesImport(doc1, fullname);
+			}
+		}
+
+		private void addImportIncludes(XmlDocument doc, string filename, string pre) {
+			foreach (XmlNode node in doc.DocumentElement.SelectNodes("xs:include", getNamespaceManager(doc))) {
+				var target = Path.Combine(Path.GetDirectoryName(filename), node.Attributes["schemaLocation"].Value);
+				var doc1 = new XmlDocument();
+				doc1.XmlResolver = null;
+				doc1.Load(target);
+				addTypes(doc1, target, pre);
+				addImportIncludes(doc1, target, pre);
 			}
 		}
 
@@ -302,7 +315,10 @@ namespace WpfFormsLib.classes.editor.shema {
 				} else nodeComplex = nodeElement.SelectSingleNode(XS_COMPLEX_TYPE, nsm);
 			}
 
+			// A type met again inside its own content is not walked again.
+			if (nodeComplex != null && !typesInProgress.Add(nodeComplex)) return;
 			runComplex(nodeElement, nodeComplex, pathList, nsm, filename, pref);
+			if (nodeComplex != null) typesInProgress.Remove(nodeComplex);
 		}
 
 		/// <summary>
