@@ -1752,10 +1752,13 @@ namespace WpfFormsLib.classes.nabivalka.panelext
                     err = new PanelError()
                     {
                         Text = String.Format("не найден атрибут {0} раздела {1}", s,panelVkladka),
-                        Path = path,
-                        TreeViewItem = hr.ParentTreeViewItem,
-                        RazdelName = hr.DisplayName
+                        Path = path
                     };
+                    if (hr != null)
+                    {
+                        err.TreeViewItem = hr.ParentTreeViewItem;
+                        err.RazdelName = hr.DisplayName;
+                    }
                     return null;
 
                 }
