@@ -43,6 +43,7 @@ namespace ValmeVex.forms
             cbDeleted.IsChecked = (dir.DateDeleted.HasValue);
             tbInn.Text = dir.Inn;
             dir.processAtributedProps((pi,atr)=> {
+                if (atr == null) return;
                 var val = pi.GetValue(dir, null);
                 // findPanel returns null when no panel carries a property with this name, and then
                 // the next line throws.
