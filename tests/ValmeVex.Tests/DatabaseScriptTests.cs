@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using CommonLib.SQL;
+using WpfFormsLib.classes;
 using Xunit;
 
 namespace ValmeVex.Tests
@@ -70,6 +73,25 @@ namespace ValmeVex.Tests
             // Window1.killAllSaves_Click
             sql.ExecuteNonQuery("update history set fh_date_delete=getdate()");
             Assert.Empty(sql.ExecuteQuery("select * from history where  1=1  and fh_date_delete is null "));
+        }
+
+        /// <summary>
+        /// Saving the primary form (FormInfo.InsertOrUpdate, getFileStream) updates the stored body of readHistory()[0]; with a
+        /// correction saved for the period, only the primary's row may come back.
+        /// </summary>
+        [Fact]
+        public void SavingThePrimaryFindsOnlyItsOwnHistoryRow()
+        {
+            var sql = newDb(script());
+            sql.ExecuteNonQuery("insert into [form] ([form_NAME],[form_year],[form_direction],[form_create_date],[form_delete_date]) values ('NoPrib508', NULL, 'DirFns', getdate(), NULL)");
+            int formId = (int)sql.ExecuteQuery("select * from form")[0]["FORM_ID"];
+            foreach (int corr in new[] { 1, 0 })
+                sql.ExecuteNonQuery(string.Format("INSERT INTO [history] ([fh_form_id],[fh_usr_id],[fh_abn_id], [fh_form_code],[fh_period],[fh_date],[fh_date_delete], [fh_corr]) VALUES ({0}, NULL, 7, {1}, 'kvartal_1-2024', getdate(), NULL, {1})", formId, corr));
+            PeriodItem.createPeriods(); // as engineLib's start does
+            var map = new Dictionary<string, object> { { "FORM_ID", formId } };
+            var fi = new FormInfo(map, sql, new List<Dictionary<string, object>>(), null, 7, PeriodInfo.parse("kvartal_1-2024"), true);
+            fi.Corr = 0;
+            Assert.Equal(new[] { 0 }, fi.readHistory().Select(h => h.Corr));
         }
     }
 }
