@@ -56,11 +56,17 @@ namespace Courier.NET.Debug
 
               foreach (FileInfo fi in currentDi.GetFiles())
               {
-                // CopyTo without overwrite throws if the target exists; the exception is uncaught
-                // in the thread and ends the process. The source is deleted only after the copy
+                // CopyTo without overwrite throws if the target exists; the file is then left in
+                // place for a later pass. The source is deleted only after the copy
                 // succeeds.
-                fi.CopyTo(Path.Combine(destPfrFolder,fi.Name));
-                fi.Delete();
+                try
+                {
+                  fi.CopyTo(Path.Combine(destPfrFolder,fi.Name));
+                  fi.Delete();
+                }
+                catch (IOException)
+                {
+                }
               }
             }
           }
@@ -83,8 +89,14 @@ namespace Courier.NET.Debug
 
                 foreach (FileInfo fi in pfrNameFolderSelf.GetFiles())
                 {
-                  fi.CopyTo(Path.Combine(pfrFolderSelf, fi.Name));
-                  fi.Delete();
+                  try
+                  {
+                    fi.CopyTo(Path.Combine(pfrFolderSelf, fi.Name));
+                    fi.Delete();
+                  }
+                  catch (IOException)
+                  {
+                  }
                 }
                   
               }
