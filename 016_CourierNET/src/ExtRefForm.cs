@@ -54,11 +54,13 @@ namespace Courier.NET
             cancelButton.Visible = true;
             loadListViewColumns(columnFields, columnNames);
             loadItems(query);
-            this.ShowDialog();
+            DialogResult dr = this.ShowDialog();
 
             List<Dictionary<string, object>> ret = new List<Dictionary<string,object>>();
-            // Selection is read after the dialog closes, whatever the result. A cancelled dialog
-            // still returns whatever rows were highlighted.
+            // Selection is read after the dialog closes with OK. A cancelled dialog returns an
+            // empty list.
+            if (dr != DialogResult.OK)
+                return ret;
             foreach (ListViewItem lvi in refListView.SelectedItems)
                 ret.Add((Dictionary<string, object>)lvi.Tag);
 
