@@ -232,8 +232,12 @@ namespace Courier.NET
         private void toolStripMenuItem35_Click(object sender, EventArgs e)
         {
             string str = getSelectionText(false);
-            // Clipboard.SetText throws on an empty string, so copying with nothing selected raises
-            // an error.
+            // Clipboard.SetText throws on an empty string, so nothing is copied when nothing is
+            // selected.
+            if (String.IsNullOrEmpty(str))
+            {
+                return;
+            }
             System.Windows.Forms.Clipboard.SetText(str);
         }
 
@@ -266,6 +270,10 @@ namespace Courier.NET
         private void копироватьHTMLToolStripMenuItem_Click(object sender, EventArgs e)
         {
             string str = getSelectionText(true);
+            if (String.IsNullOrEmpty(str))
+            {
+                return;
+            }
             System.Windows.Forms.Clipboard.SetText(str);
         }
 
