@@ -421,6 +421,7 @@ namespace Courier.NET.GUI {
 			if (string.IsNullOrEmpty(path)) {
 				try {
 					selectMyComputer();
+					isReadingFolder = false;
 				}catch (Exception e) {
 					// EndUpdate balances the BeginUpdate that the failed listing may already have
 					// called.
@@ -660,6 +661,17 @@ namespace Courier.NET.GUI {
             Application.DoEvents();
 
             if (abortReading) {
+				FileList.EndUpdate();
+				fillParentPath(dir);
+				if (!string.IsNullOrEmpty(currentChosenDir)) {
+					history.Add(currentChosenDir);
+					refreshHistoryTooltip();
+				}
+				backBtn.Enabled = (history.Count > 0);
+				DirectoryBox.Text = dir.FullName;
+				currentChosenDir = dir.FullName;
+				progressBar.Visible = false;
+				progressBar.ShowInTaskbar = false;
 				return;
 			}
 
