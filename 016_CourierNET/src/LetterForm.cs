@@ -386,10 +386,6 @@ public class LetterForm : GlassedPanelsForm
             {
                 string text2 = item.Tag as string;
                 string text3 = Path.GetFileName(text2);
-                // The letter lists the original file name while the stored attachment gets the
-                // sanitized one; for "a,b.pdf" the letter says "a,b.pdf" and the store holds
-                // "a_b.pdf".
-                attachments.Add(text3);
                 byte[] bytes = File.ReadAllBytes(text2);
                 if (GetAttachmentDocTypeFunc == null)
                 {
@@ -405,6 +401,9 @@ public class LetterForm : GlassedPanelsForm
                 // ".." becomes "_." so "x..pdf" turns into "x_.pdf" and keeps its extension.
                 text4 = text4.Replace("..", "_.").Replace(',', '_').Replace(';', '_').Replace('*', '_').Replace('!', '_').Replace('?', '_')
                     .Replace('"', '_');
+                // The letter lists the same sanitized name the attachment is stored under; for
+                // "a,b.pdf" both the letter and the store hold "a_b.pdf".
+                attachments.Add(text4);
                 Document.attachFile(text4, bytes, GetAttachmentDocTypeFunc(text2), true);
             }
         }
