@@ -229,8 +229,8 @@ namespace Courier.NET
 		
 		void historyList_DoubleClick ( object sender , EventArgs e )
 		{
-			// Reads the Tag of the first selected item; the fill loop never sets Tag, so the cast
-			// gives null.
+			// Reads the Tag of the first selected item; highlightDocHistoryItem in the fill
+			// loop stores the history entry there.
 			var si = ( ( ListView ) ( ( ComitaListView ) sender ) ) . SelectedItems [
 				0 ] ;
 			var hist = ( CourierDocHistory ) si . Tag ;
