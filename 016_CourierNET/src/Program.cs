@@ -121,6 +121,7 @@ namespace Courier.NET {
                     // Restart makes the next launch read the settings again after the reset or
                     // delete.
                     Application.Restart();
+                    Environment.Exit(0);
                 }
             }
         }
