@@ -120,6 +120,8 @@ namespace Courier.NET.Services
 
             XmlNode node = getCertNode(thumbprint, true);
 
+            if (node == null) return "";
+
             XmlNode contactNode = node.ChildNodes[0];
 
             try
