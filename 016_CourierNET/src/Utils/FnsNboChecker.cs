@@ -57,6 +57,7 @@ namespace Courier.NET.Utils
         };
 
         private static string proxyPwd = "";
+        private static bool storedProxyPwdUsed = false;
 
         private static NdsResponse2NP[] checkFnsNds(List<NdsRequest2NP> agents)
         {
@@ -142,9 +143,10 @@ namespace Courier.NET.Utils
                     {
                         // The first time, the stored password is read from settings. After that,
                         // the user is asked for the login and password.
-                        if (string.IsNullOrEmpty(proxyPwd))
+                        if (string.IsNullOrEmpty(proxyPwd) && !storedProxyPwdUsed)
                         {
                             proxyPwd = DBLoginForm.getPassword(Properties.Settings.Default.WebProxyPwd);
+                            storedProxyPwdUsed = true;
                         }
                         else
                         {
