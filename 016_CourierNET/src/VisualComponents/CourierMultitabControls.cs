@@ -122,7 +122,12 @@ namespace Courier.NET.VisualComponents
             // veto the removal through cancel.
             bool cancel = false;
             if (TabRemoving != null)
-                TabRemoving(sender, out cancel);
+                foreach (BeforeTabRemovedEventHandler handler in TabRemoving.GetInvocationList())
+                {
+                    bool handlerCancel;
+                    handler(sender, out handlerCancel);
+                    cancel = cancel || handlerCancel;
+                }
             if (cancel)
                 return;
             
