@@ -326,7 +326,17 @@ namespace Courier.NET.VisualComponents
         private void textBox_Leave(object sender, EventArgs e)
         {
             textBox.Text = fixText(textBox.Text);
-            // Whatever text remains on leaving, typed or chosen, becomes the key as is.
+            // Text that still shows the reference value of the current key keeps that key; any
+            // other text remaining on leaving becomes the key as is.
+            if (textBox.Text == selectedKey) return;
+            try
+            {
+                if (!UseKeyAsValueText && selectedKey != null && CourierEngine.Instance.Reference.get(selectedKey, this.ReferenceCategory).Value == textBox.Text)
+                    return;
+            }
+            catch
+            {
+            }
             selectedKey = textBox.Text;
         }
         private void textBox_DropDownClosed(object sender, EventArgs e)
