@@ -145,17 +145,17 @@ namespace Courier.NET.VisualComponents
                         // добавляем вложенный узел в нашем XML
                         CourierUserControl userControl = control as CourierUserControl;
                         String tagName = userControl.XmlTagName;
+                        XmlNode subNode = node;
                         if (!String.IsNullOrEmpty(tagName))
                         {
                             tagName = tagName.Trim();
                             // A nested user control with a tag writes its children under a new
-                            // subnode; "node" is reassigned, so later siblings in this loop also
-                            // go into that subnode.
-                            node = MelveLin.util.XmlUtil.AppendNode(node, tagName);
+                            // subnode; later siblings in this loop stay in the parent node.
+                            subNode = MelveLin.util.XmlUtil.AppendNode(node, tagName);
                         }
 
                         // теперь инициализируем подъэлементы
-                        saveControlsState(control, node);
+                        saveControlsState(control, subNode);
                     }
                     else
                         saveControlsState(control, node);
