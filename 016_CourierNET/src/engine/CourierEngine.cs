@@ -677,9 +677,9 @@ namespace Courier.NET.engine
 
         private void suggestSwitchToGP3Account(int gp3Id)
         {
-            // The switch happens only when the dialog returns false, and never while the app is
+            // The switch happens only when the user agrees in the dialog, and never while the app is
             // restarting for an update.
-            if (!gui.showWarningDlg("Внимание!\r\nВы хотите перейти в архивную учетную запись.\r\nАрхивные учётные записи предназначены только для просмотра ранее отправленных документов, квитанций/протоколов, а также получения оставшихся квитанций/протоколов и Требований НО.\r\nВсё равно перейти в архивную учётную запись?"))
+            if (gui.showWarningDlg("Внимание!\r\nВы хотите перейти в архивную учетную запись.\r\nАрхивные учётные записи предназначены только для просмотра ранее отправленных документов, квитанций/протоколов, а также получения оставшихся квитанций/протоколов и Требований НО.\r\nВсё равно перейти в архивную учётную запись?"))
             {
                 if (CourierGUI.isRestartingForUpdateApp) return;
 
