@@ -144,7 +144,7 @@ namespace Courier.NET.engine
                 // is previewed as Windows-1251.
                 if (fullPath.EndsWith(".xml", StringComparison.CurrentCultureIgnoreCase))
                 {
-                    using (FileStream fs = new FileStream(fullPath, FileMode.Open))
+                    using (FileStream fs = new FileStream(fullPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
                         using (XmlTextReader xtr = new XmlTextReader(fs))
                         {
@@ -190,7 +190,7 @@ namespace Courier.NET.engine
 
         protected byte[] readFirst(string filename, int maxLength)
         {
-            using (FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read))
+            using (FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 long flen = fs.Length;
                 // Files shorter than the limit are read whole; longer ones are cut to maxLength
