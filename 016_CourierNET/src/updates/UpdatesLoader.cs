@@ -468,7 +468,7 @@ namespace Courier.NET.updates
                 }
                 else
                 {
-                    downloadFile(item.update);
+                    while (!downloadFile(item.update)) { }
                 }
                 form.Invoke(new MethodInvoker(delegate { item.listItem.ImageIndex = 0; item.listItem.Checked = true; }));
 
@@ -717,11 +717,13 @@ namespace Courier.NET.updates
             }
             catch (WebException ex)
             {
-                if (((HttpWebResponse)ex.Response).StatusCode == HttpStatusCode.NotModified)
+                HttpWebResponse errResponse = ex.Response as HttpWebResponse;
+                if (errResponse != null && errResponse.StatusCode == HttpStatusCode.NotModified)
                 {
                     return GenericArmEngine.ProductVersion;
                 }
                 clearProxyPwd();
+                throw;
             }
 
             Properties.Settings.Default.UpdatesETag = response.Headers[HttpResponseHeader.ETag];
