@@ -68,9 +68,14 @@ namespace CourierPluginSverka.actions
             XmlUtil.setAttrValue(account, "Name",
                 currentAccount.Name +
                 "(" + currentAccount.type + ")");
-            // This reads the raw setting, without the host fallback used in initExchangeEngine, so
-            // Host can be written empty.
+            // This reads the raw setting and applies the same host fallback used in initExchangeEngine;
+            // host is not set yet when this runs, so it is taken from the mail server's address.
             string portalUrl = engine.getSetting("SverkaParams", "SOEDHTTPPortalURL").Trim();
+            if (portalUrl == "")
+            {
+                string serverEmail = getMailServerAbn().email ?? "";
+                portalUrl = "http://" + serverEmail.Substring(serverEmail.IndexOf('@') + 1) + "/SOEDHttpPortal";
+            }
 
             XmlUtil.setAttrValue(account, "Host", portalUrl);
             XmlUtil.setAttrValue(account, "Email", currentAccount.subjectIdentifier + "@" + this.getPostServerDomain());
