@@ -26,10 +26,15 @@ namespace CourierPluginSverka.documents {
         }
         
         /// <summary>
-        /// Book file names and dates are read on parse but never written here.
+        /// Book file names and dates are written as attributes and read back on parse.
         /// </summary>
         protected override void fillSverkaNode() {
             base.fillSverkaNode();
+            XmlElement sverkaElement = (XmlElement)sverkaNode;
+            sverkaElement.SetAttribute("ИмяКнигиПокупателя", BookFileNameBuyer);
+            sverkaElement.SetAttribute("ДатаКнигиПокупателя", BookFileDateBuyer.ToString("dd.MM.yyyy", provider));
+            sverkaElement.SetAttribute("ИмяКнигиПродавца", BookFileNameVendor);
+            sverkaElement.SetAttribute("ДатаКнигиПродавца", BookFileDateVendor.ToString("dd.MM.yyyy", provider));
 
             foreach(String error in errors) {
                 XmlUtil.AppendNode(sverkaNode, "Ошибка", error);
