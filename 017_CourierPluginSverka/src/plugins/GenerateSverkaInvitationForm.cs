@@ -97,7 +97,6 @@ namespace CourierPluginSverka.plugins {
         }
 
         public List<string> selectINNs(string filename, Stream knigaStream) {
-            initPeriods();
             KnigaSaxParser parser;
             // A file name starting with "NO_NDS.8" selects the purchase ledger parser; any other
             // name selects the sales ledger parser.
