@@ -19,7 +19,7 @@ namespace CourierPluginSverka.plugins
             this.headers.Clear();
             fullPath = fullpath;
             KnigaProdazhSaxParser parser = new KnigaProdazhSaxParser();
-            using (FileStream fs = new FileStream(fullPath, System.IO.FileMode.Open))
+            using (FileStream fs = new FileStream(fullPath, System.IO.FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 Dictionary<String, String> dict = parser.getDigest(fs);
                 // The file name is split on underscores; parts[4] and parts[5] are read as tax
@@ -37,7 +37,7 @@ namespace CourierPluginSverka.plugins
                 this.headers.Add("Квартал", quater);
                 this.headers.Add("ИНН", parts[4]);
                 this.headers.Add("Дата", parts[5]);
-                this.headers.Add("Ном.Корр", TextUtils.getValue(dict, "НомКорр"));
+                this.headers.Add("Ном.Корр.", TextUtils.getValue(dict, "НомКорр"));
                 // One column per tax rate (0%, 10%, 18%), so this filter shows three sums where
                 // the purchase-ledger filter shows one.
                 this.headers.Add("Сумма 0%", TextUtils.getValue(dict, "СтПродБезНДС0"));
