@@ -393,16 +393,16 @@ namespace CourierPluginSverka.plugins {
 
                     }
 
-                    /* Показываем документ */
-                    byte[] blob = XmlUtil.getXmlByteArray(comparator.getXmlDocument(), Encoding.GetEncoding(1251), false);
+                }
 
-                    GenericArmGUI.hideProgressForm();
-                    MNSFileViewerUtil.viewXMLMNSFile(comparator.idFile + ".xml", blob, true);
+                /* Показываем документ */
+                byte[] blob = XmlUtil.getXmlByteArray(comparator.getXmlDocument(), Encoding.GetEncoding(1251), false);
 
-                    if (CourierGUI.Instance.showConfirmDlg("Сохранить результаты как протокол сравнения (будет доступен в связанных сообщениях)?")) {
-                        this.saveGeneratedFile(comparator, blob, SVERKA_KNIGA_DIFF_PROTOCOL_CODE, "Протокол сравнения книги с выписками");
-                    }
+                GenericArmGUI.hideProgressForm();
+                MNSFileViewerUtil.viewXMLMNSFile(comparator.idFile + ".xml", blob, true);
 
+                if (CourierGUI.Instance.showConfirmDlg("Сохранить результаты как протокол сравнения (будет доступен в связанных сообщениях)?")) {
+                    this.saveGeneratedFile(comparator, blob, SVERKA_KNIGA_DIFF_PROTOCOL_CODE, "Протокол сравнения книги с выписками");
                 }
             } finally {
                 if (sf != null)
@@ -818,6 +818,8 @@ namespace CourierPluginSverka.plugins {
                         }
                     }
 
+                    if (abn == null)
+                        abn = _abn;
                     // The first unblocked exact match ends the search. A blocked exact match is
                     // remembered so the multi-branch record is not re-registered below.
                     foundBlocked = abn.isBlocked;
