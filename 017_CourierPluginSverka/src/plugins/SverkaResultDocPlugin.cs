@@ -26,9 +26,9 @@ namespace CourierPluginSverka.plugins
         {
             return deleteImportantDocument("Удаляйте сформированный результат сверки только в крайнем случае, если хотите создать скорректированную версию.\r\nДля сохранения логики документооборота, исходному приглашению будет возвращен предыдущий статус, а данный документ будет удален БЕЗВОЗВРАТНО.\r\nПродолжить?", () =>
             {
-                // AND binds tighter than OR, so a row matching relatedDocId is taken regardless of
-                // file name and state; the filters apply only to relatedOriginalDocId.
-                return CourierDocument.get<CourierDocument>("DOC_ID=@param1 OR DOC_ID=@param2 AND DOC_FILENAME LIKE 'SVERKA_INVITATION%' AND " +
+                // The id alternatives are grouped, so the file name and state filters apply to
+                // both relatedDocId and relatedOriginalDocId.
+                return CourierDocument.get<CourierDocument>("(DOC_ID=@param1 OR DOC_ID=@param2) AND DOC_FILENAME LIKE 'SVERKA_INVITATION%' AND " +
                     "(DOC_EXT_STATE=@param3 OR DOC_EXT_STATE=@param4)",
                     document.relatedDocId,
                     document.relatedOriginalDocId,
