@@ -105,13 +105,14 @@ namespace CourierPluginSverka.plugins.exchange
 
                 UniFormatContainer.ProgramVersionLocal = GenericArmEngine.ProductName + " " + GenericArmEngine.ProductVersion;
 
-                // The exchange id is always this document's GUID. Replies copy the GUID of the
+                // The exchange id is this document's GUID, or the original document's GUID for a
+                // reply. Replies copy the GUID of the
                 // document they answer, so the whole exchange shares one id.
                 string exchangeId = document.GUID;
                 if( document.relatedOriginalDocId != document.Id)
                 {
                     var origDoc = CourierDocument.get<CourierDocument>("DOC_ID=@param1", document.relatedOriginalDocId);
-                    exchangeId = document.GUID;
+                    exchangeId = origDoc.GUID;
                 }
                 var container = new SverkaUniContainer()
                 {
@@ -209,22 +210,32 @@ namespace CourierPluginSverka.plugins.exchange
                     GenericArmGUI.hideProgressForm();
                 }
                 // Encryption of in-memory attachments runs on a worker thread while the UI thread
-                // pumps messages until Crypted becomes true.
+                // pumps messages until Crypted becomes true or encryption fails.
                 if (fromMemory)
                 {
                     GenericArmGUI.showProgressForm("Шифрование вложения " + att.FileName, -1);
+                    Exception cryptError = null;
                     ParameterizedThreadStart thread = delegate(object p)
                     {
-                        attachmentDoc.encrypt(rcptCerts);
+                        try
+                        {
+                            attachmentDoc.encrypt(rcptCerts);
+                        }
+                        catch (Exception ex)
+                        {
+                            cryptError = ex;
+                        }
                     };
                     Thread T = new Thread(thread);
                     T.Start();
-                    while (!attachmentDoc.Crypted)
+                    while (!attachmentDoc.Crypted && cryptError == null)
                     {
                         Application.DoEvents();
                         Thread.Sleep(200);
                     }
                     GenericArmGUI.hideProgressForm();
+                    if (cryptError != null)
+                        throw cryptError;
                 }
                 else
                     attachmentDoc.encrypt(rcptCerts);
