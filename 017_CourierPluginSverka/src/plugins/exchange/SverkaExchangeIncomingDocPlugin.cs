@@ -593,9 +593,9 @@ namespace CourierPluginSverka.plugins.exchange
 
             byte[] confMessageSigned = CryptUtils.sign(content, orgCert, out cms, true);
 
-            // The stored signature record takes its details from the first certificate for
-            // crypting, which may differ from the certificate that signed.
-            var orgCrt = engine.LocalOrganization.getCertificatesForCrypting()[0];
+            // The stored signature record takes its details from the crypting certificate
+            // that signed.
+            var orgCrt = engine.LocalOrganization.getCertificatesForCrypting().First(c => String.Equals(c.Thumbprint, orgCert.Thumbprint, StringComparison.OrdinalIgnoreCase));
             new CourierSignature()
             {
                 DocId = doc.Id,
@@ -780,9 +780,8 @@ namespace CourierPluginSverka.plugins.exchange
                 container.TransactionTypeCode = "01";
 
                 container.ExchangeId = incomingContainer.ExchangeId;
-                // The log shows originalDocument.GUID, so a null originalDocument throws here and
-                // discards the whole error answer.
-                ComitaLogger.info("Задали ответному контейнеру идентификатор документооборота " + originalDocument.GUID);
+                // The log shows the exchange identifier assigned to the answer container.
+                ComitaLogger.info("Задали ответному контейнеру идентификатор документооборота " + container.ExchangeId);
 
                 UniFormDocument laddsUniDoc0 = new UniFormDocument()
                 {
