@@ -88,7 +88,7 @@ namespace Courier.NET.standard_actions
 
       // The default mask is replaced by the one derived from the plugin's file dialog filter.
       if (mask == "*.*")
-        mask = FileUtils.getMaskFromFilter((ip as DefaultImportDocPlugin).getFileDialogFilter());
+        mask = FileUtils.getMaskFromFilter(ip.getFileDialogFilter());
       bool multi = ip.isMultiFile();
       Type fileParsingFilterType = ip.getFileParsingFilterType();
       customizeParsingFilterPlugin();
@@ -126,8 +126,9 @@ namespace Courier.NET.standard_actions
           bool eachRes = false;
           // A new plugin instance per file, so state from one file's import does not carry into
           // the next.
-          DefaultImportDocPlugin dip = engine.PluginsManager.getImportDocPlugin(itype, isubtype, iextra) as DefaultImportDocPlugin;
-          dip.multiDocContext = multiDocContext;
+          IImportDocPlugin eachIp = engine.PluginsManager.getImportDocPlugin(itype, isubtype, iextra);
+          DefaultImportDocPlugin dip = eachIp as DefaultImportDocPlugin;
+          eachIp.multiDocContext = multiDocContext;
           if (dip != null)
           {
             if (parentDoc != null)
@@ -137,7 +138,7 @@ namespace Courier.NET.standard_actions
             dip.ExtraParams = xpars;
           }
 
-          if (dip.isExcludedFromAutoImportAsMainDocument(filename))
+          if (dip != null && dip.isExcludedFromAutoImportAsMainDocument(filename))
           {
             if (AutoScripterSettings.IsAutoScriptRunning)
             {
@@ -153,7 +154,7 @@ namespace Courier.NET.standard_actions
           string errMsg = "";
           try
           {
-            eachRes = dip.import(filename);
+            eachRes = eachIp.import(filename);
             if (eachRes)
             {
               RennefenLogger.info("Файл " + filename + " импортирован успешно!");
@@ -186,7 +187,7 @@ namespace Courier.NET.standard_actions
           res |= eachRes;
           if (eachRes)
           {
-            affectedDocs.Add(dip.getDocument() as CourierDocument);
+            affectedDocs.Add(eachIp.getDocument() as CourierDocument);
           }
           else
           {
@@ -317,13 +318,14 @@ namespace Courier.NET.standard_actions
     }
 
     /// <summary>
-    /// Keeps files that match any of the ";"-separated masks and that the parsing filter both
-    /// parses and accepts. A file that matches two masks is listed twice.
+    /// Keeps files that match any of the ";"-separated masks and, when a parsing filter type is
+    /// given, that the parsing filter both parses and accepts. A file that matches two masks is
+    /// listed twice.
     /// </summary>
     protected virtual string[] selectFromFolder(string folder, string mask, Type parsingFilterType)
     {
       List<string> files = new List<string>();
-      IFileParsingFilter pf = (IFileParsingFilter)Activator.CreateInstance(parsingFilterType);
+      IFileParsingFilter pf = parsingFilterType == null ? null : (IFileParsingFilter)Activator.CreateInstance(parsingFilterType);
       RennefenLogger.info("Просмотр каталога " + folder + " по маске " + mask);
       string[] masks = mask.Split(";".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
       foreach (string msk in masks)
@@ -332,9 +334,9 @@ namespace Courier.NET.standard_actions
         List<string> curFilesToImport = new List<string>();
         foreach (string curfile in curfiles)
         {
-          if (pf.parse(curfile))
+          if (pf == null || pf.parse(curfile))
           {
-            if (pf.isContentSuitable())
+            if (pf == null || pf.isContentSuitable())
               curFilesToImport.Add(curfile);
           }
         }
