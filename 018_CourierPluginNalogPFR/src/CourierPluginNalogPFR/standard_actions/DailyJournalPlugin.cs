@@ -49,7 +49,7 @@ namespace CourierPluginNalogPFR.standard_actions
                 // Within a day, rows are ordered by file name and then by DH_DATE. This keeps a
                 // document's events together and in time order, and a new box is opened each time
                 // the document id changes.
-                List<CourierDocument> docsForHist = CourierDocument.select<CourierDocument>("(SELECT " + top + " DOC.*, DT.*, DH.*\r\n                    FROM DOC_HISTORY AS DH\r\n                    LEFT OUTER JOIN DOCS AS DOC ON DOC_ID=DH_DOC_ID\r\n                    LEFT OUTER JOIN\r\n                    DOC_TYPES AS DT ON DOC.DOC_TYPE_ID = DT.DT_ID\r\n                    WHERE DOC_PURGED=0 AND DOC_SERVICE_MSG=0 " + dateRange + abnFilter + ") \r\n                    ORDER BY DATEPART(year, DH_DATE) DESC, \r\n                    DATEPART(dayofyear, DH_DATE) DESC, \r\n                    DOC_FILENAME,\r\n                    DH_DATE");
+                List<CourierDocument> docsForHist = CourierDocument.select<CourierDocument>("(SELECT " + top + " DOC.*, DT.*, DH.*\r\n                    FROM DOC_HISTORY AS DH\r\n                    LEFT OUTER JOIN DOCS AS DOC ON DOC_ID=DH_DOC_ID\r\n                    LEFT OUTER JOIN\r\n                    DOC_TYPES AS DT ON DOC.DOC_TYPE_ID = DT.DT_ID\r\n                    WHERE DOC_PURGED=0 AND DOC_SERVICE_MSG=0 " + dateRange + abnFilter + (top != "" ? " ORDER BY DH_DATE DESC" : "") + ") \r\n                    ORDER BY DATEPART(year, DH_DATE) DESC, \r\n                    DATEPART(dayofyear, DH_DATE) DESC, \r\n                    DOC_FILENAME,\r\n                    DH_DATE");
 
                 // Starts 100 days ahead so the first entry always opens month and day headers.
                 DateTime curDt = DateTime.Now.AddDays(100);
@@ -124,7 +124,7 @@ namespace CourierPluginNalogPFR.standard_actions
                     catch 
                     {
                     }
-                    sb1.AppendLine("<p class=small " + histTypeColor + " title=\"" + doc.dbFields["DH_COMMENT"] + "\"><img src=\"../images/16x16/" + imgUrl + "\"/>" + truncateInMiddle(doc.dbFields["DH_COMMENT"] + "", 100, 30) + "</p>");
+                    sb1.AppendLine("<p class=small " + histTypeColor + " title=\"" + HTMLHelper.filterHTML(doc.dbFields["DH_COMMENT"] + "") + "\"><img src=\"../images/16x16/" + imgUrl + "\"/>" + HTMLHelper.filterHTML(truncateInMiddle(doc.dbFields["DH_COMMENT"] + "", 100, 30)) + "</p>");
                 }
                 // Closes the last box before the trailing backlink.
                 closeFileboxTag(sb1, ref curDocId);
