@@ -144,10 +144,17 @@ namespace CourierPluginNalogPFR.standard_actions
                 // Any other organisation type uses the SoedAdmin mail action.
                 p = engine.PluginsManager.getActionPlugin("CourierPluginSoedReport.SoedAdminMailAction");
             }
-            RennefenLogger.info("Выбранный плагин обмена: " + p.GetType().FullName);
+            bool result = false;
+            try
+            {
+                RennefenLogger.info("Выбранный плагин обмена: " + p.GetType().FullName);
             
-            bool result = p.execute(engine, parameter);
-            StandardExchangeAction.IsExchangeActive = false;
+                result = p.execute(engine, parameter);
+            }
+            finally
+            {
+                StandardExchangeAction.IsExchangeActive = false;
+            }
             return result;
         }
 
