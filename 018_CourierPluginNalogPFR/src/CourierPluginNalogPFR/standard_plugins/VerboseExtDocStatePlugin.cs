@@ -122,7 +122,7 @@ namespace CourierPluginNalogPFR.standard_plugins
             Color c;
             Color fc = Color.Black;
             // Codes that are not in the colour table keep black text.
-            if (CourierPluginNalogPFR.standard_plugins.VerboseExtDocStatePlugin.extStateColors.TryGetValue(doc.extState, out c)) fc = c;
+            if (doc.extState != null && CourierPluginNalogPFR.standard_plugins.VerboseExtDocStatePlugin.extStateColors.TryGetValue(doc.extState, out c)) fc = c;
             return new CourierDocListColumn.CourierDocListCell(formatLine(val, doc)) { dbValue = val, ForeColor = fc };
         }
 
