@@ -333,7 +333,7 @@ namespace CourierPluginSF.standard_plugins.sf.doc {
                 XmlUtil.setAttrValueIfNull(receivedNode, "НаимДок", ReceivedDocName);
                 XmlUtil.setAttrValueIfNull(receivedNode, "НомДок", SFNum);
                 XmlUtil.setAttrValueIfNull(receivedNode, "ДатаДок", SFDate);
-                XmlUtil.setAttrValueIfNull(receivedNode, "НаимДок", "123123123");
+                XmlUtil.setAttrValueIfNull(receivedNode, "НаимДок", ReceivedDocName);
                 XmlUtil.setAttrValueIfNull(receivedNode, "НомерКСФ", KSFNum);
                 XmlUtil.setAttrValueIfNull(receivedNode, "ДатаКСФ", KSFDate);
                 XmlUtil.setAttrValueIfNull(receivedNode, "НомИспрСФ", SFNumCorr);
@@ -444,7 +444,7 @@ namespace CourierPluginSF.standard_plugins.sf.doc {
 
     /// <summary>
     /// EDO participant read from the ЮЛ or ИП child; the name and INN attributes are taken from
-    /// node itself.
+    /// that child.
     /// </summary>
     public class SFUchastEDOInfo : CourierPluginNalogPFR.standard_plugins.nalog534.Documents.AbonentInfo
     {
@@ -472,23 +472,23 @@ namespace CourierPluginSF.standard_plugins.sf.doc {
             
             if (_isJurLico)
             {
-                name = XmlUtil.getAttrValue(node, "НаимОрг");
-                inn = XmlUtil.getAttrValue(node, "ИННЮЛ");
-                kpp = XmlUtil.getAttrValue(node, "КПП");
+                name = XmlUtil.getAttrValue(ulOrIpNode, "НаимОрг");
+                inn = XmlUtil.getAttrValue(ulOrIpNode, "ИННЮЛ");
+                kpp = XmlUtil.getAttrValue(ulOrIpNode, "КПП");
             }
             else
             {
-                inn = XmlUtil.getAttrValue(node, "ИННФЛ");
+                inn = XmlUtil.getAttrValue(ulOrIpNode, "ИННФЛ");
                 fio = new CourierPluginNalogPFR.standard_plugins.nalog534.Documents.AbonentInfo.FIO();
             
-                XmlNode fioNode = node.SelectSingleNode("ФИО");
+                XmlNode fioNode = ulOrIpNode.SelectSingleNode("ФИО");
                 fio.firstName = XmlUtil.getAttrValue(fioNode, "Имя");
                 fio.lastName = XmlUtil.getAttrValue(fioNode, "Фамилия");
                 fio.middleName = XmlUtil.getAttrValue(fioNode, "Отчество");
                 name = (fio.lastName + " " + fio.firstName + " " + fio.middleName).Trim();
             }
-            // The identifier always comes from the found ЮЛ or ИП child.
-            SubjectIdentifier = XmlUtil.getAttrValue(ulOrIpNode, "ИдУчастЭДО");
+            // The identifier always comes from the participant node itself.
+            SubjectIdentifier = XmlUtil.getAttrValue(node, "ИдУчастЭДО");
         }
 
         /// <summary>
