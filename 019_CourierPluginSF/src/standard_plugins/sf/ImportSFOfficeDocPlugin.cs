@@ -31,8 +31,8 @@ namespace CourierPluginSF.standard_plugins.sf {
 
       silentMode = engine.getSetting("Debug", "SilentImport").Equals("true", StringComparison.OrdinalIgnoreCase);
 
-      // The duplicate-name check runs before internalName is set from this file, so it uses
-      // whatever value the field already holds.
+      // internalName is set from this file before the duplicate-name check runs.
+      internalName = Path.GetFileName(filename);
       try {
         checkImportAvailability();
       } catch (ImportCancelException) {
@@ -48,8 +48,9 @@ namespace CourierPluginSF.standard_plugins.sf {
         var selectedDoc = GenericArmGUI.getInstance().getSelectedDocument();
         if (selectedDoc != null) form.ParentDoc = selectedDoc as CourierDocument;
 
-        // No format check runs here, so errors keeps its previous value and decides between
+        // No format check runs here, so errors is cleared before it decides between
         // CHECKED and DRAFT.
+        errors = null;
         content = File.ReadAllBytes(filename);
 
         if (form.ShowDialog() != DialogResult.OK) {
