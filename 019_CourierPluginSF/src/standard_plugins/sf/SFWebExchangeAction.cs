@@ -168,7 +168,7 @@ namespace CourierPluginSF.standard_plugins.sf {
                 RennefenLogger.info("Новый идентификатор сессии: " + syncIdNew);
 
                 // The marker is saved only after every change has been handled. If the user stops
-                // part way, the loop breaks without throwing, so the new marker is still saved.
+                // part way, the previous marker is kept, so the remaining changes are fetched again.
                 syncIdRef.Value = syncIdNew;
                 syncIdRef.update();
                 return true;
@@ -208,8 +208,10 @@ namespace CourierPluginSF.standard_plugins.sf {
                         receiveDocument(util, change);
                     } catch (Exception ex) {
                         if (!GenericArmGUI.getInstance().showErrorDlg("В ходе получения сообщения произошла ошибка:\r\n" +
-                            ex.Message + "\r\nПопытаться продолжить прием (используйте лишь в случае .когда прием ошибочного документа блокирует получение следующих)?"))
+                            ex.Message + "\r\nПопытаться продолжить прием (используйте лишь в случае .когда прием ошибочного документа блокирует получение следующих)?")) {
+                            syncIdNew = syncId;
                             break;
+                        }
                     }
                 }
             }
@@ -335,9 +337,9 @@ namespace CourierPluginSF.standard_plugins.sf {
             doc.isServiceMessage = filename.StartsWith("DP_") && filename.EndsWith(".xml");
             doc.GUID = guid;
             doc.setDocType(doc.docType, docType);
-            // This overwrites the description set from rawInfo above. It reads rawInfo without the
-            // null check used earlier.
-            doc.description = (docInfo.raw ? "Документ №"+docInfo.rawInfo.number+": " +docInfo.rawInfo.subject : "Формализованный документ") +
+            // This overwrites the description set from rawInfo above. It uses the number and
+            // subject read from rawInfo earlier.
+            doc.description = (docInfo.raw ? "Документ №"+number+": " +subject : "Формализованный документ") +
                 (string.IsNullOrEmpty(docInfo.parent) ? "" : " Идентификатор исходного: "+docInfo.parent);
             // The document is inserted first so that it has an Id for the parent link, the history
             // and the file store.
