@@ -44,11 +44,13 @@ namespace ValmeVex.compo
                 if (Horizon)
                 {
                     tbHor.Text = title;
+                    tbHor.Visibility=Visibility.Visible;
                     tbVer.Visibility=Visibility.Collapsed;
                 }
                 else
                 {
                     tbVer.Text = title;
+                    tbVer.Visibility=Visibility.Visible;
                     tbHor.Visibility=Visibility.Collapsed;
                 }
             }
