@@ -160,9 +160,9 @@ namespace ValmeVex.forms
             runCurrAbn((a, i) => {
                 var abn2 = WinOrganiz.editAbn(a, sql, this);
                 reload();
-                // After the reload the row is re-selected by its old position, not its Id. If the
-                // list has changed, a different row may be selected.
-                listView1.SelectedIndex = i;
+                // The reload re-selects the row by its Id. The old position is used only when no
+                // row was re-selected, and then a different row may be selected.
+                if (listView1.SelectedItem == null) listView1.SelectedIndex = i;
             });                                                 
         }
 
