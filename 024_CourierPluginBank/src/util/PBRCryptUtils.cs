@@ -252,8 +252,10 @@ namespace CourierPluginBank.util
         {
             XmlDocument doc = new XmlDocument();
             doc.Load(new MemoryStream(signedXmlContent));
-            XmlNodeList ndl = doc.GetElementsByTagName(SIG_VALUE_TAG);
-            foreach (XmlNode nd in ndl)
+            XmlNodeList ndl = doc.GetElementsByTagName(SIG_VALUE_TAG, "*");
+            List<XmlNode> sigNodes = new List<XmlNode>();
+            foreach (XmlNode nd in ndl) sigNodes.Add(nd);
+            foreach (XmlNode nd in sigNodes)
             {
                 nd.ParentNode.RemoveChild(nd);
             }
@@ -397,13 +399,16 @@ namespace CourierPluginBank.util
                 if (si.Certificate != null) RennefenLogger.infoDevMode("Сертификат: " + si.Certificate.Thumbprint);
             }
 
-            // Requires the folder c:\rennefen to exist, or verification fails before the check.
+            // In dev mode requires the folder c:\rennefen to exist, or verification fails before the check.
             X509Certificate2Collection xc = new X509Certificate2Collection(possibleCerts.ToArray());
             foreach (X509Certificate2 xc2 in xc) RennefenLogger.infoDevMode("Передаем сертификат в экстра-хранилище: "+ xc2.Thumbprint+ " " + xc2.SerialNumber);
 
-            File.WriteAllBytes(@"c:\rennefen\1.xml",data);
-            File.WriteAllBytes(@"c:\rennefen\1.sig", sign);
-            MessageBox.Show(@"Данные и подпись сохранены в каталоге c:\rennefen\");
+            if (GenericArmEngine.devMode)
+            {
+                File.WriteAllBytes(@"c:\rennefen\1.xml",data);
+                File.WriteAllBytes(@"c:\rennefen\1.sig", sign);
+                MessageBox.Show(@"Данные и подпись сохранены в каталоге c:\rennefen\");
+            }
 
             cms.CheckSignature(xc, false);
 
@@ -465,17 +470,14 @@ namespace CourierPluginBank.util
 
             StringBuilder sb = new StringBuilder();
 
-            // Peek may return -1 before the process finishes writing, so output can be cut short;
-            // stderr is read only after stdout.
-            while (procExecCmd.StandardOutput.Peek() > -1)
-            {
-                sb.AppendLine(procExecCmd.StandardOutput.ReadLine());
-            }
-            while (procExecCmd.StandardError.Peek() > -1)
-            {
-                sb.AppendLine(procExecCmd.StandardError.ReadLine());
-            }
+            // stdout is read to the end while stderr is collected asynchronously; stderr is
+            // appended after stdout.
+            StringBuilder sbErr = new StringBuilder();
+            procExecCmd.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (sbErr) sbErr.AppendLine(e.Data); };
+            procExecCmd.BeginErrorReadLine();
+            sb.Append(procExecCmd.StandardOutput.ReadToEnd());
             procExecCmd.WaitForExit();
+            lock (sbErr) sb.Append(sbErr.ToString());
 
             string strStatus = sb.ToString();
 
