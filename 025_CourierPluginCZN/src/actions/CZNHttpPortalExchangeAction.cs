@@ -270,11 +270,11 @@ namespace CourierPluginCZN.actions
         private String fixXMessageId(String exchangeId)
         {
             // Strips the angle brackets and the "@CZN" suffix, ignoring case. For example,
-            // "<abc@czn>" (9 characters) becomes Substring(1, 2), which is "abc". The 7 equals the
-            // 2 brackets plus the 5 characters of "@CZN".
+            // "<abc@czn>" (9 characters) becomes Substring(1, 3), which is "abc". The 6 equals the
+            // 2 brackets plus the 4 characters of "@CZN".
             if (exchangeId.StartsWith("<") && exchangeId.ToUpper().EndsWith("@CZN>"))
             {
-                return exchangeId.Substring(1, exchangeId.Length - 7);
+                return exchangeId.Substring(1, exchangeId.Length - 6);
             }
             return exchangeId;
         }
