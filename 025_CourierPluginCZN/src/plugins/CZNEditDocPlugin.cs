@@ -87,13 +87,13 @@ namespace CourierPluginCZN.plugins
                 {
                     bb = amendXmlContent(bb, xslName);
                 }
-                // For code 1_1 the related original document must exist; a missing record would
-                // fail on hasAttachments.
+                // For code 1_1 attachments come from the related original document; if that record
+                // is missing, none are added.
                 if (document.Code == @"1_1")
                 {
                     //необходимо добавить к документу аттачменты из предыдущего документа
                     CourierDocument clearedDocument = AGenericDBRecord.get<CourierDocument>("DOC_ID=@param1", document.relatedOriginalDocId);
-                    if (clearedDocument.hasAttachments)
+                    if (clearedDocument != null && clearedDocument.hasAttachments)
                     {
                         bb = pdoPismoExtraArrtGen(bb, clearedDocument);
                     }
