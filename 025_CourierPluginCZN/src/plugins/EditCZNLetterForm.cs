@@ -51,8 +51,8 @@ namespace CourierPluginCZN.plugins
 
         protected override void updateXMLContent()
         {
-            // Any failure while writing the fields or the document content is swallowed, leaving
-            // the stored content as it was.
+            // Any failure while writing the fields or the document content is passed on to the
+            // caller, leaving the stored content as it was.
             try
             {
                 xmlHeaders.SelectSingleNode("/Сообщение/Документ/тема").InnerText = SubjectBox.Text;
@@ -60,7 +60,7 @@ namespace CourierPluginCZN.plugins
 
                 Document.updateDocContentXML(xmlHeaders);
             }
-            catch { }
+            catch { throw; }
         }
 
         private void selectRcptBtn_Click(object sender, EventArgs e)
