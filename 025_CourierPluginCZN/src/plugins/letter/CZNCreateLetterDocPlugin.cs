@@ -84,10 +84,10 @@ namespace CourierPluginCZN.plugins.letter
                 //и копируем код запроса ( для того чтобы понимать , что новое сообщение относится к предыдущему запросу с указанным кодом)
                 if (originalDocument != null)
                 {
-                    // The original's related id is carried forward, so every reply in a chain
-                    // points at the same first request, while relatedDocId points at the immediate
-                    // parent.
-                    document.relatedOriginalDocId = originalDocument.relatedOriginalDocId;
+                    // The original's related id is carried forward (or the original itself when it
+                    // is the first request), so every reply in a chain points at the same first
+                    // request, while relatedDocId points at the immediate parent.
+                    document.relatedOriginalDocId = originalDocument.relatedOriginalDocId ?? originalDocument.Id;
                     document.relatedDocId = originalDocument.Id;
                 }
                 // The record is inserted first because the XML headers and file store below need
