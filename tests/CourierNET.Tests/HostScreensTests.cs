@@ -4,6 +4,7 @@ using Courier.NET;
 using Courier.NET.DB;
 using Courier.NET.engine;
 using Courier.NET.GUI;
+using Courier.NET.VisualComponents;
 using MelveLin.util;
 using Xunit;
 
@@ -106,6 +107,18 @@ namespace CourierNET.Tests
             finally { history.Close(); }
         }
     
+        [Fact]
+        public void ReferencePicker_KeyShownAsItsValue_KeptWhenTheFieldIsLeft()
+        {
+            DBHelper.execute("INSERT INTO REFERENCE (REF_CATEGORY, REF_KEY, REF_VALUE) VALUES ('Банки', '044525225', 'ПАО Сбербанк')");
+            ReferencePickerWithDropdown picker = new ReferencePickerWithDropdown { ReferenceCategory = "Банки", XmlTagName = "Bank" };
+            picker.setValue("044525225");
+            Assert.Equal("ПАО Сбербанк", picker.textBox.Text);
+            // focus leaves the field
+            typeof(ReferencePickerWithDropdown).GetMethod("textBox_Leave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(picker, new object[] { picker.textBox, System.EventArgs.Empty });
+            Assert.Equal("044525225", picker.SelectedKey);
+        }
+
         /// <summary>Private fields of a form (its text boxes and buttons) set or pressed as the user does.</summary>
         private static T field<T>(Form f, string name)
         {
