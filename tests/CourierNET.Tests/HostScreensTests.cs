@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml;
 using Courier.NET;
 using Courier.NET.DB;
 using Courier.NET.engine;
@@ -117,6 +118,23 @@ namespace CourierNET.Tests
             // focus leaves the field
             typeof(ReferencePickerWithDropdown).GetMethod("textBox_Leave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(picker, new object[] { picker.textBox, System.EventArgs.Empty });
             Assert.Equal("044525225", picker.SelectedKey);
+        }
+
+        [Fact]
+        public void FormState_FieldAfterATaggedGroup_RestoredFromTheSavedXml()
+        {
+            Panel form = new Panel();
+            CourierUserControl group = new CourierUserControl { XmlTagName = "Group" };
+            group.Controls.Add(new CourierTextBox { XmlTagName = "Inner", Text = "1" });
+            CourierTextBox after = new CourierTextBox { XmlTagName = "After", Text = "2" };
+            form.Controls.Add(group);
+            form.Controls.Add(after);
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml("<Form/>");
+            VisualComponentUtils.saveControlsState(form, doc.DocumentElement);
+            after.Text = "";
+            VisualComponentUtils.restoreControlsState(form, doc.DocumentElement);
+            Assert.Equal("2", after.Text);
         }
 
         /// <summary>Private fields of a form (its text boxes and buttons) set or pressed as the user does.</summary>
