@@ -88,7 +88,7 @@ namespace CourierPluginSverka.plugins.import {
 
                 // Здесь производим операции с файлом
                 bool result = true;
-                using (FileStream fs = new FileStream(filename, FileMode.Open))
+                using (FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     // The full parse runs only after the user confirms, because it fills the
                     // totals and quarters used below.
@@ -295,7 +295,7 @@ namespace CourierPluginSverka.plugins.import {
         /// </summary>
         protected virtual void parseInputFile(string filename) {
             parser = getParser();
-            using (FileStream fs = new FileStream(filename, FileMode.Open)) {
+            using (FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)) {
                 digest = parser.getDigest(fs);
             }
         }
