@@ -204,7 +204,7 @@ namespace CourierPluginSverka.actions
             {
                 sender = CourierAbonent.updateContragentInfoIfNecessary(client, sender, 
                     "УчастникСверки", 
-                    out senderUnregistered);
+                    out senderUnregistered) ?? sender;
             }
             return sender;            
         }
