@@ -50,6 +50,15 @@ namespace Plugin017.Tests
         }
 
         [Fact]
+        public void FileChoice_ShowsTheBooksCorrectionNumberInItsColumn()
+        {
+            Assert.NotNull(Host.Engine);
+            var filter = new CourierPluginSverka.plugins.KnigaPokupokParsingFilter();
+            Assert.True(filter.parse(BookFile(Vendor1 + ";1;10.01.2026;100.00;18.00")));
+            Assert.Equal("0", filter.getHeaders()[filter.getExtraColumnNames()[3]]);
+        }
+
+        [Fact]
         public void Import_StoresTheBookWithItsTotals_ANewVersionIsComparedWithTheEarlierOne()
         {
             using (Host.AsSverkaClient())
