@@ -29,6 +29,20 @@ namespace Plugin017.Tests
         }
 
         [Fact]
+        public void ResultDocument_CarriesTheBookFilesOfBothSides()
+        {
+            SverkaResultXmlDocument result = new SverkaResultXmlDocument { Sender = new AbonentInfo("ООО Покупатель", "7705000002", "770501001"),
+                Recipient = new AbonentInfo("ООО Продавец", "7702000011", "770201001"), periodEnd = new DateTime(2026, 6, 30),
+                BookFileNameBuyer = "NO_NDS.8_buyer.xml", BookFileDateBuyer = new DateTime(2026, 7, 1), BookFileNameVendor = "NO_NDS.9_vendor.xml", BookFileDateVendor = new DateTime(2026, 7, 2) };
+            result.generateXml();
+
+            SverkaResultXmlDocument parsed = new SverkaResultXmlDocument();
+            parsed.parse(result.getXmlContent());
+            Assert.Equal(new object[] { "NO_NDS.8_buyer.xml", new DateTime(2026, 7, 1), "NO_NDS.9_vendor.xml", new DateTime(2026, 7, 2) },
+                new object[] { parsed.BookFileNameBuyer, parsed.BookFileDateBuyer, parsed.BookFileNameVendor, parsed.BookFileDateVendor });
+        }
+
+        [Fact]
         public void BookViewSpecial_ShowsTheRowsOfTheChosenCounterpartyAndQuarter()
         {
             Assert.NotNull(Host.Engine);
