@@ -84,6 +84,32 @@ namespace Plugin017.Tests
             }
         }
 
+        [Fact]
+        public void MailCheckConfig_WithNoPortalUrlSet_PointsAtThePortalOfTheMailServersHost()
+        {
+            CourierEngine engine = Host.Engine;
+            string url = engine.getSetting("SverkaParams", "SOEDHTTPPortalURL");
+            using (Host.AsSverkaClient())
+            {
+                new CourierAbonent(engine.getDBConnection()) { Name = "Сервер Сверки", type = "СверкаСервер", code = "SVERKA", email = "sverka" + Domain, subjectIdentifier = "SVERKA", extendedInfo = "<extInfo/>" }.insert();
+                engine.setSetting("SverkaParams", "SOEDHTTPPortalURL", "");
+                try
+                {
+                    var action = (Courier.NET.standard_actions.StandardExchangeAction)engine.PluginsManager.getActionPlugin("CourierPluginSverka.actions.SverkaHttpExchangeAction");
+                    action.checkMailConfigXml = new System.Xml.XmlDocument();
+                    action.checkMailConfigXml.LoadXml("<Accounts/>");
+                    using (new User())
+                        action.execute(engine, "GENERATEAUTOCHECKXML");
+                    var account = (System.Xml.XmlElement)action.checkMailConfigXml.SelectSingleNode("/Accounts/Account[@Email='" + Me + Domain + "']");
+                    Assert.Equal("http://post-server.example/SOEDHttpPortal", account.GetAttribute("Host"));
+                }
+                finally
+                {
+                    engine.setSetting("SverkaParams", "SOEDHTTPPortalURL", url);
+                }
+            }
+        }
+
         /// <summary>A self-signed RSA certificate with its private key (the partner's signer)</summary>
         internal static X509Certificate2 makeCert(string subject)
         {
