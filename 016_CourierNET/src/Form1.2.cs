@@ -80,6 +80,7 @@ namespace Courier.NET
 							"user.config" +
 							" и удалите его вручную либо обратитесь в Службу Поддержки.");
 						Application.Restart();
+						Environment.Exit(0);
 					}
 				}
 
