@@ -134,6 +134,24 @@ namespace Plugin018.Tests
         }
 
         [Fact]
+        public void Letter_ListsAnAttachmentUnderTheNameItIsStoredUnder()
+        {
+            taxpayer(Host.Engine);
+            CourierAbonent office = ExchangeTests.abonent(Host.Engine, "НО", "7704", "");
+            string file = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "plugin018-tests", Guid.NewGuid().ToString("N"))).FullName, "акт,сверки.txt");
+            File.WriteAllText(file, "акт");
+            int id = create(f =>
+            {
+                f.RcptBox.SelectedIndex = f.RcptBox.Items.Cast<TextAndTagItem>().ToList().FindIndex(i => ((CourierAbonent)i.tag).Id == office.Id);
+                f.MsgTextBox.Text = "Прошу принять акт";
+                f.attachFiles(new[] { file });
+            }, f => true).Value;
+            Assert.Equal("акт_сверки.txt", get(id).getAttachments().Single().FileName);
+            string letter = Encoding.GetEncoding(1251).GetString(Host.Engine.getFileStore().readFile(id, get(id).filename, false));
+            Assert.Contains("ИмяФайла=\"акт_сверки.txt\"", letter);
+        }
+
+        [Fact]
         public void Letter_WithoutTheAddress_OpensTheCardOnItsExtraTab_WhoseEntriesTheSavedLetterCarries()
         {
             CourierEngine engine = Host.Engine;
