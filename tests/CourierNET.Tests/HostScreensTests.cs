@@ -137,6 +137,26 @@ namespace CourierNET.Tests
             Assert.Equal("2", after.Text);
         }
 
+        [Fact]
+        public void ImportDialog_ClosesOnCancelAfterTheDriveListIsShown()
+        {
+            DialogResult? onCancel = null;
+            CourierStartFixture.Answer = f =>
+            {
+                ExtChooseFileDlg d = f as ExtChooseFileDlg;
+                if (d == null || onCancel.HasValue) return null;
+                if (field<bool>(d, "isReadingFolder")) return DialogResult.None;
+                // the drive list (the up row of a drive root), then Cancel
+                typeof(ExtChooseFileDlg).GetMethod("selectDirectory", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(d, new object[] { null });
+                field<Button>(d, "cancelBtn").PerformClick();
+                onCancel = d.DialogResult;
+                return null;
+            };
+            try { Assert.False(new ExtChooseFileDlg().execute("*.xml", new DefaultFileParsingFilter())); }
+            finally { CourierStartFixture.Answer = null; }
+            Assert.Equal(DialogResult.Cancel, onCancel);
+        }
+
         /// <summary>Private fields of a form (its text boxes and buttons) set or pressed as the user does.</summary>
         private static T field<T>(Form f, string name)
         {
