@@ -99,6 +99,21 @@ namespace Plugin025.Tests
         }
 
         [Fact]
+        public void Confirmation_ShownWhenItsOriginalIsMissing()
+        {
+            CourierEngine engine = Host.Engine;
+            var doc = new CourierDocument(engine.getDBConnection(), engine);
+            string name = "conf_" + TextUtils.getGUIDNoDashes();
+            doc.init("ЦЗН_письмо_IN", "1_1", "", name + ".xml", "Подтверждение", engine.LocalOrganization.Id, engine.LocalOrganization.Id, "RECEIVED");
+            doc.relatedDocId = doc.relatedOriginalDocId = 999999;
+            doc.insert();
+            engine.getFileStore().writeFile(doc.Id, doc.filename, System.Text.Encoding.UTF8.GetBytes("<подтверждение><подтверждениеОператора>Пакет принят</подтверждениеОператора></подтверждение>"));
+            using (new User())
+                engine.PluginsManager.getEditDocPlugin(doc).view();
+            Assert.Contains("Пакет принят", File.ReadAllText(Directory.GetFiles(MelveLin.engine.GenericArmEngine.TempPath, name + "_*.htm").Single()));
+        }
+
+        [Fact]
         public void Letter_ReplyOfferedOnlyForIncomingWithoutError()
         {
             CourierPluginsManager pm = Host.Engine.PluginsManager;
