@@ -1,5 +1,6 @@
 using System.IO;
 using System.Text;
+using Courier.NET.DB;
 using Courier.NET.engine;
 using MelveLin.engine;
 using MelveLin.util;
@@ -37,6 +38,20 @@ namespace Plugin018.Tests
                 Assert.True(engine.PluginsManager.getActionPlugin("Courier.NET.standard_actions.DocMainPagePlugin").execute(engine, ""), user.All);
             Assert.Contains(HTMLHelper.filterHTML(engine.User.name), page());
             Assert.DoesNotContain("###", page());
+        }
+
+        /// <summary>The journal with no period shows the latest 100 history entries, their comments as text.</summary>
+        [Fact]
+        public void JournalShowsTheLatestEntriesWithTheirCommentsAsText()
+        {
+            CourierEngine engine = Host.Engine;
+            CourierDocument doc = ArchiveTests.newDoc(engine, "PLAINTEXT", "SENT", System.DateTime.Now.AddDays(-20));
+            for (int i = 0; i < 100; i++)
+                DBHelper.execute("INSERT INTO DOC_HISTORY (DH_DOC_ID, DH_DATE, DH_TYPE, DH_ALERT_LEVEL, DH_COMMENT) VALUES (@param1, @param2, 'MAIL', 'INFO', 'Отправлен')", doc.Id, System.DateTime.Now.AddMinutes(-1));
+            doc.addDocHistoryItem("ERROR", "MAIL", "Server error: \"no route\" <b>");
+            using (User user = new User())
+                Assert.True(engine.performWebAction("#cc_action_DAILY_JOURNAL"), user.All);
+            Assert.Contains("Server error: &quot;no route&quot; &lt;b&gt;", page());
         }
     }
 }
