@@ -219,5 +219,24 @@ namespace Plugin018.Tests
                 engine.LocalOrganization.type = type;
             }
         }
+
+        /// <summary>An organisation type whose exchange plugin is not installed: MAIL fails, and no exchange is left marked as running.</summary>
+        [Fact]
+        public void FailedExchangeLeavesNoExchangeRunning()
+        {
+            CourierEngine engine = Host.Engine;
+            string type = engine.LocalOrganization.type;
+            engine.LocalOrganization.type = "Прочие";
+            try
+            {
+                using (User user = new User())
+                    Assert.False(engine.performAction("MAIL"));
+                Assert.False((bool)engine.PluginsManager.findType("Courier.NET.standard_actions.StandardExchangeAction").GetField("IsExchangeActive").GetValue(null));
+            }
+            finally
+            {
+                engine.LocalOrganization.type = type;
+            }
+        }
     }
 }
