@@ -90,5 +90,22 @@ namespace Plugin019.Tests
             Assert.Contains("Ошибка отправки через портал (попробуйте позже): Идентификатор отправителя 2AE-C-0003 не совпадает с идентификатором организации 2AE-A-0001", history(doc.Id));
             Assert.Equal("SIGNED", CourierDocument.get<CourierDocument>("DOC_ID=@param1", doc.Id).state);
         }
+
+        [Fact]
+        public void DocumentNotReceivedWhenTheUserStopsIsReceivedNextTime()
+        {
+            dynamic bUtil = f.Util("b", "pb");
+            string guid = bUtil.createRawDoc("2AE-A-0001", "akt16.txt", "16", new DateTime(2026, 12, 3), "Акт", "", "ACT", new byte[] { 1 }, new byte[] { 2 });
+            bUtil.sendDoc(guid);
+            // the service fails to give the content; the user answers the error without retrying
+            string content = Path.Combine(f.Dir, "docs", guid, "content");
+            File.Move(content, content + ".off");
+            using (var user = new User())
+                call(exchangeAction(f.A), "receiveMail");
+            File.Move(content + ".off", content);
+            using (var user = new User())
+                Assert.True((bool)call(exchangeAction(f.A), "receiveMail"), user.All);
+            Assert.NotNull(CourierDocument.get<CourierDocument>("DOC_GUID=@param1", guid));
+        }
     }
 }
