@@ -92,7 +92,10 @@ namespace CourierPluginNalogPFR.standard_actions
             XmlNode account = checkMailConfigXml.CreateElement("Account");
             checkMailConfigXml.DocumentElement.AppendChild(account);
             XmlUtil.setAttrValue(account, "Name", currentAccount.Name + "(" + currentAccount.type + ")");
-            XmlUtil.setAttrValue(account, "Host", engine.getSetting(getSettingsSection(), "SOEDHTTPPortalURL", "").Trim());
+            // host is set by initExchangeEngine only after this runs (from initAbonentAuthData)
+            string serverEmail = getMailServerAbn().email ?? "";
+            host = serverEmail.Substring(serverEmail.IndexOf('@') + 1);
+            XmlUtil.setAttrValue(account, "Host", getPortalUrl());
             XmlUtil.setAttrValue(account, "Email", currentAccount.email);
             XmlUtil.setAttrValue(account, "Pwd", Courier.NET.DBLoginForm.func1(currentAccount.getExtProperty("Пароль")));
         }
