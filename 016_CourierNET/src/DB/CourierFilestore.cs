@@ -280,7 +280,7 @@ namespace Courier.NET.DB
             {
                 using (var gzip = new GZipStream(output, CompressionMode.Compress, true))
                 {
-                    using (FileStream source = new FileStream(fname, FileMode.Open, FileAccess.Read))
+                    using (FileStream source = new FileStream(fname, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
                         var buffer = new byte[0x10000];
                         long totalCount = 0;
