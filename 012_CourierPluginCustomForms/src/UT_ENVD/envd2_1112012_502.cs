@@ -30,8 +30,7 @@ namespace CourierPluginCustomForms.UT_ENVD
         {
             // The generator receives this form and the plugin's document cast to CourierDocument;
             // a non-CourierDocument yields null.
-            XmlGeneratorEnvd2 newgen = new XmlGeneratorEnvd2(this, docPlugin.getDocument() as Courier.NET.DB.CourierDocument);
-            return newgen;
+            return new XmlGeneratorEnvd2(this, docPlugin.getDocument() as Courier.NET.DB.CourierDocument);
         }
 
         #endregion

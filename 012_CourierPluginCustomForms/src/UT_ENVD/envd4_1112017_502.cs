@@ -38,8 +38,7 @@ namespace CourierPluginCustomForms.UT_ENVD
         public override Courier.NET.engine.IFormatXMLGenerator createGenerator()
         {
             // Unlike the organisation form, no organisation flag is passed to this generator.
-            XmlGeneratorEnvd2 generator = new XmlGeneratorEnvd2(this, docPlugin.getDocument() as Courier.NET.DB.CourierDocument);
-            return generator;
+            return new XmlGeneratorEnvd2(this, docPlugin.getDocument() as Courier.NET.DB.CourierDocument);
         }
 
         /// <summary> 

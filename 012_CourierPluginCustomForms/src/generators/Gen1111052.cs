@@ -24,8 +24,7 @@ namespace CourierPluginCustomForms.generators
 		{
 			// "4" when a taxpayer is chosen (index above 0) or the signer has a warrant to add;
 			// otherwise "3".
-			string prPodp = (npComboBox.SelectedIndex > 0 || FNSFormatXMLGenerator.isAddWarrantToMyDocs(podpisAbnEntry)) ? "4" : "3";
-			return prPodp;
+			return (npComboBox.SelectedIndex > 0 || FNSFormatXMLGenerator.isAddWarrantToMyDocs(podpisAbnEntry)) ? "4" : "3";
 		}
 		protected override XmlNode generateSignerNode(CourierExtDocForm form, XmlDocument xml, CourierAbonent senderAbn, CourierRefEntry podpisAbnEntry)
 		{

@@ -68,8 +68,7 @@ namespace CourierPluginCustomForms.generators
         /// </summary>
         protected override XmlNode generateSenderNode(XmlDocument xml, CourierAbonent senderAbn)
         {
-            XmlNode senderNode = base.generateSenderNode(xml, senderAbn);
-            return senderNode;
+            return base.generateSenderNode(xml, senderAbn);
         }
 
         //Генерируем для ИТ

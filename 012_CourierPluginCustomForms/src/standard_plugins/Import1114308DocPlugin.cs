@@ -38,8 +38,7 @@ namespace CourierPluginCustomForms.standard_plugins
         {
             // Only the type is returned; this instance is created just so GetType can be called on
             // it.
-            DefaultFileParsingFilter filtX = new BGParsingFilterPlugin();
-            return filtX.GetType();
+            return new BGParsingFilterPlugin().GetType();
         }
         public override bool isOneWindowMode()
         {

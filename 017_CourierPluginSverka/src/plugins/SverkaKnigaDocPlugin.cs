@@ -303,8 +303,7 @@ namespace CourierPluginSverka.plugins {
                     }
 
                     /* Теперь получим список приглашений */
-                    foreach (CourierDocument zzinvitation in period2InvitationsDict[key]) {
-                        CourierDocument invitation = zzinvitation;
+                    foreach (CourierDocument invitation in period2InvitationsDict[key]) {
 
                         XmlElement compareNode = XmlUtil.AppendNode(BookNode,
                             SVERKA_INVITATION_DOC_CODE, null);

@@ -259,8 +259,7 @@ namespace CourierPluginCustomForms.uc.uc1160200
         {
             System.Xml.XmlNode newParent = MelveLin.util.XmlUtil.AppendNode(parent, "Пояснен");
             MelveLin.util.XmlUtil.setAttrValue(newParent, "ТипИнф", "2");
-            var output = (sender as CourierGroupBox).writeToExternalXML1(newParent);
-            return output;
+            return (sender as CourierGroupBox).writeToExternalXML1(newParent);
         }
 
         private XmlNode OperCodesPicker_GenerateExternalXml(object sender, XmlNode parent)
