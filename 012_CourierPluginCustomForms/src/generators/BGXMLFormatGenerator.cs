@@ -142,11 +142,11 @@ namespace CourierPluginCustomForms.generators
 			CourierRefEntry подписант2 = null;
 			// Index 0 means no second signer; a failed lookup still adds a second block built from
 			// the organization.
-			if (((Form1114308_501)(object)this.form).signerComboBox2.SelectedIndex > 0)
+			if (((Form1114308_501)this.form).signerComboBox2.SelectedIndex > 0)
 			{
 				try
 				{
-					подписант2 = CourierEngine.Instance.Reference.get((((Form1114308_501)(object)this.form).signerComboBox2.SelectedItem as TextAndValueItem).value, "Физлица");
+					подписант2 = CourierEngine.Instance.Reference.get((((Form1114308_501)this.form).signerComboBox2.SelectedItem as TextAndValueItem).value, "Физлица");
 				}
 				catch (Exception)
 				{

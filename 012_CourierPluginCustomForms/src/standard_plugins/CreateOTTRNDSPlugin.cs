@@ -98,7 +98,7 @@ namespace CourierPluginCustomForms.standard_plugins {
                 origNDSDoc = string.IsNullOrEmpty(origNDSName) ? null : AGenericDBRecord.get<CourierDocument>("DOC_FILENAME=@param1", origNDSName);
                 int? docID = base.createDoc(doctype, code, version, docToClone);
                 if (null != docID) {
-                    CourierDocument ottrNDSDoc = AGenericDBRecord.get<CourierDocument>("DOC_ID=@param1", (object)docID);
+                    CourierDocument ottrNDSDoc = AGenericDBRecord.get<CourierDocument>("DOC_ID=@param1", docID);
                     // The reply is linked to the incoming message both as related and as
                     // related-original document.
                     ottrNDSDoc.relatedOriginalDocId = ottrNDSDoc.relatedDocId = originalDocument.Id;
