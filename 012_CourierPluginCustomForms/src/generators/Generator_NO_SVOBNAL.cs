@@ -29,7 +29,7 @@ namespace CourierPluginCustomForms.generators
         }
 
         protected override XmlNode generateNPNode( CourierExtDocForm form, XmlDocument xml, CourierAbonent npAbn )
-        { // 534 -> #2871, #2997
+        {
             XmlNode npNode = base.generateNPNode( form, xml, npAbn );
             // Every base attribute on the taxpayer node and on НПФЛ is cleared, then rebuilt in
             // this form's layout.

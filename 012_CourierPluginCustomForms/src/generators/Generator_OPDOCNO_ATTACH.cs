@@ -21,7 +21,7 @@ namespace CourierPluginCustomForms.generators
             : base( form, document ) {}
 
         protected override XmlDocument generateXMLForTransport1( CourierAbonent npAbn, CourierAbonent senderAbn, CourierRefEntry podpisAbnEntry ) 
-        { // #6380
+        {
             // The identity document element produced by the base is removed from Документ if it is
             // present.
             XmlDocument xml = base.generateXMLForTransport1( npAbn, senderAbn, podpisAbnEntry );

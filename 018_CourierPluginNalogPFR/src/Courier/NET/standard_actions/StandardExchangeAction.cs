@@ -268,7 +268,6 @@ namespace Courier.NET.standard_actions
                 {
                     if (!checkMailboxOnly && !generateConfigOnly)
                     {
-                        //REF#118
                         if (!isExchangeForAllConfirmed.HasValue)
                         {
                             // The answer is cached in a nullable field, so the question is asked
@@ -320,7 +319,6 @@ namespace Courier.NET.standard_actions
                             // check.
                             bool skipGP3 = org.type == "НП" && engine.getSetting("GP3", "LockSendMail", "False").Equals("true", StringComparison.CurrentCultureIgnoreCase) && !GP3MigratorHelper.isNewGP3Account(org.email);
                             bool isMainAccount = !generateConfigOnly && org.Id == abn.Id;
-                            //2021-04-01 REF#553 
                             bool skipAccount = (!isMainAccount && (!org.isAutoMailCheck())) || skipGP3;
 
                             if (skipAccount)
@@ -694,7 +692,7 @@ namespace Courier.NET.standard_actions
                     checkMailBoxResultMsg += "\r\n";
                 }
 
-                //2020-11-23 REF#504 Считаем, что если в общем процессе обмена произошла ошибка, то устанавливаем соответствующий маркер!
+                // Считаем, что если в общем процессе обмена произошла ошибка, то устанавливаем соответствующий маркер!
                 checkMailBoxResultMsg += currentAccount.Name + ":\r\n";
                 // Only the first collected error is reported, cut to 50 characters, to keep the
                 // tray text short.
