@@ -56,7 +56,7 @@ namespace CourierPluginSverka.plugins
             {
                 vypiska.addXmlHeaders(document, docXmlNode);
             }
-            document.description = util.SverkaReference.getDescription("51", "01", "01");
+            document.description = util.SverkaReference.getDescription(util.SverkaConsts.EXCH_SVERKA_CODE, "01", "01");
 
             // The record must be inserted before its content and file are written, because they
             // are stored under document.Id.

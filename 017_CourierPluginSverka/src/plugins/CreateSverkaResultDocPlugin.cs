@@ -44,7 +44,7 @@ namespace CourierPluginSverka.plugins
             document.relatedOriginalDocId = originalDocument.relatedOriginalDocId;
             document.relatedDocId = originalDocument.Id;
             document.GUID = originalDocument.GUID;
-            document.description = util.SverkaReference.getDescription("51", "06", "08");
+            document.description = util.SverkaReference.getDescription(util.SverkaConsts.EXCH_SVERKA_CODE, "06", "08");
             // Insert before writing content and file, since both are keyed by document.Id.
             document.insert();
             document.insertDocContentXML(xmlDoc);

@@ -47,7 +47,7 @@ namespace CourierPluginSverka.plugins
             document.relatedDocId = invitationDoc.Id;
             // Shares the invitation's GUID so the reply belongs to the same exchange.
             document.GUID = invitationDoc.GUID;
-            document.description = document.description = util.SverkaReference.getDescription("51", "05", "09");
+            document.description = document.description = util.SverkaReference.getDescription(util.SverkaConsts.EXCH_SVERKA_CODE, "05", "09");
             // Insert before writing content and file, since both are keyed by document.Id.
             document.insert();
             document.insertDocContentXML(xmlDoc);

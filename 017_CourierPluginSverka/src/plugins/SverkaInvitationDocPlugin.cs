@@ -264,7 +264,7 @@ namespace CourierPluginSverka.plugins
 			}
 
 			int? id = createDoc(answer, SVERKA_DOC_TYPE, SVERKA_DENIAL_DOC_CODE, CURRENT_INVITATION_VERSION,
-				SverkaReference.getDescription("51", "04", "06"));
+				SverkaReference.getDescription(SverkaConsts.EXCH_SVERKA_CODE, "04", "06"));
 
 			if (id.HasValue)
 			{
@@ -317,7 +317,7 @@ namespace CourierPluginSverka.plugins
 			answer.Comment = inputtext;
 
 			int? id = createDoc(answer, SVERKA_DOC_TYPE, SVERKA_AGREEMENT_DOC_CODE, CURRENT_INVITATION_VERSION,
-				SverkaReference.getDescription("51", "04", "05"));
+				SverkaReference.getDescription(SverkaConsts.EXCH_SVERKA_CODE, "04", "05"));
 			document.updateDocExtState("ACCEPTED");
 			((GenericArmGUI) engine.getGUI()).selectFolder("DRAFT");
 			if (id.HasValue)

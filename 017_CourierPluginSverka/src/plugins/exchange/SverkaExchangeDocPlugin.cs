@@ -29,7 +29,7 @@ namespace CourierPluginSverka.plugins.exchange
         protected string mainDocTypeCode = "01";
         protected string mainDocContentType = "xml";
         protected string exchangeType = "СверкаСКонтрагентом";
-        protected string exchangeTypeCode = "51";
+        protected string exchangeTypeCode = SverkaConsts.EXCH_SVERKA_CODE;
         protected string transactionType = "ПриглашениеИС";
         protected string transactionTypeCode = "01";
         protected override void init()

@@ -525,7 +525,7 @@ namespace CourierPluginSverka.plugins.exchange
                 byte[] contByte = XmlUtil.saveIn1251(dom.generateXml());
                 engine.getFileStore().writeFile(confirmationDoc.Id, confirmationDoc.filename, contByte);
 
-                UniFormatContainer container = createConfirmationEmptyContainer("СверкаСКонтрагентом", "51", "ИзвещениеПриглашениеУС", "03", document.getSender());
+                UniFormatContainer container = createConfirmationEmptyContainer("СверкаСКонтрагентом", SverkaConsts.EXCH_SVERKA_CODE, "ИзвещениеПриглашениеУС", "03", document.getSender());
                 initConfirmationContainer(container);
                 // The reply reuses the incoming exchange Id so that the receiving side links it to
                 // the same exchange.

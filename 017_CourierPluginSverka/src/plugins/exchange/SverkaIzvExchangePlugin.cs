@@ -32,7 +32,7 @@ namespace CourierPluginSverka.plugins.exchange
 
 		protected override string generateConfirmationDescription()
 		{
-			return SverkaReference.getDescription("51","03","07");
+			return SverkaReference.getDescription(SverkaConsts.EXCH_SVERKA_CODE,"03","07");
 		}
 
 		protected override void createCriticalErrorAnswer(string errorMsg, string extraMsg, string ErrCode)
