@@ -65,8 +65,8 @@ namespace CourierPluginCustomForms
 			node = docAbnExt.DocumentElement.SelectSingleNode("ExtInfo/OGRN");
 			Ogrn = node == null ? "" : node.InnerText.Trim();
 			node = docAbnExt.DocumentElement.SelectSingleNode("ExtInfo/УЛ/КодВидДок");
-			string ssgdl = node == null ? "" : node.InnerText.Trim();
-			NaimDoc = getNaimDocFromDB( ssgdl).Trim();
+			string kodVidDok = node == null ? "" : node.InnerText.Trim();
+			NaimDoc = getNaimDocFromDB( kodVidDok).Trim();
 		}
 
 		private string getNaimDocFromDB( string code)

@@ -111,8 +111,8 @@ namespace CourierPluginCustomForms.generators
             string pr = form.npComboBox.SelectedIndex > 0 ? "2" : "1";
             string prPodp = "";
             if (pr == "2") { return node; }
-            bool isPsainsAnotherIP = CourierAbonentNP.isAddOwnWarrantNeeded(CourierEngine.Instance.LocalOrganization, this.podpisAbnEntry);
-            bool SenderIsAgent = ((form.npComboBox.SelectedIndex > 0) | isPsainsAnotherIP);
+            bool addWarrantNeeded = CourierAbonentNP.isAddOwnWarrantNeeded(CourierEngine.Instance.LocalOrganization, this.podpisAbnEntry);
+            bool SenderIsAgent = ((form.npComboBox.SelectedIndex > 0) | addWarrantNeeded);
 
             if (pr == "1")
             {
@@ -287,11 +287,11 @@ namespace CourierPluginCustomForms.generators
 
         protected override XmlDocument generateXMLForTransport1(CourierAbonent npAbn, CourierAbonent senderAbn, CourierRefEntry podpisAbnEntry)
         {
-            XmlDocument form101434 = base.generateXMLForTransport1(npAbn, senderAbn, podpisAbnEntry);
+            XmlDocument doc = base.generateXMLForTransport1(npAbn, senderAbn, podpisAbnEntry);
 
             if (this.PrTorgSbor == "1")
             {
-                XmlNodeList listControl = form101434.GetElementsByTagName("СведОбТорг");
+                XmlNodeList listControl = doc.GetElementsByTagName("СведОбТорг");
 
                 if (listControl.Count > 0)
                 {
@@ -304,7 +304,7 @@ namespace CourierPluginCustomForms.generators
                     }
                 }
             }
-            return form101434;
+            return doc;
         }
     }
 

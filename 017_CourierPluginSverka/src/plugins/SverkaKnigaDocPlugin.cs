@@ -578,20 +578,20 @@ namespace CourierPluginSverka.plugins {
                 HashSet<string> importFilter = new HashSet<string>();
                 foreach (String comp in visitedCompanies) {
                     String inn = comp;
-                    String avbearerInn = inn;
-                    String avbearerKpp = "";
+                    String contragentInn = inn;
+                    String contragentKpp = "";
                     // The key is split at the first underscore only. "7701234567_770101001" gives
                     // INN "7701234567" and KPP "770101001". A key without an underscore gives an
                     // empty KPP.
-                    int ix = avbearerInn.IndexOf("_");
+                    int ix = contragentInn.IndexOf("_");
                     if (ix > 0) {
-                        avbearerInn = inn.Substring(0, ix);
-                        avbearerKpp = inn.Substring(ix + 1);
+                        contragentInn = inn.Substring(0, ix);
+                        contragentKpp = inn.Substring(ix + 1);
                     }
 
-                    GenericArmGUI.showProgressFormWithCancel("Обновление информации по абоненту " + avbearerInn + " " + avbearerKpp, -1);
+                    GenericArmGUI.showProgressFormWithCancel("Обновление информации по абоненту " + contragentInn + " " + contragentKpp, -1);
 
-                    this.recipient = this.findRecipient(avbearerInn, avbearerKpp, updateCAInfo);
+                    this.recipient = this.findRecipient(contragentInn, contragentKpp, updateCAInfo);
                     if (this.recipient != null) {
                         /* Многофилиальная организация! */
                         String fromServerKPP = recipient.getExtProperty("КПП");
@@ -600,18 +600,18 @@ namespace CourierPluginSverka.plugins {
                             // of the same INN are skipped. The set stores the INN, matched against
                             // recipient.code.
                             if (visitedCompanies2.Contains(recipient.code)) {
-                                ComitaLogger.infoDevMode("Пропускаем контрагента " + avbearerInn + " "+ avbearerKpp +", так как уже взяли многофилиального!");
+                                ComitaLogger.infoDevMode("Пропускаем контрагента " + contragentInn + " "+ contragentKpp +", так как уже взяли многофилиального!");
                                 continue;
                             }
                             CourierGUI.Instance.showMessage("Абонент " + recipient.Name + " ИНН: " + recipient.code + " является многофилиальной организацией, выписка будет сформирована по всем КПП!");
-                            avbearerKpp = fromServerKPP;
-                            inn = avbearerInn + "_" + avbearerKpp;
-                            visitedCompanies2.Add(avbearerInn);
+                            contragentKpp = fromServerKPP;
+                            inn = contragentInn + "_" + contragentKpp;
+                            visitedCompanies2.Add(contragentInn);
                         }
                     } else {
                         // Counterparties not found are collected and reported together after
                         // generation. They are left out of the filter.
-                        errorMessages.AppendLine("Контрагент с ИНН " + avbearerInn + (String.IsNullOrEmpty(avbearerKpp) ? "" : (" и КПП " + avbearerKpp)) + " не найден на сервере.");
+                        errorMessages.AppendLine("Контрагент с ИНН " + contragentInn + (String.IsNullOrEmpty(contragentKpp) ? "" : (" и КПП " + contragentKpp)) + " не найден на сервере.");
                         continue;
                     }
 
@@ -635,22 +635,22 @@ namespace CourierPluginSverka.plugins {
                     if (GenericArmGUI.showProgressFormWithCancel("Генерация приглашения " + inn.Replace("_", " "), vlencount * 100 / vlen))
                         break;
 
-                    String avbearerInn = inn;
-                    String avbearerKpp = "";
-                    int ix = avbearerInn.IndexOf("_");
+                    String contragentInn = inn;
+                    String contragentKpp = "";
+                    int ix = contragentInn.IndexOf("_");
                     if (ix > 0) {
-                        avbearerInn = inn.Substring(0, ix);
-                        avbearerKpp = inn.Substring(ix + 1);
+                        contragentInn = inn.Substring(0, ix);
+                        contragentKpp = inn.Substring(ix + 1);
                     }
 
                     // The lookup is offline this time. The first pass has already refreshed or
                     // created the abonents, so a miss here is an error.
-                    this.recipient = this.findRecipient(avbearerInn, avbearerKpp, false);
+                    this.recipient = this.findRecipient(contragentInn, contragentKpp, false);
                     if (this.recipient == null)
                         throw new Exception("Не удалось обнаружить контрагента!");
 
-                    AbonentInfo buyer = this.findBuyer(avbearerInn, avbearerKpp);
-                    AbonentInfo vendor = this.findVendor(avbearerInn, avbearerKpp);
+                    AbonentInfo buyer = this.findBuyer(contragentInn, contragentKpp);
+                    AbonentInfo vendor = this.findVendor(contragentInn, contragentKpp);
                     // The invitation plugin is looked up by type, code and version. The cast
                     // assumes it is CreateInvitationDocPlugin.
                     ICreateDocPlugin genp = this.engine.PluginsManager.getCreateDocPlugin(SverkaDocPlugin.SVERKA_DOC_TYPE, SverkaDocPlugin.SVERKA_INVITATION_DOC_CODE, CURRENT_INVITATION_VERSION);
@@ -679,7 +679,7 @@ namespace CourierPluginSverka.plugins {
                     // An empty extract yields no invitation. It is reported with the other skipped
                     // counterparties.
                     if (vypiska.sdelkiList.Count == 0) {
-                        errorMessages.AppendLine("Для контрагента " + recipient.Name + " " + (avbearerInn + " " + avbearerKpp).Trim() + " за выбранные период счета-фактуры отсутствуют, выписка пуста.");
+                        errorMessages.AppendLine("Для контрагента " + recipient.Name + " " + (contragentInn + " " + contragentKpp).Trim() + " за выбранные период счета-фактуры отсутствуют, выписка пуста.");
                     } else {
                         vypiska.Buyer = invitation.Buyer;
                         vypiska.Vendor = invitation.Vendor;

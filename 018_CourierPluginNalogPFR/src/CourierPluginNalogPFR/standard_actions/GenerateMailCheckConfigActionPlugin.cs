@@ -34,20 +34,20 @@ namespace CourierPluginNalogPFR.standard_actions
             {
                 // The FNS action runs first and writes the file, which is then loaded as the base
                 // for the other actions.
-                IActionPlugin cursePlugin = engine.PluginsManager.getActionPlugin("CourierPluginNalogPFR.standard_actions.FNSEGRNExchangeAction");
-                cursePlugin.execute(engine, "GENERATEAUTOCHECKXML");
+                IActionPlugin fnsAction = engine.PluginsManager.getActionPlugin("CourierPluginNalogPFR.standard_actions.FNSEGRNExchangeAction");
+                fnsAction.execute(engine, "GENERATEAUTOCHECKXML");
                 XmlDocument autoCheckConfig = new XmlDocument();
                 autoCheckConfig.Load("config/AutoMailCheck.xml");
 
                 // Each later action is given the current document, adds its part, and hands the
                 // document back. The order of these steps sets the order of the content. The
                 // Sverka action is used only if its plugin is found.
-                StandardExchangeAction spRosstat = (StandardExchangeAction)engine.PluginsManager.getActionPlugin("CourierPluginSverka.actions.SverkaHttpExchangeAction");
-                if (spRosstat != null)
+                StandardExchangeAction exchangeAction = (StandardExchangeAction)engine.PluginsManager.getActionPlugin("CourierPluginSverka.actions.SverkaHttpExchangeAction");
+                if (exchangeAction != null)
                 {
-                    spRosstat.checkMailConfigXml = autoCheckConfig;
-                    spRosstat.execute(engine, "GENERATEAUTOCHECKXML");
-                    autoCheckConfig = spRosstat.checkMailConfigXml;
+                    exchangeAction.checkMailConfigXml = autoCheckConfig;
+                    exchangeAction.execute(engine, "GENERATEAUTOCHECKXML");
+                    autoCheckConfig = exchangeAction.checkMailConfigXml;
                 }
 
                 // The Rosstat, PFR and FSS EDO parts are added only when their settings enable
@@ -55,28 +55,28 @@ namespace CourierPluginNalogPFR.standard_actions
                 bool isHttp = engine.getBoolSetting("RSParams", "HttpPortal", false);
                 if (isHttp)
                 {
-                    spRosstat = (StandardExchangeAction)engine.PluginsManager.getActionPlugin("CourierPluginNalogPFR.standard_actions.RosstatHttpPortalExchangeAction");
-                    spRosstat.checkMailConfigXml = autoCheckConfig;
-                    spRosstat.execute(engine, "GENERATEAUTOCHECKXML");
-                    autoCheckConfig = spRosstat.checkMailConfigXml;
+                    exchangeAction = (StandardExchangeAction)engine.PluginsManager.getActionPlugin("CourierPluginNalogPFR.standard_actions.RosstatHttpPortalExchangeAction");
+                    exchangeAction.checkMailConfigXml = autoCheckConfig;
+                    exchangeAction.execute(engine, "GENERATEAUTOCHECKXML");
+                    autoCheckConfig = exchangeAction.checkMailConfigXml;
                 }
 
                 isHttp = engine.getBoolSetting("PFRParams", "HttpPortal", false);
                 if (isHttp)
                 {
-                    spRosstat = (StandardExchangeAction)engine.PluginsManager.getActionPlugin("CourierPluginNalogPFR.standard_actions.PFRHttpExchangeAction");
-                    spRosstat.checkMailConfigXml = autoCheckConfig;
-                    spRosstat.execute(engine, "GENERATEAUTOCHECKXML");
-                    autoCheckConfig = spRosstat.checkMailConfigXml;
+                    exchangeAction = (StandardExchangeAction)engine.PluginsManager.getActionPlugin("CourierPluginNalogPFR.standard_actions.PFRHttpExchangeAction");
+                    exchangeAction.checkMailConfigXml = autoCheckConfig;
+                    exchangeAction.execute(engine, "GENERATEAUTOCHECKXML");
+                    autoCheckConfig = exchangeAction.checkMailConfigXml;
                 }
 
                 bool isEDO = !String.IsNullOrEmpty(engine.getSetting("FSS", "FSSEDOPortalURL").Trim());
                 if (isEDO)
                 {
-                    spRosstat = (StandardExchangeAction)engine.PluginsManager.getActionPlugin("CourierPluginNalogPFR.standard_actions.FSSEDOExchangeAction");
-                    spRosstat.checkMailConfigXml = autoCheckConfig;
-                    spRosstat.execute(engine, "GENERATEAUTOCHECKXML");
-                    autoCheckConfig = spRosstat.checkMailConfigXml;
+                    exchangeAction = (StandardExchangeAction)engine.PluginsManager.getActionPlugin("CourierPluginNalogPFR.standard_actions.FSSEDOExchangeAction");
+                    exchangeAction.checkMailConfigXml = autoCheckConfig;
+                    exchangeAction.execute(engine, "GENERATEAUTOCHECKXML");
+                    autoCheckConfig = exchangeAction.checkMailConfigXml;
                 }
 
                 // Overwrites the file with the merged document, saved by saveIn1251.

@@ -493,10 +493,10 @@ namespace CourierPluginNalogPFR.standard_actions
             if (abnType == "НП")
             {
 
-                CourierAbonent dsd =
+                CourierAbonent npAbonent =
                     CourierAbonent.get<CourierAbonent>("ABN_ID=@param1", abn["ABN_ID"]);
 
-                abnName += " [Регион: " + dsd.getExtProperty("ExtInfo/Address/RegionCode") + "]";
+                abnName += " [Регион: " + npAbonent.getExtProperty("ExtInfo/Address/RegionCode") + "]";
             }
 
             string email = (string)abn["ABN_EMAIL"];

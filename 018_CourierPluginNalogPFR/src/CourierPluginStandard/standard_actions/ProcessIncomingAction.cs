@@ -50,9 +50,9 @@ namespace CourierPluginStandard.standard_actions
         {
             List<CourierCert> certLst = CourierEngine.Instance.User.getAllCertificates();
             List<X509Certificate2> ret = new List<X509Certificate2>();
-            foreach (CourierCert dbcc in certLst)
+            foreach (CourierCert cert in certLst)
             {
-                ret.Add(CryptUtils.getCertFromBytes( dbcc.CertFile));
+                ret.Add(CryptUtils.getCertFromBytes( cert.CertFile));
             }
             return ret;
         }

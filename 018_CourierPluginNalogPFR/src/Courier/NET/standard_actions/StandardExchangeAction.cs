@@ -141,13 +141,13 @@ namespace Courier.NET.standard_actions
 
         protected List<X509Certificate2> getActiveX509Certificates()
         {
-            List<CourierCert> corud = currentAccount.getActiveCertificates();
-            List<X509Certificate2> nnn = new List<X509Certificate2>();
-            foreach (CourierCert crt in corud)
+            List<CourierCert> activeCerts = currentAccount.getActiveCertificates();
+            List<X509Certificate2> x509Certs = new List<X509Certificate2>();
+            foreach (CourierCert crt in activeCerts)
             {
-                nnn.Add(CryptUtils.getCertFromBytes(crt.CertFile));
+                x509Certs.Add(CryptUtils.getCertFromBytes(crt.CertFile));
             }
-            return nnn;
+            return x509Certs;
         }
 
         protected void showErrorMessage(string msg)
@@ -305,11 +305,11 @@ namespace Courier.NET.standard_actions
                         isMultiAccountExchange = accountsToCheck.Count > 1;
 
 
-                        foreach (CourierAbonent orgorgan in accountsToCheck)
+                        foreach (CourierAbonent accountRow in accountsToCheck)
                         {
                             // Each row is wrapped by createSpecialAbonent before use, so later
                             // checks see the specialised account rather than the raw row.
-                            CourierAbonent org = CourierAbonent.createSpecialAbonent(orgorgan);
+                            CourierAbonent org = CourierAbonent.createSpecialAbonent(accountRow);
                             if (CourierGUI.isShuttingDown && (!generateConfigOnly)) break;
 
                             if (!org.isLocal() || string.IsNullOrEmpty(org.code) || !isAbonentSuitable(org)) continue;
