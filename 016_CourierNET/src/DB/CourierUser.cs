@@ -78,8 +78,8 @@ namespace Courier.NET.DB
       if (preferredOrganizationId > 0)
       {
         DbCommand command = DBHelper.createCommand("SELECT * FROM " + getTableName() + " WHERE USER_LOGIN=@login AND USER_ABN_ID=@abnId AND USER_DELETED=0", connection);
-        DBHelper.addWithValue(command, "login", (object)login);
-        DBHelper.addWithValue(command, "abnId", (object)preferredOrganizationId);
+        DBHelper.addWithValue(command, "login", login);
+        DBHelper.addWithValue(command, "abnId", preferredOrganizationId);
         using (DbDataReader dbDataReader = command.ExecuteReader())
         {
           while (dbDataReader.Read())
@@ -97,7 +97,7 @@ namespace Courier.NET.DB
         // through to the broader searches.
         CourierAbonent courierAbonent = AGenericDBRecord.get<CourierAbonent>("ABN_ID=@param1", new object[1]
         {
-          (object) abnId
+          abnId
         });
         if (courierAbonent.isBlocked || courierAbonent.isDeleted)
         {
@@ -108,7 +108,7 @@ namespace Courier.NET.DB
           return true;
       }
       DbCommand command1 = DBHelper.createCommand("SELECT * FROM " + getTableName() + " WHERE USER_LOGIN=@login AND USER_DELETED=0 AND USER_ABN_ID IN (SELECT ABN_ID FROM ABONENTS WHERE ABN_DELETED=0 AND ABN_BLOCKED=0)", connection);
-      DBHelper.addWithValue(command1, "login", (object)login);
+      DBHelper.addWithValue(command1, "login", login);
       using (var dbDataReader = command1.ExecuteReader())
       {
         if (dbDataReader.Read())
@@ -121,7 +121,7 @@ namespace Courier.NET.DB
           return true;
         // Last resort: an account is returned even when its organization is blocked or deleted.
         DbCommand command2 = DBHelper.createCommand("SELECT * FROM " + getTableName() + " WHERE USER_LOGIN=@login AND USER_DELETED=0", connection);
-        DBHelper.addWithValue(command2, "login", (object)login);
+        DBHelper.addWithValue(command2, "login", login);
         using (var dbDataReader2 = command2.ExecuteReader())
         {
           if (dbDataReader2.Read())
@@ -152,13 +152,13 @@ namespace Courier.NET.DB
 
     protected override void fillInsertParameters(DbCommand cmd)
     {
-      DBHelper.addWithValue(cmd, CourierUser.USER_LOGIN, (object)this.login);
-      DBHelper.addWithValue(cmd, CourierUser.USER_NAME, (object)this.name);
-      DBHelper.addWithValue(cmd, CourierUser.USER_POSITION, (object)this.position);
-      DBHelper.addWithValue(cmd, CourierUser.USER_DELETED, (object)this.isDeleted);
-      DBHelper.addWithValue(cmd, CourierUser.USER_ABN_ID, (object)this.abnId);
-      DBHelper.addWithValue(cmd, CourierUser.USER_ROLE_ID, (object)this.userRoleId);
-      DBHelper.addWithValue(cmd, "USER_PHONE", (object)(this.phone ?? ""));
+      DBHelper.addWithValue(cmd, CourierUser.USER_LOGIN, this.login);
+      DBHelper.addWithValue(cmd, CourierUser.USER_NAME, this.name);
+      DBHelper.addWithValue(cmd, CourierUser.USER_POSITION, this.position);
+      DBHelper.addWithValue(cmd, CourierUser.USER_DELETED, this.isDeleted);
+      DBHelper.addWithValue(cmd, CourierUser.USER_ABN_ID, this.abnId);
+      DBHelper.addWithValue(cmd, CourierUser.USER_ROLE_ID, this.userRoleId);
+      DBHelper.addWithValue(cmd, "USER_PHONE", this.phone ?? "");
     }
 
     public CourierUserRole getUserRole()
@@ -196,7 +196,7 @@ namespace Courier.NET.DB
     public CourierCert getCryptCert()
     {
       // Returns an arbitrary first match, since no ordering is given, or null when none is found.
-      List<CourierCert> all = AGenericDBRecord.getAll<CourierCert>("CERT_USER_ID=@param1 AND CERT_CRYPT_FLAG=1 AND CERT_END_DATE>getDate() and CERT_REVOKE_DATE IS NULL", "", ((object)id));
+      List<CourierCert> all = AGenericDBRecord.getAll<CourierCert>("CERT_USER_ID=@param1 AND CERT_CRYPT_FLAG=1 AND CERT_END_DATE>getDate() and CERT_REVOKE_DATE IS NULL", "", id);
       if (all.Count == 0)
         return null;
       return all[0];
@@ -204,7 +204,7 @@ namespace Courier.NET.DB
 
     public List<CourierCert> getCertificatesForCrypting()
     {
-      List<CourierCert> all = AGenericDBRecord.getAll<CourierCert>("CERT_USER_ID=@param1 AND CERT_CRYPT_FLAG=1 AND CERT_END_DATE>getDate() and CERT_REVOKE_DATE IS NULL", "", ((object)id));
+      List<CourierCert> all = AGenericDBRecord.getAll<CourierCert>("CERT_USER_ID=@param1 AND CERT_CRYPT_FLAG=1 AND CERT_END_DATE>getDate() and CERT_REVOKE_DATE IS NULL", "", id);
       return all;
     }
 
@@ -213,7 +213,7 @@ namespace Courier.NET.DB
     /// </summary>
     public List<CourierCert> getAllCertificates()
     {
-      return AGenericDBRecord.getAll<CourierCert>("CERT_USER_ID=@param1", "CERT_START_DATE DESC", ((object)id));
+      return AGenericDBRecord.getAll<CourierCert>("CERT_USER_ID=@param1", "CERT_START_DATE DESC", id);
     }
   }
 }

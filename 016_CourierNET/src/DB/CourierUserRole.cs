@@ -85,8 +85,8 @@ namespace Courier.NET.DB
 
     protected override void fillInsertParameters(DbCommand cmd)
     {
-      DBHelper.addWithValue(cmd, "ROLE_NAME", (object)Name);
-      DBHelper.addWithValue(cmd, "ROLE_DESCRIPTION", (object)this.description);
+      DBHelper.addWithValue(cmd, "ROLE_NAME", Name);
+      DBHelper.addWithValue(cmd, "ROLE_DESCRIPTION", this.description);
       string str1 = "";
       foreach (string str2 in this.grantedActions)
         str1 = str1 + str2 + ",";
@@ -94,7 +94,7 @@ namespace Courier.NET.DB
         str1 = str1.Substring(0, str1.Length - 1);
       // Joins the actions list with commas, e.g. ["read","ADMIN"] gives "READ,ADMIN". An empty
       // list is stored as an empty string, not NULL.
-      DBHelper.addWithValue(cmd, "ROLE_ACTIONS", (object)str1.ToUpper());
+      DBHelper.addWithValue(cmd, "ROLE_ACTIONS", str1.ToUpper());
     }
 
     public bool isActionAllowed(string action)

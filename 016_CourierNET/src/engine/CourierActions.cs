@@ -19,7 +19,7 @@ namespace Courier.NET.engine
 		{
 			get
 			{
-				return (CourierEngine)(object)engine;
+				return (CourierEngine)engine;
 			}
 		}
 
