@@ -1125,9 +1125,9 @@ namespace Courier.NET.DB
         {
             ComitaLogger.info(alertLevel + " - " + action + " - " + this.filename + " - " + comment);
             // History comments are cut to 4000 characters.
-            if (comment != null && comment.Length > 4000)
+            if (comment != null && comment.Length > CourierDocHistory.MAX_COMMENT_LEN)
             {
-                comment = comment.Substring(0, 4000);
+                comment = comment.Substring(0, CourierDocHistory.MAX_COMMENT_LEN);
             }
             try
             {

@@ -41,15 +41,15 @@ namespace CourierNETLib.Utils {
 				var details = ASN1Parser.parse(cert.Subject);
 				gr.DrawString($"Документ подписан электронной подписью", fntTitle, blueBrush, new RectangleF(150, 20, width - 300, 130), new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center });
 				gr.DrawString("Сертификат", fntbold, blueBrush, 10, 170);
-				gr.DrawString(cert.SerialNumber, fnt, blueBrush, 250, 170);
+				gr.DrawString(cert.SerialNumber, fnt, blueBrush, VALUE_LEFT_MARGIN, 170);
 				gr.DrawString("Владелец", fntbold, blueBrush, 10, 220);
 				// Name and company are drawn into bounded rectangles so long values wrap inside
 				// the frame instead of overrunning it.
-				gr.DrawString(ASN1Parser.getName(details), fnt, blueBrush, new RectangleF(250, 220, width - VALUE_LEFT_MARGIN - 10, 50));
+				gr.DrawString(ASN1Parser.getName(details), fnt, blueBrush, new RectangleF(VALUE_LEFT_MARGIN, 220, width - VALUE_LEFT_MARGIN - 10, 50));
 				gr.DrawString("Должность", fntbold, blueBrush, 10, 270);
-				gr.DrawString(ASN1Parser.getTitle(details), fnt, blueBrush, 250, 270);
+				gr.DrawString(ASN1Parser.getTitle(details), fnt, blueBrush, VALUE_LEFT_MARGIN, 270);
 				gr.DrawString("Организация", fntbold, blueBrush, 10, 320);
-				gr.DrawString(ASN1Parser.getCompany(details), fnt, blueBrush, new RectangleF(250, 320, width - VALUE_LEFT_MARGIN - 10, 130));
+				gr.DrawString(ASN1Parser.getCompany(details), fnt, blueBrush, new RectangleF(VALUE_LEFT_MARGIN, 320, width - VALUE_LEFT_MARGIN - 10, 130));
 				gr.DrawString($"Действителен с {cert.NotBefore.ToLocalTime().ToString("dd.MM.yyyy")} по {cert.NotAfter.ToLocalTime().ToString("dd.MM.yyyy")}", fntSmall, blueBrush, 10, 450);
 				cnt++;
 				if(stackVertically) {
