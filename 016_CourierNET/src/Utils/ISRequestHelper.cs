@@ -43,10 +43,9 @@ namespace Courier.NET.Utils
                 // lookup throws; the casts require a string and a DateTime.
                 var docGuid =
                     (string)
-                        ((Dictionary<string, object>)
-                            documents[i].dbFields)["DOC_GUID"];
+                        documents[i].dbFields["DOC_GUID"];
                 var sentDate =
-                    ((DateTime)((Dictionary<string, object>)documents[i].dbFields)["DOC_TRANSFER_DATE"]).ToShortDateString();
+                    ((DateTime)documents[i].dbFields["DOC_TRANSFER_DATE"]).ToShortDateString();
                 // The cast requires every sent document to be a CourierDocument.
                 var containerName =
                     getContainerName((CourierDocument) documents[i]);
