@@ -258,8 +258,7 @@ namespace Courier.NET
         /// <summary>Регистрация сертификата за абонентом (права подписи, признак шифрования).</summary>
         public CourierCert addCertificate(System.Security.Cryptography.X509Certificates.X509Certificate2 cert, bool forCrypt, int signRights)
         {
-            CourierCert c = Abonent.appendNewCert(cert, forCrypt, signRights);
-            return c;
+            return Abonent.appendNewCert(cert, forCrypt, signRights);
         }
 
         private void okButton_Click(object sender, EventArgs e)

@@ -291,8 +291,7 @@ namespace Courier.NET.DB
             string filter = string.Format(@"CERT_USER_ID in (select USER_ID from USERS where USER_ABN_ID={0})
                 and getdate() between CERT_START_DATE and CERT_END_DATE and CERT_REVOKE_DATE IS NULL " +
                 "ORDER BY CERT_START_DATE DESC", id);
-            List<CourierCert> allNotExp = AGenericDBRecord.getAll<CourierCert>(filter, "");
-            return allNotExp;
+            return AGenericDBRecord.getAll<CourierCert>(filter, "");
         }
 
         public List<CourierCert> getCertificatesForSigning()

@@ -67,8 +67,7 @@ namespace Courier.NET.DB {
 			DbCommand command = conn.CreateCommand();
 			command.CommandText = "select count(*) from USERS where USER_ROLE_ID = @roleId";
 			DBHelper.addWithValue(command, "roleId", roleId);
-			int rc = (int)command.ExecuteScalar();
-			return rc;
+			return (int)command.ExecuteScalar();
 		}
 	}
 }

@@ -204,8 +204,7 @@ namespace Courier.NET.DB
 
     public List<CourierCert> getCertificatesForCrypting()
     {
-      List<CourierCert> all = AGenericDBRecord.getAll<CourierCert>("CERT_USER_ID=@param1 AND CERT_CRYPT_FLAG=1 AND CERT_END_DATE>getDate() and CERT_REVOKE_DATE IS NULL", "", id);
-      return all;
+      return AGenericDBRecord.getAll<CourierCert>("CERT_USER_ID=@param1 AND CERT_CRYPT_FLAG=1 AND CERT_END_DATE>getDate() and CERT_REVOKE_DATE IS NULL", "", id);
     }
 
     /// <summary>

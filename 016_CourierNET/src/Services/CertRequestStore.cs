@@ -192,13 +192,11 @@ namespace Courier.NET.Services
 
         public static string cerStatus(XmlNode node)
         {
-            string state = node.Attributes.GetNamedItem("state").Value;
-            return state;
+            return node.Attributes.GetNamedItem("state").Value;
         }
         public static string getCerEndDate(XmlNode node)
         {
-            string state = node.Attributes.GetNamedItem("certEndDate").Value;
-            return state;
+            return node.Attributes.GetNamedItem("certEndDate").Value;
         }
 
         public static bool IsContains(string thumbprint, bool excludeDeclined = true)
@@ -270,8 +268,7 @@ namespace Courier.NET.Services
         private static int getCertAccountId(XmlNode node)
         {
             checkStorageAccess();
-            int accoundId = XmlUtil.getIntAttrValue(node, "accountId", 0);
-            return accoundId;
+            return XmlUtil.getIntAttrValue(node, "accountId", 0);
         }
 
         /// <summary>
@@ -290,29 +287,25 @@ namespace Courier.NET.Services
         {
             checkStorageAccess();
 
-            string fio = XmlUtil.getAttrValue(node, "fio");
-            return fio;
+            return XmlUtil.getAttrValue(node, "fio");
         }
 
         public static string getGuid(XmlNode node)
         {
             checkStorageAccess();
-            string guid = XmlUtil.getAttrValue(node, "guid");
-            return guid;
+            return XmlUtil.getAttrValue(node, "guid");
         }
 
         public static string getAccountTypeInfo(XmlNode node)
         {
             checkStorageAccess();
-            string accountType = XmlUtil.getAttrValue(node, "accountType");
-            return accountType;
+            return XmlUtil.getAttrValue(node, "accountType");
         }
 
         public static string getCerOwnerInfo(XmlNode node)
         {
             checkStorageAccess();
-            string accountType = XmlUtil.getAttrValue(node, "orgname");
-            return accountType;
+            return XmlUtil.getAttrValue(node, "orgname");
         }
     }
 

@@ -671,8 +671,7 @@ namespace Courier.NET.engine {
                 }
                 RennefenLogger.info("Обнаружили основной исходный документ " + filename);
             }
-            var origDocContent = engine.Filestore.readFile((int)originalDocId, filename, false);
-            return origDocContent;
+            return engine.Filestore.readFile((int)originalDocId, filename, false);
         }
 
         protected virtual string findRelatedDocExtra(UniFormDocument uniDoc, int? attId) {

@@ -178,8 +178,7 @@ namespace Courier.NET.engine
             // "top(1) ... order by DOC_ID asc" picks the oldest match among non-purged,
             // non-deleted documents. Null means no match.
             String sql = "select top(1) DOC_ID from DOCS where DOC_GUID=@param1 AND (DOC_SENDER_ABN_ID=@param2" + receiverCondition + ") " + firstCondition + " AND DOC_PURGED=0 AND DOC_STATE<>'DELETED' order by DOC_ID asc";
-            int? documentId = DBHelper.executeScalar<Int32?>(sql, guid, engine.LocalOrganization.Id);
-            return documentId;
+            return DBHelper.executeScalar<Int32?>(sql, guid, engine.LocalOrganization.Id);
         }
         /// <summary>
         /// Метод, возвращающий ID связанного документа по его GUID и отправителю для генерации XMessage-ID в ответах.
@@ -194,8 +193,7 @@ namespace Courier.NET.engine
             // Matches only outgoing documents from the local organization whose MailAttachmentName
             // header equals the package file name.
             String sql = "select top(1) DOC_ID from DOCS INNER JOIN DOC_HEADERS ON DOC_ID=HEADER_DOC_ID where DOC_ORIG_REL_DOC_ID=@param1 AND HEADER_NAME='MailAttachmentName' AND HEADER_VALUE=@param2 AND " + senderCondition + " AND DOC_PURGED=0 AND DOC_STATE<>'DELETED' order by DOC_ID asc";
-            int? documentId = DBHelper.executeScalar<Int32?>(sql, originalRelatedDocId, origPackageFilename, engine.LocalOrganization.Id);
-            return documentId;
+            return DBHelper.executeScalar<Int32?>(sql, originalRelatedDocId, origPackageFilename, engine.LocalOrganization.Id);
         }
 
         public CourierDocument getRelatedDocument()

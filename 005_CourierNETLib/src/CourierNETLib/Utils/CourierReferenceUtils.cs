@@ -39,8 +39,7 @@ namespace CourierNETLib.Utils {
 				if(beforeChoose != null) {
 					beforeChoose(form);
 				}
-				CourierRefEntry entry = form.showSelectSingleDialog();
-				return entry;
+				return form.showSelectSingleDialog();
 			}
 		}
 
