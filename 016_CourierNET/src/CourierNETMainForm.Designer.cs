@@ -871,10 +871,10 @@ namespace Courier.NET
                     this.DocList.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(this.DocList_ColumnClick);
                     this.DocList.ColumnReordered += new System.Windows.Forms.ColumnReorderedEventHandler(this.DocList_ColumnReordered);
                     this.DocList.ItemSelectionChanged += new System.Windows.Forms.ListViewItemSelectionChangedEventHandler(this.DocList_ItemSelectionChanged);
-        InitializeComponentPart2();
-        InitializeComponentPart3();
-        InitializeComponentPart4();
-        InitializeComponentPart5();
+        InitializeDocListAndPreview();
+        InitializeToolBar();
+        InitializeMainMenu();
+        InitializeHelpMenuAndLayout();
         }
     }
 }

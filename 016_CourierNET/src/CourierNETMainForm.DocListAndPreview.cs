@@ -25,7 +25,7 @@ namespace Courier.NET
         /// popup tags such as CREATE_CLONE. RelatedDocList shares DoclistPopupMenu and most DocList
         /// handlers, so changing either affects both lists.
         /// </summary>
-        private void InitializeComponentPart2()
+        private void InitializeDocListAndPreview()
         {
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CourierNETMainForm));
 			this.DocList.DoubleClick += new System.EventHandler(this.DocList_DoubleClick);

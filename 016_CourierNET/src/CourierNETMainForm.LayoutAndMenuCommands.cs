@@ -29,7 +29,7 @@ namespace Courier.NET
         private ToolStripMenuItem остановитьЭмуляциюCSCPToolStripMenuItem;
         private Timer mailAutoCheckTimer;
 
-        private void InitializeComponentPart5()
+        private void InitializeHelpMenuAndLayout()
         {
             this.запуститьЭмуляциюCSCPToolStripMenuItem = new ToolStripMenuItem { Name = "запуститьЭмуляциюCSCPToolStripMenuItem", Text = "Запустить эмуляцию CSCP", Visible = false };
             this.остановитьЭмуляциюCSCPToolStripMenuItem = new ToolStripMenuItem { Name = "остановитьЭмуляциюCSCPToolStripMenuItem", Text = "Остановить эмуляцию CSCP", Visible = false };

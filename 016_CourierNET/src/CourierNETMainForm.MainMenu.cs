@@ -10,7 +10,7 @@ namespace Courier.NET
         /// <summary>
         /// Configures menu items and hooks their handlers; every field must already be constructed.
         /// </summary>
-        private void InitializeComponentPart4()
+        private void InitializeMainMenu()
         {
             var ns = new System.ComponentModel.ComponentResourceManager(typeof(CourierNETMainForm));
             this.AutorunMailcheckUtilItem.Name = "AutorunMailcheckUtilItem";

@@ -16,7 +16,7 @@ namespace Courier.NET
     {
 
 
-        private void InitializeComponentPart3()
+        private void InitializeToolBar()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CourierNETMainForm));
             this.истребованныеДокументыПоОписиToolStripMenuItem.Name = "истребованныеДокументыПоОписиToolStripMenuItem";
