@@ -114,8 +114,8 @@ namespace Courier.NET
             this.MainMenuStrip = this.MainMenu;
             this.Name = "CourierNETMainForm";
             this.Text = "Courier.NET";
-            this.FormClosing += this.Form1_FormClosing;
-            this.Shown += this.Form1_Shown;
+            this.FormClosing += this.CourierNETMainForm_FormClosing;
+            this.Shown += this.CourierNETMainForm_Shown;
             this.toolStripContainer1.ContentPanel.ResumeLayout(false);
             this.toolStripContainer1.TopToolStripPanel.ResumeLayout(false);
             this.toolStripContainer1.TopToolStripPanel.PerformLayout();

@@ -108,7 +108,7 @@ namespace Courier.NET {
 
         
 
-        private void Form1_Shown(object sender, EventArgs e) {
+        private void CourierNETMainForm_Shown(object sender, EventArgs e) {
             ComitaLogger.info("===Form1.Show===");
           
             engine.warnAboutCertsExpiration();

@@ -753,7 +753,7 @@ namespace Courier.NET
 			gui.showMessage("тест пройден");
 		}
 
-		private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+		private void CourierNETMainForm_FormClosing(object sender, FormClosingEventArgs e)
 		{
 			if (!isEngineOK)
 				return;
