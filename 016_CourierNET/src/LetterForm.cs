@@ -267,13 +267,13 @@ public class LetterForm : GlassedPanelsForm
         {
             OKBtn.Image = GenericArmGUI.OKBtnImg;
             CancelBtn.Image = GenericArmGUI.CancelBtnImg;
-            CutBtn.Image = (Image)GenericArmGUI.iconsCache.getIcon("editcut.png", 32);
-            CopyBtn.Image = (Image)GenericArmGUI.iconsCache.getIcon("editcopy.png", 32);
-            PasteBtn.Image = (Image)GenericArmGUI.iconsCache.getIcon("editpaste.png", 32);
-            DeleteBtn.Image = (Image)GenericArmGUI.iconsCache.getIcon("editdelete.png", 32);
-            addAttachmentBtn.Image = (Image)GenericArmGUI.iconsCache.getIcon("attach.png", 32);
-            spellcheckButton.Image = (Image)GenericArmGUI.iconsCache.getIcon("spellcheck.png", 32);
-            HelpBtn.Image = (Image)GenericArmGUI.iconsCache.getIcon("help.png", 32);
+            CutBtn.Image = GenericArmGUI.iconsCache.getIcon("editcut.png", 32);
+            CopyBtn.Image = GenericArmGUI.iconsCache.getIcon("editcopy.png", 32);
+            PasteBtn.Image = GenericArmGUI.iconsCache.getIcon("editpaste.png", 32);
+            DeleteBtn.Image = GenericArmGUI.iconsCache.getIcon("editdelete.png", 32);
+            addAttachmentBtn.Image = GenericArmGUI.iconsCache.getIcon("attach.png", 32);
+            spellcheckButton.Image = GenericArmGUI.iconsCache.getIcon("spellcheck.png", 32);
+            HelpBtn.Image = GenericArmGUI.iconsCache.getIcon("help.png", 32);
             attList.SmallImageList = (GenericArmGUI.mainForm as CourierNETMainForm).DocImageList;
             toolStrip1.BackgroundImage = GenericArmGUI.ToolbarGradientImage;
             if (Application.OpenForms.Count > 0)

@@ -64,7 +64,7 @@ namespace Courier.NET.GUI
                 // add this control to toollbar
                 if (! engine.IsSimpleMode && action.isDocOriented() && action.ActionAdvertised && action.ActionEnabled && action.ActionTagName != "WIZARD")
                 {
-                    tmp = new ToolStripButton(action.ActionTitle, (Image)GenericArmGUI.iconsCache.getIcon(action.IconName, 16), new System.EventHandler((this.form1 as Courier.NET.CourierNETMainForm).actionDispatcher));
+                    tmp = new ToolStripButton(action.ActionTitle, GenericArmGUI.iconsCache.getIcon(action.IconName, 16), new System.EventHandler((this.form1 as Courier.NET.CourierNETMainForm).actionDispatcher));
                     tmp.Alignment = ToolStripItemAlignment.Right;
                     tmp.TextImageRelation = TextImageRelation.ImageBeforeText;
                     tmp.AutoSize = true;

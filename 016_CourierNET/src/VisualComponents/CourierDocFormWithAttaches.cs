@@ -49,9 +49,9 @@ namespace Courier.NET.VisualComponents
             {
                 try
                 {
-                    ToolStripItem b1 = this.toolBar.Items.Add((Image)GenericArmGUI.iconsCache.getIcon("attach.png", 16));
+                    ToolStripItem b1 = this.toolBar.Items.Add(GenericArmGUI.iconsCache.getIcon("attach.png", 16));
                     b1.Click += new EventHandler(onAttBtnClick);
-                    ToolStripItem b2 = this.toolBar.Items.Add((Image)GenericArmGUI.iconsCache.getIcon("editdelete.png", 16));
+                    ToolStripItem b2 = this.toolBar.Items.Add(GenericArmGUI.iconsCache.getIcon("editdelete.png", 16));
                     b2.Click += new EventHandler(onAttDeleteBtnClick);
                     AttListView.SmallImageList = MelveLin.GUI.GenericArmGUI.getInstance().getSmallIconImageList();
                 }

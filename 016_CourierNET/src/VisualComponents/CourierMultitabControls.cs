@@ -67,12 +67,12 @@ namespace Courier.NET.VisualComponents
             {
                 try
                 {
-                    this.AddBtn.Image = (Image)GenericArmGUI.iconsCache.getIcon("edit_add.png", 16);
-                    this.DeleteBtn.Image = (Image)GenericArmGUI.iconsCache.getIcon("edit_remove.png", 16);
-                    this.UpBtn.Image = (Image)GenericArmGUI.iconsCache.getIcon("up.png", 16);
-                    this.DownBtn.Image = (Image)GenericArmGUI.iconsCache.getIcon("down.png", 16);
-                    this.CopyBtn.Image = (Image)GenericArmGUI.iconsCache.getIcon("editcopy.png", 16);
-                    this.NextErrorBtn.Image = (Image)GenericArmGUI.iconsCache.getIcon("redled.png", 16);
+                    this.AddBtn.Image = GenericArmGUI.iconsCache.getIcon("edit_add.png", 16);
+                    this.DeleteBtn.Image = GenericArmGUI.iconsCache.getIcon("edit_remove.png", 16);
+                    this.UpBtn.Image = GenericArmGUI.iconsCache.getIcon("up.png", 16);
+                    this.DownBtn.Image = GenericArmGUI.iconsCache.getIcon("down.png", 16);
+                    this.CopyBtn.Image = GenericArmGUI.iconsCache.getIcon("editcopy.png", 16);
+                    this.NextErrorBtn.Image = GenericArmGUI.iconsCache.getIcon("redled.png", 16);
                 }
                 catch { };
             }

@@ -52,7 +52,7 @@ namespace Courier.NET.VisualComponents
             if (!DesignMode)
                 try
                 {
-                    button1.Image = (Image)GenericArmGUI.iconsCache.getIcon("edit.png", 16);
+                    button1.Image = GenericArmGUI.iconsCache.getIcon("edit.png", 16);
                 }
                 catch
                 {

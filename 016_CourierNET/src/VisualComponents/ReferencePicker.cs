@@ -213,7 +213,7 @@ namespace Courier.NET.VisualComponents
                 // The icon load and the key hookup share one try block. If the icon fails, the
                 // KeyUp handler and tab settings are skipped silently. The TextChanged handler
                 // below is attached regardless.
-                chooseButton.Image = (Image)GenericArmGUI.iconsCache.getIcon("kaddressbook.png", 16);
+                chooseButton.Image = GenericArmGUI.iconsCache.getIcon("kaddressbook.png", 16);
                 textBox.KeyUp += OnTextBoxKeyUp;
                 textBox.TabIndex = 0;
                 chooseButton.TabStop = false;
