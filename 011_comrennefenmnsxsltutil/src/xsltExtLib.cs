@@ -35,8 +35,8 @@ namespace com.rennefen.mns.xsltutil
 			// same thread.
 			lock (contexts)
 			{
-				contexts.put((object)thread, (object)context);
-				scopes.put((object)thread, (object)scope);
+				contexts.put(thread, context);
+				scopes.put(thread, scope);
 			}
 			return context;
 		}
@@ -53,9 +53,9 @@ namespace com.rennefen.mns.xsltutil
 				// The parameters are written into the shared scope as the globals s1 to s3. A
 				// parameter passed as null still overwrites the value from the previous call, so
 				// values never carry over between calls.
-				scriptable.put("s1", scriptable, (object)str2);
-				scriptable.put("s2", scriptable, (object)str3);
-				scriptable.put("s3", scriptable, (object)str4);
+				scriptable.put("s1", scriptable, str2);
+				scriptable.put("s2", scriptable, str3);
+				scriptable.put("s3", scriptable, str4);
 				org.mozilla.javascript.Context currentContext = getCurrentContext();
 				// Unlike exec, eval returns the value of the last evaluated expression. A null or
 				// undefined result becomes an empty string.
@@ -109,7 +109,7 @@ namespace com.rennefen.mns.xsltutil
 			getCurrentContext();
 			lock (contexts)
 			{
-				return (global::org.mozilla.javascript.Scriptable)scopes.get((object)thread);
+				return (global::org.mozilla.javascript.Scriptable)scopes.get(thread);
 			}
 		}
 
@@ -126,7 +126,7 @@ namespace com.rennefen.mns.xsltutil
 			global::org.mozilla.javascript.Context context;
 			lock (contexts)
 			{
-				context = (global::org.mozilla.javascript.Context)contexts.get((object)thread);
+				context = (global::org.mozilla.javascript.Context)contexts.get(thread);
 			}
 			if (context == null)
 			{
@@ -148,10 +148,10 @@ namespace com.rennefen.mns.xsltutil
 				global::org.mozilla.javascript.Scriptable scriptable = getCurrentScope();
 				// The script's return value is ignored. The caller gets whatever the script last
 				// assigned to "result", or an empty string if it assigned nothing.
-				scriptable.put("result", scriptable, (object)"");
-				scriptable.put("s1", scriptable, (object)str2);
-				scriptable.put("s2", scriptable, (object)str3);
-				scriptable.put("s3", scriptable, (object)str4);
+				scriptable.put("result", scriptable, "");
+				scriptable.put("s1", scriptable, str2);
+				scriptable.put("s2", scriptable, str3);
+				scriptable.put("s3", scriptable, str4);
 				org.mozilla.javascript.Context currentContext = getCurrentContext();
 				currentContext.evaluateString(scriptable, str1, "script", 1, null);
 				object obj = scriptable.get("result", scriptable);
@@ -200,13 +200,13 @@ namespace com.rennefen.mns.xsltutil
 				// "result" is reset to an empty string before each run. Without this, a script
 				// that never assigns it would return the value left over from the previous call on
 				// the same scope.
-				scriptable.put("result", scriptable, (object)"");
-				scriptable.put("s1", scriptable, (object)str2);
-				scriptable.put("s2", scriptable, (object)str3);
-				scriptable.put("s3", scriptable, (object)str4);
+				scriptable.put("result", scriptable, "");
+				scriptable.put("s1", scriptable, str2);
+				scriptable.put("s2", scriptable, str3);
+				scriptable.put("s3", scriptable, str4);
 				// Compiled scripts are keyed by the name passed to compile as str2. Here str1 must
 				// be that name, not JavaScript source.
-				script = (global::org.mozilla.javascript.Script)compiledScripts.get((object)str1);
+				script = (global::org.mozilla.javascript.Script)compiledScripts.get(str1);
 				if (script == null)
 				{
 					global::java.lang.System.err.println(new global::java.lang.StringBuilder().append("Компилированный скрипт не обнаружен: ").append(str1).toString());
@@ -289,8 +289,8 @@ namespace com.rennefen.mns.xsltutil
 				global::java.lang.Thread thread = global::java.lang.Thread.currentThread();
 				lock (contexts)
 				{
-					contexts.remove((object)thread);
-					scopes.remove((object)thread);
+					contexts.remove(thread);
+					scopes.remove(thread);
 				}
 				return;
 			}
@@ -349,7 +349,7 @@ namespace com.rennefen.mns.xsltutil
 			global::org.mozilla.javascript.Script value = currentContext.compileString(str2, str1, 1, null);
 			global::java.lang.System.@out.println(new global::java.lang.StringBuilder().append("Скрипт откомпилирован: ").append(str2).toString());
 			// Compiling the same text again replaces the earlier compiled script.
-			compiledScripts.put((object)str2, (object)value);
+			compiledScripts.put(str2, value);
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -565,7 +565,7 @@ namespace com.rennefen.mns.xsltutil
 		{
 			// Loaded tables are never put into references, so each lookup that misses the cache
 			// reads the file again.
-			global::java.util.HashMap hashMap = (global::java.util.HashMap)references.get((object)str);
+			global::java.util.HashMap hashMap = (global::java.util.HashMap)references.get(str);
 			bool flag = hashMap != null;
 			global::java.util.HashMap result;
 			if (flag)
@@ -599,7 +599,7 @@ namespace com.rennefen.mns.xsltutil
 			}
 			else
 			{
-				string text = (string)hashMap.get((object)str1);
+				string text = (string)hashMap.get(str1);
 				result = ((text == null) ? str1 : text);
 			}
 			return result;
@@ -653,7 +653,7 @@ namespace com.rennefen.mns.xsltutil
 					return numberFormat.format(0.0);
 				}
 				// Input that cannot be parsed is caught below and returned exactly as given.
-				double num = (double)global::java.lang.Double.parseDouble(str);
+				double num = global::java.lang.Double.parseDouble(str);
 				return numberFormat.format(num);
 			}
 			catch (global::System.Exception exception)
@@ -682,7 +682,7 @@ namespace com.rennefen.mns.xsltutil
 						return nf2.format(0.0);
 					}
 				}
-				double d = (double)global::java.lang.Double.parseDouble(str);
+				double d = global::java.lang.Double.parseDouble(str);
 				try
 				{
 					// nf2 is shared by all callers and is used under its lock, as the java.text
@@ -729,7 +729,7 @@ namespace com.rennefen.mns.xsltutil
 						return nf3.format(0.0);
 					}
 				}
-				double d = (double)global::java.lang.Double.parseDouble(str);
+				double d = global::java.lang.Double.parseDouble(str);
 				try
 				{
 					lock (nf3)
