@@ -25,29 +25,29 @@ namespace com.rennefen.mns.formatchecker.util
       // second, C to E, picks the month within it. For example, "BD" is the second month of the
       // second quarter, May.
       int month = 1;
-      if (String.instancehelper_equals(code, (object) "AC"))
+      if (String.instancehelper_equals(code, "AC"))
         return 1;
-      if (String.instancehelper_equals(code, (object) "AD"))
+      if (String.instancehelper_equals(code, "AD"))
         return 2;
-      if (String.instancehelper_equals(code, (object) "AE"))
+      if (String.instancehelper_equals(code, "AE"))
         return 3;
-      if (String.instancehelper_equals(code, (object) "BC"))
+      if (String.instancehelper_equals(code, "BC"))
         return 4;
-      if (String.instancehelper_equals(code, (object) "BD"))
+      if (String.instancehelper_equals(code, "BD"))
         return 5;
-      if (String.instancehelper_equals(code, (object) "BE"))
+      if (String.instancehelper_equals(code, "BE"))
         return 6;
-      if (String.instancehelper_equals(code, (object) "CC"))
+      if (String.instancehelper_equals(code, "CC"))
         return 7;
-      if (String.instancehelper_equals(code, (object) "CD"))
+      if (String.instancehelper_equals(code, "CD"))
         return 8;
-      if (String.instancehelper_equals(code, (object) "CE"))
+      if (String.instancehelper_equals(code, "CE"))
         return 9;
-      if (String.instancehelper_equals(code, (object) "DC"))
+      if (String.instancehelper_equals(code, "DC"))
         return 10;
-      if (String.instancehelper_equals(code, (object) "DD"))
+      if (String.instancehelper_equals(code, "DD"))
         return 11;
-      if (String.instancehelper_equals(code, (object) "DE"))
+      if (String.instancehelper_equals(code, "DE"))
         return 12;
       // An unknown code is logged and treated as January, so callers never get an error from this
       // method.
@@ -235,7 +235,7 @@ namespace com.rennefen.mns.formatchecker.util
                 // report for the current year therefore ends today rather than in the future.
                 GregorianCalendar yearEnd = new GregorianCalendar(perYear, 11, 31);
                 GregorianCalendar now = new GregorianCalendar();
-                return ((Calendar) yearEnd).before((object) now) ? ((Calendar) yearEnd).getTime() : ((Calendar) now).getTime();
+                return yearEnd.before(now) ? yearEnd.getTime() : now.getTime();
               }
               // Codes 13 to 34 default to December. The switch below then overrides the ones it
               // lists. The ranges 35 to 46, 57 to 68 and 71 to 82 map to months 1 to 12 by
@@ -414,7 +414,7 @@ namespace com.rennefen.mns.formatchecker.util
         case 6:
           // Code "02" is shown as the first half-year. Other codes are parsed as numbers, and a
           // non-numeric one throws.
-          if (String.instancehelper_equals(percode, (object) "02"))
+          if (String.instancehelper_equals(percode, "02"))
             percode = "1";
           int halfNumber = new Integer(percode).intValue();
           if (halfNumber == 1 || halfNumber == 2)
