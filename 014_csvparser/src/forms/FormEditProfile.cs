@@ -219,7 +219,7 @@ namespace csv_parser.forms
 
             char ch = getCharFromComboString(comboBox1.Text);
 
-            ob = (object)ch;
+            ob = ch;
             return res;
         }
 
