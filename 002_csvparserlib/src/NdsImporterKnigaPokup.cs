@@ -253,8 +253,7 @@ namespace csv_parser_lib
                 itif = itcalc = "нет данных";
             }
             
-            var s = string.Format(TEMPL_TABL, itif, itcalc);
-            return s;
+            return string.Format(TEMPL_TABL, itif, itcalc);
 
         }
         

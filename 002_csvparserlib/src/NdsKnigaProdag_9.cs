@@ -92,8 +92,7 @@ namespace csv_parser_lib
             var d5 = 7;
             var d6 = 9;
             var d7 = 17;
-            int[] a = new[] { d3, d4, d5, d6, d7 };
-            return a;
+            return new[] { d3, d4, d5, d6, d7 };
         }
         
         protected override int getCurrencyIndex()

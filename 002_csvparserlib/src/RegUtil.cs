@@ -6,14 +6,12 @@ namespace csv_parser_lib
     {
         public static object getHKLMvalue(string nodeName, string valueNAme)
         {
-            var rvalue = getValue(Registry.LocalMachine, nodeName, valueNAme);
-            return rvalue;
+            return getValue(Registry.LocalMachine, nodeName, valueNAme);
         }
         
         public static object getHKCUvalue(string nodeName, string valueNAme)
         {
-            var rvalue = getValue(Registry.CurrentUser, nodeName, valueNAme);
-            return rvalue;
+            return getValue(Registry.CurrentUser, nodeName, valueNAme);
 
         }
         

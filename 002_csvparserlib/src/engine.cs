@@ -53,8 +53,7 @@ namespace csv_parser_lib
         }
         public static string getPathToFile(string fn)
         {
-            string fn1 = Path.Combine(APP_FOLDER_FULL, fn);
-            return fn1;
+            return Path.Combine(APP_FOLDER_FULL, fn);
         }
         public static string APP_FOLDER_FULL
         {

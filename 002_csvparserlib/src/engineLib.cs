@@ -27,8 +27,7 @@ namespace csv_parser_lib
         {
             string[] args = Environment.GetCommandLineArgs();
             List<string> larg = new List<string>(args);
-            bool a = larg.Contains(p);
-            return a;
+            return larg.Contains(p);
         }
     }//class
 }

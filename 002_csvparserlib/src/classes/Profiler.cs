@@ -184,8 +184,7 @@ namespace csv_parser_lib.classes
         private string getIndexedErrString(int i, string[] sarr)
         {
             char separt = ';';
-            string s = string.Format(" Индекс сегмента: {0}, начальная строка (разделитель={1}): {2}", i, separt, String.Join(separt.ToString(), sarr));
-            return s;
+            return string.Format(" Индекс сегмента: {0}, начальная строка (разделитель={1}): {2}", i, separt, String.Join(separt.ToString(), sarr));
         }
 
         public int MaxIndice
@@ -261,8 +260,7 @@ namespace csv_parser_lib.classes
             // Profiles 10 and 11 share one file.
             if (prName == "NDS_10_profile" || prName == "NDS_11_profile")
                 prName = "NDS_10_11_profile";
-            string s = Path.Combine(Application.StartupPath, engine.APP_FOLDER_NAME, prName + ".xml");
-            return s;
+            return Path.Combine(Application.StartupPath, engine.APP_FOLDER_NAME, prName + ".xml");
         }
 
         /// <summary>

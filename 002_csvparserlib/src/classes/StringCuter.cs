@@ -68,8 +68,7 @@ namespace csv_parser_lib.classes
                     liString.Add(sarr0[i]);
             }
 
-            var sarr = liString.ToArray();
-            return sarr;
+            return liString.ToArray();
         }
     }
 }

@@ -51,9 +51,8 @@ namespace csv_parser_lib.classes.itogo
 
     public override string ToString()
     {
-      string s = string.Format(
+      return string.Format(
         "Стоим. продаж: 20%:{0}, 18%:{1}, 10%:{2}, 0%:{3}, Сумма НДС: 20%:{4}, 18%:{5}, 10%:{6}, Стоим. продаж осв.:{7}", stoim20, stoim18, stoim10, stoim0, sum20, sum18, sum10, itogo);
-      return s;
     }
   }
 }

@@ -24,8 +24,7 @@ namespace csv_parser_lib.classes.v505
         /// </summary>
         public static List<string> getKodListOper505()
         {
-            var list = new List<string>("01,02,13,15,18,19,20,27,28,29,30,33,34,37,38,39,40".Split(','));
-            return list;
+            return new List<string>("01,02,13,15,18,19,20,27,28,29,30,33,34,37,38,39,40".Split(','));
         }
         protected override List<string> getKodListOperList()
         {

@@ -49,8 +49,7 @@ namespace csv_parser_lib.classes.v505
         /// </summary>
         public static List<string> getKodListOper505()
         {
-            var list = new List<string>("01,02,06,13,15,16,17,18,19,20,22,23,24,25,26,27,28,32,36,41,42,43,44,34".Split(','));
-            return list;
+            return new List<string>("01,02,06,13,15,16,17,18,19,20,22,23,24,25,26,27,28,32,36,41,42,43,44,34".Split(','));
         }
         protected override List<string> getKodListOperList()
         {

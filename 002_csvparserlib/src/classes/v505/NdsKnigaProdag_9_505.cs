@@ -14,8 +14,7 @@ namespace csv_parser_lib.classes.v505
         /// </summary>
         public static List<string> getKodListOper505()
         {
-            var list = new List<string>("01,02,06,10,13,14,15,18,21,26,27,28,29,30,31,33,34,35,37,38,39,40,41,42,43,44".Split(','));
-            return list;
+            return new List<string>("01,02,06,10,13,14,15,18,21,26,27,28,29,30,31,33,34,35,37,38,39,40,41,42,43,44".Split(','));
         }
         protected override List<string> getKodListOperList()
         {

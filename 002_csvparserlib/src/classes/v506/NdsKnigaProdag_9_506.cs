@@ -228,8 +228,7 @@ namespace csv_parser_lib.classes.v506
     /// </summary>
     protected virtual double[] getItogoCalcedArray()
     {
-      double[] sa = new[] {stoimProd20,stoimProd18,stoimProd10,stoimProd0,sumNds20,sumNds18,sumNds10,itogo};
-      return sa;
+      return new[] {stoimProd20,stoimProd18,stoimProd10,stoimProd0,sumNds20,sumNds18,sumNds10,itogo};
     }
 
     protected virtual MyItogo getMyItigo()

@@ -37,8 +37,7 @@ namespace csv_parser_lib.classes.v508
         /// </summary>
         public static List<string> getKodListOper508покуп8()
         {
-            var kodList = new List<string>("01,02,06,13,15,16,17,18,19,20,22,23,24,25,26,27,28,32,34,36,41,42,43,44,45".Split(','));
-            return kodList;
+            return new List<string>("01,02,06,13,15,16,17,18,19,20,22,23,24,25,26,27,28,32,34,36,41,42,43,44,45".Split(','));
         }
         protected override List<string> getKodListOperList() {
             return getKodListOper508покуп8();

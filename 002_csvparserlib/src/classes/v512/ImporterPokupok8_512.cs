@@ -107,8 +107,7 @@ namespace csv_parser_lib.classes.v512
         public static List<string> getKodListOper512()
         {
             var str = "01,02,06,13,15,16,17,18,19,20,22,23,24,25,26,27,28,32,34,36,41,42,43,44,45,46,54,55,57,58,59,60,61";
-            var list = new List<string>(str.Split(','));
-            return list;
+            return new List<string>(str.Split(','));
         }
 
         protected override List<string> getKodListOperList()
