@@ -333,8 +333,7 @@ namespace csv_parser
         }
         public static bool isLegitimString(string s)
         {
-            bool a = !string.IsNullOrWhiteSpace(s) && s != "-";
-            return a;
+            return !string.IsNullOrWhiteSpace(s) && s != "-";
         }
 
         protected string[] processDates(string[] sarr)
@@ -1112,8 +1111,7 @@ border: 1px solid black;
         {
             if (string.IsNullOrWhiteSpace(s) || s.Trim() == "-") return 0;
 
-            double i = Convert.ToDouble(s, provider);
-            return i;
+            return Convert.ToDouble(s, provider);
         }
 
         private void getWrongLinesInBetween(List<string[]> aaaList)
@@ -1207,8 +1205,7 @@ border: 1px solid black;
         private int getLastByColumn(Microsoft.Office.Interop.Excel.Worksheet sheet, string letter)
         {
             Microsoft.Office.Interop.Excel.Range range = sheet.get_Range(letter + sheet.Rows.Count, System.Type.Missing);
-            int res = range.get_End(Microsoft.Office.Interop.Excel.XlDirection.xlUp).Row;
-            return res;
+            return range.get_End(Microsoft.Office.Interop.Excel.XlDirection.xlUp).Row;
         }
 
         private int getBiggest(Microsoft.Office.Interop.Excel.Worksheet sheet, string letters)

@@ -82,8 +82,7 @@ namespace csv_parser
 
         protected override int[] getDateIndices()
         {
-            int[] ind = new int[] { 3, 5, 7, 9, 11, DATA_UCHTOV };
-            return ind;
+            return new int[] { 3, 5, 7, 9, 11, DATA_UCHTOV };
         }
 
         protected override int getCurrencyIndex()
@@ -208,9 +207,8 @@ namespace csv_parser
                 tabl = runner = "нет данных";
             }
 
-            string ret = (tabl + " [из таблицы]" + "\r\n" +
+            return (tabl + " [из таблицы]" + "\r\n" +
                         runner + " [расчетное]");
-            return ret;
         }
 
 
@@ -262,7 +260,7 @@ namespace csv_parser
 
         protected override int[] getMultyColIndices()
         {
-            int[] ind = new int[] 
+            return new int[] 
             { 
                 KOD_VID_OP,
                 10,
@@ -273,7 +271,6 @@ namespace csv_parser
                 POSR_INN,
                 POSR_KPP
             };
-            return ind;
         }
     }
 }

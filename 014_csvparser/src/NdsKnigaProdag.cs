@@ -70,8 +70,7 @@ namespace csv_parser
         }
         protected override int[] getDateIndices()
         {
-            int[] indices = new int[] { 3, 5, 7, 9, 17 };
-            return indices;
+            return new int[] { 3, 5, 7, 9, 17 };
         }
 
         protected override int getCurrencyIndex()
@@ -326,7 +325,7 @@ namespace csv_parser
 
         protected override int[] getMultyColIndices()
         {
-            int[] ind = new int[] 
+            return new int[] 
             { 
                 1,
                 11,
@@ -334,7 +333,6 @@ namespace csv_parser
                 16, 
                 17
             };
-            return ind;
         }
 
         public override List<ColumnInfo> getBreakColInfo()

@@ -152,9 +152,8 @@ namespace csv_parser.classes
           // This shadows the property, so the message always joins cells with ';' whatever the
           // real separator is.
           char separatorCommon = ';';
-          string ss = String.Format(" Индекс сегмента: {0}, начальная строка (разделитель={1}): {2}", i,
+          return String.Format(" Индекс сегмента: {0}, начальная строка (разделитель={1}): {2}", i,
             separatorCommon, String.Join(separatorCommon.ToString(), sarr));
-          return ss;
             
         }
 
@@ -232,8 +231,7 @@ namespace csv_parser.classes
         public static string getProfileFullName(string prName)
         {
             // The profile name goes into the file name as given, without any checks.
-            var s = Path.Combine(Application.StartupPath, engine.APP_FOLDER_NAME, prName+".xml");
-            return s;    
+            return Path.Combine(Application.StartupPath, engine.APP_FOLDER_NAME, prName+".xml");
         }
 
         /// <summary>
