@@ -121,8 +121,7 @@ public class MNSXMLChecker
             }
             // The document is correct only when the error list is empty; any exception counts as
             // incorrect and is reported as a fatal error at position 0,0.
-            var result = errors.size() == 0;
-            return result;
+            return errors.size() == 0;
         }
         catch (Exception e) {
             logger.logFatalError(0, 0, "Критическая ошибка: "+e.getMessage());
