@@ -126,13 +126,13 @@ namespace csv_parser_lib
 
             MyItogo mi = new MyItogo();
 
-            mi.run2(mtif, provider,(s)=>getDoubleOrZero(s));
+            mi.setParsed(mtif, provider,(s)=>getDoubleOrZero(s));
 
             MyItogo mc = new MyItogo();
 
             // The order of this array must match the column order in readItigoLocal, columns
             // 21..26, or the two MyItogo strings will differ even when the sums agree.
-            mc.run1(new[] { stoimProd18, stoimProd10, stoimProd0, sumNds18, sumNds10, itogo }, provider);
+            mc.setRounded(new[] { stoimProd18, stoimProd10, stoimProd0, sumNds18, sumNds10, itogo }, provider);
 
             isEqual = (mi.ToString() == mc.ToString());
             var itif = mi.ToString();

@@ -36,14 +36,14 @@ namespace csv_parser_lib
         {
             object d;
             // A missing key gives null, the same as a missing value.
-            var kkk = source.OpenSubKey(nodeName);
-            if (kkk == null)
+            var key = source.OpenSubKey(nodeName);
+            if (key == null)
                 return null;
 
-            d = kkk.GetValue(valueNAme);
+            d = key.GetValue(valueNAme);
 
             // The key is closed before returning. An exception in GetValue would skip the Close.
-            kkk.Close();
+            key.Close();
 
             return d;
         }

@@ -27,7 +27,7 @@ namespace csv_parser_lib.classes
         /// </summary>
         /// <param name="sarr"></param>
         /// <param name="provider"></param>
-        public void run1(double[] sarr, IFormatProvider provider)
+        public void setRounded(double[] sarr, IFormatProvider provider)
         {
             // The values are rounded in place before formatting, so the caller's array changes
             // too.
@@ -56,7 +56,7 @@ namespace csv_parser_lib.classes
         /// A parse failure is logged rather than thrown. Fields set before the failure keep their
         /// new values and the rest keep their old ones.
         /// </summary>
-        public void run2(string[] sarr, IFormatProvider provider, DelDouble dblDel)
+        public void setParsed(string[] sarr, IFormatProvider provider, DelDouble dblDel)
         {
             try
             {

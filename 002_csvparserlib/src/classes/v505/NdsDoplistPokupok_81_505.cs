@@ -17,7 +17,7 @@ namespace csv_parser_lib.classes.v505
 
         protected override string getRequiredErrors(string[] sarr)
         {
-            return foo(sarr, "15", "16", iStoimPokup, iSumNds);
+            return getBlankColumns(sarr, "15", "16", iStoimPokup, iSumNds);
         }
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace csv_parser_lib.classes.v505
         /// cells are filled. For example, if both are blank the result is "15,16". Indexes past the
         /// end of the row throw.
         /// </summary>
-        public static string foo(string[] sarr, string exCol1, string excCol2, int x1, int x2)
+        public static string getBlankColumns(string[] sarr, string exCol1, string excCol2, int x1, int x2)
         {
             string s1 = sarr[x1];
             string s2 = sarr[x2];

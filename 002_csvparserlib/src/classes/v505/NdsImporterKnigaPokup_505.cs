@@ -15,7 +15,7 @@ namespace csv_parser_lib.classes.v505
         /// </summary>
         protected override string getRequiredErrors(string[] sarr)
         {
-            return NdsDoplistPokupok_81_505.foo(sarr, "15", "16", iStoimPokup, iSumNds);
+            return NdsDoplistPokupok_81_505.getBlankColumns(sarr, "15", "16", iStoimPokup, iSumNds);
         }
 
         protected override void writeNomTdAtrib(XmlTextWriter w, string nomTd)

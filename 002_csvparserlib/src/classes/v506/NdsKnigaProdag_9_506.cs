@@ -245,15 +245,15 @@ namespace csv_parser_lib.classes.v506
     public override string getItogoStrings(out bool isEqual)
     {
 
-      // The table row may be missing, in which case run2 gets null and prints "?".
+      // The table row may be missing, in which case setParsed gets null and prints "?".
       var sarr = itogoFromTable as string[];
       var myItogoText1 = getMyItigo();
-      myItogoText1.run2(sarr, provider,d=> getDoubleOrZero(d));
+      myItogoText1.setParsed(sarr, provider,d=> getDoubleOrZero(d));
 
 
       var sarr2 = getItogoCalcedArray();
       var myItogoText2 = getMyItigo();
-      myItogoText2.run1(sarr2, provider);
+      myItogoText2.setRounded(sarr2, provider);
 
 
       // Equality is by formatted text, so both sides are rendered with the same provider before

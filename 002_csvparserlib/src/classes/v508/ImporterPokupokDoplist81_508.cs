@@ -21,7 +21,7 @@ namespace csv_parser_lib.classes.v508
             
             // The codes "14" and "15" go with the purchase cost and VAT columns as they are after
             // the shift.
-            return foo(sarr, "14", "15",iStoimPokup, iSumNds);
+            return getBlankColumns(sarr, "14", "15",iStoimPokup, iSumNds);
         }
         protected override int getCurrencyIndex()
         {

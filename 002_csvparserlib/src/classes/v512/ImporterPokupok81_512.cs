@@ -34,7 +34,7 @@ namespace csv_parser_lib.classes.v512
         protected override string getRequiredErrors(string[] sarr)
         {
             // The column numbers are passed both as text, for messages, and as indices.
-            return NdsDoplistPokupok_81_505.foo(sarr, iStoimPokup.ToString(), iSumNds.ToString(), iStoimPokup, iSumNds);
+            return NdsDoplistPokupok_81_505.getBlankColumns(sarr, iStoimPokup.ToString(), iSumNds.ToString(), iStoimPokup, iSumNds);
         }
 
         /// <summary>

@@ -36,7 +36,7 @@ namespace csv_parser_lib.classes.v512
 
         protected override string getRequiredErrors(string[] sarr)
         {
-            return NdsDoplistPokupok_81_505.foo(sarr, iStoimPokup.ToString(), iSumNds.ToString(), iStoimPokup, iSumNds);
+            return NdsDoplistPokupok_81_505.getBlankColumns(sarr, iStoimPokup.ToString(), iSumNds.ToString(), iStoimPokup, iSumNds);
         }
 
         protected override void writeIn512(XmlTextWriter w, string[] sarr)
