@@ -442,9 +442,9 @@ namespace csv_parser
 
 		private void showRecalcedInfo()
 		{
-			bool flag = showItogo();
+			bool itogoShown = showItogo();
 			panel_error_inner_lines.Visible = nds.hasErrors;
-			lblNoItogoFound.Visible = !panel_error_inner_lines.Visible && !flag;
+			lblNoItogoFound.Visible = !panel_error_inner_lines.Visible && !itogoShown;
 			lblErrorCount.Text = (lblErrorFormat.Text = "");
 			btnErrorCount.Visible = (btnErrorFormat.Visible = false);
 			if (nds.ErrorCountCount > 0)
@@ -457,7 +457,7 @@ namespace csv_parser
 				lblErrorFormat.Text = "Есть ошибки формата внутри ячеек: " + nds.ErrorFormatCount;
 				btnErrorFormat.Visible = true;
 			}
-			btnExport.Enabled = !nds.hasErrors && flag;
+			btnExport.Enabled = !nds.hasErrors && itogoShown;
 		}
 
 		private bool showItogo()

@@ -38,32 +38,32 @@ namespace csv_parser
         {
             add
             {
-                showInfoDelegate ax_local;
-                showInfoDelegate b_local;
-                ax_local = ax;
+                showInfoDelegate current;
+                showInfoDelegate expected;
+                current = showInfoHandlers;
                 do
                 {
-                    b_local = ax_local;
-                    showInfoDelegate c_local = (showInfoDelegate)System.Delegate.Combine(b_local, value);
-                    ax_local = System.Threading.Interlocked.CompareExchange<showInfoDelegate>(ref ax, c_local, b_local);
+                    expected = current;
+                    showInfoDelegate updated = (showInfoDelegate)System.Delegate.Combine(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange<showInfoDelegate>(ref showInfoHandlers, updated, expected);
                 }
-                while ((object)ax_local != (object)b_local);
+                while ((object)current != (object)expected);
             }
             remove
             {
-                showInfoDelegate ax_local;
-                showInfoDelegate b_local;
-                ax_local = ax;
+                showInfoDelegate current;
+                showInfoDelegate expected;
+                current = showInfoHandlers;
                 do
                 {
-                    b_local = ax_local;
-                    showInfoDelegate c_local = (showInfoDelegate)System.Delegate.Remove(b_local, value);
-                    ax_local = System.Threading.Interlocked.CompareExchange<showInfoDelegate>(ref ax, c_local, b_local);
+                    expected = current;
+                    showInfoDelegate updated = (showInfoDelegate)System.Delegate.Remove(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange<showInfoDelegate>(ref showInfoHandlers, updated, expected);
                 }
-                while ((object)ax_local != (object)b_local);
+                while ((object)current != (object)expected);
             }
         }
-        private showInfoDelegate ax = null;
+        private showInfoDelegate showInfoHandlers = null;
         private List<string> listWrongDates = new List<string>();
 
         public const string CSV_EXT = ".dat";
@@ -553,9 +553,9 @@ namespace csv_parser
 
         private void showInfo1(string s)
         {
-            if (this.ax != null)
+            if (this.showInfoHandlers != null)
             {
-                ax(s);
+                showInfoHandlers(s);
             }
         }
 
@@ -1114,7 +1114,7 @@ border: 1px solid black;
             return Convert.ToDouble(s, provider);
         }
 
-        private void getWrongLinesInBetween(List<string[]> aaaList)
+        private void getWrongLinesInBetween(List<string[]> wrongLines)
         {
             List<string[]> res = new List<string[]>();
             this.linesProcessor((c, s) =>
@@ -1131,7 +1131,7 @@ border: 1px solid black;
                 return true;
             });
 
-            if (res.Count > 0) aaaList.AddRange(res);
+            if (res.Count > 0) wrongLines.AddRange(res);
         }
 
         public bool hasErrors

@@ -97,14 +97,14 @@ namespace csv_parser.forms
 
             List<ColumnInfo> colInfo = nds.getBreakColInfo();
 
-            string[] sss = null;
+            string[] savedEntries = null;
             if (profiler != null)
             {
-                sss = profiler.recoverString.Split('|');
+                savedEntries = profiler.recoverString.Split('|');
                 // The saved recovery string holds one '|'-separated entry per splittable column;
                 // if the count differs from this document's column list, the saved entries are
                 // dropped and every panel keeps its defaults.
-                if (sss.Length != colInfo.Count) sss = null;
+                if (savedEntries.Length != colInfo.Count) savedEntries = null;
             }
 
             paRPanel = this.panelColumns;
@@ -122,13 +122,13 @@ namespace csv_parser.forms
 
                 i += pp.Height + 3;
 
-                if (sss!=null)
+                if (savedEntries!=null)
                 {
                      // Each entry is a bool text followed by one separator char, e.g. "True;"
                      // gives checked with ';'. An empty entry would throw here, and a non-bool
                      // prefix makes bool.Parse throw.
-                     char charLast = sss[k][sss[k].Length - 1];
-                    string boolAsString = sss[k].Substring(0, sss[k].Length - 1);
+                     char charLast = savedEntries[k][savedEntries[k].Length - 1];
+                    string boolAsString = savedEntries[k].Substring(0, savedEntries[k].Length - 1);
                     bool b = bool.Parse(boolAsString);
                     pp.checkBox1.Checked = b;
                     pp.setChar(charLast);
