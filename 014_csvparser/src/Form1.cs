@@ -302,8 +302,7 @@ namespace csv_parser
 				"MelveLin.dll",
 				"MelveLin.pdb"
 			};
-			string[] array2 = array;
-			foreach (string fileName in array2)
+			foreach (string fileName in array)
 			{
 				string path = Path.Combine(Application.StartupPath, fileName);
 				if (!File.Exists(path))
@@ -338,9 +337,7 @@ namespace csv_parser
 				{
 					findSpecProfile();
 				}
-				Button obj = btnViewErrorsCount;
-				bool flag = (btnViewErrorsFormat.Visible = engine.isMyMachine);
-				obj.Visible = flag;
+				btnViewErrorsCount.Visible = (btnViewErrorsFormat.Visible = engine.isMyMachine);
 				Text = title + " " + base.ProductVersion;
 				lblStatus.Text = "";
 				lblFilename.Text = "";
@@ -771,8 +768,7 @@ namespace csv_parser
 			List<IMNSFormatError> list = checkFLK_ToList(xmlResult);
 			if (list == null || list.Count == 0)
 			{
-				string obj = "Ошибок ФЛК не обнаружено!";
-				dia(obj);
+				dia("Ошибок ФЛК не обнаружено!");
 				return;
 			}
 			ComitaLogger.info("обнаружены ошибки ФЛК: " + list.Count);
@@ -986,8 +982,7 @@ namespace csv_parser
 
 		private void button8_Click(object sender, EventArgs e)
 		{
-			string text = "c:\\0\\excel\\orig\\Книга покупок _декабрь 2014.csv";
-			runKnigaPokup8(text);
+			runKnigaPokup8("c:\\0\\excel\\orig\\Книга покупок _декабрь 2014.csv");
 		}
 
 		private void конвертироватьКнигуПокупокToolStripMenuItem_Click(object sender, EventArgs e)
@@ -1130,27 +1125,23 @@ namespace csv_parser
 
 		private void button4_Click_1(object sender, EventArgs e)
 		{
-			string text = "c:\\0\\excel\\orig\\Книга покупок _декабрь 2014.xls";
-			runKnigaPokup8(text);
+			runKnigaPokup8("c:\\0\\excel\\orig\\Книга покупок _декабрь 2014.xls");
 		}
 
 		private void button14_Click_1(object sender, EventArgs e)
 		{
-			string text = "c:\\0\\excel\\orig\\Пример Книга покупок (заполненная).xlsx";
-			runKnigaPokup8(text);
+			runKnigaPokup8("c:\\0\\excel\\orig\\Пример Книга покупок (заполненная).xlsx");
 		}
 
 		private void button15_Click(object sender, EventArgs e)
 		{
-			string text = "c:\\Users\\user1\\Documents\\книга покупок csv.csv";
-			runKnigaPokup8(text);
+			runKnigaPokup8("c:\\Users\\user1\\Documents\\книга покупок csv.csv");
 		}
 
 		private void button16_Click(object sender, EventArgs e)
 		{
 			extraCsvMode = true;
-			string text = "c:\\0\\excel\\orig\\Пример Книга покупок (заполненная).xlsx.csv";
-			runKnigaPokup8(text);
+			runKnigaPokup8("c:\\0\\excel\\orig\\Пример Книга покупок (заполненная).xlsx.csv");
 		}
 
 		private void tbNomKorr_TextChanged(object sender, EventArgs e)
