@@ -52,7 +52,7 @@ namespace csv_parser_lib.classes.v512
 
         protected override int getCurrencyIndex()
         {
-            return 21;
+            return ImporterProdag9_512.iOkv;
         }
         protected override int[] getMultyColIndices()
         {
@@ -76,9 +76,9 @@ namespace csv_parser_lib.classes.v512
             NomDate d3 = new NomDate(sarr, 7);
             NomDate d4 = new NomDate(sarr, 9);
             NdsImporterGeneric.writeAttribIfValueLegitime(w, "НомерПор", sarr[0]);
-            NdsImporterGeneric.writeAttribIfValueLegitime(w, "ОКВ", sarr[21]);
-            writeIfExists(w, "СтоимПродСФВ", sarr[22]);
-            writeIfExists(w, "СтоимПродСФ", sarr[23]);
+            NdsImporterGeneric.writeAttribIfValueLegitime(w, "ОКВ", sarr[ImporterProdag9_512.iOkv]);
+            writeIfExists(w, "СтоимПродСФВ", sarr[ImporterProdag9_512.iStoimProdSF_V]);
+            writeIfExists(w, "СтоимПродСФ", sarr[ImporterProdag9_512.iStoimProdSF]);
             writeIfExists(w, "СтоимПродСФ22", sarr[i20]);
             writeIfExists(w, "СтоимПродСФ20", sarr[i18]);
             writeIfExists(w, "СтоимПродСФ10", sarr[i10]);
