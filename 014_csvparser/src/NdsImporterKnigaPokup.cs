@@ -18,7 +18,7 @@ namespace csv_parser
 
         protected override int getKodVidOperIndex()
         {
-            return 1;
+            return KOD_VID_OP;
         }
 
         protected override string getPref()
