@@ -418,22 +418,19 @@ namespace com.rennefen.mns.xsltutil
 			while (bufferedReader.ready())
 			{
 				string text2 = bufferedReader.readLine();
-				bool flag2 = text2 == null;
-				if (flag2)
+				if (text2 == null)
 				{
 					break;
 				}
 				// Lines starting with ";" are treated as comments and skipped.
-				bool flag3 = global::java.lang.String.instancehelper_startsWith(text2, ";");
-				if (flag3)
+				if (global::java.lang.String.instancehelper_startsWith(text2, ";"))
 				{
 					continue;
 				}
 				int num3 = global::java.lang.String.instancehelper_indexOf(text2, num);
 				// A line with no separator, or one that starts with the separator, has no key and
 				// is skipped. For example, "=x" is ignored.
-				bool flag4 = num3 <= 0;
-				if (flag4)
+				if (num3 <= 0)
 				{
 					continue;
 				}
@@ -452,8 +449,7 @@ namespace com.rennefen.mns.xsltutil
 		{
 			// A key that is missing, or mapped to null, gets the supplied default.
 			string text = (string)@get(str1);
-			bool flag = text == null;
-			if (flag)
+			if (text == null)
 			{
 				text = str2;
 			}
@@ -509,13 +505,11 @@ namespace com.rennefen.mns.xsltutil
 				global::java.io.File file = new global::java.io.File(text);
 				// The .txt file is preferred. The .ref file is tried only if the .txt file is
 				// missing or resolves outside refPath.
-				bool flag = !isInsideRefPath(file) || !file.exists();
-				if (flag)
+				if (!isInsideRefPath(file) || !file.exists())
 				{
 					text = refPath + str + ".ref";
 					file = new global::java.io.File(text);
-					bool flag2 = !isInsideRefPath(file) || !file.exists();
-					if (flag2)
+					if (!isInsideRefPath(file) || !file.exists())
 					{
 						return null;
 					}
@@ -647,8 +641,7 @@ namespace com.rennefen.mns.xsltutil
 				numberFormat.setRoundingMode(global::java.math.RoundingMode.HALF_EVEN);
 				// Null or empty input is formatted as zero. For example, with i = 2 the result is
 				// "0.00".
-				bool flag = str == null || global::java.lang.String.instancehelper_isEmpty(str);
-				if (flag)
+				if (str == null || global::java.lang.String.instancehelper_isEmpty(str))
 				{
 					return numberFormat.format(0.0);
 				}
@@ -674,8 +667,7 @@ namespace com.rennefen.mns.xsltutil
 			global::java.lang.Exception ex;
 			try
 			{
-				bool flag = str == null || global::java.lang.String.instancehelper_isEmpty(str);
-				if (flag)
+				if (str == null || global::java.lang.String.instancehelper_isEmpty(str))
 				{
 					lock (nf2)
 					{
@@ -721,8 +713,7 @@ namespace com.rennefen.mns.xsltutil
 			global::java.lang.Exception ex;
 			try
 			{
-				bool flag = str == null || global::java.lang.String.instancehelper_isEmpty(str);
-				if (flag)
+				if (str == null || global::java.lang.String.instancehelper_isEmpty(str))
 				{
 					lock (nf3)
 					{
