@@ -26,7 +26,7 @@ namespace CourierPluginMaintaince
         {
             // Forwards to the typed overload; if the engine is not a CourierEngine the cast yields
             // null and the typed overload fails on its first use.
-            return execute((object)engine as CourierEngine, parameter);
+            return execute(engine as CourierEngine, parameter);
         }
 
         public bool execute(CourierEngine engine, String parameter)

@@ -19,7 +19,7 @@ namespace CourierPluginMaintaince
         /// </summary>
         public bool execute(GenericArmEngine engine, String parameter)
         {
-            return execute((object)engine as CourierEngine, parameter);
+            return execute(engine as CourierEngine, parameter);
         }
 
         /// <summary>

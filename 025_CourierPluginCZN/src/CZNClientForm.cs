@@ -130,7 +130,7 @@ namespace CourierPluginCZN
             // reginfo_<Id>.xml.
             System.IO.File.WriteAllBytes(System.Windows.Forms.Application.StartupPath + "/tmp/" + "reginfo_" + Abonent.Id + ".xml", XmlUtil.getXmlByteArray(doc, null, false));
 
-            String URL = ((GenericArmEngine)CourierEngine.Instance).getSetting("CZNParams", "SOEDHTTPPortalURL").Trim();
+            String URL = CourierEngine.Instance.getSetting("CZNParams", "SOEDHTTPPortalURL").Trim();
 
             client.Url = URL;
 
@@ -140,7 +140,7 @@ namespace CourierPluginCZN
             bool oper = Abonent.addOrUpdateAbonentOnServer(client, out status);
             if (!oper)
             {
-                ((GenericArmGUI)CourierGUI.Instance).showErrorMessage("Не удалось обновить данные на портале.\r\nЭто может быть связано, кроме прочего, с отсутствием выхода в Интернет, работами на сервере, проблемами с клиентским сертификатом и т.д.");
+                CourierGUI.Instance.showErrorMessage("Не удалось обновить данные на портале.\r\nЭто может быть связано, кроме прочего, с отсутствием выхода в Интернет, работами на сервере, проблемами с клиентским сертификатом и т.д.");
                 return;
             }
             // Set only after the portal accepted the data; the second update stores the flag.

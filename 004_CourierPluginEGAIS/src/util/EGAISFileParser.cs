@@ -83,7 +83,7 @@ namespace CourierPluginEGAIS.util
 				string xsdFile = "ALCO_"+FormNumber+"_"+Version+".xsd";
 				if( !File.Exists(xsdPath+xsdFile) )
 				{
-					((GenericArmGUI)CourierGUI.Instance).showWarningMessage("Не обнаружен шаблон для проверки файла для номера формы "+FormNumber+" версия "+Version);
+					CourierGUI.Instance.showWarningMessage("Не обнаружен шаблон для проверки файла для номера формы "+FormNumber+" версия "+Version);
 					
 					// A missing schema yields an empty list after the warning, the same result as
 					// a file that passes.

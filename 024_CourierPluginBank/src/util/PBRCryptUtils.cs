@@ -62,7 +62,7 @@ namespace CourierPluginBank.util
 
                 // In dev mode the user may edit the written file before confirming; on Yes the
                 // edited bytes replace the signed result.
-                if (((GenericArmGUI)Courier.NET.GUI.CourierGUI.Instance).showConfirmDlgYesNo("Хотите внести изменения в файл подписи " + tempf + "?\r\n(Внесите их до нажатия кнопки <Да>)")) resultData = File.ReadAllBytes(tempf);
+                if (Courier.NET.GUI.CourierGUI.Instance.showConfirmDlgYesNo("Хотите внести изменения в файл подписи " + tempf + "?\r\n(Внесите их до нажатия кнопки <Да>)")) resultData = File.ReadAllBytes(tempf);
 
             }
 

@@ -121,7 +121,7 @@ namespace CourierPluginCZN.actions
             }
             catch (Exception ex)
             {
-                ((CourierGUI)CourierGUI.Instance).showErrorMessage("Ошибка отправки документа " + doc.filename + " на сервер", ex);
+                CourierGUI.Instance.showErrorMessage("Ошибка отправки документа " + doc.filename + " на сервер", ex);
                 return false;
             }
         }

@@ -219,7 +219,7 @@ namespace CourierPluginCZN.actions
             }
             catch (Exception ex)
             {
-                ((CourierGUI)CourierGUI.Instance).showErrorMessage("Ошибка отправки документа " + doc.filename + " на сервер", ex);
+                CourierGUI.Instance.showErrorMessage("Ошибка отправки документа " + doc.filename + " на сервер", ex);
                 return false;
             }
         }
@@ -376,7 +376,7 @@ namespace CourierPluginCZN.actions
             try
             {
                 RSUniContainer container = new RSUniContainer(filename, attBytes);
-                CourierDocument document = new CourierDocument(((GenericArmEngine)this.engine).getDBConnection(), this.engine);
+                CourierDocument document = new CourierDocument(this.engine.getDBConnection(), this.engine);
                 document.init(CZNDocPlugin.CZN_TYPE_PREFIX + "_" + container.ExchangeType + "_IN", container.TransactionType, "", filename, "", sender.Id, this.currentAccount.Id, "RECEIVED");
 
                 document.isIncoming = true;

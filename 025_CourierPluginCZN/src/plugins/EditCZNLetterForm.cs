@@ -101,7 +101,7 @@ namespace CourierPluginCZN.plugins
                     }
                 }
                 if (!abnFinded)
-                    ((GenericArmGUI)CourierGUI.Instance).showWarningMessage("Не удалось выбрать данного абонента в списке!");
+                    CourierGUI.Instance.showWarningMessage("Не удалось выбрать данного абонента в списке!");
             }
             finally
             {

@@ -124,7 +124,7 @@ namespace CourierPluginSF.standard_plugins.sf
         sfSu.openClient();
         var rcpts = fillRecipientsList(form.RcptBox);
         if (rcpts.Count == 0) {
-          ((GenericArmGUI)engine.getGUI()).showErrorMessage("Не найдено абонентов для такого типа сообщений!");
+          engine.getGUI().showErrorMessage("Не найдено абонентов для такого типа сообщений!");
           return false;
         }
 
@@ -185,8 +185,8 @@ namespace CourierPluginSF.standard_plugins.sf
 
 
         var fs = CourierEngine.Instance.getFileStore();
-        ((GenericArmGUI)engine.getGUI()).MainFoldersTree.refreshHotCount(new string[] { "DRAFT", "DRAFT_ALL" });
-        ((GenericArmGUI)engine.getGUI()).lastSelectedDocId = document.Id;
+        engine.getGUI().MainFoldersTree.refreshHotCount(new string[] { "DRAFT", "DRAFT_ALL" });
+        engine.getGUI().lastSelectedDocId = document.Id;
 
         // The file body is written last, under the new document id, using content that may have
         // been rewritten when the internal name was made.

@@ -92,8 +92,8 @@ namespace CourierPluginSF.standard_plugins.sf {
           document.addDocHistoryItem("WARN", "CHECK", "Импортированный документ не прошел форматно-логический контроль!");
 
         var fs = CourierEngine.Instance.getFileStore();
-        ((GenericArmGUI)engine.getGUI()).MainFoldersTree.refreshHotCount(new string[] { "DRAFT", "DRAFT_ALL" });
-        ((GenericArmGUI)engine.getGUI()).lastSelectedDocId = document.Id;
+        engine.getGUI().MainFoldersTree.refreshHotCount(new string[] { "DRAFT", "DRAFT_ALL" });
+        engine.getGUI().lastSelectedDocId = document.Id;
 
         fs.writeFile(document.Id, internalName, content);
         return true;
