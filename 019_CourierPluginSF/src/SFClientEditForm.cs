@@ -104,7 +104,7 @@ namespace CourierPluginSF {
                 if (oi.certificate != null) {
                     foreach (byte[] cert in oi.certificate) {
                         var x509cert = CryptUtils.getCertFromBytes(cert);
-                        addCertificate(x509cert, true, 1024);
+                        addCertificate(x509cert, true, AttrParam.FLAG_SIGNED1);
                         CryptUtils.addCertToX509StoreMY(x509cert);
                         loadCertListView();
                     }

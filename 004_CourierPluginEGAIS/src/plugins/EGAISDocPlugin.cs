@@ -21,7 +21,7 @@ namespace CourierPluginEGAIS.plugins
 
             // Only one signature flag is permitted, matching the single-signature check before
             // encryption.
-            permittedSignFlags = 1;
+            permittedSignFlags = DefaultSignDocPlugin.RUK_SIGN_FLAGS;
 
             isEditApplicable = false;
             isFormatCheckApplicable = false;

@@ -1,5 +1,5 @@
 // MelveLin.util.AttrParam: the document type and signature right of SF invoices, as SFSignDocPlugin
-// (its only caller) names them; the right 1024 is the one SF certificates get (SFClientEditForm) and the one checked.
+// names them; the right 1024 is the one SF certificates get (SFClientEditForm) and the one checked.
 namespace MelveLin.util {
 
     public static class AttrParam {

@@ -101,7 +101,7 @@ namespace CourierPluginSF.standard_plugins.sf
                         {
                             DocId = document.Id,
                             CertThumbprint = certsig,
-                            Flags = 1024,
+                            Flags = AttrParam.FLAG_SIGNED1,
                             FIO = fiosig,
                             File = sdata
                         };

@@ -57,7 +57,7 @@ namespace CourierPluginSF.standard_plugins.sf {
     protected override void init() {
       this.docType = SF_DOC_TYPE;
       // This flag value enables signing for this type; its meaning is defined outside this class.
-      permittedSignFlags = 1024;
+      permittedSignFlags = AttrParam.FLAG_SIGNED1;
       isEditApplicable = false;
     }
 

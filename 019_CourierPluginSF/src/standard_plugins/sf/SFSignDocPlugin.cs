@@ -32,7 +32,7 @@ namespace CourierPluginSF.standard_plugins.sf
         {
             // Only the 1024 flag is required, because for ordinary subscribers the second
             // signature is added by the operator.
-            int invFlag = 1024;
+            int invFlag = AttrParam.FLAG_SIGNED1;
             return ((getSignatureFlags() & invFlag) == invFlag);
         }
 
@@ -40,7 +40,7 @@ namespace CourierPluginSF.standard_plugins.sf
         {
             // Must match the flag that checkSignaturesSet tests, so that the rights asked for and
             // the signature checked agree.
-            return 1024;
+            return AttrParam.FLAG_SIGNED1;
         }
 
         protected override byte[] signFile(byte[] docContent, X509Certificate2 cert)
