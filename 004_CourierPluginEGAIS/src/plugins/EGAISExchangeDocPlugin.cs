@@ -72,9 +72,7 @@ namespace CourierPluginEGAIS.plugins
             var recipientCollection = new CmsRecipientCollection(SubjectIdentifierType.IssuerAndSerialNumber, rcptCerts);
             eData.Encrypt(recipientCollection);
 
-            var encrypted = eData.Encode();
-
-            return encrypted;
+            return eData.Encode();
         }
     }
 }

@@ -45,9 +45,7 @@ namespace CourierPluginBank.forms
         {
             BankGarantXmlGenerator generator = new BankGarant2022XmlGenerator(this, Document);
             XmlDocument doc = generator.generateXMLForTransport();
-            byte[] docByteArray = XmlUtil.getXmlByteArray(doc, Encoding.UTF8, false, " ");
-             
-            return docByteArray;
+            return XmlUtil.getXmlByteArray(doc, Encoding.UTF8, false, " ");
         }
 
         protected override BankGarantFileParser createParser()

@@ -88,8 +88,7 @@ namespace CourierPluginBank.forms
             // The generator reads the form's controls as well as Document.
             var generator = new BankGarant2025XmlGenerator(this, Document);
             XmlDocument xmlDocument = generator.generateXMLForTransport();
-            byte[] res = MelveLin.util.XmlUtil.getXmlByteArray(xmlDocument, Encoding.UTF8, false, " ");
-            return res;
+            return MelveLin.util.XmlUtil.getXmlByteArray(xmlDocument, Encoding.UTF8, false, " ");
         }
 
         /// <summary>

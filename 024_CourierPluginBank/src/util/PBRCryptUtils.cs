@@ -223,10 +223,7 @@ namespace CourierPluginBank.util
                 ms.WriteByte((byte)b);
                 b = stream.ReadByte();
             }
-            byte[] result = ms.ToArray();
-
-
-            return result;
+            return ms.ToArray();
         }
 
 

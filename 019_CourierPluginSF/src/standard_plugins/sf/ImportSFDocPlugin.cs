@@ -222,8 +222,7 @@ namespace CourierPluginSF.standard_plugins.sf
           form.list.Items.Add(li);
         }
 
-        var sAbn = form.selectItem() as CourierAbonent;
-        return sAbn;
+        return form.selectItem() as CourierAbonent;
       }
     }
 
