@@ -301,15 +301,13 @@ namespace LoadersMain
 				listNodes[i] = pref1 + s1;
 			}
 
-			string xp1 = string.Join("/", listNodes);
-			return xp1;
+			return string.Join("/", listNodes);
 		}
 
 		private XmlNodeList getNodes(XmlNode nb, string xp)
 		{
 			var xp1 = getPrefixes(xp);
-			var listBase1 = nb.SelectNodes(xp1, nsmForWrite);
-			return listBase1;
+			return nb.SelectNodes(xp1, nsmForWrite);
 		}
 		
 		
@@ -381,8 +379,7 @@ namespace LoadersMain
 			private XmlNodeList getNodes(XmlNode nBase, string xp)
 			{
 				var xp1 = LoaderStazh18to31.getPrefixes(xp);
-				var listBase1 = nBase.SelectNodes(xp1, nsm);
-				return listBase1;
+				return nBase.SelectNodes(xp1, nsm);
 			}
 
 			public List<StazhPeriod> listStazhPer = new List<StazhPeriod>();

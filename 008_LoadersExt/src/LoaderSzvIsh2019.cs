@@ -231,8 +231,7 @@ namespace LoadersExt
                 if (sss.Contains(":")) continue;
                 pathes[i] = ns1 + sss;
             }
-            string pre1 = string.Join("/", pathes);
-            return pre1;
+            return string.Join("/", pathes);
         }
 
         public string getNodeValue(XmlNode nBase, string xp1)
@@ -254,8 +253,7 @@ namespace LoadersExt
             }
 
             if (node1 == null) return "";
-            string s1 = node1.InnerText;
-            return s1;
+            return node1.InnerText;
         }
 
         /// <summary>

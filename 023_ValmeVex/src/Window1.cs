@@ -396,8 +396,7 @@ namespace ValmeVex
         private DirGeneric getSelectedDir()
         {
             if (cbDir1.SelectedItem == null) return null;
-            DirGeneric dg = ((DIR_KEEPER)(cbDir1.SelectedItem as ComboBoxItem).Tag).Dir;
-            return dg;
+            return ((DIR_KEEPER)(cbDir1.SelectedItem as ComboBoxItem).Tag).Dir;
         }
 
         private int restorePerCat()
@@ -611,8 +610,7 @@ namespace ValmeVex
             bool? dr = w.ShowDialog();
             if (dr == true)
             {
-                var o1 = (g.List as List<Object>)[g.RowCurrent];
-                return o1;
+                return (g.List as List<Object>)[g.RowCurrent];
             }
             else return null;
         }
@@ -942,14 +940,12 @@ namespace ValmeVex
         {
             string sql1 = String.Format("select * from abonents where abn_deleted=cast(0 as bit) and abn_blocked=cast(0 as bit) " +
                " and ABN_CARD_ID='{0}' ", escapeSql(inn));
-            var data1 = sql2.ExecuteQuery(sql1);
-            return data1;
+            return sql2.ExecuteQuery(sql1);
         }
 
         private string getTextToAsk(Abonent abnFromKO)
         {
-            string reason = String.Format("[{0} {1}]", abnFromKO.Inn, abnFromKO.NameOrFio);
-            return reason;
+            return String.Format("[{0} {1}]", abnFromKO.Inn, abnFromKO.NameOrFio);
         }
 
         /// <summary>
@@ -1239,9 +1235,7 @@ namespace ValmeVex
             MemoryStream s = new MemoryStream();
             doc.Save(s);
             Encoding e = Encoding.UTF8;
-            string tex = e.GetString(s.ToArray());
-
-            return tex;
+            return e.GetString(s.ToArray());
         }
 
         /// <summary>
@@ -1804,8 +1798,7 @@ namespace ValmeVex
         private string getFullFilename(ProcInfo Proc)
         {
             string s = Proc.Dir.getSubFolderOfForms();
-            string s1 = Path.Combine(DirWithFormsFullPath,  s, Proc.getFormFilename());
-            return s1;
+            return Path.Combine(DirWithFormsFullPath,  s, Proc.getFormFilename());
         }
 
         private void setFullPath(FormInfo fi)
@@ -2158,8 +2151,7 @@ namespace ValmeVex
 
         private List<ProcInfo> getProcList()
         {
-            List<ProcInfo> l = refHelper.getProcInfoList();
-            return l;
+            return refHelper.getProcInfoList();
         }
 
         /// <summary>
@@ -2192,8 +2184,7 @@ namespace ValmeVex
         private Periods getSelectedPeriodOld()
         {
             if (cbPeriods.SelectedItem==null) throw new Exception("Не выбран период");
-            Periods p=(Periods)(cbPeriods.SelectedItem as ComboBoxItem).Tag;
-            return p;
+            return (Periods)(cbPeriods.SelectedItem as ComboBoxItem).Tag;
         }
 
         /// <summary>
@@ -2210,11 +2201,9 @@ namespace ValmeVex
             else
             if (!cbPeriods1.IsEnabled)
             {
-                var pi = PeriodItem.getPeriodItem(PerCat.none, 1);
-                return pi;
+                return PeriodItem.getPeriodItem(PerCat.none, 1);
             }
-            var pi1 = cbPeriods1.SelectedItem as PeriodItem;
-            return pi1;
+            return cbPeriods1.SelectedItem as PeriodItem;
         }
 
         private int getSelectedYearInt()
@@ -2232,8 +2221,7 @@ namespace ValmeVex
 
             string s = cbYear1.SelectedValue as string;
             int a = Int32.Parse(s);
-            PeriodInfo pinfo = new PeriodInfo(pi, a);
-            return pinfo;
+            return new PeriodInfo(pi, a);
         }
 
 
@@ -2276,8 +2264,7 @@ namespace ValmeVex
             if (abn == null)
                 return null;
             abn.initViaXml();
-            var panel = new PanelNabivalka(pro, abn);
-            return panel;
+            return new PanelNabivalka(pro, abn);
         }
 
 
@@ -2439,8 +2426,7 @@ namespace ValmeVex
         private PerCat getPerCatFromItem(object o)
         {
             ComboBoxItem c0 = o as ComboBoxItem;
-            PerCat pc = (PerCat)c0.Tag;
-            return pc;
+            return (PerCat)c0.Tag;
         }
 
         /// <summary>
@@ -2467,8 +2453,7 @@ namespace ValmeVex
         private List<ProcInfo> getListFromCurrentDirection()
         {
             DIR_KEEPER dk = (DIR_KEEPER)(cbDir1.SelectedItem as ComboBoxItem).Tag;
-            var li = dk.ProcInfoList;
-            return li;
+            return dk.ProcInfoList;
         }
 
         private void MenuItem_Click(object sender, RoutedEventArgs e)
@@ -2809,17 +2794,14 @@ namespace ValmeVex
             var ll2 = list.Select(l => l.PeriodEnd).ToList();
             ll2.Sort();
 
-            PeriodInfo[] arr = new PeriodInfo[2] { ll[0], ll2[ll2.Count - 1] };
-            return arr;
+            return new PeriodInfo[2] { ll[0], ll2[ll2.Count - 1] };
         }
 
         private List<ProcInfo> getSimularProcs(ProcInfo pr)
         {
             //все имена с таким же идЕнтификатором
             List<ProcInfo> list = getProcList();
-            List<ProcInfo> l1 = list.Where((l) => l.IsActive() && l.getFormFilename() == pr.getFormFilename()).ToList();
-
-            return l1;
+            return list.Where((l) => l.IsActive() && l.getFormFilename() == pr.getFormFilename()).ToList();
         }
 
         /// <summary>
@@ -3333,8 +3315,7 @@ namespace ValmeVex
                 throw new Exception("не выбрана периодичность");
 
             var cboi=периодичность.SelectedItem as ComboBoxItem;
-            var ppc = (PerCat)cboi.Tag;
-            return ppc;
+            return (PerCat)cboi.Tag;
         }
 
         private void setPanelEnab(Panel p, bool enab)
@@ -3615,9 +3596,7 @@ namespace ValmeVex
                 {
                     var fi = obj as FormInfo;
 
-                    bool ck = fi.ProcInfo.filterize(listFilterValues.ToArray());
-
-                    return ck;
+                    return fi.ProcInfo.filterize(listFilterValues.ToArray());
                 };
             col.Refresh();
             showFormsCount();

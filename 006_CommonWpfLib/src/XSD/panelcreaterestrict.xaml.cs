@@ -227,8 +227,7 @@ namespace CommonWpfLib.XSD
         {
             // A type name not in listRestr yields code -1, which decoders read as the base type.
             string s1 = listRestr.IndexOf(ResType).ToString();
-            string s = s1 + CHAR_EQUAL_DIVIDER.ToString() + ResVal;
-            return s;
+            return s1 + CHAR_EQUAL_DIVIDER.ToString() + ResVal;
 
         }
 
@@ -316,14 +315,12 @@ namespace CommonWpfLib.XSD
                 var s = PanelCreateRestrict.getRestr(f.GetType().Name, f.Value);
                 res.Add(s);
             });
-            var a = getRestrFull(res);
-            return a;
+            return getRestrFull(res);
         }
 
         public static string getRestrFull(List<string> res)
         {
-            string a = String.Join(CHAR_RESTR_DIVIDER.ToString(), res.ToArray());
-            return a;
+            return String.Join(CHAR_RESTR_DIVIDER.ToString(), res.ToArray());
         }
 
 

@@ -117,8 +117,7 @@ namespace CommonWpfLib.XSD
 		public static string getStubSchemaText(string xsdFragment)
 		{
 			string s1 = prepareText(xsdFragment);
-			string sSchema =  stub.Replace("<!-- 1 -->", s1);
-			return sSchema;
+			return stub.Replace("<!-- 1 -->", s1);
 
 		}
 		public static void run(string xsdFragment, out string sCoded, out string sDecoded)

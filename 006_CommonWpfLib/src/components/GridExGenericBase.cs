@@ -84,8 +84,7 @@ namespace CommonWpfLib.components
             {
                 ll.Add(rd.Height.ToString());
             }
-            string res = string.Join("|", ll.ToArray());
-            return res;
+            return string.Join("|", ll.ToArray());
         }
         public string getColValues()
         {
@@ -94,8 +93,7 @@ namespace CommonWpfLib.components
             {
                 ll.Add(col.Width.ToString());
             }
-            string res = string.Join("|", ll.ToArray());
-            return res;
+            return string.Join("|", ll.ToArray());
         }
         #endregion
         /// <summary>
@@ -331,8 +329,7 @@ namespace CommonWpfLib.components
 
         public static UIElement[] findElements(GridExGenericBase g, int r, int c)
         {
-            UIElement[] res = g.findElements(r, c);
-            return res;
+            return g.findElements(r, c);
         }
         public UIElement[] findElements(int r, int c)
         {
@@ -375,13 +372,11 @@ namespace CommonWpfLib.components
         #region << deleteCol / deleteRow >>
         public List<UIElement> deleteCol(int i)
         {
-            List<UIElement> ll = CommonHelper.deleteColInGrid(this, i);
-            return ll;
+            return CommonHelper.deleteColInGrid(this, i);
         }
         public List<UIElement> deleteRow(int i)
         {
-            List<UIElement> ll = CommonHelper.deleteRowInGrid(this, i);
-            return ll;
+            return CommonHelper.deleteRowInGrid(this, i);
         }
         #endregion
 
@@ -409,8 +404,7 @@ namespace CommonWpfLib.components
         protected virtual Border insertBorderWithDefaultContent(int r, int c)
         {
             UIElement uiNew = getElementForContent();
-            Border b = insertToCell(uiNew, r, c);
-            return b;
+            return insertToCell(uiNew, r, c);
         }
         protected virtual Border getBorder(int r, int c)
         {

@@ -119,8 +119,7 @@ namespace CommonWpfLib.forms
             {
                 
                TextBlock tb1 = this.scroll1.Child as TextBlock;
-                var s= tb1.getInlinesTextsOneString(" ");
-                return s;
+                return tb1.getInlinesTextsOneString(" ");
             }
         }
 

@@ -112,8 +112,7 @@ namespace CommonWpfLib.rapid
                 new XAttribute("xPathFull", xPathFull),
                 new XAttribute("AbsolutePath", AbsolutePath)
             );
-            string s = xml.ToString();
-            return s;
+            return xml.ToString();
         }
 
         public bool IsHasBorder

@@ -33,12 +33,10 @@ namespace CommonWpfLib.utils
         /// Enum.Parse is case-sensitive here and throws on unknown names or null.
         /// </summary>
         public static VerticalAlignment convertVertAl(string s) {
-            VerticalAlignment v = (VerticalAlignment)Enum.Parse(typeof(VerticalAlignment), s);
-            return v;
+            return (VerticalAlignment)Enum.Parse(typeof(VerticalAlignment), s);
         }
         public static HorizontalAlignment convertHorAl(string s) {
-            HorizontalAlignment v = (HorizontalAlignment)Enum.Parse(typeof(HorizontalAlignment), s);
-            return v;
+            return (HorizontalAlignment)Enum.Parse(typeof(HorizontalAlignment), s);
         }
         /// <summary>
         /// Each call adds another SelectionChanged handler, so calling it twice on one ListBox runs
@@ -63,8 +61,7 @@ namespace CommonWpfLib.utils
             ThicknessConverter tc = new ThicknessConverter();
             // Commas become spaces, so "1,2,3,4" and "1 2 3 4" parse the same. One, two or four
             // values are accepted.
-            Thickness th = (Thickness)tc.ConvertFromString(s.Replace(',', ' '));
-            return th;
+            return (Thickness)tc.ConvertFromString(s.Replace(',', ' '));
         }
         public static FontWeight convertFontWeight(string s) {
             FontWeightConverter fc = new FontWeightConverter();
@@ -193,8 +190,7 @@ namespace CommonWpfLib.utils
                 new Typeface(fFamily.ToString()), //шрифт
                 fSize, //размер
                 Brushes.Black); //цвет
-            Size ss = new Size(ft.Width, ft.Height);
-            return ss;
+            return new Size(ft.Width, ft.Height);
         }
 
         /// <summary>
@@ -278,12 +274,10 @@ namespace CommonWpfLib.utils
         }
 
         public static VerticalAlignment verticalAlignmentParse(string s) {
-            VerticalAlignment a = (VerticalAlignment)Enum.Parse(typeof(VerticalAlignment), s);
-            return a;
+            return (VerticalAlignment)Enum.Parse(typeof(VerticalAlignment), s);
         }
         public static HorizontalAlignment horizontalAlignmentParse(string s) {
-            HorizontalAlignment a = (HorizontalAlignment)Enum.Parse(typeof(HorizontalAlignment), s);
-            return a;
+            return (HorizontalAlignment)Enum.Parse(typeof(HorizontalAlignment), s);
         }
 
         [DllImport("Crypt32.dll", SetLastError = true)]
@@ -309,8 +303,7 @@ namespace CommonWpfLib.utils
                 w1.refreshList(ss, hdrs, wides);
             };
             panel.Children.Add(bt);
-            Border b1 = new Border() { BorderThickness = new Thickness(0, 0, 0, 1), BorderBrush = Brushes.Black, Child = panel };
-            return b1;
+            return new Border() { BorderThickness = new Thickness(0, 0, 0, 1), BorderBrush = Brushes.Black, Child = panel };
         }
 
         internal static List<CertInfo> getCerts(StoreName storeNAme1, StoreLocation loc1) {
@@ -430,16 +423,14 @@ namespace CommonWpfLib.utils
         
         public static Inline getInlineFromXaml(string txt)
         {
-            Inline i1 = (Inline)GetObjectFromXaml(txt);
-            return i1;
+            return (Inline)GetObjectFromXaml(txt);
         }
         public static object GetObjectFromXaml(string xaml)
         {
             try {
                 StringReader stringReader = new StringReader(xaml);
                 XmlReader xmlReader = XmlReader.Create(stringReader);
-                object f = XamlReader.Load(xmlReader);
-                return f;
+                return XamlReader.Load(xmlReader);
             }
             catch (XamlParseException) {
                 throw new Exception("ошибка парсинга XAML");
@@ -472,14 +463,12 @@ namespace CommonWpfLib.utils
             string s1 = Path.GetFileNameWithoutExtension(type.Assembly.CodeBase);
             string s2 = "pack://application:,,,/" + s;
             s2 = "pack://application:,,,/" + s1 + ";component/" + s;
-            Uri uri1 = new Uri(s2, UriKind.RelativeOrAbsolute);
-            return uri1;
+            return new Uri(s2, UriKind.RelativeOrAbsolute);
         }
         public static ImageBrush getImageBrushFromBitmap(Bitmap bitmap)
         {
             var myBitmap = getBitmapSourceFromBitmap(bitmap);
-            ImageBrush imageBrush = new ImageBrush(myBitmap);
-            return imageBrush;
+            return new ImageBrush(myBitmap);
         }
         public static BitmapSource getBitmapSourceFromBitmap(Bitmap bitmap)
         {
@@ -520,8 +509,7 @@ namespace CommonWpfLib.utils
         public static BitmapImage getBitmapImage(string s, Type type)
         {
             Uri uri = CommonHelper.getUri(s, type);
-            BitmapImage bim2 = new BitmapImage(uri);
-            return bim2;
+            return new BitmapImage(uri);
         }
 
         public static Image getImageFromBitmapImage(BitmapImage bim2)
@@ -537,8 +525,7 @@ namespace CommonWpfLib.utils
 
         public static Image getImageFromRes(string s, Type type) {
             BitmapImage bim2 = getBitmapImage(s, type);
-            Image i1 = getImageFromBitmapImage(bim2);
-            return i1;
+            return getImageFromBitmapImage(bim2);
         }
 
         /// <summary>
@@ -806,8 +793,7 @@ namespace CommonWpfLib.utils
                         BitmapCacheOption.OnLoad);
                     BitmapSource bitmapSource = bitmapDecoder.Frames.Single();
                     string iii = bitmapSource.GetType().Name;
-                    WriteableBitmap writable = new WriteableBitmap(bitmapSource);
-                    return writable;
+                    return new WriteableBitmap(bitmapSource);
                 }
                 catch (Exception) {
                     return null;
@@ -1053,8 +1039,7 @@ namespace CommonWpfLib.utils
 
         private static string getPathToWins() {
             string applicationFolder = AppDomain.CurrentDomain.BaseDirectory;
-            string path = Path.Combine(applicationFolder, "win.xml");
-            return path;
+            return Path.Combine(applicationFolder, "win.xml");
         }
 
 
@@ -1122,8 +1107,7 @@ namespace CommonWpfLib.utils
             // DataGridRow above it.
             for (Visual visual = sender as Visual; visual != null; visual = VisualTreeHelper.GetParent(visual) as Visual) {
                 if (visual is DataGridRow) {
-                    var row = (DataGridRow)visual;
-                    return row;
+                    return (DataGridRow)visual;
                 }
             }
             return null;
@@ -1197,8 +1181,7 @@ namespace CommonWpfLib.utils
             return o as Geometry;
         }
         public static bool isDesignMode(DependencyObject d) {
-            bool b = System.ComponentModel.DesignerProperties.GetIsInDesignMode(d);
-            return b;
+            return System.ComponentModel.DesignerProperties.GetIsInDesignMode(d);
         }
 
         public static void openInNotepad(String s) {

@@ -20,8 +20,7 @@ namespace CommonWpfLib.xsl
 		public string getColsAndRows()
 		{
 
-			string s = string.Format("cols: {0}, rows: {1}", ColumnDefinitions.Count, RowDefinitions.Count);
-			return s;
+			return string.Format("cols: {0}, rows: {1}", ColumnDefinitions.Count, RowDefinitions.Count);
 		}
 
 		void processRows(System.Xml.XmlNodeList trList, Action<System.Xml.XmlNode, int, bool> act)
@@ -94,8 +93,7 @@ namespace CommonWpfLib.xsl
 		{
 			var xmlAttribute = td.Attributes[COLSPAN];
 			if (xmlAttribute == null) return 1;
-			int i = int.Parse(xmlAttribute.Value);
-			return i;
+			return int.Parse(xmlAttribute.Value);
 		}
 		/// <summary>
 		/// Builds a nested grid from the rows found by findRow, one grid row per node.

@@ -335,8 +335,7 @@ namespace CommonWpfLib.xsl
                 if (n2.Name == "xsl:text")
                 {
                     log("метка: " + n2.InnerText);
-                    Run r1 = new Run(n2.InnerText);
-                    return r1;
+                    return new Run(n2.InnerText);
                 }
                 else if (n2.Name == "xsl:value-of")
                 {

@@ -99,8 +99,7 @@ namespace ValmeVex.forms
         {
             ind = -1;
             ind = listView1.SelectedIndex;
-            Abonent abn = listView1.SelectedItem as Abonent;
-            return abn;
+            return listView1.SelectedItem as Abonent;
         }
 
         private void PanelOkCancel_OnOkClick(object obj)
@@ -271,8 +270,7 @@ namespace ValmeVex.forms
                 Abonent a = obj as Abonent;
                 string s = string.Join(" ", a.NaimOrg, a.Inn,a.Kpp,a.PfrRegNom, a.FssRegNom ,a.Okpo);
                 s = s.ToLower();
-                bool b = s.Contains(txtFilter.Text.ToLower());
-                return b;
+                return s.Contains(txtFilter.Text.ToLower());
             }
         }
 

@@ -91,8 +91,7 @@ namespace ValmeVex.forms
         {
             // The value returned is the instance held in the combo, so filling it changes the
             // shared object, not a copy.
-            DirGeneric dir = (cbType.SelectedValue as ComboBoxItem).Tag as DirGeneric;
-            return dir;
+            return (cbType.SelectedValue as ComboBoxItem).Tag as DirGeneric;
         }
 
         private void cbType_SelectionChanged(object sender, SelectionChangedEventArgs e)
