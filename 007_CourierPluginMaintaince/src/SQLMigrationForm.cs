@@ -451,7 +451,6 @@ namespace CourierPluginMaintaince
 
         private void FAQLabel_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            string helpUrl = GenericArmEngine.Instance.getSetting("OnlineService", "HelpURL");
             GenericArmEngine.viewInShell(GenericArmEngine.Instance.getSetting("OnlineService", "HelpURL") + "?sql_migration.htm");
         }
         

@@ -68,13 +68,12 @@ namespace CourierPluginCZN.plugins
             UniFormatContainer container = new RSUniContainer(s,r, "", exchangeType, transactionType);
             container.ExchangeId = document.GUID;
 
-            UniFormatContainer c = container;
             UniFormatAbonent ssys = new UniFormatAbonent();
             // The sender system is always the server configured for the local organisation, not
             // the letter's own sender.
             ssys.subjectIdentifier = CZNHttpPortalExchangeAction.getCZNServer(engine.LocalOrganization).subjectIdentifier;
             ssys.subjectType = "оператор";
-            c.SenderSystem = ssys;
+            container.SenderSystem = ssys;
 
             // Создаём новый docReal и кладём туда зашифрованные данные
             RSUniDocument docReal = new RSUniDocument()
