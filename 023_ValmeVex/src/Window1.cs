@@ -3659,7 +3659,7 @@ namespace ValmeVex
         /// the first load, lastCol of -1, the first column is clicked once to set the initial sort.
         /// </summary>
         private void loadFormsToListView(ListVewWpfExt listView2, List<ProcInfo> piList, 
-            ref int colind11111, Func<ProcInfo,bool> isGoodFormByFilter1 )
+            ref int lastCol, Func<ProcInfo,bool> isGoodFormByFilter1 )
         {
             var dir = piList[0].Dir;
             string[] headers = dir.getOriginalHeaders();
@@ -3692,11 +3692,11 @@ namespace ValmeVex
             }
             listView2.ItemsSource = obsColl;
 
-            if (colind11111 == -1)
+            if (lastCol == -1)
             {
-                colind11111 = 0;
+                lastCol = 0;
                 var grid = (listView2.View as GridView);
-                var hea = grid.Columns[colind11111].Header as GridViewColumnHeader;
+                var hea = grid.Columns[lastCol].Header as GridViewColumnHeader;
                 GridViewColumn col = hea.Column;
                 var g11 = listView2.GridView.Columns;
                 listView2.hea_Click(hea, null);

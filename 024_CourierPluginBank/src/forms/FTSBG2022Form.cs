@@ -66,11 +66,11 @@ namespace CourierPluginBank.forms
         {
             errorMessage = "";
             TextAndValueItem garantti = this.GaranttypeBox.SelectedItem as TextAndValueItem;
-            string tip = Benefiziar.SelectedKey;
+            string benef = Benefiziar.SelectedKey;
             string key = "10000000";
             // The guarantee type with value "1" (general security) only allows customs office code
             // 10000000; any other type accepts any code.
-            if (garantti.value == "1" && tip != key)
+            if (garantti.value == "1" && benef != key)
             {
                 errorMessage = "При типе банковской гарантии 'Генеральное обеспечение' код таможенного органа принимает значение <10000000>.";
                 return false;

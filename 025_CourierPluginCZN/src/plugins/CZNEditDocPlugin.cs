@@ -112,8 +112,8 @@ namespace CourierPluginCZN.plugins
         {
             // A ".txt" file counts as XML only if its content parses as XML; otherwise only the
             // ".xml" extension decides.
-            String gg = document.filename.ToLower();
-            if (gg.EndsWith(".txt"))
+            String fileName = document.filename.ToLower();
+            if (fileName.EndsWith(".txt"))
             {
                 try
                 {
@@ -127,7 +127,7 @@ namespace CourierPluginCZN.plugins
                 }
             }
             else
-                return gg.EndsWith(".xml");
+                return fileName.EndsWith(".xml");
         }
         //подготовка передачи приложений
         private byte[] pdoPismoExtraArrtGen(byte[] bb, CourierDocument parentDocument)
@@ -135,7 +135,7 @@ namespace CourierPluginCZN.plugins
             XmlDocument xdoc = new XmlDocument();
             xdoc.Load(new System.IO.MemoryStream(bb));
             //получаем доку-родитель исходный
-            CourierDocument gg = AGenericDBRecord.get<CourierDocument>("DOC_ID=@param1", document.relatedOriginalDocId);
+            CourierDocument origDoc = AGenericDBRecord.get<CourierDocument>("DOC_ID=@param1", document.relatedOriginalDocId);
             foreach (XmlElement n in xdoc.GetElementsByTagName("документ"))
             {
                 if (n.HasAttribute("типДокумента"))
