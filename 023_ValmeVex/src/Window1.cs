@@ -1748,13 +1748,11 @@ namespace ValmeVex
             toolBarMainEnability(false);
             int n = loadFormsFromDB();
             if (n == 0) return;
-            var li2 = listFormInfo;
             
            
             showFormListTitle(list[0].Dir.Title);
             gs = new GridSort2(new string[] { "" }, list[0].Dir);
             grid2.Children.Clear();
-            ScrollViewer scro1 = new ScrollViewer();
             showPAnels(true);                    
 
             var procList = getListFromCurrentDirection();

@@ -308,7 +308,6 @@ namespace CommonWpfLib.utils
 
         internal static List<CertInfo> getCerts(StoreName storeNAme1, StoreLocation loc1) {
             List<X509Certificate2> ss = CommonLib.util.CommonUtils.getCertificates(storeNAme1, loc1);
-            List<ListBoxItem> ss1 = new List<ListBoxItem>();
             List<CertInfo> res = new List<CertInfo>();
             foreach (X509Certificate2 cert in ss) {
                 CertInfo lbi = new CertInfo(cert);

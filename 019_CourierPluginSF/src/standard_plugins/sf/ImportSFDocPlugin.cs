@@ -301,7 +301,6 @@ namespace CourierPluginSF.standard_plugins.sf
     protected override string generateInternalFileName(string filename) {
 
       filename = Path.GetFileName(filename);
-      var ff = Path.GetFileNameWithoutExtension(filename);
 
       // Only the literal IDPOL is replaced, so a name that already carries an identifier keeps it.
       filename = filename.Replace("IDPOL", recipient.subjectIdentifier);
