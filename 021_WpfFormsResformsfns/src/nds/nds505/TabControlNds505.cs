@@ -37,8 +37,7 @@ namespace WpfFormsRes.forms.fns.nds.nds505
 
             XmlTextWriter w = new XmlTextWriter(f, proc.getEncoding());
 
-            Formatting f1 = Formatting.Indented;
-            w.Formatting = f1;
+            w.Formatting = Formatting.Indented;
             w.Indentation = 5;
             w.IndentChar = ' ';
             w.WriteStartDocument();
