@@ -2666,7 +2666,7 @@ namespace ValmeVex
                         {
                             if (!testRealizingXml(pro)) return CORR_DONTRUN;
                             int n12 = fi.CorrMax + 1;
-                            if (n12 > 999) n12 = 999;
+                            if (n12 > engineLib.MAX_CORR) n12 = engineLib.MAX_CORR;
                             corr = askCorr(n12);
                         }
                         else
@@ -2706,7 +2706,7 @@ namespace ValmeVex
                 {
                     int n;
                     if (!int.TryParse(txt, out n)) return "Должно быть целое число!";
-                    else if (n < defa || (n == 999 && defa == 999))
+                    else if (n < defa || (n == engineLib.MAX_CORR && defa == engineLib.MAX_CORR))
                     {
                         return "Нельзя ввести номер корректировки меньший или равный уже существующему!";
                     }
