@@ -3212,7 +3212,7 @@ namespace ValmeVex
             var per2 = perPair[1];
 
             string s1 =    "error";
-            if (per2.Year==5000 && per1.Year==1917)
+            if (per2.Year==PeriodInfo.MAX_YEAR && per1.Year==PeriodInfo.MIN_YEAR)
             {
                 s1 = "";
             }
@@ -3221,7 +3221,7 @@ namespace ValmeVex
                 string st = PeriodInfo.getDateOfStartOfPeriod(per1).ToShortDateString();
                 
                 string end = "";
-                if (per2.Year < 5000) 
+                if (per2.Year < PeriodInfo.MAX_YEAR) 
                         end = PeriodInfo.getDateOfEndOfPeriod(per2.Period, per2.Year).ToShortDateString();
                 s1 = string.Format("{0} - {1}", st, end);
             }
