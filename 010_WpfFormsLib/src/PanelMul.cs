@@ -3212,30 +3212,30 @@ namespace WpfFormsLib
       {
         PanelAtrib pl = panelLight.getAtribByIndex(i);
 
-        IEditableAtrib ccc = null;
+        IEditableAtrib atrib = null;
         if (mapO.ContainsKey(pl.TagNamePure))
         {
-          ccc = mapO[pl.TagNamePure];
+          atrib = mapO[pl.TagNamePure];
         }
         else if (mapR.ContainsKey(pl.TagNamePure))
         {
-          ccc = mapR[pl.TagNamePure];
+          atrib = mapR[pl.TagNamePure];
         }
-        if (ccc != null)
+        if (atrib != null)
         {
-          ccc.setText(pl.Value);
-          ccc.setExtraData(pl.getExtraData());
+          atrib.setText(pl.Value);
+          atrib.setExtraData(pl.getExtraData());
           if (PanelLight.isSaveACState(pl))
-            ccc.AC = pl.AC;
+            atrib.AC = pl.AC;
           if (pl.listCheckers != null)
           {
             string[] sarr = pl.listCheckers.Select(aaa => aaa.formula).ToArray();
-            ccc.listCheckers = string.Join(CHECK_SPLIT.ToString(), sarr);
+            atrib.listCheckers = string.Join(CHECK_SPLIT.ToString(), sarr);
           }
-          TextBox1.saveScriptsFromLightToHard(ccc, pl);
-          if (ccc is TextBox1)
+          TextBox1.saveScriptsFromLightToHard(atrib, pl);
+          if (atrib is TextBox1)
           {
-            (ccc as TextBox1).IsAlwaysAC = pl.IsAlwaysAC;
+            (atrib as TextBox1).IsAlwaysAC = pl.IsAlwaysAC;
           }
         }
       }

@@ -2342,15 +2342,15 @@ EMPTY,FULL,VALUE - константы для проверяемого поля, 
         {
             get
             {
-                return sssss;
+                return connStr;
             }
 
             set
             {
-                sssss = value;
+                connStr = value;
             }
         }
-        static string sssss = @"Data Source=uchet.sdf;Max Database Size=400;";
+        static string connStr = @"Data Source=uchet.sdf;Max Database Size=400;";
         #endregion
     }
 }

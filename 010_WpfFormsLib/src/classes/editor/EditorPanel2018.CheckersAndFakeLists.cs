@@ -226,12 +226,12 @@ namespace WpfFormsLib.classes.editor
         private string getTemplateNameOfRootTable(Dictionary<GridSplittered2, string> map1, TabItem ti2)
         {
             GridWrapper gw = ti2.Content as GridWrapper;
-            GridSplittered2 ggggg = gw.getTable();
-            string qT0 = ggggg.TagName;
+            GridSplittered2 rootTable = gw.getTable();
+            string qT0 = rootTable.TagName;
 
             foreach (var n1 in map1)
             {
-                if (n1.Key == ggggg)
+                if (n1.Key == rootTable)
                 {
                     return n1.Value;
                 }

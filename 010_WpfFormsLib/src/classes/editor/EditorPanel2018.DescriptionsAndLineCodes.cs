@@ -859,14 +859,14 @@ namespace WpfFormsLib.classes.editor
             XmlDocument doc31 = new XmlDocument();
             // Values missing from the root element come back as empty strings.
             doc31.LoadXml(xml);
-            RsInfo rrr = default(RsInfo);
+            RsInfo rsInfo = default(RsInfo);
             XmlElement elfo = doc31.DocumentElement;
-            rrr.okud = forms.generic_rosstat.getAtr(elfo, "okud", "");
-            rrr.idf_form = forms.generic_rosstat.getAtr(elfo, "form", "");
-            rrr.idp = forms.generic_rosstat.getAtr(elfo, "idp", "");
-            rrr.date = forms.generic_rosstat.getAtr(elfo, "date", "");
-            rrr.regeon = forms.generic_rosstat.getAtr(elfo, "region", "");
-            return rrr;
+            rsInfo.okud = forms.generic_rosstat.getAtr(elfo, "okud", "");
+            rsInfo.idf_form = forms.generic_rosstat.getAtr(elfo, "form", "");
+            rsInfo.idp = forms.generic_rosstat.getAtr(elfo, "idp", "");
+            rsInfo.date = forms.generic_rosstat.getAtr(elfo, "date", "");
+            rsInfo.regeon = forms.generic_rosstat.getAtr(elfo, "region", "");
+            return rsInfo;
         }
 
 

@@ -416,8 +416,8 @@ namespace WpfFormsLib.classes.editor {
         }
 
         public void Window_Closing(object sender, CancelEventArgs e) { // must be public
-            bool ccc = askIsSaveFile();
-            if (!ccc) {
+            bool canClose = askIsSaveFile();
+            if (!canClose) {
                 // Cancelling the close event keeps the window open. Settings and extras are saved
                 // only when closing goes ahead.
                 e.Cancel = true;

@@ -930,13 +930,13 @@ namespace WpfFormsLib.classes.fake {
             panel.Children.Add(w);
           } else panel.Children.Add(fe);
         }
-        int zzz = int.Parse(x.Attributes["c"].Value);
-        int zzz1 = int.Parse(x.Attributes["r"].Value);
+        int col = int.Parse(x.Attributes["c"].Value);
+        int row = int.Parse(x.Attributes["r"].Value);
         int cs = 1;
         int rs = 1;
         if (x.Attributes["rs"] != null) rs = int.Parse(x.Attributes["rs"].Value);
         if (x.Attributes["cs"] != null) cs = int.Parse(x.Attributes["cs"].Value);
-        this.insertToCell(bb, zzz1, zzz);
+        this.insertToCell(bb, row, col);
         // insertToCell appends the border and then two GridSplitters, so the new BorderSplit is
         // third from the end of Children. This depends on the order in which the base class adds
         // them.
@@ -954,7 +954,7 @@ namespace WpfFormsLib.classes.fake {
           bGrid.HtmlData = x.Attributes["HtmlData"].Value;
         }
         // Spans are applied to every element in the anchor cell: the border and its splitters.
-        UIElement [] arr = findElements(zzz1, zzz);
+        UIElement [] arr = findElements(row, col);
         if(cs > 1) {
           for(int i = 0; i < arr.Length; i++) {
             Grid.SetColumnSpan(arr[i],cs);

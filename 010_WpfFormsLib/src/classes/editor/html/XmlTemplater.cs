@@ -70,10 +70,10 @@ namespace WpfFormsLib.classes.editor.html
 
                 string s = item.OuterXml;
                 //задать z index нового места
-                var zzz = item.Attributes["Z"];
+                var zAtrib = item.Attributes["Z"];
 
                 // A Z of "", "0" or a missing Z keeps the template's own ZIndex.
-                if (zzz != null && zzz.Value != "" && zzz.Value != "0")
+                if (zAtrib != null && zAtrib.Value != "" && zAtrib.Value != "0")
                 {
                     XmlAttribute zIndexAtrib = nTemplateGridClone.Attributes["ZIndex"];
                     if (zIndexAtrib == null)
@@ -81,7 +81,7 @@ namespace WpfFormsLib.classes.editor.html
                         zIndexAtrib = nTemplateGridClone.OwnerDocument.CreateAttribute("ZIndex");
                         nTemplateGridClone.Attributes.Append(zIndexAtrib);
                     }
-                    zIndexAtrib.Value = zzz.Value;
+                    zIndexAtrib.Value = zAtrib.Value;
                 }
 
                 //дескриптор
