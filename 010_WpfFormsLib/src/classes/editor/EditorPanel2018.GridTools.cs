@@ -754,8 +754,7 @@ namespace WpfFormsLib.classes.editor {
             // cast, and a missing Border throws.
             Border b = p.Parent as Border;
             var par = b.Parent;
-            var kkk = par as BorderSplit;
-            return kkk;
+            return par as BorderSplit;
         }
 
 

@@ -166,8 +166,7 @@ namespace WpfFormsLib.classes.editor
         {
 			double? d = CommonLib.util.CommonUtils.getDoubleOrNull(s);
 			// The cast throws when s does not parse as a number.
-			double d1 =(double)d;
-			return d1;
+			return (double)d;
         }
 
 		public override string ToString()
