@@ -209,7 +209,7 @@ namespace WpfFormsLib.classes
             if (year == 0)
             {
                 // A year of 0 is replaced here by 1917, but by 1 in getDateEnd.
-                year = 1917;
+                year = PeriodInfo.MIN_YEAR;
             }
             if (Cat == PerCat.week || Cat == PerCat.decade)
             {

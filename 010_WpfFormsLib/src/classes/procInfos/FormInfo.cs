@@ -1000,7 +1000,7 @@ namespace WpfFormsLib.classes.procInfos
         protected override PeriodInfo getPerEnd()
         {
             PeriodInfo xn = base.getPerEnd();
-            if (xn.Year ==5000)
+            if (xn.Year ==PeriodInfo.MAX_YEAR)
             {
                 XmlNode xnper=  n.SelectSingleNode("periods");
                 if (xnper != null)
