@@ -223,15 +223,16 @@ namespace WpfFormsLib.classes.editor {
         }
 
         void setZIndex_Click(object sender, RoutedEventArgs e) {
+            int zIndex;
+            if (!int.TryParse(tbZIndex.Text, out zIndex)) return;
             processSelectedBorders(delegate (BorderSplit b) {
-                b.ZIndex = Int32.Parse(tbZIndex.Text);
+                b.ZIndex = zIndex;
             });
         }
 
         void tbZIndex_KeyDown(object sender, KeyEventArgs e) {
             if (e.Key == Key.Return) {
-                // A red background means tbZIndex_TextChanged found the text is not an integer, so
-                // Int32.Parse would throw.
+                // A red background means tbZIndex_TextChanged found the text is not an integer.
                 if (tbZIndex.Background == Brushes.Red) return;
                 setZIndex_Click(null,null);
                 setMody(true);

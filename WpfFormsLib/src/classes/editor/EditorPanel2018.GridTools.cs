@@ -134,9 +134,11 @@ namespace WpfFormsLib.classes.editor {
         }
 
         private void setZIndex_Click(object sender, RoutedEventArgs e) {
-            // Parsing runs once for each border, and a non-numeric value throws here. The key
-            // handler checks the red background first, but a direct button click does not.
-            processSelectedBorders(b => b.ZIndex = Int32.Parse(tbZIndex.Text));
+            // A non-numeric value (shown with the red background) changes nothing, as in the key
+            // handler.
+            Int32 zIndex;
+            if (!Int32.TryParse(tbZIndex.Text, out zIndex)) return;
+            processSelectedBorders(b => b.ZIndex = zIndex);
         }
 
         private void tbZIndex_KeyDown(object sender, KeyEventArgs e) {
