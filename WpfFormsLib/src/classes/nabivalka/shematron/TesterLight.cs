@@ -282,13 +282,18 @@ namespace WpfFormsLib.classes.nabivalka.shematron {
 
             List<bool> res = new List<bool>();
             for (int i = 0; i < arr.Length; i++) {
+                // Arithmetic is looked for in the rule outside its [links], before they are replaced
+                // by field values, so a hyphen in a value (a date, a hyphenated text) or in a link's
+                // path is not taken for a minus.
+                string ruleOnly = System.Text.RegularExpressions.Regex.Replace(arr[i], @"\[[^\]]*\]", "");
+                bool hasSlgebra = ruleOnly.Contains("+") || ruleOnly.Contains("-");
                 while (arr[i].Contains("[")) {
                     arr[i] = getReplaced(arr[i], panelMul1, proc);
                     if (arr[i].Equals(NO_OPERAND)) return NO_OPERAND;
                 }
                 log("getLogical: " + arr[i].Trim());
                 bool noOperand;
-                bool r = getLogical(arr[i].Trim(), out noOperand);
+                bool r = getLogical(arr[i].Trim(), hasSlgebra, out noOperand);
                 log("getLogical res: " + r.ToString());
                 if (noOperand) {
                     return NO_OPERAND;
@@ -325,14 +330,12 @@ namespace WpfFormsLib.classes.nabivalka.shematron {
         /// </summary>
         private static char[] chArr = new char[] { ' ', '\'' };
 
-        private bool getLogical(string s, out bool noOperand) {
+        private bool getLogical(string s, bool hasSlgebra, out bool noOperand) {
             noOperand = false;
             if (s.Equals("true")) return true;
             if (s.Equals("false")) return false;
 
-            // Any "+" or "-" sends the whole comparison to the expression engine, including a
-            // minus sign in a negative number or a hyphen in text.
-            bool hasSlgebra = s.Contains("+") || s.Contains("-");
+            // A "+" or "-" in the rule itself sends the whole comparison to the expression engine.
             if (hasSlgebra) {
                 string ss = s;
                 // "=" becomes "==" for the engine, so ">=" becomes ">==" and "!=" becomes "!==".
