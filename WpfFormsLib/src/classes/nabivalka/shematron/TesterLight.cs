@@ -338,8 +338,8 @@ namespace WpfFormsLib.classes.nabivalka.shematron {
             // A "+" or "-" in the rule itself sends the whole comparison to the expression engine.
             if (hasSlgebra) {
                 string ss = s;
-                // "=" becomes "==" for the engine, so ">=" becomes ">==" and "!=" becomes "!==".
-                s = s.Replace("=", "==");
+                // A lone "=" becomes "==" for the engine; ">=", "<=" and "!=" stay as they are.
+                s = System.Text.RegularExpressions.Regex.Replace(s, "(?<![<>!=])=(?!=)", "==");
                 object calc = engineLib.calcObject(s);
                 if (calc == null) {
                     log("вычисление вернуло null:" + ss + "возвращаем true");
