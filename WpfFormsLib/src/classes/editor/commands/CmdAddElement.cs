@@ -227,8 +227,8 @@ namespace WpfFormsLib.classes.editor.commands
             //ищем низ
             rowSpan = Grid.GetRowSpan(elems[0]);
 
-            // The cells just below the span are removed and the span grows by one row. For
-            // example, rowSpan 2 at row 3 removes the cells at row 5 and becomes 3.
+            // The cells just below the span are removed and the span grows by their own row span.
+            // For example, rowSpan 2 at row 3 removes the cells at row 5 and becomes 3.
             elems2 = GridExGenericBase.findElements(g, currRow+ rowSpan, currCol);
             if (elems2.Length == 0)
             {
@@ -242,7 +242,7 @@ namespace WpfFormsLib.classes.editor.commands
 
             for (int i = 0; i < elems.Length; i++)
             {
-                Grid.SetRowSpan(elems[i], rowSpan + 1);
+                Grid.SetRowSpan(elems[i], rowSpan + Grid.GetRowSpan(elems2[0]));
             }
             
 

@@ -8,8 +8,8 @@ using WpfFormsLib.classes.fake;
 namespace WpfFormsLib.classes.editor.commands
 {
     /// <summary>
-    /// Undoable command that widens the current cell by one column, absorbing the cell that starts
-    /// just past its span.
+    /// Undoable command that widens the current cell over the cell that starts just past its
+    /// span, absorbing that cell.
     /// </summary>
     public class CmdSpanAdd_Right : ICommand
     {
@@ -45,7 +45,8 @@ namespace WpfFormsLib.classes.editor.commands
             colSpan = Grid.GetColumnSpan(elems[0]);
 
             // The neighbour starts at col + colSpan. With colSpan 2 at column 1, the cell at
-            // column 3 is absorbed and the span becomes 3.
+            // column 3 is absorbed and the span grows by the neighbour's own span (to 3 for a
+            // single cell, to 4 for a neighbour spanning two columns).
             elems2 = GridExGenericBase.findElements(grid, row, col + colSpan);
             // With no neighbour nothing is removed and the span is kept, so undo re-adds nothing
             // and sets the same span again.
@@ -58,7 +59,7 @@ namespace WpfFormsLib.classes.editor.commands
 
                 for (int j = 0; j < elems.Length; j++)
                 {
-                    Grid.SetColumnSpan(elems[j], colSpan + 1);
+                    Grid.SetColumnSpan(elems[j], colSpan + Grid.GetColumnSpan(elems2[0]));
                 }
             }
         }
