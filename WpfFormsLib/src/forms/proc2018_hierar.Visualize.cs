@@ -69,8 +69,8 @@ namespace WpfFormsLib.forms
                             {
                                 // The position of the first existing link is taken before removal,
                                 // so that the replacement panels go back in at that same slot. If
-                                // no link matches, this stays -1 and Insert would throw.
-                                int indexOfFirstSubPanel = -1;
+                                // no link matches, they are added at the end.
+                                int indexOfFirstSubPanel = panL.listPanels.Count;
                                 for (int i = 0; i < panL.listPanels.Count; i++)
                                 {
                                     if (panL.listPanels[i].Ref == panL.NameRef)
