@@ -19,10 +19,11 @@ namespace WpfFormsLib.classes.editor
     public partial class EditorPanel : UserControl , IEditorPanel
 	{ 
         /// <summary>
-        /// Returns false only on Cancel; Yes saves and No discards, and both let the caller go on.
-        /// With no unsaved changes no question is asked.
+        /// Returns false on Cancel and when Yes does not save (e.g. the Save As dialog is dismissed);
+        /// otherwise Yes saves and No discards, and both let the caller go on. With no unsaved
+        /// changes no question is asked.
         /// </summary>
-        private bool askIsSaveFile() { if (mody) { MessageBoxResult b = MessageBox.Show("Хотите сохранить файл?", "Вопрос", MessageBoxButton.YesNoCancel, MessageBoxImage.Question); if (b == MessageBoxResult.Cancel) { return false; } if (b == MessageBoxResult.Yes) { btnSave_Click(null, null); } } return true; }
+        private bool askIsSaveFile() { if (mody) { MessageBoxResult b = MessageBox.Show("Хотите сохранить файл?", "Вопрос", MessageBoxButton.YesNoCancel, MessageBoxImage.Question); if (b == MessageBoxResult.Cancel) { return false; } if (b == MessageBoxResult.Yes) { btnSave_Click(null, null); return !mody; } } return true; }
         private void saveSettings() { if (settEdit == null) return; settEdit.IsRunAtStart = cbRunAtStart.IsChecked == true; settEdit.IsCalcAtStart = cbCalcAtStart.IsChecked == true; settEdit.IsNboView = cbNboView.IsChecked == true; settEdit.PerCatIndex = cbPeriodCat.SelectedIndex;  settEdit.save(); }
         /// <summary>
         /// Settings are written only when closing really goes ahead, not when the user cancels.

@@ -376,16 +376,18 @@ namespace WpfFormsLib.classes.editor {
         }
 
         private bool askIsSaveFile() {
-            // The result is false only on Cancel. Yes saves first, No discards, and an unmodified
-            // document always continues.
+            // The result is false on Cancel and when Yes does not save. Yes saves first, No
+            // discards, and an unmodified document always continues.
             if (mody) {
                 MessageBoxResult mbr = MessageBox.Show("Хотите сохранить файл?","Вопрос",MessageBoxButton.YesNoCancel,MessageBoxImage.Question);
                 if (mbr == MessageBoxResult.Cancel) {
                     return false;
                 } else if (mbr == MessageBoxResult.Yes) {
                     // When the document has no filename, btnSave_Click opens the Save As dialog.
-                    // If that dialog is dismissed, closing still proceeds.
+                    // A failed save or a dismissed dialog leaves the document modified, and the
+                    // caller then stops.
                     btnSave_Click(null, null);
+                    return !mody;
                 }
             }
             return true;
