@@ -132,9 +132,9 @@ namespace CommonWpfLib.components
                 if (b2 != null)
                 {
                     Children.Remove(b2);
-                    // Uses rs + 1 rather than incrementing, so several removals in one pass still
-                    // grow the span by only one row.
-                    Grid.SetRowSpan(b, rs + 1);
+                    // Uses rs plus the absorbed cell's own span rather than incrementing, so several
+                    // removals in one pass still grow the span only over the cells below.
+                    Grid.SetRowSpan(b, rs + Grid.GetRowSpan(b2));
                 }
             }
         }
@@ -154,7 +154,7 @@ namespace CommonWpfLib.components
             if (b2 != null)
             {
                 Children.Remove(b2);
-                Grid.SetColumnSpan(b, colSpan + 1);
+                Grid.SetColumnSpan(b, colSpan + Grid.GetColumnSpan(b2));
             }
         }
         #endregion

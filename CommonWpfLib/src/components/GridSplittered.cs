@@ -39,7 +39,7 @@ namespace CommonWpfLib.components
                 {
                     // Splitters take the same span as the Border, keeping them on the edges of the
                     // merged cell.
-                    Grid.SetRowSpan(arr[k], rowSpan + 1);
+                    Grid.SetRowSpan(arr[k], rowSpan + Grid.GetRowSpan(arr2[0]));
                 }
             }
         }
@@ -78,7 +78,7 @@ namespace CommonWpfLib.components
                 }
                 for (int k = 0; k < arr.Length; k++)
                 {
-                    Grid.SetColumnSpan(arr[k], rowSpan + 1);
+                    Grid.SetColumnSpan(arr[k], rowSpan + Grid.GetColumnSpan(arr2[0]));
                 }
             }
         }
