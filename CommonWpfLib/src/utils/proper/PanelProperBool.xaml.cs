@@ -45,10 +45,9 @@ namespace CommonWpfLib.utils.proper
         }
         private void cbValue_Click(object sender, RoutedEventArgs e)
         {
-            // Runs before the writes, so the host still sees the old values.
-            actOnChange();
             foreach (Object o in elems)
                 pi.SetValue(o, cbValue.IsChecked.GetValueOrDefault() && cbValue.IsChecked.HasValue, null);
+            actOnChange();
         }
     }
 }
