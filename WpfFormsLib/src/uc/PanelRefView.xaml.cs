@@ -295,13 +295,24 @@ namespace WpfFormsLib.uc {
                 }
             });
 
-            // The delete runs before the inserts, so a failing insert leaves the table partly
-            // filled.
+            // The delete and the inserts run in one transaction, so a failing insert leaves the
+            // table as it was.
             engineLib.log("удаляем справочники из базы...");
-            var res = sql.ExecuteNonQuery("delete from [ref]");
-            engineLib.log($"удалено: {res}" + ", добавляем/обновляем...");
             int count = 0;
-            foreach (var insert in inserts) count += sql.ExecuteNonQuery(insert);
+            using (var con = sql.getConnection()) {
+                con.Open();
+                using (var tr = con.BeginTransaction()) {
+                    var cmd = CommonLib.util.DBUtils.createCommand("delete from [ref]", con);
+                    cmd.Transaction = tr;
+                    var res = cmd.ExecuteNonQuery();
+                    engineLib.log($"удалено: {res}" + ", добавляем/обновляем...");
+                    foreach (var insert in inserts) {
+                        cmd.CommandText = insert;
+                        count += cmd.ExecuteNonQuery();
+                    }
+                    tr.Commit();
+                }
+            }
             engineLib.log($"добавлено/обновлено: {count}");
             return count;
         }
