@@ -850,7 +850,7 @@ namespace WpfFormsLib.classes
 			engineLib.log("сохраняем корректировку",false);
 
 			// The quoted period, or NULL, goes straight into the insert. Once a row is inserted,
-			// corrId stays -1 in this object, so a second call inserts again instead of updating.
+			// corrId takes its new id, so a second call updates that row.
 			string per = getPeriodString();
             if (corrId!=-1)
             {
@@ -866,6 +866,7 @@ namespace WpfFormsLib.classes
 				string s = "insert into lastcorr (corr_form_id, corr_abn_id, corr_usr_id, corr_period, corr_value) "+
 					  string.Format("values ({0}, {1},NULL, {2}, {3})", Id, AbnId, per, Corr);
 				int z = sql.ExecuteNonQuery(s);
+				corrId = Convert.ToInt32(sql.Identity);
 				engineLib.log("добавлено "+z.ToString(), false);
             }
         }
