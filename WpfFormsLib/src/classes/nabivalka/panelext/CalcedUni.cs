@@ -657,7 +657,7 @@ namespace WpfFormsLib.classes.nabivalka.panelext
 
                 int counter = 0;
 
-                while (formula1.Contains(F_SUM))
+                while (pe == null && formula1.Contains(F_SUM))
                 {
                     formula1 = replaceSumOneExt(map, formula1, out pe);
                     counter++;
@@ -711,7 +711,7 @@ namespace WpfFormsLib.classes.nabivalka.panelext
             return res;
         }
 
-        private string replaceEmptyField(string formula1)
+        private string replaceEmptyField(string formula1, out PanelError pe)
         {
             int ioff = formula1.IndexOf(IS_EMPTY_FIELD);
             int i2 = formula1.IndexOf(")", ioff + 1);
@@ -719,10 +719,11 @@ namespace WpfFormsLib.classes.nabivalka.panelext
             string inner = formula1.Substring(ioff, i2 - ioff + 1);
 
             List<string> listRefs = getTextBoxesStrings(inner);
-            Dictionary<string, PanelAtrib> mapAtribs = getMapAtribsFromList(listRefs, out PanelError pe, false);
+            Dictionary<string, PanelAtrib> mapAtribs = getMapAtribsFromList(listRefs, out pe, false);
+            if (pe != null) return formula1;
             // Only the first resolved reference inside is_empty_field is checked; an empty field
-            // gives "(1==1)".
-            bool occuped = mapAtribs.First().Value.IsNotEmpty ;
+            // gives "(1==1)", as does a missing one allowed by ALLOW_EMPTY.
+            bool occuped = mapAtribs.First().Value?.IsNotEmpty == true ;
             string s = occuped ? "(1==0)" : "(1==1)";
 
             formula1 = formula1.Replace(inner, s) ;
@@ -771,7 +772,7 @@ namespace WpfFormsLib.classes.nabivalka.panelext
         }
 
 
-        private string replaceEmptyArray(string formula1)
+        private string replaceEmptyArray(string formula1, out PanelError pe)
         {
             int ioff = formula1.IndexOf(IS_EMPTY_ARRAY);
             int i2 = formula1.IndexOf(")", ioff + 1);
@@ -780,12 +781,13 @@ namespace WpfFormsLib.classes.nabivalka.panelext
 
             List<PanelAtrib> lst;
             if (inner.Contains("$")){
-                lst = getMultiAtribsByDescr(inner, out PanelError perr);
+                lst = getMultiAtribsByDescr(inner, out pe);
             }
             else
             {
-                lst = getMultiAtribs(inner, out PanelError perr, false);
+                lst = getMultiAtribs(inner, out pe, false);
             }
+            if (pe != null) return formula1;
 
 
 #pragma warning disable IDE0018 // Упрощение объявления переменной
@@ -883,14 +885,15 @@ namespace WpfFormsLib.classes.nabivalka.panelext
             {
                 formula1 = replaceDateGreaterOrEqualThan(formula1);
             }
-            while (formula1.Contains(IS_EMPTY_ARRAY))
+            while (pe == null && formula1.Contains(IS_EMPTY_ARRAY))
             {
-                formula1 = replaceEmptyArray(formula1);
+                formula1 = replaceEmptyArray(formula1, out pe);
             }
-            while (formula1.Contains(IS_EMPTY_FIELD))
+            while (pe == null && formula1.Contains(IS_EMPTY_FIELD))
             {
-                formula1 = replaceEmptyField(formula1);
+                formula1 = replaceEmptyField(formula1, out pe);
             }
+            if (pe != null) return formula1;
             // INCLUDED, minDate/maxDate, notunique, unique and count return at once, so functions
             // after them in this order are not expanded in the same formula.
             if (formula1.Contains(F_INCLUDED))
@@ -1306,6 +1309,7 @@ namespace WpfFormsLib.classes.nabivalka.panelext
             }
             else
                 listAtribs = getMultiAtribs(inner, out pe, true);
+            if (pe != null) return formula1;
 
             List<string> ghost_adderss = new List<string>();
 
