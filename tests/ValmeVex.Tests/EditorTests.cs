@@ -53,6 +53,15 @@ namespace ValmeVex.Tests
         }
 
         [Fact]
+        public void ElementsOfCommonBuiltInTypesAreLeaves()
+        {
+            string a = schemas("a.xsd", XS + "><xs:element name='Файл'><xs:complexType><xs:sequence>" +
+                "<xs:element name='Сумма' type='xs:decimal'/><xs:element name='Кол' type='xs:int'/><xs:element name='Время' type='xs:time'/>" +
+                "</xs:sequence></xs:complexType></xs:element></xs:schema>");
+            Assert.Equal(new[] { "Файл/Сумма", "Файл/Кол", "Файл/Время" }, paths(new ShemaManager(a, null)));
+        }
+
+        [Fact]
         public void TheTitleOfASavedTemplateHeaderComesBack()
         {
             var sw = new StringWriter();

@@ -54,7 +54,7 @@ namespace WpfFormsLib.classes.editor.shema {
 		HashSet<XmlNode> typesInProgress = new HashSet<XmlNode>();
 		public List<AtrInfo> listAtribs = new List<AtrInfo>();
 
-		List<string> listInnerTypes = new List<string>("xs:gYear,xs:string,xs:date,xs:dateTime,xs:normalizedString"
+		List<string> listInnerTypes = new List<string>("xs:gYear,xs:string,xs:date,xs:dateTime,xs:normalizedString,xs:positiveInteger,xs:integer,xs:boolean,xs:decimal,xs:int,xs:long,xs:short,xs:double,xs:float,xs:time,xs:gYearMonth,xs:nonNegativeInteger,xs:base64Binary"
 			.Split(','));
 		List<string> enabled = new List<string>("#comment,xs:attribute,xs:annotation"
 			.Split(','));
@@ -254,7 +254,7 @@ namespace WpfFormsLib.classes.editor.shema {
 
 				if (!map.ContainsKey(name)) {
 					// Only the built-in types listed in listInnerTypes are accepted as leaves; any
-					// other unknown type, including other xs: built-ins, throws.
+					// other unknown type, including unlisted xs: built-ins, throws.
 					if (listInnerTypes.Contains(name)) {
 						var pathl = getLocalList(pathList);
 						var ss1 = string.Join("/", pathl);

@@ -24,7 +24,7 @@ namespace WpfFormsLib.classes.editor.shema
 		/// Type names that have no declaration to look up. A field of one of these types becomes a
 		/// leaf entry instead of an error.
 		/// </summary>
-		List<string> listInnerTypes = "xs:gYear,xs:string,string,xs:date,xs:dateTime,xs:normalizedString,xs:positiveInteger,xs:integer,xs:boolean,integer,base64Binary,ns1:string,ns1:integer".Split(',').ToList();
+		List<string> listInnerTypes = "xs:gYear,xs:string,string,xs:date,xs:dateTime,xs:normalizedString,xs:positiveInteger,xs:integer,xs:boolean,xs:decimal,xs:int,xs:long,xs:short,xs:double,xs:float,xs:time,xs:gYearMonth,xs:nonNegativeInteger,xs:base64Binary,integer,base64Binary,ns1:string,ns1:integer".Split(',').ToList();
 		public class NodeExtender
 		{
 			public NodeExtender(XmlNode n, string fn, string pref)
