@@ -146,6 +146,34 @@ namespace Plugin018.Tests
             }
         }
 
+        /// <summary>An insurer account on the PFR HTTP portal: the check asks the portal once (one entry in the log) and reports its mail.</summary>
+        [Fact]
+        public void MailboxCheckReportsWaitingPfrPortalMailOnce()
+        {
+            CourierEngine engine = Host.Engine;
+            string root = Directory.CreateDirectory(Path.Combine(dir, "check-pfr")).FullName;
+            var users = new Dictionary<string, string> { { "insurer@pfr.test", "pwd" }, { "upfr@pfr.test", "x" } };
+            using (SOEDHttpPortalServer portal = new SOEDHttpPortalServer(root, freePort(), users))
+            {
+                engine.setSetting("PFRParams", "HttpPortal", "true");
+                engine.setSetting("PFRParams", "SOEDHTTPPortalURL", portal.Url);
+                abonent(engine, "УДЦ", "UDC", "udc@pfr.test");
+                prepare(engine, "Страхователь", "087-001-000001", "087-001-000001", "insurer@pfr.test", engine.LocalOrganization, new byte[1]);
+                string warning;
+                new MelveLin.network.SOEDHttpPortalClient { Url = portal.Url, Email = "upfr@pfr.test", Password = "x" }
+                    .PostMessage("087-001-000001_x.zip", "x", "insurer@pfr.test", new byte[100], out warning);
+                Func<int> checks = () => File.ReadAllText(MelveLin.util.RennefenLogger.full_fn)
+                    .Split(new[] { "[AUTOMAILCHECK]" + engine.LocalOrganization.Name + "(Страхователь)" }, StringSplitOptions.None).Length;
+                int before = checks();
+
+                using (User user = new User())
+                    Assert.True(engine.PluginsManager.getActionPlugin("CourierPluginNalogPFR.standard_actions.CheckMailboxesActionPlugin").execute(engine, "CHECKMAIL"), user.All);
+
+                Assert.Contains("Неполученная почта: 1", ((Courier.NET.GUI.CourierGUI)MelveLin.GUI.GenericArmGUI.getInstance()).getTrayIcon().BalloonTipText);
+                Assert.Equal(before + 1, checks());
+            }
+        }
+
         /// <summary>A taxpayer account with a container from its inspection waiting on the portal; MAIL RECEIVE run.</summary>
         private static CourierDocument receive(CourierEngine engine, string name)
         {

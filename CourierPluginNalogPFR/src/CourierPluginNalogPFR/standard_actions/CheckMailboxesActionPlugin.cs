@@ -106,16 +106,11 @@ namespace CourierPluginNalogPFR.standard_actions
 
             //последним по очереди (т.к. он блокирующий) - ПФР CSCP, если это не HTTP, в противном случае работает HTTP
             i = engine.getBoolSetting("PFRParams", "HttpPortal", false);
-            // PFR runs last because it blocks. With HTTP on it runs once above and then again
-            // below, because the shared call after the if/else also runs for the HTTP action.
+            // PFR runs last because it blocks. Either branch only picks the action; the shared
+            // call after the if/else runs it once.
             if (i)
             {
                 action = (StandardExchangeAction)engine.PluginsManager.getActionPlugin("CourierPluginNalogPFR.standard_actions.PFRHttpExchangeAction");
-                returned &= action.execute(engine, "CHECKMAIL");
-                if (!string.IsNullOrEmpty(action.checkMailBoxResultMsg))
-                {
-                    msg = msg + action.checkMailBoxResultMsg + "\r\n";
-                }
             }
             else
             {
