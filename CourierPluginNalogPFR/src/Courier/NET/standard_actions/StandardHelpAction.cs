@@ -117,7 +117,7 @@ namespace Courier.NET.standard_actions
     /// Saves a screenshot of the primary screen as a timestamped PNG in the logs folder, then
     /// selects it in Explorer.
     /// </summary>
-    private void openLogsDir()
+    private void makeScreenShot()
     {
       string imageFile = RennefenLogger.LogsDir + "\\Error" + DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss") + ".png";
       // The 16-bit RGB565 format keeps the screenshot small; colours lose precision.
@@ -165,7 +165,7 @@ namespace Courier.NET.standard_actions
     /// <summary>
     /// Selects courier.log in Explorer.
     /// </summary>
-    private void makeScreenShot()
+    private void openLogsDir()
     {
       Process.Start("explorer.exe", "/select, \"" + RennefenLogger.LogsDir + "\\courier.log\"");
     }
