@@ -507,6 +507,7 @@ namespace ValmeVex
             {
                 engineLib.tell("Ошибка получения версии!");
                 this.Close();
+                return false;
             }
             return true;
         }
