@@ -69,6 +69,16 @@ namespace Plugin017.Tests
         }
 
         [Fact]
+        public void ExtractWithoutRows_KeepsItsRoleInTheFile()
+        {
+            VypiskaXmlDocument empty = ((KnigaSaxParser)Parse(new HashSet<string> { Vendor2 }, Vendor1 + ";1;10.04.2026;100.00;18.00")).vypiski[Vendor2];
+            empty.generateXml();
+            VypiskaXmlDocument received = new VypiskaXmlDocument();
+            received.parse(empty.getXmlContent());
+            Assert.Equal("Покупатель", received.Role);
+        }
+
+        [Fact]
         public void InvitationState_MovesOnlyToALaterStage()
         {
             CourierEngine engine = Host.Engine;

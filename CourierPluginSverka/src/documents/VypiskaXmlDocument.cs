@@ -90,6 +90,7 @@ namespace CourierPluginSverka.documents {
             // are overwritten.
             Sum = 0;
             SumNDS = 0;
+            XmlUtil.setAttrValue(sverkaNode, "Роль", Role);
             
             foreach (KnigaDigestEntry ddt in sdelkiList) {
                 XmlElement itemNode = XmlUtil.AppendNode(sverkaNode, "Строка");
@@ -105,9 +106,6 @@ namespace CourierPluginSverka.documents {
                     XmlUtil.setAttrValue(itemNode, "КодыОпераций", TextUtils.getCommaSeparatedList(opCodes, false, ","));
                 }
                 
-                // Set on every pass of the loop; with no rows, the Роль attribute is never
-                // written.
-                XmlUtil.setAttrValue(sverkaNode, "Роль", Role);
                 Sum += ddt.Sum;
                 SumNDS += ddt.NDS;
             }
