@@ -38,6 +38,17 @@ namespace Plugin019.Tests
         }
 
         [Fact]
+        public void ActImportFilterShowsTheActFilesOfTheLocalOrganisation()
+        {
+            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "acts"), act = Path.Combine(dir, "ON_AKT_2AE-B-0002_2AE-A-0001_20261201_1.xml");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(act, "");
+            IImportDocPlugin import = Host.Engine.PluginsManager.getImportDocPlugin("СФ", "ON_AKT", "");
+            Assert.Equal("ImportSFActDocPlugin", import.GetType().Name);
+            Assert.Equal(act, Assert.Single(Directory.GetFiles(dir, MelveLin.util.FileUtils.getMaskFromFilter(import.getFileDialogFilter()))));
+        }
+
+        [Fact]
         public void FreeFormDocumentImportedWithItsKindNumberAndSubject()
         {
             if (CourierAbonent.get<CourierAbonent>("ABN_IDENTIFIER='2AE-B-0002' AND ABN_TYPE='КонтрагентСФ'") == null)

@@ -10,12 +10,12 @@ namespace CourierPluginSF.standard_plugins.sf {
 
     protected override void init() {
       docType = "СФ";
-      // The code stays ON_AKT, while the dialog filter below looks for file names starting ON_ACT.
+      // The dialog filter below looks for file names starting with this code, ON_AKT.
       code = "ON_AKT";
     }
 
     public override string getFileDialogFilter() {
-      return "Файлы Актов|ON_ACT_*_" + engine.LocalOrganization.subjectIdentifier + "_*.xml";
+      return "Файлы Актов|ON_AKT_*_" + engine.LocalOrganization.subjectIdentifier + "_*.xml";
     }
 
   }
