@@ -187,6 +187,29 @@ namespace CourierNET.Tests
             Assert.Contains("Ошибка утилиты установки сертификата", log);
         }
 
+        [Fact]
+        public void CertReissuePriceList_ServiceAccountTakenFromTheSettings()
+        {
+            CourierEngine engine = CourierEngine.Instance;
+            engine.setSetting("OnlineService", "ReissueCertLogin", "courier_test_login");
+            engine.setSetting("OnlineService", "ReissueCertPassword", "courier_test_password");
+            FZ63CertHandleHelper helper = new FZ63CertHandleHelper();
+            double summ;
+            try
+            {
+                Assert.Equal("", helper.htmlListFormat(null, false, out summ, "ООО Тест"));
+            }
+            finally
+            {
+                XmlNode online = engine.Settings.SelectSingleNode("Settings/OnlineService");
+                online.RemoveChild(online.SelectSingleNode("ReissueCertLogin"));
+                online.RemoveChild(online.SelectSingleNode("ReissueCertPassword"));
+            }
+            ReissueCertServiceUtil issue = (ReissueCertServiceUtil)field(helper, "issue");
+            Assert.Equal("courier_test_login", issue.login);
+            Assert.Equal("courier_test_password", issue.password);
+        }
+
         private static object field(object form, string name)
         {
             return form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);

@@ -238,8 +238,8 @@ namespace Courier.NET.engine
             // Connection settings are set on the shared client before each list is built;
             // closeClient runs only after the loop.
             issue.ServiceURL = CourierEngine.Instance.getSetting("OnlineService", "ReissueCertServiceURL", "http://soap-uc.example:8080/reissuecert/ReissueService");
-            issue.login = "username";
-            issue.password = "password";
+            issue.login = CourierEngine.Instance.getSetting("OnlineService", "ReissueCertLogin", "username");
+            issue.password = CourierEngine.Instance.getSetting("OnlineService", "ReissueCertPassword", "password");
             // A null sequence gives an empty string and a zero sum without contacting the service.
             if (certs == null)
             {
