@@ -112,6 +112,18 @@ namespace CourierNET.Tests
             Assert.DoesNotContain("others.xml", listed);
         }
 
+        [Fact]
+        public void Preview_SeveralSelected_TheirNamesListedAsText()
+        {
+            CourierDocument first = newSelectedDocument("multi_first.xml", "DRAFT", engine.LocalOrganization.Id);
+            DBHelper.execute("UPDATE DOCS SET DOC_FILENAME='R&D report.xml' WHERE DOC_ID=@param1", first.Id);
+            newSelectedDocument("multi_second.xml", "DRAFT", engine.LocalOrganization.Id);
+            f.Form.DocList.Items.Cast<ListViewItem>().Single(i => ((CourierDocument)i.Tag).Id == first.Id).Selected = true;
+            string page = File.ReadAllText(Path.Combine(Application.StartupPath, "tmp/multi.htm"), Encoding.GetEncoding(1251));
+            Assert.Contains("<p class=\"boldlink12\">R&amp;D report.xml</p>", page);
+            Assert.Contains("<p class=\"boldlink12\">multi_second.xml</p>", page);
+        }
+
         // a fixed serial number: a random one may start with a zero byte, which Mono's CMS writer refuses
         private static X509Certificate2 makeCert(string name, int serial)
         {

@@ -703,7 +703,7 @@ namespace Courier.NET.GUI
                         const int MAX_DOCS_PREVIEW = 100;
                         foreach (var selDoc in selectedDocs)
                         {
-                            sb.AppendLine("<p class=\"boldlink12\">" + selDoc.filename + "</p>");
+                            sb.AppendLine("<p class=\"boldlink12\">" + HTMLHelper.filterHTML(selDoc.filename) + "</p>");
                             sb.AppendLine("<p class=\"small\">" + HTMLHelper.filterHTML(selDoc.description) + "</p>");
                             i++;
                             // The check comes after the increment, so up to 101 documents are
