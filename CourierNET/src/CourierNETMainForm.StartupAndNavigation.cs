@@ -308,7 +308,7 @@ namespace Courier.NET
 		//navigation event goes BEFORE actual url loading
 		private void PreviewArea_Navigating(object sender, WebBrowserNavigatingEventArgs e)
 		{
-			e.Cancel = PreviewArea.Url.AbsoluteUri.StartsWith("file://") && gui.engine.performWebAction(e.Url.AbsoluteUri);
+			e.Cancel = PreviewArea.Url != null && PreviewArea.Url.AbsoluteUri.StartsWith("file://") && gui.engine.performWebAction(e.Url.AbsoluteUri);
             if (e.Cancel)
             {
                 URLLabel.Text = "";

@@ -124,6 +124,15 @@ namespace CourierNET.Tests
             Assert.Contains("<p class=\"boldlink12\">multi_second.xml</p>", page);
         }
 
+        [Fact]
+        public void Preview_FirstNavigationOfThePreview_LetThrough()
+        {
+            Assert.Null(f.Form.PreviewArea.Url);
+            WebBrowserNavigatingEventArgs e = new WebBrowserNavigatingEventArgs(new System.Uri("file://" + Application.StartupPath + "/html/empty.htm"), "");
+            f.Form.GetType().GetMethod("PreviewArea_Navigating", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(f.Form, new object[] { f.Form.PreviewArea, e });
+            Assert.False(e.Cancel);
+        }
+
         // a fixed serial number: a random one may start with a zero byte, which Mono's CMS writer refuses
         private static X509Certificate2 makeCert(string name, int serial)
         {
