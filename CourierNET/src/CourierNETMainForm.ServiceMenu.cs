@@ -419,8 +419,8 @@ namespace Courier.NET {
             if (e.KeyCode == Keys.Return) {
                 gui.fastSearch(fastSearchEdit.Text, 1);
             }
-            // Every key is marked handled, not only Return; only Return triggers the search.
-            e.Handled = true;
+            // Only Return is marked handled; the other keys stay with the text box.
+            e.Handled = e.KeyCode == Keys.Return;
         }
 
         private void текущийЛогПриложенияToolStripMenuItem_Click(object sender, EventArgs e) {

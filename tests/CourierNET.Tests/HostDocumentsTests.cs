@@ -133,6 +133,21 @@ namespace CourierNET.Tests
             Assert.False(e.Cancel);
         }
 
+        [Fact]
+        public void FastSearchBox_EditingKeysLeftToTheBox_ReturnSearches()
+        {
+            System.Reflection.MethodInfo keyDown = f.Form.GetType().GetMethod("fastSearchEdit_KeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            foreach (Keys key in new[] { Keys.Delete, Keys.Left, Keys.Home, Keys.End })
+            {
+                KeyEventArgs e = new KeyEventArgs(key);
+                keyDown.Invoke(f.Form, new object[] { null, e });
+                Assert.False(e.Handled, key.ToString());
+            }
+            KeyEventArgs enter = new KeyEventArgs(Keys.Return);
+            keyDown.Invoke(f.Form, new object[] { null, enter });
+            Assert.True(enter.Handled);
+        }
+
         // a fixed serial number: a random one may start with a zero byte, which Mono's CMS writer refuses
         private static X509Certificate2 makeCert(string name, int serial)
         {
