@@ -743,9 +743,10 @@ namespace Courier.NET.GUI
                 }
                 else
                 {
-                    string previewFile = Application.StartupPath + "/tmp/preview.htm";
+                    string previewFile = Path.GetFullPath(XsltDocTransformer.VIEW_FILE);
                     // The old preview file may still be locked by the browser: after a retry with
-                    // a short pause, a new name with a GUID is used.
+                    // a short pause, the browser is given a second more before the plugin
+                    // overwrites the file.
                     try
                     {
                         File.Delete(previewFile);
@@ -760,7 +761,6 @@ namespace Courier.NET.GUI
 
                         }
                         catch {
-                            previewFile = Application.StartupPath + "/tmp/preview" + Guid.NewGuid().ToString() +".htm";
                             System.Threading.Thread.Sleep(1000);
                         }
                     }
